@@ -1,0 +1,28 @@
+namespace Obvavo.admin
+{
+
+    public partial class Pdfedit
+    {
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+
+        protected global::Obvavo.admin.controls.Date_Qi Date_Qi1;
+
+        protected global::System.Web.UI.WebControls.TextBox pname_txt;
+
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+
+        protected global::Obvavo.admin.controls.Uponenopostpic pdfpath_txt;
+
+        protected global::System.Web.UI.WebControls.Literal isextract_txt;
+
+        protected global::System.Web.UI.WebControls.HiddenField action_txt;
+
+        protected global::System.Web.UI.WebControls.HiddenField id_txt;
+
+        protected global::System.Web.UI.WebControls.HiddenField fromrefer;
+
+        protected global::System.Web.UI.WebControls.Button Add;
+
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin
+{
+    public partial class Ueditor
+    {
+        protected global::System.Web.UI.WebControls.HiddenField editorname;
+    }
+}

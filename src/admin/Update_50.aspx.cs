@@ -1,0 +1,29 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using FeiShareLibrary;
+using Mvcbll;
+using Mvccom;
+using System.Data.SqlClient;
+namespace Obvavo.admin
+{
+    public class Update_50 : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string sql = "alter table [dbo].[e_setting] ADD [editor] [varchar] (50) COLLATE Chinese_PRC_CI_AS NULL ";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+
+            sql = "UPDATE [dbo].[e_setting] SET [editor]='tinymce' where id=1 ";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+          
+
+        }
+    }
+}

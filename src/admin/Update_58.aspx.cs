@@ -1,0 +1,30 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using FeiShareLibrary;
+using Mvcbll;
+using Mvccom;
+using System.Data.SqlClient;
+namespace Obvavo.admin
+{
+    public class Update_58 : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string sql = "alter table [dbo].[mvc_info] ADD [sortid] [int]  NULL ";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+            sql = "UPDATE [dbo].[mvc_info] SET [sortid] =0  ";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+
+            sql = "exec sp_rename 'dbo.e_setting.isarea','issort','column'  ";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using FeiShareLibrary;
+using Mvcbll;
+using Mvccom;
+using System.Data.SqlClient;
+namespace Obvavo.admin
+{
+    public class Update_60_5 : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string sql = "  ";
+            sql = "alter table [dbo].[e_ping] ADD [scoreall] [int] NULL";
+            FeiShareLibrary.DB.ExecuteNonQuery(sql);
+        }
+    }
+}
