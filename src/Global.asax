@@ -1,0 +1,1 @@
+<%@ Application Inherits="Obvavo.MvcApplication" Language="C#" %>

@@ -1,0 +1,34 @@
+using System;
+using System.Data;
+using System.Text;
+using FeiShareLibrary;
+
+namespace Mvcbll
+{
+    /// <summary>Article categories (e_class).</summary>
+    public class E_classbll
+    {
+        /// <summary>
+        /// The menu of the categories under parentid, each linking to its list (or to its own
+        /// address when it refers elsewhere), after a home link marked current when ishome is "1".
+        /// </summary>
+        public string Con(int parentid, string ishome, int classid)
+        {
+            StringBuilder s = new StringBuilder();
+            s.Append("<li" + (ishome == "1" ? " class=\"current\"" : "") + "><a href=\"" + Fun.Webdirectory + "\">首页</a></li>");
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@pid", SqlDbType.Int) };
+            p[0].Value = parentid;
+            using (DataTable tb = DB.ExecuteReader("select id,classname,classen,isrefer,referurl from e_class where parentid=@pid order by sortid,id", p))
+            {
+                foreach (DataRow r in tb.Rows)
+                {
+                    int id = Fun.Toint(r["id"].ToString());
+                    bool refer = r["isrefer"] != DBNull.Value && Convert.ToBoolean(r["isrefer"]);
+                    string href = refer ? r["referurl"].ToString() : Fun.Webdirectory + "content/" + r["classen"] + "/c" + id + ".do";
+                    s.Append("<li" + (id == classid ? " class=\"current\"" : "") + "><a href=\"" + href + "\">" + r["classname"] + "</a></li>");
+                }
+            }
+            return s.ToString();
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using FeiShareLibrary;
+using Mvcmode;
+
+namespace Mvcbll
+{
+    /// <summary>Pages (editions) of an issue, e_eachedition.</summary>
+    public static class E_eacheditionbll
+    {
+        const string fields = "id,qiid,pageid,numberid,pagetitle,pagepic,pagepdf,zoompic,ismany,pagemap,prelink,nextlink";
+
+        static E_eachedition Read(DataRow r, DateTime issuedate)
+        {
+            E_eachedition e = new E_eachedition();
+            e.Id = Fun.Toint(r["id"].ToString());
+            e.Qiid = Fun.Toint(r["qiid"].ToString());
+            e.Pageid = Fun.Toint(r["pageid"].ToString());
+            e.Numberid = Fun.Toint(r["numberid"].ToString());
+            e.Pagetitle = r["pagetitle"].ToString();
+            e.Pagepic = r["pagepic"].ToString();
+            e.Pagepdf = r["pagepdf"].ToString();
+            e.Zoompic = r["zoompic"].ToString();
+            e.Ismany = Fun.Toint(r["ismany"].ToString());
+            e.Pagemap = r["pagemap"].ToString();
+            e.Prelink = r["prelink"].ToString();
+            e.Nextlink = r["nextlink"].ToString();
+            e.Pagename = e.Numberid.ToString("00");
+            e.Pagelink = Fun.Webdirectory + Href(issuedate, e.Id, e.Pagename);
+            return e;
+        }
+
+        /// <summary>A page's address below the web directory.</summary>
+        static string Href(DateTime issuedate, int id, string pagename)
+        {
+            return "content/" + issuedate.ToString("yyyy-MM") + "/" + issuedate.ToString("dd") + "/edition" + id + "_" + pagename + ".html";
+        }
+
+        static List<E_eachedition> List(int qiid, DateTime issuedate)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            List<E_eachedition> list = new List<E_eachedition>();
+            using (DataTable tb = DB.ExecuteReader("select " + fields + " from e_eachedition where qiid=@qiid order by numberid,id", p))
+                foreach (DataRow r in tb.Rows)
+                    list.Add(Read(r, issuedate));
+            return list;
+        }
+
+        /// <summary>The latest shown issue and its first page; both stay empty (Id 0) when there is none.</summary>
+        public static void Lastedition(ref E_eachqi eachqi, ref E_eachedition edition)
+        {
+            E_eachqi q = E_eachqibll.Lastqi(0);
+            if (q.Id == 0) return;
+            eachqi = q;
+            List<E_eachedition> list = List(q.Id, q.Issuedate);
+            if (list.Count > 0) edition = list[0];
+        }
+
+        public static void Lastedition_Global(ref E_eachqi eachqi, ref E_eachedition edition)
+        {
+            Lastedition(ref eachqi, ref edition);
+        }
+
+        /// <summary>All pages of an issue in page order.</summary>
+        public static List<E_eachedition> Editionlist(int qiid, string issuedate)
+        {
+            return List(qiid, Fun.Totime(issuedate));
+        }
+
+        /// <summary>The first page of each of the issues whose ids are given, comma separated.</summary>
+        public static void Threeedition(string qiids, ref List<E_eachedition> editions)
+        {
+            foreach (string s in qiids.Split(','))
+            {
+                int qiid = Fun.Toint(s);
+                if (qiid == 0) continue;
+                SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+                p[0].Value = qiid;
+                using (DataTable tb = DB.ExecuteReader("select issuedate from e_eachqi where id=@qiid", p))
+                {
+                    if (tb.Rows.Count == 0) continue;
+                    List<E_eachedition> list = List(qiid, Fun.Totime(tb.Rows[0][0].ToString()));
+                    if (list.Count > 0) editions.Add(list[0]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Links (below the web directory) to the pages before and after the given one in its
+        /// issue; "no" where there is none.
+        /// </summary>
+        public static void EditionNext(int qiid, int editionid, string issuedate, ref string prelink, ref string nextlink)
+        {
+            List<E_eachedition> list = List(qiid, Fun.Totime(issuedate));
+            int i = list.FindIndex(e => e.Id == editionid);
+            prelink = i > 0 ? Href(Fun.Totime(issuedate), list[i - 1].Id, list[i - 1].Pagename) : "no";
+            nextlink = i >= 0 && i < list.Count - 1 ? Href(Fun.Totime(issuedate), list[i + 1].Id, list[i + 1].Pagename) : "no";
+        }
+
+        /// <summary>The page's hot-spot map; pic receives the address of the page picture.</summary>
+        public static string Pagemap(E_eachedition edition, int editionid, ref string pic)
+        {
+            string p = edition.Pagepic ?? "";
+            pic = p.ToLower().StartsWith("http") ? p : Fun.Webdirectory + p;
+            return edition.Pagemap ?? "";
+        }
+    }
+}

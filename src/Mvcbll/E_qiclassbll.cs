@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using FeiShareLibrary;
+using Mvcmode;
+
+namespace Mvcbll
+{
+    /// <summary>The contents sections of an issue (e_qiclass).</summary>
+    public class E_qiclassbll
+    {
+        /// <summary>The sections of an issue under parentid, no deeper than depth, in their order.</summary>
+        public List<E_qiclass> e_qiclass_list(int qiid, int parentid, int type, int depth)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@pid", SqlDbType.Int), new SqlParameter("@depth", SqlDbType.Int) };
+            p[0].Value = qiid;
+            p[1].Value = parentid;
+            p[2].Value = depth;
+            List<E_qiclass> list = new List<E_qiclass>();
+            using (DataTable tb = DB.ExecuteReader("select id,qiid,classname,classen,parentid,referurl from e_qiclass where qiid=@qiid and parentid=@pid and depth<=@depth order by sortid,id", p))
+            {
+                foreach (DataRow r in tb.Rows)
+                {
+                    E_qiclass c = new E_qiclass();
+                    c.Id = Fun.Toint(r["id"].ToString());
+                    c.Qiid = Fun.Toint(r["qiid"].ToString());
+                    c.Classname = r["classname"].ToString();
+                    c.Classen = r["classen"].ToString();
+                    c.Parentid = Fun.Toint(r["parentid"].ToString());
+                    c.Referurl = r["referurl"].ToString();
+                    list.Add(c);
+                }
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace Tests
+{
+    /// <summary>
+    /// One running copy of the site, started with ops/start.sh on its own loopback ports and run
+    /// folder, and stopped with ops/stop.sh.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly int Port;
+        readonly string run;
+        readonly string[] env;
+
+        static string FindRoot()
+        {
+            string d = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(d, "ops", "start.sh"))) d = Path.GetDirectoryName(d.TrimEnd('/'));
+            return d;
+        }
+
+        public Site(string name, int port, params string[] environment)
+        {
+            Port = port;
+            run = Path.Combine(Root, "run-test", name);
+            if (Directory.Exists(run)) Directory.Delete(run, true);
+            Directory.CreateDirectory(run);
+            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000) };
+            env = Concat(env, environment);
+            string output = Shell("ops/start.sh");
+            if (!output.Contains("site started")) throw new Exception("site did not start: " + output);
+        }
+
+        static string[] Concat(string[] a, string[] b)
+        {
+            string[] r = new string[a.Length + b.Length];
+            a.CopyTo(r, 0);
+            b.CopyTo(r, a.Length);
+            return r;
+        }
+
+        string Shell(string script)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("bash", Path.Combine(Root, script));
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.RedirectStandardError = true;
+            foreach (string e in env)
+            {
+                int i = e.IndexOf('=');
+                psi.EnvironmentVariables[e.Substring(0, i)] = e.Substring(i + 1);
+            }
+            using (Process p = Process.Start(psi))
+            {
+                string err = p.StandardError.ReadToEndAsync().Result;
+                string o = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return o + err;
+            }
+        }
+
+        /// <summary>GETs a path of the site; the status code comes back through status.</summary>
+        public string Get(string path, out int status)
+        {
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + Port + path);
+            req.AllowAutoRedirect = false;
+            try
+            {
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+                    return Read(resp, out status);
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                using (HttpWebResponse resp = (HttpWebResponse)ex.Response)
+                    return Read(resp, out status);
+            }
+        }
+
+        static string Read(HttpWebResponse resp, out int status)
+        {
+            status = (int)resp.StatusCode;
+            using (StreamReader r = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
+                return r.ReadToEnd();
+        }
+
+        public void Dispose()
+        {
+            Shell("ops/stop.sh");
+        }
+    }
+}
