@@ -28,7 +28,8 @@ namespace Tests
         {
             Port = port;
             run = Path.Combine(Root, "run-test", name);
-            if (Directory.Exists(run)) Directory.Delete(run, true);
+            foreach (string d in new[] { run, run + "-data" })
+                if (Directory.Exists(d)) Directory.Delete(d, true);
             Directory.CreateDirectory(run);
             env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000) };
             env = Concat(env, environment);
@@ -86,6 +87,28 @@ namespace Tests
             status = (int)resp.StatusCode;
             using (StreamReader r = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
                 return r.ReadToEnd();
+        }
+
+        const string database = "server=127.0.0.1,1433;database=obvavo;uid=sa;pwd=obvavo;";
+
+        /// <summary>Runs a statement on the site's database.</summary>
+        public static int Sql(string sql)
+        {
+            using (System.Data.SqlClient.SqlConnection c = new System.Data.SqlClient.SqlConnection(database))
+            {
+                c.Open();
+                return new System.Data.SqlClient.SqlCommand(sql, c).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The first value a query gives, as an int.</summary>
+        public static int Scalar(string sql)
+        {
+            using (System.Data.SqlClient.SqlConnection c = new System.Data.SqlClient.SqlConnection(database))
+            {
+                c.Open();
+                return Convert.ToInt32(new System.Data.SqlClient.SqlCommand(sql, c).ExecuteScalar());
+            }
         }
 
         public void Dispose()

@@ -6,7 +6,7 @@ namespace Tests
     /// <summary>The site without a reachable database: it starts through its own fallbacks.</summary>
     public class NoDatabaseSite : IDisposable
     {
-        public readonly Site Site = new Site("nodb", 18090);
+        public readonly Site Site = new Site("nodb", 18090, "NO_DATABASE=1");
 
         public void Dispose() { Site.Dispose(); }
     }

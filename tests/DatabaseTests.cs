@@ -1,0 +1,23 @@
+using System;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The site on its database (the SQL Server stand-in) before anything is published.</summary>
+    [Collection("site")]
+    public class DatabaseTests
+    {
+        readonly Site site;
+
+        public DatabaseTests(SiteFixture f) { site = f.Site; }
+
+        [Fact]
+        public void HomeWithoutIssueSendsToManagement()
+        {
+            int status;
+            string page = site.Get("/", out status);
+            Assert.Contains("数据库没有报刊记录", page);
+            Assert.Contains("/admin/", page);
+        }
+    }
+}
