@@ -44,6 +44,19 @@ namespace FeiShareLibrary
             }
         }
 
+        public static DataSet ExecuteDataset(string sql, object parms)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = Command(conn, sql, parms as SqlParameter[]))
+            using (SqlDataAdapter da = new SqlDataAdapter(cmd))
+            {
+                DataSet ds = new DataSet();
+                da.Fill(ds);
+                cmd.Parameters.Clear();
+                return ds;
+            }
+        }
+
         /// <summary>An open reader; closing it closes its connection.</summary>
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms)
         {

@@ -121,6 +121,48 @@ namespace FeiShareLibrary
             return int.TryParse((s ?? "").Trim(), out i) ? i : 0;
         }
 
+        /// <summary>The page encoding.</summary>
+        public static string Webcode { get { return "utf-8"; } }
+
+        /// <summary>The visitor's own address as the server sees it.</summary>
+        public static string GetIP()
+        {
+            return HttpContext.Current.Request.UserHostAddress ?? "";
+        }
+
+        /// <summary>The MD5 hash of the UTF-8 text as 32 lower-case hex digits.</summary>
+        public static string Md5(string s)
+        {
+            using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] b = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(s ?? ""));
+                return BitConverter.ToString(b).Replace("-", "").ToLower();
+            }
+        }
+
+        /// <summary>A name or password as typed: trimmed, with quotes, angle brackets and semicolons removed.</summary>
+        public static string userrep(string s)
+        {
+            if (s == null) return "";
+            foreach (string c in new[] { "'", "\"", "<", ">", ";", "--" })
+                s = s.Replace(c, "");
+            return s.Trim();
+        }
+
+        /// <summary>Free text as typed: trimmed, with markup characters made harmless.</summary>
+        public static string haorep(string s)
+        {
+            if (s == null) return "";
+            return s.Trim().Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&#39;");
+        }
+
+        /// <summary>The first len characters, with "..." when the text is longer.</summary>
+        public static string leftmore(string s, int len)
+        {
+            s = s ?? "";
+            return s.Length > len ? s.Substring(0, len) + "..." : s;
+        }
+
         public static DateTime Totime(string s)
         {
             DateTime d;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using Mvcmode;
 using System.Text;
 using FeiShareLibrary;
 
@@ -29,6 +31,19 @@ namespace Mvcbll
                 }
             }
             return s.ToString();
+        }
+    
+        /// <summary>All categories in tree order.</summary>
+        public static List<E_class> Classlist()
+        {
+            List<E_class> list = new List<E_class>();
+            using (DataTable tb = DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath from e_class order by parentpath,sortid,id", null))
+            {
+                foreach (DataRow r in tb.Rows)
+                    list.Add(new E_class { Id = Fun.Toint(r["id"].ToString()), Classname = r["classname"].ToString(), Classen = r["classen"].ToString(),
+                        Parentid = Fun.Toint(r["parentid"].ToString()), Depth = Fun.Toint(r["depth"].ToString()), Parentpath = r["parentpath"].ToString() });
+            }
+            return list;
         }
     }
 }

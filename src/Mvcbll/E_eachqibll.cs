@@ -96,5 +96,19 @@ namespace Mvcbll
             }
             return ids.ToString();
         }
+    
+        /// <summary>The date of the newest shown issue, or "" when there is none.</summary>
+        public static string Maxissuedate()
+        {
+            E_eachqi q = Lastqi(0);
+            return q.Id > 0 ? q.Issuedate.ToString() : "";
+        }
+
+        /// <summary>The date of the oldest shown issue, or "" when there is none.</summary>
+        public static string Minissuedate()
+        {
+            List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
+            return list.Count > 0 ? list[0].Issuedate.ToString() : "";
+        }
     }
 }

@@ -1,0 +1,21 @@
+using System;
+using System.Web;
+using FeiShareLibrary;
+
+namespace Mvcbll
+{
+    /// <summary>Sign-in checks.</summary>
+    public class Checklogin
+    {
+        /// <summary>Sends a request without a signed-in manager to the management login page.</summary>
+        public void Admincheck()
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx.Session["Id"] == null || ctx.Session["Adminuser"] == null)
+            {
+                ctx.Response.Redirect(Fun.Webdirectory + Fun.ManageDirectory + "/login/Default.aspx", false);
+                ctx.Response.End();
+            }
+        }
+    }
+}

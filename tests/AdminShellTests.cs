@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The management area's shell: login, menu, own password, menu entries, log.</summary>
+    [Collection("site")]
+    public class AdminShellTests
+    {
+        readonly Site site;
+
+        public AdminShellTests(SiteFixture f) { site = f.Site; }
+
+        [Fact]
+        public void AdminRequiresLoginAndRefusesWrongCaptchaAndEmptyPassword()
+        {
+            Browser b = new Browser(site);
+            string page = b.Get("/admin/Adminmanage.aspx");
+            Assert.Contains("/admin/login/Default.aspx", b.Url);
+            b.GetBytes("/admin/login/CheckCode.aspx");
+            page = b.Submit("/admin/login/Default.aspx", page, "Login", new Dictionary<string, string> {
+                { "adminuser_txt", "admin" }, { "adminpass_txt", Admin.Hash("123456") }, { "checkcode_txt", "ZZZZZ" } });
+            Assert.Contains("验证码错误！", page);
+            string code = Captcha.Read(b.GetBytes("/admin/login/CheckCode.aspx"));
+            page = b.Submit("/admin/login/Default.aspx", page, "Login", new Dictionary<string, string> {
+                { "adminuser_txt", "admin" }, { "adminpass_txt", "" }, { "checkcode_txt", code } });
+            Assert.Contains("用户名和密码不能为空！", page);
+        }
+
+        [Fact]
+        public void LoginShowsMenuAndLogsIt()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            string page = b.Get("/admin/default.aspx");
+            Assert.Contains("管理首页", page);
+            Assert.Contains("Termmanage.aspx", page);
+            page = b.Get("/admin/Logmanage.aspx");
+            Assert.Contains("登录成功", page);
+        }
+    
+        [Fact]
+        public void ChangedPasswordLogsIn()
+        {
+            Site.Sql("insert into mvc_admin (adminuser,adminname,adminpass,jbid) values ('editor','编辑','" + Admin.Hash(Admin.Hash("old-pass")) + "',1)");
+            Browser b = Admin.Login(site, "editor", "old-pass");
+            string page = b.Get("/admin/Adminpass.aspx");
+            Assert.Contains("editor", page);
+            page = b.Submit("/admin/Adminpass.aspx", page, "Add", new Dictionary<string, string> {
+                { "adminpass_txt", Admin.Hash("new-pass") }, { "adminpassI_txt", Admin.Hash("new-pass") } });
+            Assert.Contains("修改成功", page);
+            Admin.Login(site, "editor", "new-pass");
+        }
+
+        [Fact]
+        public void MenuEntryAddedShows()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            string page = b.Get("/admin/Adminmenuadd.aspx");
+            page = b.Submit("/admin/Adminmenuadd.aspx", page, "Add", new Dictionary<string, string> {
+                { "classname_txt", "测试导航" }, { "sortid_txt", "9" } });
+            Assert.Contains("导航添加成功", page);
+            Assert.Contains("测试导航", b.Get("/admin/Adminmenumanage.aspx"));
+        }
+
+        [Fact]
+        public void FreeEditionRefusesManagerAndRoleChanges()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            string page = b.Get("/admin/Adminmanage.aspx");
+            page = b.Submit("/admin/Adminmanage.aspx", page, "Add", new Dictionary<string, string> {
+                { "adminuser_txt", "third" }, { "adminname_txt", "三" }, { "adminpass_txt", Admin.Hash("x") }, { "adminpassI_txt", Admin.Hash("x") } });
+            Assert.Contains("ProductLimit.aspx?from=5", page);
+            Assert.Contains("不支持管理员管理", b.Get("/admin/ProductLimit.aspx?from=5"));
+            page = b.Get("/admin/Adminjbmanage.aspx");
+            page = b.Submit("/admin/Adminjbmanage.aspx", page, "Add", new Dictionary<string, string> { { "jbname_txt", "编辑" } });
+            Assert.Contains("ProductLimit.aspx?from=4", page);
+            Assert.Equal(0, Site.Scalar("select count(*) from mvc_admin where adminuser='third'"));
+        }
+    }
+}
