@@ -77,5 +77,29 @@ namespace Tests
             Assert.Contains("ProductLimit.aspx?from=4", page);
             Assert.Equal(0, Site.Scalar("select count(*) from mvc_admin where adminuser='third'"));
         }
+    
+        [Fact]
+        public void ManagerAccountsBehindTheEditionCheck()
+        {
+            Mvcbll.Mvc_admin accounts = new Mvcbll.Mvc_admin();
+            accounts.Insert("fourth", "四", Admin.Hash(Admin.Hash("four")), 1);
+            int id = Site.Scalar("select id from mvc_admin where adminuser='fourth'");
+            accounts.Update_nopass("fourth", "肆", 2, id);
+            Assert.Equal(2, Site.Scalar("select jbid from mvc_admin where id=" + id));
+            accounts.Update("fourth", "肆", Admin.Hash(Admin.Hash("five")), 1, id);
+            Admin.Login(site, "fourth", "five");
+        }
+
+        [Fact]
+        public void RoleWithoutTheRightIsRefused()
+        {
+            Site.Sql("insert into mvc_adminjb (jbname,adminsee,menus) values ('reader',0,'')");
+            Site.Sql("insert into mvc_admin (adminuser,adminname,adminpass,jbid) values ('guest','客','" + Admin.Hash(Admin.Hash("guest")) + "',(select max(id) from mvc_adminjb))");
+            Browser b = Admin.Login(site, "guest", "guest");
+            string page = b.Get("/admin/Adminmanage.aspx");
+            Assert.Contains("/admin/Noright.aspx", b.Url);
+            Assert.Contains("您没有此项操作的权限", page);
+            Assert.DoesNotContain("Termmanage.aspx", page);
+        }
     }
 }
