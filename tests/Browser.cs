@@ -47,6 +47,12 @@ namespace Tests
         /// </summary>
         public string Submit(string path, string page, string button, IDictionary<string, string> values)
         {
+            return Submit(path, page, button, values, null);
+        }
+
+        /// <summary>As Submit, with files for the file inputs named (by ID) in files: name and bytes.</summary>
+        public string Submit(string path, string page, string button, IDictionary<string, string> values, IDictionary<string, Tuple<string, byte[]>> files)
+        {
             Dictionary<string, string> form = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(page, "<input[^>]*>"))
             {
@@ -69,7 +75,21 @@ namespace Tests
                 if (v.Value == null) form.Remove(key); else form[key] = v.Value;
             }
             if (button != null) form[Find(Names(page), button) ?? button] = "submit";
-            return Post(path, form);
+            if (files == null) return Post(path, form);
+            string boundary = "----form" + Guid.NewGuid().ToString("N");
+            MemoryStream body = new MemoryStream();
+            Action<string> write = t => { byte[] b = Encoding.UTF8.GetBytes(t); body.Write(b, 0, b.Length); };
+            foreach (KeyValuePair<string, string> f in form)
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            foreach (KeyValuePair<string, Tuple<string, byte[]>> f in files)
+            {
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + (Find(Names(page), f.Key) ?? f.Key) + "\"; filename=\"" + f.Value.Item1
+                    + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                body.Write(f.Value.Item2, 0, f.Value.Item2.Length);
+                write("\r\n");
+            }
+            write("--" + boundary + "--\r\n");
+            return Encoding.UTF8.GetString(Send(path, body.ToArray(), "multipart/form-data; boundary=" + boundary));
         }
 
         static IEnumerable<string> Names(string page)

@@ -57,6 +57,85 @@ namespace FeiShareLibrary
             }
         }
 
+        public static SqlDataReader DataReader(string sql)
+        {
+            return DataReader(sql, null);
+        }
+
+        /// <summary>An open reader for a long statement, with its timeout in seconds.</summary>
+        public static SqlDataReader DataReader(string sql, SqlParameter[] parms, int timeout)
+        {
+            SqlConnection conn = new SqlConnection(ConnectionString);
+            try
+            {
+                SqlCommand cmd = Command(conn, sql, parms);
+                cmd.CommandTimeout = timeout;
+                conn.Open();
+                SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                cmd.Parameters.Clear();
+                return dr;
+            }
+            catch
+            {
+                conn.Close();
+                throw;
+            }
+        }
+
+        public static DataTable ExecuteReader(string sql)
+        {
+            return ExecuteReader(sql, null);
+        }
+
+        public static int ExecuteNonQuery(string sql)
+        {
+            return ExecuteNonQuery(sql, null);
+        }
+
+        public static int ExecuteNonQuery(string sql, SqlParameter[] parms, int timeout)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = Command(conn, sql, parms))
+            {
+                cmd.CommandTimeout = timeout;
+                conn.Open();
+                int n = cmd.ExecuteNonQuery();
+                cmd.Parameters.Clear();
+                return n;
+            }
+        }
+
+        public static int ExecuteScalar(string sql)
+        {
+            return ExecuteScalar(sql, null);
+        }
+
+        /// <summary>
+        /// One page of rows: fields of table (a table or a join) matching where, numbered in the
+        /// order of orderfield, descending when sort is 1; page counts from 1.
+        /// </summary>
+        public static SqlDataReader mfpagedr(string table, string fields, string key, int pagesize, int page, int sort, string where, string orderfield)
+        {
+            return Page(table, fields, string.IsNullOrEmpty(orderfield) ? key : orderfield, pagesize, page, sort, where);
+        }
+
+        public static SqlDataReader bigpagedr(string table, string fields, string orderfield, int pagesize, int page, int sort, string where)
+        {
+            return Page(table, fields, orderfield, pagesize, page, sort, where);
+        }
+
+        static SqlDataReader Page(string table, string fields, string orderfield, int pagesize, int page, int sort, string where)
+        {
+            if (page < 1) page = 1;
+            if (string.IsNullOrEmpty(where) || where.Trim() == "") where = "1=1";
+            string sql = "select * from (select " + fields + ",row_number() over (order by " + orderfield + (sort == 1 ? " desc" : " asc")
+                + ") as rownum from " + table + " where " + where + ") pagetable where rownum between @first and @last order by rownum";
+            SqlParameter[] p = { new SqlParameter("@first", SqlDbType.Int), new SqlParameter("@last", SqlDbType.Int) };
+            p[0].Value = (page - 1) * pagesize + 1;
+            p[1].Value = page * pagesize;
+            return DataReader(sql, p);
+        }
+
         /// <summary>An open reader; closing it closes its connection.</summary>
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms)
         {

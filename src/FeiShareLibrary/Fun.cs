@@ -2,7 +2,10 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Web;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Caching;
+using System.Web.UI;
 
 namespace FeiShareLibrary
 {
@@ -161,6 +164,151 @@ namespace FeiShareLibrary
         {
             s = s ?? "";
             return s.Length > len ? s.Substring(0, len) + "..." : s;
+        }
+
+        /// <summary>The cookie domain for sign-in cookies shared with sister sites; empty for this host only.</summary>
+        public static string Domain { get { return Setting("Domain", ""); } }
+
+        /// <summary>"1" for an English-language site.</summary>
+        public static string Isen { get { return Setting("Isen", "0"); } }
+
+        /// <summary>1 when the request comes from a phone's browser.</summary>
+        public static int Ismobile
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                string ua = ctx == null ? null : ctx.Request.UserAgent;
+                return ua != null && Regex.IsMatch(ua, "Mobile|Android|iPhone|iPad|MicroMessenger", RegexOptions.IgnoreCase) ? 1 : 0;
+            }
+        }
+
+        /// <summary>The id of the latest issue, as the application keeps it in the cache ("lastqiid").</summary>
+        public static int Lastqiid
+        {
+            get { object o = HttpRuntime.Cache["lastqiid"]; return o == null ? 0 : Toint(o.ToString()); }
+        }
+
+        /// <summary>The voice espeak-ng reads articles with.</summary>
+        public static string SelectVoice { get { return Setting("SelectVoice", "zh"); } }
+
+        public static void SetCache_Minute(string name, string value)
+        {
+            HttpRuntime.Cache.Insert(name, value, null, DateTime.Now.AddMinutes(1), Cache.NoSlidingExpiration);
+        }
+
+        public static void SetCache_Second(string name, string value, int seconds)
+        {
+            HttpRuntime.Cache.Insert(name, value, null, DateTime.Now.AddSeconds(seconds), Cache.NoSlidingExpiration);
+        }
+
+        public static string Urldecode(string s)
+        {
+            return HttpUtility.UrlDecode(s ?? "");
+        }
+
+        /// <summary>Text typed by a visitor: trimmed, with markup characters made harmless.</summary>
+        public static string rep(string s)
+        {
+            return haorep(s);
+        }
+
+        public static string left(string s, int len)
+        {
+            s = s ?? "";
+            return len >= s.Length ? s : s.Substring(0, Math.Max(0, len));
+        }
+
+        public static string right(string s, int len)
+        {
+            s = s ?? "";
+            return len >= s.Length ? s : s.Substring(s.Length - Math.Max(0, len));
+        }
+
+        /// <summary>Markup removed, leaving the text.</summary>
+        public static string ClearHTML(string s)
+        {
+            if (s == null) return "";
+            s = Regex.Replace(s, "<(script|style)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            return Regex.Replace(s, "<[^>]*>", "").Replace("&nbsp;", " ").Trim();
+        }
+
+        /// <summary>Text for phones: markup removed, paragraphs kept as line breaks.</summary>
+        public static string ClearHTML_ForMobile(string s)
+        {
+            if (s == null) return "";
+            s = Regex.Replace(s, "<(br|/p)[^>]*>", "\n", RegexOptions.IgnoreCase);
+            return ClearHTML(s);
+        }
+
+        /// <summary>Edited article text: scripts, frames and event attributes removed, the rest kept.</summary>
+        public static string ClearHTMLEdit(string s)
+        {
+            if (s == null) return "";
+            s = Regex.Replace(s, "<(script|iframe|object)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            return Regex.Replace(s, "\\son\\w+\\s*=\\s*(\"[^\"]*\"|'[^']*'|[^\\s>]+)", "", RegexOptions.IgnoreCase);
+        }
+
+        /// <summary>Markup and line breaks removed.</summary>
+        public static string Htmlno(string s)
+        {
+            return ClearHTML(s).Replace("\r", "").Replace("\n", "");
+        }
+
+        /// <summary>Text for XML and attributes: the five special characters escaped.</summary>
+        public static string W3c(string s)
+        {
+            return System.Security.SecurityElement.Escape(s ?? "");
+        }
+
+        /// <summary>Text for a JSON string: quotes, backslashes and control characters escaped.</summary>
+        public static string String2Json(string s)
+        {
+            return HttpUtility.JavaScriptStringEncode(s ?? "");
+        }
+
+        /// <summary>Writes a script and ends the response.</summary>
+        public static void Outscript(string js)
+        {
+            HttpResponse r = HttpContext.Current.Response;
+            r.Write("<script type=\"text/javascript\">" + js + "</script>");
+            r.End();
+        }
+
+        /// <summary>Writes a script for an MVC action, which then returns an empty result.</summary>
+        public static void Outscriptmvc(string js)
+        {
+            HttpContext.Current.Response.Write("<script type=\"text/javascript\">" + js + "</script>");
+        }
+
+        /// <summary>Registers a start-up script on a page under a key.</summary>
+        public static void script(string js, Page page, string key)
+        {
+            page.ClientScript.RegisterStartupScript(page.GetType(), key, js, true);
+        }
+
+        /// <summary>Shows a message box when the page loads.</summary>
+        public static void Alert(string msg, Page page)
+        {
+            script("alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');", page, "alert");
+        }
+
+        /// <summary>The key that Encrypt and DESEncrypt.Decrypt share, from the settings.</summary>
+        public static string Encrypt_Pass()
+        {
+            return Setting("EncryptKey", "Obvavo01");
+        }
+
+        /// <summary>DES encryption (key and IV: the first 8 bytes of the key) as base64.</summary>
+        public static string Encrypt(string s, string key)
+        {
+            byte[] k = Encoding.UTF8.GetBytes((key + "00000000").Substring(0, 8));
+            using (System.Security.Cryptography.DES des = System.Security.Cryptography.DES.Create())
+            using (System.Security.Cryptography.ICryptoTransform t = des.CreateEncryptor(k, k))
+            {
+                byte[] b = Encoding.UTF8.GetBytes(s ?? "");
+                return Convert.ToBase64String(t.TransformFinalBlock(b, 0, b.Length));
+            }
         }
 
         public static DateTime Totime(string s)
