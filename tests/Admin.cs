@@ -18,17 +18,20 @@ namespace Tests
         public static Browser Login(Site site, string user, string password)
         {
             Browser b = new Browser(site);
-            for (int i = 0; i < 5; i++)
+            Assert.DoesNotContain("用户名或密码错误", Post(b, user, password == "" ? "" : Hash(password)));
+            return b;
+        }
+
+        /// <summary>Posts the login form with the captcha read off its image, again while it is misread.</summary>
+        public static string Post(Browser b, string user, string postedpass)
+        {
+            for (int i = 0; i < 8; i++)
             {
                 string page = b.Get("/admin/login/Default.aspx");
                 string code = Captcha.Read(b.GetBytes("/admin/login/CheckCode.aspx"));
                 page = b.Submit("/admin/login/Default.aspx", page, "Login", new Dictionary<string, string> {
-                    { "adminuser_txt", user }, { "adminpass_txt", Hash(password) }, { "checkcode_txt", code } });
-                if (!page.Contains("验证码错误")) 
-                {
-                    Assert.DoesNotContain("用户名或密码错误", page);
-                    return b;
-                }
+                    { "adminuser_txt", user }, { "adminpass_txt", postedpass }, { "checkcode_txt", code } });
+                if (!page.Contains("验证码错误")) return page;
             }
             throw new Exception("the captcha was not read");
         }

@@ -22,10 +22,7 @@ namespace Tests
             page = b.Submit("/admin/login/Default.aspx", page, "Login", new Dictionary<string, string> {
                 { "adminuser_txt", "admin" }, { "adminpass_txt", Admin.Hash("123456") }, { "checkcode_txt", "ZZZZZ" } });
             Assert.Contains("验证码错误！", page);
-            string code = Captcha.Read(b.GetBytes("/admin/login/CheckCode.aspx"));
-            page = b.Submit("/admin/login/Default.aspx", page, "Login", new Dictionary<string, string> {
-                { "adminuser_txt", "admin" }, { "adminpass_txt", "" }, { "checkcode_txt", code } });
-            Assert.Contains("用户名和密码不能为空！", page);
+            Assert.Contains("用户名和密码不能为空！", Admin.Post(b, "admin", ""));
         }
 
         [Fact]
