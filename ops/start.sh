@@ -2,7 +2,8 @@
 # Builds the site and starts it on http://127.0.0.1:$PORT/ (default 8080): the SQL Server
 # stand-in on 127.0.0.1:1433 (its database made from src/App_Data/schema.sql when missing), then
 # fastcgi-mono-server4 behind nginx. Settings by environment: PORT, FCGI_PORT (9000), RUN_DIR
-# (run/: pids and logs), DATA_DIR (data/: the databases), NO_DATABASE=1 (no stand-in).
+# (run/: pids and logs), DATA_DIR (data/: the databases), SQL_PORT (1433, as src/web.config
+# names it), NO_DATABASE=1 (no stand-in).
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 PORT=${PORT:-8080}
@@ -15,7 +16,7 @@ dotnet build "$ROOT/src/Obvavo.csproj" -nologo -v q >"$RUN/build.log" 2>&1 || { 
 if [ "${NO_DATABASE:-}" != 1 ]; then
     DATA=$(mkdir -p "${DATA_DIR:-$ROOT/data}" && cd "${DATA_DIR:-$ROOT/data}" && pwd)
     dotnet build "$ROOT/stubs/SqlServer" -c Release -nologo -v q >>"$RUN/build.log" 2>&1 || { cat "$RUN/build.log"; exit 1; }
-    setsid dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" --port 1433 --data "$DATA" \
+    setsid dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" --port "${SQL_PORT:-1433}" --data "$DATA" \
         --init obvavo="$ROOT/src/App_Data/schema.sql" >"$RUN/sqlserver.log" 2>&1 </dev/null &
     echo $! >"$RUN/sqlserver.pid"
     for i in $(seq 1 60); do grep -q '^ready' "$RUN/sqlserver.log" 2>/dev/null && break; sleep 0.5; done
