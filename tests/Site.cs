@@ -31,7 +31,7 @@ namespace Tests
             foreach (string d in new[] { run, run + "-data" })
                 if (Directory.Exists(d)) Directory.Delete(d, true);
             Directory.CreateDirectory(run);
-            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000) };
+            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000), "SQL_PORT=" + SqlPort };
             env = Concat(env, environment);
             string output = Shell("ops/start.sh");
             if (!output.Contains("site started")) throw new Exception("site did not start: " + output);
@@ -89,6 +89,8 @@ namespace Tests
                 return r.ReadToEnd();
         }
 
+        /// <summary>The stand-in's port, as src/web.config names it.</summary>
+        public const int SqlPort = 1433;
         const string database = "server=127.0.0.1,1433;database=obvavo;uid=sa;pwd=obvavo;";
 
         /// <summary>Runs a statement on the site's database.</summary>
