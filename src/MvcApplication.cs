@@ -1279,7 +1279,23 @@ new
             }
         }
 
-
-
+        /// <summary>
+        /// The output-cache keys the actions name: "skincache" varies by the reader's skin,
+        /// "usercache" by the skin and the signed-in reader (cookie user_en), so no reader is
+        /// given a page cached for another skin or another reader.
+        /// </summary>
+        public override string GetVaryByCustomString(HttpContext context, string custom)
+        {
+            string skin = ViewEngineExtension.GetSelectSkinName(new HttpContextWrapper(context));
+            switch (custom)
+            {
+                case "skincache":
+                    return "skin=" + skin;
+                case "usercache":
+                    HttpCookie user = context.Request.Cookies["user_en"];
+                    return "skin=" + skin + ";user=" + (user == null ? "" : user.Value);
+            }
+            return base.GetVaryByCustomString(context, custom);
+        }
     }
 }

@@ -27,6 +27,8 @@ namespace Tests
         public Site(string name, int port, params string[] environment)
         {
             Port = port;
+            // Pooled connections to an earlier copy's stand-in are dead once it has stopped.
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
             run = Path.Combine(Root, "run-test", name);
             foreach (string d in new[] { run, run + "-data" })
                 if (Directory.Exists(d)) Directory.Delete(d, true);

@@ -109,7 +109,7 @@ namespace Obvavo.Controllers {
             ViewData["today"] = d.nowstr(0);
             ViewData["issuedate_cn"] = Datetimeshow.Dateshow(Fun.Totime(issuedate), 2);
             string c1 = "";
-            c1 = Mvc_corpbll.Con_About(0);
+            c1 = Mvc_corp.Con_About(0);
             ViewData["footmenu"] = c1;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             c1 = null;

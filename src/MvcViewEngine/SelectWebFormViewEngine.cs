@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Web.Hosting;
 using System.Web.Mvc;
 
 namespace MvcViewEngine
@@ -25,6 +27,45 @@ namespace MvcViewEngine
             PartialViewLocationFormats = ViewLocationFormats;
             // The engines share one type, so a shared location cache would mix their templates.
             ViewLocationCache = DefaultViewLocationCache.Null;
+        }
+
+        // The controller and action names come from the URL as typed, but Mono compiles a view
+        // only under its files' own spelling, so each path is given that spelling first.
+        protected override bool FileExists(ControllerContext controllerContext, string virtualPath)
+        {
+            return base.FileExists(controllerContext, Spelled(virtualPath));
+        }
+
+        protected override IView CreateView(ControllerContext controllerContext, string viewPath, string masterPath)
+        {
+            return base.CreateView(controllerContext, Spelled(viewPath), string.IsNullOrEmpty(masterPath) ? masterPath : Spelled(masterPath));
+        }
+
+        protected override IView CreatePartialView(ControllerContext controllerContext, string partialPath)
+        {
+            return base.CreatePartialView(controllerContext, Spelled(partialPath));
+        }
+
+        /// <summary>An app-relative path ("~/...") spelled as its folders and file are on disk, when they exist.</summary>
+        static string Spelled(string virtualPath)
+        {
+            string dir = HostingEnvironment.MapPath("~/");
+            string spelled = "~";
+            foreach (string part in virtualPath.Substring(2).Split('/'))
+            {
+                string found = null;
+                if (Directory.Exists(dir))
+                    foreach (string entry in Directory.GetFileSystemEntries(dir))
+                    {
+                        string name = Path.GetFileName(entry);
+                        if (name == part) { found = name; break; }
+                        if (found == null && string.Equals(name, part, StringComparison.OrdinalIgnoreCase)) found = name;
+                    }
+                if (found == null) return virtualPath;
+                spelled += "/" + found;
+                dir = Path.Combine(dir, found);
+            }
+            return spelled;
         }
     }
 }

@@ -45,5 +45,60 @@ namespace Mvcbll
             }
             return list;
         }
+
+        static E_class Read(DataRow r)
+        {
+            return new E_class { Id = Fun.Toint(r["id"].ToString()), Classname = r["classname"].ToString(), Classen = r["classen"].ToString(),
+                Parentid = Fun.Toint(r["parentid"].ToString()), Depth = Fun.Toint(r["depth"].ToString()), Parentpath = r["parentpath"].ToString() };
+        }
+
+        static E_class Get(int id)
+        {
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            using (DataTable tb = DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath from e_class where id=@id", p))
+                return tb.Rows.Count > 0 ? Read(tb.Rows[0]) : null;
+        }
+
+        /// <summary>
+        /// A category (an empty one when there is none): path receives its breadcrumb, from the
+        /// top-level category down to it, and topid the id of that top-level category.
+        /// </summary>
+        public static void Classoutstr(int id, int type, ref string path, ref string topid, ref E_class eclass)
+        {
+            E_class c = Get(id);
+            if (c == null) return;
+            eclass = c;
+            StringBuilder s = new StringBuilder();
+            for (int depth = 0; c != null && depth < 20; depth++)
+            {
+                s.Insert(0, (depth > 0 ? "<span>&gt;</span>" : "") + "<a href=\"" + Linkclass.list(c.Classen, c.Id) + "\">" + c.Classname + "</a>");
+                topid = c.Id.ToString();
+                c = c.Parentid > 0 ? Get(c.Parentid) : null;
+            }
+            path = s.ToString();
+        }
+
+        /// <summary>The categories under parentid as list items linking to their lists, classid marked current.</summary>
+        public string Classlist(int type, int parentid, int classid)
+        {
+            StringBuilder s = new StringBuilder();
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@pid", SqlDbType.Int) };
+            p[0].Value = parentid;
+            using (DataTable tb = DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath from e_class where parentid=@pid order by sortid,id", p))
+                foreach (DataRow r in tb.Rows)
+                {
+                    E_class c = Read(r);
+                    s.Append("<li" + (c.Id == classid ? " class=\"current\"" : "") + "><a href=\"" + Linkclass.list(c.Classen, c.Id) + "\">" + c.Classname + "</a></li>");
+                }
+            return s.ToString();
+        }
+
+        /// <summary>A category's name linking to its list; "" when there is none.</summary>
+        public static string Classlink(int classid)
+        {
+            E_class c = Get(classid);
+            return c == null ? "" : "<a href=\"" + Linkclass.list(c.Classen, c.Id) + "\">" + c.Classname + "</a>";
+        }
     }
 }

@@ -107,5 +107,50 @@ namespace Mvcbll
             pic = p.ToLower().StartsWith("http") ? p : Fun.Webdirectory + p;
             return edition.Pagemap ?? "";
         }
+
+        /// <summary>
+        /// The shown issue of a date and its first page; the issue is null when the date has no
+        /// shown issue or the issue has no page.
+        /// </summary>
+        public static void qi_edition(string yyyy, string mm, string dd, ref E_eachqi eachqi, ref E_eachedition edition)
+        {
+            E_eachqi q = E_eachqibll.getqi(yyyy, mm, dd);
+            List<E_eachedition> list = q.Id == 0 ? new List<E_eachedition>() : List(q.Id, q.Issuedate);
+            eachqi = list.Count > 0 ? q : null;
+            if (list.Count > 0) edition = list[0];
+        }
+
+        /// <summary>
+        /// The shown issue of a date and its page named by pageen ("{page id}_{page name}"); the
+        /// issue is null when either is not found.
+        /// </summary>
+        public static void each_edition(string yyyy, string mm, string dd, string pageen, ref E_eachqi eachqi, ref E_eachedition edition)
+        {
+            E_eachqi q = E_eachqibll.getqi(yyyy, mm, dd);
+            int id = Fun.Toint(pageen.Split('_')[0]);
+            E_eachedition e = q.Id == 0 ? null : List(q.Id, q.Issuedate).Find(x => x.Id == id);
+            eachqi = e != null ? q : null;
+            if (e != null) edition = e;
+        }
+
+        /// <summary>
+        /// The shown issue with the given id and its page editionid, or its first page when the
+        /// article is on none of its pages; the issue is null when it is not found or has no page.
+        /// </summary>
+        public static void view_edition(int qiid, int editionid, ref E_eachqi eachqi, ref E_eachedition edition)
+        {
+            E_eachqi q = E_eachqibll.Idqi(qiid);
+            List<E_eachedition> list = q.Id == 0 ? new List<E_eachedition>() : List(q.Id, q.Issuedate);
+            E_eachedition e = list.Find(x => x.Id == editionid) ?? (list.Count > 0 ? list[0] : null);
+            eachqi = e != null ? q : null;
+            if (e != null) edition = e;
+        }
+
+        /// <summary>All pages of an issue in page order.</summary>
+        public static List<E_eachedition> Geteditions(int qiid)
+        {
+            E_eachqi q = E_eachqibll.Idqi(qiid);
+            return q.Id == 0 ? new List<E_eachedition>() : List(q.Id, q.Issuedate);
+        }
     }
 }

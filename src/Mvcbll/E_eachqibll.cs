@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
+using System.Web;
 using FeiShareLibrary;
 using Mvcmode;
 
@@ -109,6 +110,90 @@ namespace Mvcbll
         {
             List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
             return list.Count > 0 ? list[0].Issuedate.ToString() : "";
+        }
+
+        /// <summary>The shown issue of a date; an empty one (Id 0) when there is none.</summary>
+        public static E_eachqi getqi(string issuedate)
+        {
+            DateTime d;
+            if (!DateTime.TryParse(issuedate ?? "", out d)) return new E_eachqi();
+            return Dateqi(d);
+        }
+
+        /// <summary>The shown issue of a date given as year, month and day; an empty one (Id 0) when there is none.</summary>
+        public static E_eachqi getqi(string yyyy, string mm, string dd)
+        {
+            DateTime d;
+            if (!Date(yyyy, mm, dd, out d)) return new E_eachqi();
+            return Dateqi(d);
+        }
+
+        internal static bool Date(string yyyy, string mm, string dd, out DateTime d)
+        {
+            d = DateTime.MinValue;
+            try { d = new DateTime(Fun.Toint(yyyy), Fun.Toint(mm), Fun.Toint(dd)); }
+            catch (ArgumentOutOfRangeException) { return false; }
+            return true;
+        }
+
+        /// <summary>The shown issue with the given id; an empty one (Id 0) when there is none.</summary>
+        internal static E_eachqi Idqi(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            List<E_eachqi> list = List("select " + fields + " from e_eachqi where isshow=1 and id=@id", p);
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        /// <summary>The days of a month that have a shown issue, comma separated (e.g. "3,5,20").</summary>
+        public static string Getdays(int year, int month)
+        {
+            SqlParameter[] p = { new SqlParameter("@start", SqlDbType.DateTime), new SqlParameter("@end", SqlDbType.DateTime) };
+            DateTime start;
+            try { start = new DateTime(year, month, 1); }
+            catch (ArgumentOutOfRangeException) { return ""; }
+            p[0].Value = start;
+            p[1].Value = start.AddMonths(1);
+            StringBuilder days = new StringBuilder();
+            int last = 0;
+            foreach (E_eachqi q in List("select " + fields + " from e_eachqi where isshow=1 and issuedate>=@start and issuedate<@end order by issuedate", p))
+            {
+                if (q.Issuedate.Day == last) continue;
+                last = q.Issuedate.Day;
+                if (days.Length > 0) days.Append(",");
+                days.Append(last);
+            }
+            return days.ToString();
+        }
+
+        /// <summary>
+        /// One page (query pg, from 1) of the shown issues, newest first, pagesize a page; a year
+        /// above 0 keeps only that year's. The pager links to path?y=year&amp;pg=N.
+        /// </summary>
+        public static void Qipagelist(int type, int pagesize, string path, int year, int random, ref List<E_eachqi> items, ref int total, ref string pagemsg)
+        {
+            DateTime start = new DateTime(1753, 1, 1), end = new DateTime(9999, 1, 1);
+            if (year > 1752 && year < 9999)
+            {
+                start = new DateTime(year, 1, 1);
+                end = start.AddYears(1);
+            }
+            string where = " from e_eachqi where isshow=1 and issuedate>=@start and issuedate<@end";
+            SqlParameter[] p = { new SqlParameter("@start", SqlDbType.DateTime), new SqlParameter("@end", SqlDbType.DateTime) };
+            p[0].Value = start;
+            p[1].Value = end;
+            total = DB.ExecuteScalar("select count(*)" + where, p);
+            int pagecount = Math.Max(1, (total + pagesize - 1) / pagesize);
+            int page = Math.Min(Math.Max(1, Fun.Toint(HttpContext.Current.Request.QueryString["pg"])), pagecount);
+            SqlParameter[] q = { new SqlParameter("@start", SqlDbType.DateTime), new SqlParameter("@end", SqlDbType.DateTime),
+                new SqlParameter("@first", SqlDbType.Int), new SqlParameter("@last", SqlDbType.Int) };
+            q[0].Value = start;
+            q[1].Value = end;
+            q[2].Value = (page - 1) * pagesize + 1;
+            q[3].Value = page * pagesize;
+            items = List("select * from (select " + fields + ",row_number() over (order by issuedate desc,id desc) as rownum" + where
+                + ") t where rownum between @first and @last order by rownum", q);
+            pagemsg = new Mvccom.Showpage().morepages(path, pagecount, total, page, pagesize, year > 0 ? "y=" + year : "");
         }
     }
 }

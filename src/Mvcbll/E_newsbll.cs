@@ -26,6 +26,7 @@ namespace Mvcbll
                     n.Jiantitle = r["jiantitle"].ToString();
                     n.SubTitle = r["subtitle"].ToString();
                     n.Picsmall = r["picsmall"].ToString();
+                    if (tb.Columns.Contains("hits")) n.Hits = Fun.Toint(r["hits"].ToString());
                     DateTime d = Fun.Totime(r["issuedate"].ToString());
                     n.Link = Fun.Webdirectory + "content/" + d.ToString("yyyy-MM") + "/" + d.ToString("dd") + "/" + n.Id + ".html";
                     list.Add(n);
@@ -57,6 +58,107 @@ namespace Mvcbll
             if (type == 6) sql += " and b.picsmall<>''";
             if (classid > 0) sql += " and a.classid=@classid";
             return List(sql + " order by b.sortid,a.id", p);
+        }
+
+        /// <summary>
+        /// A shown article with its text, category and pages; null when there is none. title,
+        /// keyword and description receive its title, keywords and the start of its text.
+        /// </summary>
+        public static E_news GetNews(int id, ref string otherinfo, ref string title, ref string keyword, ref string description)
+        {
+            List<E_news> found = List(select + "where b.isshow=1 and a.id=@id", Param(id));
+            if (found.Count == 0) return null;
+            E_news n = found[0];
+            using (DataTable tb = DB.ExecuteReader("select [content],author,reporter,editer,auditor,keywords,hits,goods,tvurl,edittime,isrefer,referurl,prelink,nextlink,pretitle,nexttitle from mvc_info where id=@id", Param(n.Infoid)))
+            {
+                DataRow r = tb.Rows[0];
+                n.Content = r["content"].ToString();
+                n.Author = r["author"].ToString();
+                n.Reporter = r["reporter"].ToString();
+                n.Editer = r["editer"].ToString();
+                n.Auditor = r["auditor"].ToString();
+                n.Keywords = r["keywords"].ToString();
+                n.Hits = Fun.Toint(r["hits"].ToString());
+                n.Goods = Fun.Toint(r["goods"].ToString());
+                n.Tvurl = r["tvurl"].ToString();
+                n.Edittime = Fun.Totime(r["edittime"].ToString());
+                n.Isrefer = r["isrefer"] != DBNull.Value && Convert.ToBoolean(r["isrefer"]);
+                n.Referurl = r["referurl"].ToString();
+                n.Prelink = r["prelink"].ToString();
+                n.Nextlink = r["nextlink"].ToString();
+                n.Pretitle = r["pretitle"].ToString();
+                n.Nexttitle = r["nexttitle"].ToString();
+                n.Editionids = new E_newsbanbll().Editionids(id);
+                n.Classname = E_classbll.Classlink(n.Classid);
+                title = n.Title;
+                keyword = n.Keywords;
+                description = Fun.left(Fun.ClearHTML(n.Content).Trim(), 120);
+                return n;
+            }
+        }
+
+        static SqlParameter[] Param(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            return p;
+        }
+
+        static void Next(List<E_news> list, int id, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        {
+            int i = list.FindIndex(n => n.Id == id);
+            if (prelink == "" && i > 0) { prelink = list[i - 1].Link; pretitle = list[i - 1].Title; }
+            if (nextlink == "" && i >= 0 && i < list.Count - 1) { nextlink = list[i + 1].Link; nexttitle = list[i + 1].Title; }
+        }
+
+        /// <summary>
+        /// The links and titles of the articles before and after the given one on its page; those
+        /// given empty are filled, and stay empty where there is none.
+        /// </summary>
+        public static void EnewsNext(int editionid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        {
+            Next(Contentlist(editionid, issuedate), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+        }
+
+        /// <summary>As EnewsNext, among all the articles of the issue.</summary>
+        public static void EnewsNext_Qi(int qiid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        {
+            Next(Newslist(0, qiid, 0, 0), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+        }
+
+        /// <summary>
+        /// One page (query pg, from 1) of the shown articles, newest first, 20 a page, of the
+        /// category whose list address is url ("…/c{id}.do", see Linkclass.list) and of the
+        /// categories below it; the pager links to url?pg=N.
+        /// </summary>
+        public static void Newspagelist(string parentpath, int type, string url, int type2, ref List<E_news> list, ref int total, ref string pagemsg)
+        {
+            const int pagesize = 20;
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(url ?? "", @"c(\d+)\.do$");
+            int classid = m.Success ? Fun.Toint(m.Groups[1].Value) : 0;
+            string where = "from e_news a inner join mvc_info b on a.infoid=b.id where b.isshow=1 and (a.classid=@id or a.classid in (select id from e_class where ','+parentpath+',' like @path))";
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int), new SqlParameter("@path", SqlDbType.VarChar, 220) };
+            p[0].Value = classid;
+            p[1].Value = "%," + classid + ",%";
+            total = DB.ExecuteScalar("select count(*) " + where, p);
+            int pagecount = Math.Max(1, (total + pagesize - 1) / pagesize);
+            int page = Math.Min(Math.Max(1, Fun.Toint(System.Web.HttpContext.Current.Request.QueryString["pg"])), pagecount);
+            SqlParameter[] q = { new SqlParameter("@id", SqlDbType.Int), new SqlParameter("@path", SqlDbType.VarChar, 220),
+                new SqlParameter("@first", SqlDbType.Int), new SqlParameter("@last", SqlDbType.Int) };
+            q[0].Value = classid;
+            q[1].Value = "%," + classid + ",%";
+            q[2].Value = (page - 1) * pagesize + 1;
+            q[3].Value = page * pagesize;
+            string fields = select.Substring(7, select.IndexOf(" from ") - 7);
+            list = List("select * from (select " + fields + ",row_number() over (order by a.issuedate desc,a.id desc) as rownum " + where
+                + ") t where rownum between @first and @last order by rownum", q);
+            pagemsg = new Mvccom.Showpage().morepages(url, pagecount, total, page, pagesize, "");
+        }
+
+        /// <summary>The shown articles of an issue, most read first, at most num of them.</summary>
+        public static List<E_news> Hitslist(int qiid, int num)
+        {
+            return List(select.Replace("select ", "select top " + num + " ").Replace(" from", ",b.hits from") + "where b.isshow=1 and a.qiid=@id order by b.hits desc,a.id", Param(qiid));
         }
     }
 }

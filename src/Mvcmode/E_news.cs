@@ -14,5 +14,25 @@ namespace Mvcmode
         public string SubTitle { get; set; }
         public string Picsmall { get; set; }
         public string Link { get; set; }
+        public string Content { get; set; }
+        public string Author { get; set; }
+        public string Reporter { get; set; }
+        public string Editer { get; set; }
+        public string Auditor { get; set; }
+        public string Keywords { get; set; }
+        public int Hits { get; set; }
+        public int Goods { get; set; }
+        public string Tvurl { get; set; }
+        public DateTime Edittime { get; set; }
+        public bool Isrefer { get; set; }
+        public string Referurl { get; set; }
+        /// <summary>The ids of the pages the article is on, comma separated.</summary>
+        public string Editionids { get; set; }
+        /// <summary>The category, as a link to its list.</summary>
+        public string Classname { get; set; }
+        public string Prelink { get; set; }
+        public string Nextlink { get; set; }
+        public string Pretitle { get; set; }
+        public string Nexttitle { get; set; }
     }
 }
