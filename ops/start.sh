@@ -3,7 +3,7 @@
 # stand-in on 127.0.0.1:1433 (its database made from src/App_Data/schema.sql when missing), then
 # fastcgi-mono-server4 behind nginx. Settings by environment: PORT, FCGI_PORT (9000), RUN_DIR
 # (run/: pids and logs), DATA_DIR (data/: the databases), SQL_PORT (1433, as src/web.config
-# names it), NO_DATABASE=1 (no stand-in).
+# names it), WEIXIN_PORT (8090, likewise), NO_DATABASE=1 (no stand-in).
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 PORT=${PORT:-8080}
@@ -22,6 +22,11 @@ if [ "${NO_DATABASE:-}" != 1 ]; then
     for i in $(seq 1 60); do grep -q '^ready' "$RUN/sqlserver.log" 2>/dev/null && break; sleep 0.5; done
     grep -q '^ready' "$RUN/sqlserver.log" || { echo "the SQL Server stand-in did not start; see $RUN/sqlserver.log" >&2; exit 1; }
 fi
+
+# WeChat's server stand-in, on the port src/web.config's WeixinApi names.
+setsid python3 "$ROOT/stubs/Weixin/server.py" "${WEIXIN_PORT:-8090}" wx0000000000000000 stand-in-secret \
+    >"$RUN/weixin.log" 2>&1 </dev/null &
+echo $! >"$RUN/weixin.pid"
 
 setsid fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:$FCGI_PORT \
     >"$RUN/fastcgi.log" 2>&1 </dev/null &

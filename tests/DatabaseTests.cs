@@ -14,8 +14,7 @@ namespace Tests
         [Fact]
         public void HomeWithoutIssueSendsToManagement()
         {
-            int status;
-            string page = site.Get("/", out status);
+            string page = site.FirstHome;
             Assert.Contains("数据库没有报刊记录", page);
             Assert.Contains("/admin/", page);
         }

@@ -23,6 +23,9 @@ namespace FeiShareLibrary
 
         public static int PriceType { get { return 0; } }
 
+        /// <summary>The program's version.</summary>
+        public static string AppVersion { get { return "6.3"; } }
+
         /// <summary>News mode (the article category menu) is not part of the free edition.</summary>
         public static string Isnews { get { return "0"; } }
     }

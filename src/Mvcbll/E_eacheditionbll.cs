@@ -107,5 +107,29 @@ namespace Mvcbll
             pic = p.ToLower().StartsWith("http") ? p : Fun.Webdirectory + p;
             return edition.Pagemap ?? "";
         }
+    
+        /// <summary>The pages of an issue, each with its articles, picture and PDF as full addresses for apps.</summary>
+        public static List<E_eachedition> EditionlistAddnews(int qiid, string issuedate)
+        {
+            return Addnews(qiid, issuedate, Fun.PaperWebUrl);
+        }
+
+        /// <summary>As EditionlistAddnews, with addresses below the web directory, for the computer edition.</summary>
+        public static List<E_eachedition> EditionlistAddnews_PCBAO(int qiid, string issuedate)
+        {
+            return Addnews(qiid, issuedate, Fun.Webdirectory);
+        }
+
+        static List<E_eachedition> Addnews(int qiid, string issuedate, string root)
+        {
+            List<E_eachedition> list = Editionlist(qiid, issuedate);
+            foreach (E_eachedition e in list)
+            {
+                e.Newslist = E_newsbll.Contentlist(e.Id, issuedate);
+                if (e.Pagepic != "" && !e.Pagepic.Contains("://")) e.Pagepic = root + e.Pagepic;
+                if (e.Pagepdf != "" && !e.Pagepdf.Contains("://")) e.Pagepdf = root + e.Pagepdf;
+            }
+            return list;
+        }
     }
 }

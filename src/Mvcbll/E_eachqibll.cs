@@ -53,10 +53,10 @@ namespace Mvcbll
             return list.Count > 0 ? list[0] : new E_eachqi();
         }
 
-        /// <summary>The latest shown issues, newest first, at most num of them.</summary>
+        /// <summary>The latest shown issues, newest first, at most num of them (all when num is 0).</summary>
         public static List<E_eachqi> qilist(int num, int type)
         {
-            return List("select top " + num + " " + fields + " from e_eachqi where isshow=1 order by issuedate desc,id desc", null);
+            return List("select " + (num > 0 ? "top " + num + " " : "") + fields + " from e_eachqi where isshow=1 order by issuedate desc,id desc", null);
         }
 
         /// <summary>Links to the shown issues before and after the given one; empty where there is none.</summary>
@@ -109,6 +109,43 @@ namespace Mvcbll
         {
             List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
             return list.Count > 0 ? list[0].Issuedate.ToString() : "";
+        }
+    
+        /// <summary>An issue by id, shown or not; an empty one (Id 0) when there is none.</summary>
+        public static E_eachqi eachqi(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            List<E_eachqi> list = List("select " + fields + " from e_eachqi where id=@id", p);
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        /// <summary>The issue of a date (yyyy-MM-dd), shown or not; an empty one (Id 0) when there is none.</summary>
+        public static E_eachqi getqicur(string issuedate)
+        {
+            DateTime d = Fun.Totime(issuedate).Date;
+            SqlParameter[] p = { new SqlParameter("@start", SqlDbType.DateTime), new SqlParameter("@end", SqlDbType.DateTime) };
+            p[0].Value = d;
+            p[1].Value = d.AddDays(1);
+            List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where issuedate>=@start and issuedate<@end order by id desc", p);
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        public static void UpdateIsshow(int isshow, int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@isshow", SqlDbType.Bit), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = isshow == 1;
+            p[1].Value = id;
+            DB.ExecuteNonQuery("update e_eachqi set isshow=@isshow where id=@id", p);
+        }
+
+        /// <summary>All shown issues as a JSON array of id, issue number and date (yyyy-MM-dd), newest first.</summary>
+        public static string AllqiJson()
+        {
+            List<object> all = new List<object>();
+            foreach (E_eachqi q in qilist(0, 0))
+                all.Add(new { id = q.Id, totalqi = q.Totalqi, issuedate = q.Issuedate.ToString("yyyy-MM-dd") });
+            return Newtonsoft.Json.JsonConvert.SerializeObject(all);
         }
     }
 }

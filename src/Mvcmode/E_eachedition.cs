@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Mvcmode
 {
@@ -20,5 +21,6 @@ namespace Mvcmode
         public string Prelink { get; set; }
         public string Nextlink { get; set; }
         public string Endlink { get; set; }
+        public List<E_news> Newslist { get; set; }
     }
 }
