@@ -3,7 +3,8 @@
 # stand-in on 127.0.0.1:1433 (its database made from src/App_Data/schema.sql when missing), then
 # fastcgi-mono-server4 behind nginx. Settings by environment: PORT, FCGI_PORT (9000), RUN_DIR
 # (run/: pids and logs), DATA_DIR (data/: the databases), SQL_PORT (1433, as src/web.config
-# names it), WEIXIN_PORT (8090, likewise), NO_DATABASE=1 (no stand-in).
+# names it), WEIXIN_PORT (8090, likewise), MAIL_PORT (587, the port Mvcbll.E_smtpbll sends to),
+# MAIL_DIR (RUN_DIR/mail: the mailbox of the mail stand-in), NO_DATABASE=1 (no stand-in).
 set -euo pipefail
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 PORT=${PORT:-8080}
@@ -27,6 +28,12 @@ fi
 setsid python3 "$ROOT/stubs/Weixin/server.py" "${WEIXIN_PORT:-8090}" wx0000000000000000 stand-in-secret \
     >"$RUN/weixin.log" 2>&1 </dev/null &
 echo $! >"$RUN/weixin.pid"
+
+# The mail server stand-in: Debian's aiosmtpd keeps every mail it is sent in a Maildir.
+MAIL=$(mkdir -p "${MAIL_DIR:-$RUN/mail}"/{cur,new,tmp} && cd "${MAIL_DIR:-$RUN/mail}" && pwd)
+setsid /usr/bin/python3 -m aiosmtpd -n -l "127.0.0.1:${MAIL_PORT:-587}" -c aiosmtpd.handlers.Mailbox "$MAIL" \
+    >"$RUN/mail.log" 2>&1 </dev/null &
+echo $! >"$RUN/mail.pid"
 
 setsid fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:$FCGI_PORT \
     >"$RUN/fastcgi.log" 2>&1 </dev/null &

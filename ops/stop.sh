@@ -2,7 +2,7 @@
 # Stops what ops/start.sh started (RUN_DIR as for start.sh) and waits for it to end.
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN=${RUN_DIR:-$ROOT/run}
-for f in nginx.pid.start fastcgi.pid sqlserver.pid weixin.pid; do
+for f in nginx.pid.start fastcgi.pid sqlserver.pid weixin.pid mail.pid; do
     [ -f "$RUN/$f" ] || continue
     pid=$(cat "$RUN/$f")
     kill -- -"$pid" 2>/dev/null || kill "$pid" 2>/dev/null

@@ -419,6 +419,9 @@ new
             //网站出现错误后直接清空错误退出站点
 
             Exception ex = System.Web.HttpContext.Current.Server.GetLastError();
+            // Response.End in an action ends the request by aborting its thread, which Mono
+            // reports here as an error although the response is complete.
+            if (ex != null && ex.GetBaseException() is System.Threading.ThreadAbortException) { Server.ClearError(); return; }
             if (ex != null)
             {
                 HttpContext.Current.Response.TrySkipIisCustomErrors = true;

@@ -31,7 +31,7 @@ namespace Tests
             foreach (string d in new[] { run, run + "-data" })
                 if (Directory.Exists(d)) Directory.Delete(d, true);
             Directory.CreateDirectory(run);
-            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000), "SQL_PORT=" + SqlPort };
+            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000), "SQL_PORT=" + SqlPort, "MAIL_PORT=" + MailPort };
             env = Concat(env, environment);
             string output = Shell("ops/start.sh");
             if (!output.Contains("site started")) throw new Exception("site did not start: " + output);
@@ -88,6 +88,9 @@ namespace Tests
             using (StreamReader r = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
                 return r.ReadToEnd();
         }
+
+        /// <summary>The mail stand-in's port, as Mvcbll.E_smtpbll sends to it.</summary>
+        public const int MailPort = 587;
 
         /// <summary>The stand-in's port, as src/web.config names it.</summary>
         public const int SqlPort = 1433;

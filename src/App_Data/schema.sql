@@ -721,6 +721,10 @@ INSERT INTO [e_signon] ([signkey],[userurl],[lasttime]) VALUES (N'', N'', getdat
 INSERT INTO [e_cmsset] ([cmstype],[cataurl],[cataurl2],[posturl]) VALUES (0, N'', N'', N'');
 INSERT INTO [mvc_key] ([keyword]) VALUES (N'');
 
+-- The mail server the site sends through: the mail stand-in on this machine (see README); the
+-- guestbook mails each message to smtpemail.
+INSERT INTO [e_smtp] ([adminid],[smtpchen],[smtpemail],[smtpserver],[smtppass]) VALUES (0, N'网站', N'webmaster@localhost', N'127.0.0.1', N'');
+
 -- Member levels: registration (AccountController) and admin/Useradd use level id 2 by default,
 -- so two rows are made so that id 2 exists.
 INSERT INTO [mvc_userjb] ([jbname],[haoadd],[haoedit],[haodel],[haomove],[haofp],[ismanage],[delmanage]) VALUES (N'普通会员', 0, 0, 0, 0, 0, 0, 0);

@@ -71,7 +71,7 @@ namespace Obvavo.Controllers
 
                 string qiprehref = "";
                 string qinexthref = "";
-                E_eachqibll.QiNext(q, out qiprehref, out qinexthref);
+                E_eachqibll.QiNext(q, ref qiprehref, ref qinexthref);
 
 
                 ViewData["preqihref"] = qiprehref;

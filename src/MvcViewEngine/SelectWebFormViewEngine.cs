@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Web.Hosting;
 using System.Web.Mvc;
 
 namespace MvcViewEngine
@@ -25,6 +27,42 @@ namespace MvcViewEngine
             PartialViewLocationFormats = ViewLocationFormats;
             // The engines share one type, so a shared location cache would mix their templates.
             ViewLocationCache = DefaultViewLocationCache.Null;
+        }
+
+        // URLs name controllers in any case (/account/login, /Account/Login) while the file
+        // system here tells case, so view paths are matched to the files case-insensitively.
+        protected override bool FileExists(ControllerContext controllerContext, string virtualPath)
+        {
+            return Actual(virtualPath) != null;
+        }
+
+        protected override IView CreateView(ControllerContext controllerContext, string viewPath, string masterPath)
+        {
+            return base.CreateView(controllerContext, Actual(viewPath) ?? viewPath, string.IsNullOrEmpty(masterPath) ? masterPath : Actual(masterPath) ?? masterPath);
+        }
+
+        protected override IView CreatePartialView(ControllerContext controllerContext, string partialPath)
+        {
+            return base.CreatePartialView(controllerContext, Actual(partialPath) ?? partialPath);
+        }
+
+        /// <summary>The virtual path as the files spell it; null when there is no such file.</summary>
+        static string Actual(string virtualPath)
+        {
+            if (File.Exists(HostingEnvironment.MapPath(virtualPath))) return virtualPath;
+            string dir = HostingEnvironment.MapPath("~/");
+            string path = "~";
+            foreach (string part in virtualPath.TrimStart('~', '/').Split('/'))
+            {
+                string found = null;
+                if (Directory.Exists(dir))
+                    foreach (string entry in Directory.GetFileSystemEntries(dir))
+                        if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { found = entry; break; }
+                if (found == null) return null;
+                dir = found;
+                path += "/" + Path.GetFileName(found);
+            }
+            return File.Exists(dir) ? path : null;
         }
     }
 }

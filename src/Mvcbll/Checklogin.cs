@@ -17,5 +17,19 @@ namespace Mvcbll
                 ctx.Response.End();
             }
         }
+
+        /// <summary>True when a reader is signed in: the encrypted user_en cookie reads back to a name.</summary>
+        public bool Usercheck()
+        {
+            return Usercookie.Getcookie("user_en", true) != "";
+        }
+
+        /// <summary>Signs the reader out: removes the sign-in and subscription cookies.</summary>
+        public void Userout()
+        {
+            string domain = "";
+            if (Fun.Domain != "") domain = "." + Fun.Domain;
+            Usercookie.Delcookie(domain);
+        }
     }
 }

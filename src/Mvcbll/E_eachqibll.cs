@@ -147,5 +147,23 @@ namespace Mvcbll
                 all.Add(new { id = q.Id, totalqi = q.Totalqi, issuedate = q.Issuedate.ToString("yyyy-MM-dd") });
             return Newtonsoft.Json.JsonConvert.SerializeObject(all);
         }
+
+        /// <summary>The issue's number in its year, e.g. "2024年第12期"; date receives its date (yyyy-MM-dd), "" when there is no such issue.</summary>
+        public static string Eachqin_year(int qiid, out string issuedate)
+        {
+            E_eachqi q = eachqi(qiid);
+            issuedate = "";
+            if (q.Id == 0) return "";
+            issuedate = q.Issuedate.ToString("yyyy-MM-dd");
+            return q.Issuedate.Year + "年第" + q.Y_qi + "期";
+        }
+
+        /// <summary>The issue's date (yyyy-MM-dd); "" when there is no such issue.</summary>
+        public static string Issuedate(int qiid)
+        {
+            string issuedate;
+            Eachqin_year(qiid, out issuedate);
+            return issuedate;
+        }
     }
 }

@@ -58,5 +58,14 @@ namespace Mvcbll
             if (classid > 0) sql += " and a.classid=@classid";
             return List(sql + " order by b.sortid,a.id", p);
         }
+
+        /// <summary>The article's title; "" when there is no such article.</summary>
+        public static string Newstitle(int newsid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = newsid;
+            List<E_news> list = List(select + "where a.id=@id", p);
+            return list.Count > 0 ? list[0].Title : "";
+        }
     }
 }

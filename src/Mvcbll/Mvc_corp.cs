@@ -27,5 +27,20 @@ namespace Mvcbll
             }
             return s.ToString();
         }
+
+        /// <summary>The ids from the top about page down to this one, comma separated; "" for 0.</summary>
+        public string Classpath(int id)
+        {
+            if (id == 0) return "";
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            string path = "";
+            using (DataTable tb = DB.ExecuteReader("select parentpath from mvc_corp where id=@id", p))
+                if (tb.Rows.Count > 0) path = tb.Rows[0][0].ToString();
+            StringBuilder s = new StringBuilder();
+            foreach (string part in path.Split(','))
+                if (Fun.Toint(part) > 0) s.Append(part.Trim() + ",");
+            return s.ToString() + id;
+        }
     }
 }

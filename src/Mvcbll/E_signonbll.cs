@@ -1,0 +1,27 @@
+using System.Data;
+using FeiShareLibrary;
+using Mvcmode;
+
+namespace Mvcbll
+{
+    /// <summary>The single sign-on settings (e_signon).</summary>
+    public class E_signonbll
+    {
+        /// <summary>The settings row; null when there is none.</summary>
+        public E_signon Signon
+        {
+            get
+            {
+                using (DataTable tb = DB.ExecuteReader("select top 1 id,signkey,userurl from e_signon order by id", null))
+                {
+                    if (tb.Rows.Count == 0) return null;
+                    E_signon s = new E_signon();
+                    s.Id = Fun.Toint(tb.Rows[0]["id"].ToString());
+                    s.Signkey = tb.Rows[0]["signkey"].ToString();
+                    s.Userurl = tb.Rows[0]["userurl"].ToString();
+                    return s;
+                }
+            }
+        }
+    }
+}
