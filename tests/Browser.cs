@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace Tests
 {
@@ -21,6 +20,19 @@ namespace Tests
 
         public Browser(Site site) { this.site = site; }
 
+        /// <summary>The value of a cookie the site set (as the browser would send it), or null.</summary>
+        public string Cookie(string name)
+        {
+            Cookie c = cookies.GetCookies(new Uri("http://127.0.0.1:" + site.Port + "/"))[name];
+            return c == null ? null : c.Value;
+        }
+
+        /// <summary>Sets a cookie as if the site had set it.</summary>
+        public void SetCookie(string name, string value)
+        {
+            cookies.Add(new Cookie(name, value, "/", "127.0.0.1"));
+        }
+
         public string Get(string path)
         {
             return Encoding.UTF8.GetString(Send(path, null, null));
@@ -36,7 +48,7 @@ namespace Tests
         {
             StringBuilder body = new StringBuilder();
             foreach (KeyValuePair<string, string> f in fields)
-                body.Append(body.Length > 0 ? "&" : "").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value ?? ""));
+                body.Append(body.Length > 0 ? "&" : "").Append(WebUtility.UrlEncode(f.Key)).Append('=').Append(WebUtility.UrlEncode(f.Value ?? ""));
             return Encoding.UTF8.GetString(Send(path, Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded"));
         }
 
@@ -59,16 +71,16 @@ namespace Tests
                 string name = Attr(m.Value, "name"), type = Attr(m.Value, "type") ?? "text";
                 if (name == null || type == "submit" || type == "button" || type == "image") continue;
                 if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked")) continue;
-                form[name] = HttpUtility.HtmlDecode(Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : ""));
+                form[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : ""));
             }
             foreach (Match m in Regex.Matches(page, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {
                 Match sel = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected");
                 Match first = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
-                form[m.Groups[1].Value] = HttpUtility.HtmlDecode(sel.Success ? sel.Groups[1].Value + sel.Groups[2].Value : first.Groups[1].Value);
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(sel.Success ? sel.Groups[1].Value + sel.Groups[2].Value : first.Groups[1].Value);
             }
             foreach (Match m in Regex.Matches(page, "<textarea[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-                form[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value);
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
             foreach (KeyValuePair<string, string> v in values)
             {
                 string key = Find(form.Keys, v.Key) ?? Find(Names(page), v.Key) ?? v.Key;
@@ -95,7 +107,7 @@ namespace Tests
         static IEnumerable<string> Names(string page)
         {
             foreach (Match m in Regex.Matches(page, "name=\"([^\"]+)\""))
-                yield return HttpUtility.HtmlDecode(m.Groups[1].Value);
+                yield return WebUtility.HtmlDecode(m.Groups[1].Value);
         }
 
         static string Find(IEnumerable<string> names, string id)

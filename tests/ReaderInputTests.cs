@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Reader input: about pages, contributions, guestbook, e-mail sign-up, comments.</summary>
+    [Collection("site")]
+    public class ReaderInputTests
+    {
+        readonly Site site;
+
+        public ReaderInputTests(SiteFixture f) { site = f.Site; }
+
+        static Dictionary<string, string> Form(params string[] kv)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void AboutPageShowsItsText()
+        {
+            Site.Sql("insert into mvc_corp (classname,classen,content,parentid,parentpath,sortid) values ('本报介绍','intro-t1','<p>本报创刊于二〇三一年</p>',0,'0',1)");
+            string page = new Browser(site).Get("/about/intro-t1");
+            Assert.Contains("<h1>本报介绍</h1>", page);
+            Assert.Contains("<p>本报创刊于二〇三一年</p>", page);
+        }
+
+        [Fact]
+        public void ContributionWithFileIsStoredAndTheFileSaved()
+        {
+            Browser b = new Browser(site);
+            Assert.Contains("about/tougaosave", b.Get("/about/contribute"));
+            string up = "/Jqueryfile/Docup.aspx?inputname=doc&extname=doc,txt";
+            string result = b.Submit(up, b.Get(up), null, Form(), new Dictionary<string, Tuple<string, byte[]>> { { "upfile", Tuple.Create("稿件.doc", Encoding.UTF8.GetBytes("投稿正文")) } });
+            string url = Regex.Match(result, "<span id=\"upurl\">([^<]+)</span>").Groups[1].Value;
+            Assert.Equal("投稿正文", File.ReadAllText(Path.Combine(Site.Root, "src", url.TrimStart('/'))));
+            // Only the listed document types are taken: a page the server would run is refused.
+            Assert.Contains("只能上传", b.Submit(up, b.Get(up), null, Form(), new Dictionary<string, Tuple<string, byte[]>> { { "upfile", Tuple.Create("x.aspx", new byte[] { 60 }) } }));
+
+            b.SetCookie("CheckCode", "T7K2");
+            Dictionary<string, string> form = Form("checkcode", "XXXX", "title", "一篇来稿", "detail", "来稿正文", "doc", url, "contactman", "李四", "tel", "123", "email", "lisi@example.com");
+            Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
+            form["checkcode"] = "t7k2";
+            Assert.Equal("success", b.Post("/about/tougaosave", form));
+            Assert.Equal(1, Site.Scalar("select count(*) from e_article where title='一篇来稿' and fordoc='" + url + "' and contact='李四'"));
+            Assert.Equal("have save", b.Post("/about/tougaosave", form));
+        }
+
+        [Fact]
+        public void GuestbookMessageWithTheRightCaptchaIsStoredAndMailed()
+        {
+            Browser b = new Browser(site);
+            Assert.Contains("liuyan/addsave", b.Get("/liuyan"));
+            b.SetCookie("CheckCode", "Q4W8");
+            Dictionary<string, string> form = Form("verifyCode", "Q4W9", "contact", "王留言", "email", "w@example.com", "des", "请问何时出版下一期？");
+            Assert.Contains("请输入正确的验证码", b.Post("/liuyan/addsave", form));
+            form["verifyCode"] = "q4w8";
+            form["des"] = "太短";
+            Assert.Contains("留言内容太少", b.Post("/liuyan/addsave", form));
+            form["des"] = "请问何时出版下一期？";
+            Assert.Contains("留言成功", b.Post("/liuyan/addsave", form));
+            Assert.Equal(1, Site.Scalar("select count(*) from mvc_msg where contact='王留言'"));
+
+            string box = Path.Combine(Site.Root, "run-test", "site", "mail", "new");
+            string mail = null;
+            for (int i = 0; i < 50 && mail == null; i++, Thread.Sleep(200))
+                foreach (string f in Directory.GetFiles(box))
+                {
+                    string text = File.ReadAllText(f);
+                    string body = text.Substring(text.IndexOf("\n\n") + 2).Replace("\n", "").Replace("\r", "");
+                    if (Encoding.UTF8.GetString(Convert.FromBase64String(body)).Contains("请问何时出版下一期？")) mail = text;
+                }
+            Assert.NotNull(mail);
+            Assert.Contains("X-RcptTo: webmaster@localhost", mail);
+        }
+
+        [Fact]
+        public void EmailSignUpIsStoredOnce()
+        {
+            Browser b = new Browser(site);
+            Assert.Equal("success", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1@example.com")));
+            Assert.Equal("have save", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1@example.com")));
+            Assert.Equal("format error", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1-at-example")));
+            Assert.Equal(1, Site.Scalar("select count(*) from e_reader where email='sub1@example.com'"));
+        }
+
+        [Fact]
+        public void CommentAndReplyShowUnderTheArticle()
+        {
+            Site.Sql("insert into e_eachqi (totalqi,y_qi,issuedate,isshow) values (41,41,'2031-06-01',1)");
+            int qi = Site.Scalar("select max(id) from e_eachqi");
+            Site.Sql("insert into mvc_info (title,isshow) values ('可评论的文章',1)");
+            Site.Sql("insert into e_news (infoid,qiid,issuedate) values ((select max(id) from mvc_info)," + qi + ",'2031-06-01')");
+            int news = Site.Scalar("select max(id) from e_news");
+            Browser b = new Browser(site);
+            string ids = "qiid=" + qi + "&newsid=" + news;
+            Dictionary<string, string> form = Form("qiid", qi.ToString(), "editionid", "0", "newsid", news.ToString(), "author1", "读者甲", "content1", "", "point", "4");
+            Assert.Contains("评论内容不能为空", b.Post("/comment/addcommentsave", form));
+            form["content1"] = "写得真好";
+            Assert.Contains("评论发表成功", b.Post("/comment/addcommentsave", form));
+            Assert.Contains("请不要发表重复评论", b.Post("/comment/addcommentsave", form));
+            int ping = Site.Scalar("select max(id) from e_ping where newsid=" + news);
+            form["pingid"] = ping.ToString();
+            form["content1"] = "谢谢夸奖";
+            form["author1"] = "";
+            Assert.Contains("署名不能为空", b.Post("/comment/addreplysave", form));
+            form["author1"] = "编辑部";
+            Assert.Contains("回复发表成功", b.Post("/comment/addreplysave", form));
+
+            string block = b.Get("/comment/pagecomment?" + ids);
+            Assert.Contains("写得真好", block);
+            Assert.Contains("<strong>编辑部</strong> 回复：谢谢夸奖", block);
+            Assert.Contains("平均评分：4.00（1人）", block);
+            string full = b.Get("/comment?qi=" + qi + "&ns=" + news);
+            Assert.Contains("可评论的文章</a>", full);
+            Assert.Contains("写得真好", full);
+        }
+    }
+}
