@@ -1066,6 +1066,29 @@ new
         }
 
         /// <summary>
+        /// MVC's handler is run through its synchronous entry, where Mono ends a request that
+        /// Response.Redirect or Response.End stops inside an action as ASP.NET does, instead of
+        /// reporting the thread abort as an error.
+        /// </summary>
+        protected void Application_PostMapRequestHandler(object sender, EventArgs e)
+        {
+            MvcHandler mvc = HttpContext.Current.Handler as MvcHandler;
+            if (mvc != null)
+                HttpContext.Current.Handler = new SyncMvcHandler(mvc);
+        }
+
+        class SyncMvcHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
+        {
+            readonly IHttpHandler mvc;
+
+            public SyncMvcHandler(IHttpHandler mvc) { this.mvc = mvc; }
+
+            public bool IsReusable { get { return false; } }
+
+            public void ProcessRequest(HttpContext context) { mvc.ProcessRequest(context); }
+        }
+
+        /// <summary>
         /// The result is always false, whatever domain is passed in.
         /// </summary>
         bool flag(string userdomain)

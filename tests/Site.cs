@@ -14,6 +14,8 @@ namespace Tests
     {
         public static readonly string Root = FindRoot();
         public readonly int Port;
+        /// <summary>The home page as the started site first answered it.</summary>
+        public readonly string FirstHome;
         readonly string run;
         readonly string[] env;
 
@@ -35,6 +37,8 @@ namespace Tests
             env = Concat(env, environment);
             string output = Shell("ops/start.sh");
             if (!output.Contains("site started")) throw new Exception("site did not start: " + output);
+            int status;
+            FirstHome = Get("/", out status);
         }
 
         static string[] Concat(string[] a, string[] b)

@@ -20,8 +20,7 @@ namespace Tests
         [Fact]
         public void HomeWithoutDatabaseSaysNotInstalled()
         {
-            int status;
-            string page = site.Get("/", out status);
+            string page = site.FirstHome;
             Assert.Contains("网站程序未安装或者数据库未连接", page);
             Assert.Contains("/Install/Default.aspx", page);
         }

@@ -48,7 +48,7 @@ namespace Obvavo.Controllers
 
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
             string vpath = "";
-            string showurl = Fun.Webdirectory + "search";
+            string showurl = Fun.Webdirectory + "pagesearch";
             string sort = "date"; string keyword = "";
             int pagesize = 20;
             int pn = 1; string order = ""; int total = 0; int nowpageno = 0;

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Web.Hosting;
 using System.Web.Mvc;
 
 namespace MvcViewEngine
@@ -25,6 +28,47 @@ namespace MvcViewEngine
             PartialViewLocationFormats = ViewLocationFormats;
             // The engines share one type, so a shared location cache would mix their templates.
             ViewLocationCache = DefaultViewLocationCache.Null;
+        }
+    
+        static readonly ConcurrentDictionary<string, string> realpaths = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The path of a view file as it is spelled on disk, found without regard to case (the
+        /// controller and action names come from the address as typed); null when there is none.
+        /// </summary>
+        static string RealPath(string virtualPath)
+        {
+            return realpaths.GetOrAdd(virtualPath, v =>
+            {
+                string dir = HostingEnvironment.MapPath("~/");
+                string real = "~";
+                foreach (string part in v.Substring(2).Split('/'))
+                {
+                    string found = null;
+                    if (Directory.Exists(dir))
+                        foreach (string entry in Directory.GetFileSystemEntries(dir))
+                            if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { found = Path.GetFileName(entry); break; }
+                    if (found == null) return null;
+                    dir = Path.Combine(dir, found);
+                    real += "/" + found;
+                }
+                return real;
+            });
+        }
+
+        protected override bool FileExists(ControllerContext controllerContext, string virtualPath)
+        {
+            return RealPath(virtualPath) != null;
+        }
+
+        protected override IView CreateView(ControllerContext controllerContext, string viewPath, string masterPath)
+        {
+            return base.CreateView(controllerContext, RealPath(viewPath), string.IsNullOrEmpty(masterPath) ? masterPath : RealPath(masterPath));
+        }
+
+        protected override IView CreatePartialView(ControllerContext controllerContext, string partialPath)
+        {
+            return base.CreatePartialView(controllerContext, RealPath(partialPath));
         }
     }
 }

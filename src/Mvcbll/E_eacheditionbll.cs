@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Web;
 using FeiShareLibrary;
+using Mvccom;
 using Mvcmode;
 
 namespace Mvcbll
@@ -130,6 +132,28 @@ namespace Mvcbll
                 if (e.Pagepdf != "" && !e.Pagepdf.Contains("://")) e.Pagepdf = root + e.Pagepdf;
             }
             return list;
+        }
+    
+        /// <summary>
+        /// One page of the page search, on pages (a) of shown issues (b): as E_newsbll.Newssearchlist,
+        /// with sort date (the issue date) or name (the page title).
+        /// </summary>
+        public static void Pagesearchlist(int type, int tl, int pagesize, int page, string sort, int desc, string where, string wherecount, string query, string backurl, SqlParameter[] parms, ref List<E_eachedition> list, ref int total, ref string pagemsg)
+        {
+            if (page < 1) page = Fun.Toint(HttpContext.Current.Request.QueryString["pg"]);
+            if (page < 1) page = 1;
+            const string table = "e_eachedition a inner join e_eachqi b on a.qiid=b.id";
+            total = DB.ExecuteScalar("select count(a.id) from " + table + " where " + wherecount, parms);
+            string order = sort == "name" ? "a.pagetitle" : "b.issuedate";
+            using (SqlDataReader dr = DB.mfpagedr(table, "a.id,a.qiid,a.pageid,a.numberid,a.pagetitle,a.pagepic,a.pagepdf,a.zoompic,a.ismany,a.pagemap,a.prelink,a.nextlink,b.issuedate", "a.id", pagesize, page, desc, where, order))
+            {
+                DataTable tb = new DataTable();
+                tb.Load(dr);
+                foreach (DataRow r in tb.Rows)
+                    list.Add(Read(r, Fun.Totime(r["issuedate"].ToString())));
+            }
+            int pages = (total + pagesize - 1) / pagesize;
+            pagemsg = new Showpage().morepages(backurl, pages, total, page, pagesize, query);
         }
     }
 }
