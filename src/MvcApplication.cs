@@ -419,9 +419,6 @@ new
             //网站出现错误后直接清空错误退出站点
 
             Exception ex = System.Web.HttpContext.Current.Server.GetLastError();
-            // Response.End in an action ends the request by aborting its thread, which Mono
-            // reports here as an error although the response is complete.
-            if (ex != null && ex.GetBaseException() is System.Threading.ThreadAbortException) { Server.ClearError(); return; }
             if (ex != null)
             {
                 HttpContext.Current.Response.TrySkipIisCustomErrors = true;
@@ -1066,6 +1063,29 @@ new
                 }
 
             }
+        }
+
+        /// <summary>
+        /// MVC's handler is run through its synchronous entry, where Mono ends a request that
+        /// Response.Redirect or Response.End stops inside an action as ASP.NET does, instead of
+        /// reporting the thread abort as an error.
+        /// </summary>
+        protected void Application_PostMapRequestHandler(object sender, EventArgs e)
+        {
+            MvcHandler mvc = HttpContext.Current.Handler as MvcHandler;
+            if (mvc != null)
+                HttpContext.Current.Handler = new SyncMvcHandler(mvc);
+        }
+
+        class SyncMvcHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
+        {
+            readonly IHttpHandler mvc;
+
+            public SyncMvcHandler(IHttpHandler mvc) { this.mvc = mvc; }
+
+            public bool IsReusable { get { return false; } }
+
+            public void ProcessRequest(HttpContext context) { mvc.ProcessRequest(context); }
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Tests
     {
         public static readonly string Root = FindRoot();
         public readonly int Port;
-        /// <summary>The home page as the first visitor saw it, before any test changed the data.</summary>
+        /// <summary>The home page as the started site first answered it.</summary>
         public readonly string FirstHome;
         readonly string run;
         readonly string[] env;

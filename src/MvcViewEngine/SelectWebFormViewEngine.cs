@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Web.Hosting;
 using System.Web.Mvc;
@@ -28,41 +29,46 @@ namespace MvcViewEngine
             // The engines share one type, so a shared location cache would mix their templates.
             ViewLocationCache = DefaultViewLocationCache.Null;
         }
+    
+        static readonly ConcurrentDictionary<string, string> realpaths = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
-        // URLs name controllers in any case (/account/login, /Account/Login) while the file
-        // system here tells case, so view paths are matched to the files case-insensitively.
+        /// <summary>
+        /// The path of a view file as it is spelled on disk, found without regard to case (the
+        /// controller and action names come from the address as typed); null when there is none.
+        /// </summary>
+        static string RealPath(string virtualPath)
+        {
+            return realpaths.GetOrAdd(virtualPath, v =>
+            {
+                string dir = HostingEnvironment.MapPath("~/");
+                string real = "~";
+                foreach (string part in v.Substring(2).Split('/'))
+                {
+                    string found = null;
+                    if (Directory.Exists(dir))
+                        foreach (string entry in Directory.GetFileSystemEntries(dir))
+                            if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { found = Path.GetFileName(entry); break; }
+                    if (found == null) return null;
+                    dir = Path.Combine(dir, found);
+                    real += "/" + found;
+                }
+                return real;
+            });
+        }
+
         protected override bool FileExists(ControllerContext controllerContext, string virtualPath)
         {
-            return Actual(virtualPath) != null;
+            return RealPath(virtualPath) != null;
         }
 
         protected override IView CreateView(ControllerContext controllerContext, string viewPath, string masterPath)
         {
-            return base.CreateView(controllerContext, Actual(viewPath) ?? viewPath, string.IsNullOrEmpty(masterPath) ? masterPath : Actual(masterPath) ?? masterPath);
+            return base.CreateView(controllerContext, RealPath(viewPath), string.IsNullOrEmpty(masterPath) ? masterPath : RealPath(masterPath));
         }
 
         protected override IView CreatePartialView(ControllerContext controllerContext, string partialPath)
         {
-            return base.CreatePartialView(controllerContext, Actual(partialPath) ?? partialPath);
-        }
-
-        /// <summary>The virtual path as the files spell it; null when there is no such file.</summary>
-        static string Actual(string virtualPath)
-        {
-            if (File.Exists(HostingEnvironment.MapPath(virtualPath))) return virtualPath;
-            string dir = HostingEnvironment.MapPath("~/");
-            string path = "~";
-            foreach (string part in virtualPath.TrimStart('~', '/').Split('/'))
-            {
-                string found = null;
-                if (Directory.Exists(dir))
-                    foreach (string entry in Directory.GetFileSystemEntries(dir))
-                        if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { found = entry; break; }
-                if (found == null) return null;
-                dir = found;
-                path += "/" + Path.GetFileName(found);
-            }
-            return File.Exists(dir) ? path : null;
+            return base.CreatePartialView(controllerContext, RealPath(partialPath));
         }
     }
 }
