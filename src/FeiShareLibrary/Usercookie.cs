@@ -37,6 +37,12 @@ namespace FeiShareLibrary
             Set(name, encrypt ? Fun.Encrypt(value ?? "", Fun.Encrypt_Pass()) : value, domain, DateTime.MinValue);
         }
 
+        /// <summary>A cookie kept for days, encrypted when encrypt is true.</summary>
+        public static void Savecookie(string name, string value, string domain, int days, bool encrypt)
+        {
+            Set(name, encrypt ? Fun.Encrypt(value ?? "", Fun.Encrypt_Pass()) : value, domain, DateTime.Now.AddDays(days));
+        }
+
         /// <summary>A plain cookie kept for days.</summary>
         public static void SavecookieNopass(string name, string value, string domain, int days)
         {

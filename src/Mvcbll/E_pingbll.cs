@@ -158,5 +158,13 @@ namespace Mvcbll
             string where = Where(qiid, editionid, newsid, p);
             return DB.ExecuteScalar("select count(id) from e_ping where " + where, p.ToArray());
         }
+    
+        /// <summary>Counts one more like of a comment.</summary>
+        public void Updateplgood(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            DB.ExecuteNonQuery("update e_ping set plgood=plgood+1 where id=@id", p);
+        }
     }
 }
