@@ -14,6 +14,8 @@ namespace Tests
     {
         public static readonly string Root = FindRoot();
         public readonly int Port;
+        /// <summary>The home page as the started site first answered it.</summary>
+        public readonly string FirstHome;
         readonly string run;
         readonly string[] env;
 
@@ -33,10 +35,12 @@ namespace Tests
             foreach (string d in new[] { run, run + "-data" })
                 if (Directory.Exists(d)) Directory.Delete(d, true);
             Directory.CreateDirectory(run);
-            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000), "SQL_PORT=" + SqlPort };
+            env = new[] { "RUN_DIR=" + run, "PORT=" + port, "FCGI_PORT=" + (port + 1000), "SQL_PORT=" + SqlPort, "MAIL_PORT=" + MailPort };
             env = Concat(env, environment);
             string output = Shell("ops/start.sh");
             if (!output.Contains("site started")) throw new Exception("site did not start: " + output);
+            int status;
+            FirstHome = Get("/", out status);
         }
 
         static string[] Concat(string[] a, string[] b)
@@ -90,6 +94,9 @@ namespace Tests
             using (StreamReader r = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
                 return r.ReadToEnd();
         }
+
+        /// <summary>The mail stand-in's port, as Mvcbll.E_smtpbll sends to it.</summary>
+        public const int MailPort = 587;
 
         /// <summary>The stand-in's port, as src/web.config names it.</summary>
         public const int SqlPort = 1433;
