@@ -25,5 +25,8 @@ namespace FeiShareLibrary
 
         /// <summary>News mode (the article category menu) is not part of the free edition.</summary>
         public static string Isnews { get { return "0"; } }
+
+        /// <summary>The picture a page or article shows when it has none of its own.</summary>
+        public static string Defautlogo { get { return "images/logo.png"; } }
     }
 }

@@ -107,5 +107,92 @@ namespace Mvcbll
             pic = p.ToLower().StartsWith("http") ? p : Fun.Webdirectory + p;
             return edition.Pagemap ?? "";
         }
+
+        static SqlParameter[] Editionparms(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string zoompic,
+            int isurl, string pdfurl, string pagepath, int ismany, int id)
+        {
+            SqlParameter[] p =
+            {
+                new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@pageid", SqlDbType.Int), new SqlParameter("@numberid", SqlDbType.Int),
+                new SqlParameter("@pagetitle", SqlDbType.NVarChar, 100), new SqlParameter("@pagepic", SqlDbType.VarChar, 200), new SqlParameter("@pagepdf", SqlDbType.VarChar, 200),
+                new SqlParameter("@zoompic", SqlDbType.VarChar, 200), new SqlParameter("@isurl", SqlDbType.Bit), new SqlParameter("@pdfurl", SqlDbType.VarChar, 200),
+                new SqlParameter("@pagepath", SqlDbType.VarChar, 200), new SqlParameter("@ismany", SqlDbType.Int), new SqlParameter("@id", SqlDbType.Int)
+            };
+            object[] v = { qiid, pageid, numberid, pagetitle ?? "", pagepic ?? "", pagepdf ?? "", zoompic ?? "", isurl == 1, pdfurl ?? "", pagepath ?? "", ismany, id };
+            for (int i = 0; i < p.Length; i++) p[i].Value = v[i];
+            return p;
+        }
+
+        /// <summary>
+        /// Adds a page to an issue: 1 when added, 0 when the issue already has a page of that
+        /// section. toppic (a top thumbnail) has no column and is not kept.
+        /// </summary>
+        public static int Insert(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string toppic, string zoompic,
+            int isurl, string pdfurl, string pagepath, int ismany)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@pageid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            p[1].Value = pageid;
+            if (DB.ExecuteScalar("select count(id) from e_eachedition where qiid=@qiid and pageid=@pageid", p) > 0) return 0;
+            DB.ExecuteNonQuery("insert into e_eachedition (qiid,pageid,numberid,pagetitle,pagepic,pagepdf,zoompic,isurl,pdfurl,pagepath,ismany,addtime) "
+                + "values (@qiid,@pageid,@numberid,@pagetitle,@pagepic,@pagepdf,@zoompic,@isurl,@pdfurl,@pagepath,@ismany,getdate())",
+                Editionparms(qiid, pageid, numberid, pagetitle, pagepic, pagepdf, zoompic, isurl, pdfurl, pagepath, ismany, 0));
+            return 1;
+        }
+
+        /// <summary>Saves a page; toppic is not kept (see Insert). Returns the number of rows changed.</summary>
+        public static int Update(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string toppic, string zoompic,
+            int isurl, string pdfurl, string pagepath, int ismany, int id)
+        {
+            return DB.ExecuteNonQuery("update e_eachedition set qiid=@qiid,pageid=@pageid,numberid=@numberid,pagetitle=@pagetitle,pagepic=@pagepic,pagepdf=@pagepdf,"
+                + "zoompic=@zoompic,isurl=@isurl,pdfurl=@pdfurl,pagepath=@pagepath,ismany=@ismany where id=@id",
+                Editionparms(qiid, pageid, numberid, pagetitle, pagepic, pagepdf, zoompic, isurl, pdfurl, pagepath, ismany, id));
+        }
+
+        /// <summary>Deletes a page that has no articles: 1 when deleted, 0 otherwise.</summary>
+        public static int Deledition(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            if (DB.ExecuteScalar("select count(id) from e_newsban where editionid=@id", p) > 0) return 0;
+            p = new SqlParameter[] { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            return DB.ExecuteNonQuery("delete from e_eachedition where id=@id", p) > 0 ? 1 : 0;
+        }
+
+        /// <summary>Stores the links to the page before and after this one.</summary>
+        public static int Update_Edition_Href(int id, string prelink, string nextlink)
+        {
+            SqlParameter[] p = { new SqlParameter("@prelink", SqlDbType.VarChar, 200), new SqlParameter("@nextlink", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = prelink ?? "";
+            p[1].Value = nextlink ?? "";
+            p[2].Value = id;
+            return DB.ExecuteNonQuery("update e_eachedition set prelink=@prelink,nextlink=@nextlink where id=@id", p);
+        }
+
+        /// <summary>Stores the page's hot-spot map.</summary>
+        public static int Update_pagemap(string pagemap, int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@pagemap", SqlDbType.NText), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = pagemap ?? "";
+            p[1].Value = id;
+            return DB.ExecuteNonQuery("update e_eachedition set pagemap=@pagemap where id=@id", p);
+        }
+
+        /// <summary>True when the issue has pages.</summary>
+        public static bool Isedition(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            return DB.ExecuteScalar("select count(id) from e_eachedition where qiid=@qiid", p) > 0;
+        }
+
+        /// <summary>True when a page uses the section.</summary>
+        public static bool Isedition_pageid(int pageid)
+        {
+            SqlParameter[] p = { new SqlParameter("@pageid", SqlDbType.Int) };
+            p[0].Value = pageid;
+            return DB.ExecuteScalar("select count(id) from e_eachedition where pageid=@pageid", p) > 0;
+        }
     }
 }

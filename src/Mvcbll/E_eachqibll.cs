@@ -110,5 +110,102 @@ namespace Mvcbll
             List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
             return list.Count > 0 ? list[0].Issuedate.ToString() : "";
         }
+
+        /// <summary>The number of issues.</summary>
+        public static int Totalqi
+        {
+            get { return DB.ExecuteScalar("select count(id) from e_eachqi", null); }
+        }
+
+        /// <summary>True when an issue already has the issue number totalqi.</summary>
+        public static bool IsQiTotalqi(int totalqi)
+        {
+            SqlParameter[] p = { new SqlParameter("@totalqi", SqlDbType.Int) };
+            p[0].Value = totalqi;
+            return DB.ExecuteScalar("select count(id) from e_eachqi where totalqi=@totalqi", p) > 0;
+        }
+
+        static SqlParameter[] Qiparms(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow,
+            string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink, int id)
+        {
+            SqlParameter[] p =
+            {
+                new SqlParameter("@startdate", SqlDbType.NVarChar, 50), new SqlParameter("@enddate", SqlDbType.NVarChar, 50), new SqlParameter("@totalqi", SqlDbType.Int),
+                new SqlParameter("@nowyear", SqlDbType.Int), new SqlParameter("@nowmonth", SqlDbType.Int), new SqlParameter("@nowday", SqlDbType.Int),
+                new SqlParameter("@y_qi", SqlDbType.Int), new SqlParameter("@issuedate", SqlDbType.DateTime), new SqlParameter("@isshow", SqlDbType.Bit),
+                new SqlParameter("@qiname", SqlDbType.NVarChar, 100), new SqlParameter("@qipic", SqlDbType.VarChar, 200), new SqlParameter("@downpic", SqlDbType.VarChar, 200),
+                new SqlParameter("@ispicurl", SqlDbType.Bit), new SqlParameter("@downpicurl", SqlDbType.VarChar, 200), new SqlParameter("@downpdf", SqlDbType.VarChar, 200),
+                new SqlParameter("@ispdfurl", SqlDbType.Bit), new SqlParameter("@downpdfurl", SqlDbType.VarChar, 200), new SqlParameter("@qilink", SqlDbType.VarChar, 200),
+                new SqlParameter("@id", SqlDbType.Int)
+            };
+            object[] v = { startdate ?? "", enddate ?? "", totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow == 1, qiname ?? "", qipic ?? "", downpic ?? "",
+                ispicurl == 1, downpicurl ?? "", downpdf ?? "", ispdfurl == 1, downpdfurl ?? "", qilink ?? "", id };
+            for (int i = 0; i < p.Length; i++) p[i].Value = v[i];
+            return p;
+        }
+
+        /// <summary>Adds an issue; returns its id.</summary>
+        public static int Insert(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow,
+            string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink)
+        {
+            return DB.ExecuteScalar("insert into e_eachqi (startdate,enddate,totalqi,nowyear,nowmonth,nowday,y_qi,issuedate,isshow,qiname,qipic,downpic,ispicurl,downpicurl,downpdf,ispdfurl,downpdfurl,qilink,addtime) "
+                + "values (@startdate,@enddate,@totalqi,@nowyear,@nowmonth,@nowday,@y_qi,@issuedate,@isshow,@qiname,@qipic,@downpic,@ispicurl,@downpicurl,@downpdf,@ispdfurl,@downpdfurl,@qilink,getdate()); select @@identity",
+                Qiparms(startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink, 0));
+        }
+
+        /// <summary>Saves an issue; returns the number of rows changed.</summary>
+        public static int Update(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow,
+            string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink, int id)
+        {
+            return DB.ExecuteNonQuery("update e_eachqi set startdate=@startdate,enddate=@enddate,totalqi=@totalqi,nowyear=@nowyear,nowmonth=@nowmonth,nowday=@nowday,y_qi=@y_qi,"
+                + "issuedate=@issuedate,isshow=@isshow,qiname=@qiname,qipic=@qipic,downpic=@downpic,ispicurl=@ispicurl,downpicurl=@downpicurl,downpdf=@downpdf,"
+                + "ispdfurl=@ispdfurl,downpdfurl=@downpdfurl,qilink=@qilink where id=@id",
+                Qiparms(startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink, id));
+        }
+
+        /// <summary>Deletes an issue that has no pages and no articles: 1 when deleted, 0 when refused.</summary>
+        public static int Delqi(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            if (DB.ExecuteScalar("select count(id) from e_eachedition where qiid=@id", p) > 0) return 0;
+            p = new SqlParameter[] { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            if (DB.ExecuteScalar("select count(id) from e_news where qiid=@id", p) > 0) return 0;
+            p = new SqlParameter[] { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            return DB.ExecuteNonQuery("delete from e_eachqi where id=@id", p) > 0 ? 1 : 0;
+        }
+
+        /// <summary>An issue as the management pages name it: its number and date, e.g. 第12期(2020/01/05); "" when there is none.</summary>
+        public static string Eachissuedate(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = qiid;
+            using (DataTable tb = DB.ExecuteReader("select totalqi,issuedate from e_eachqi where id=@id", p))
+            {
+                if (tb.Rows.Count == 0) return "";
+                return "第" + tb.Rows[0]["totalqi"] + "期(" + Fun.Totime(tb.Rows[0]["issuedate"].ToString()).ToString("yyyy/MM/dd") + ")";
+            }
+        }
+
+        /// <summary>Sets the issue's small cover picture (downpic).</summary>
+        public static void UpdateDownpic(string downpic, int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@downpic", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = downpic ?? "";
+            p[1].Value = qiid;
+            DB.ExecuteNonQuery("update e_eachqi set downpic=@downpic where id=@id", p);
+        }
+
+        /// <summary>Sets the issue's cover pictures: qipic (computer) and downpic (phone).</summary>
+        public static void UpdateDown_Qipic(string qipic, string downpic, int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qipic", SqlDbType.VarChar, 200), new SqlParameter("@downpic", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = qipic ?? "";
+            p[1].Value = downpic ?? "";
+            p[2].Value = qiid;
+            DB.ExecuteNonQuery("update e_eachqi set qipic=@qipic,downpic=@downpic where id=@id", p);
+        }
     }
 }

@@ -58,5 +58,32 @@ namespace Mvcbll
             if (classid > 0) sql += " and a.classid=@classid";
             return List(sql + " order by b.sortid,a.id", p);
         }
+
+        /// <summary>Gives the articles of an issue its new date.</summary>
+        public static void UpdateIssuedate(DateTime issuedate, int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@issuedate", SqlDbType.DateTime), new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = issuedate;
+            p[1].Value = qiid;
+            DB.ExecuteNonQuery("update e_news set issuedate=@issuedate where qiid=@qiid", p);
+        }
+
+        /// <summary>Moves the articles of a page from issue oldqiid to issue qiid, with that issue's date.</summary>
+        public void Update_Qi(int editionid, int qiid, int oldqiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@oldqiid", SqlDbType.Int), new SqlParameter("@editionid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            p[1].Value = oldqiid;
+            p[2].Value = editionid;
+            DB.ExecuteNonQuery("update e_news set qiid=@qiid,issuedate=(select issuedate from e_eachqi where id=@qiid) where qiid=@oldqiid and id in (select newsid from e_newsban where editionid=@editionid)", p);
+        }
+
+        /// <summary>True when articles are filed under the contents section.</summary>
+        public static bool Isnews_qiclassid(int qiclassid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = qiclassid;
+            return DB.ExecuteScalar("select count(id) from e_news where qiclid=@id", p) > 0;
+        }
     }
 }

@@ -34,5 +34,55 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>True when the issue has contents sections.</summary>
+        public static bool Isqiclass(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            return DB.ExecuteScalar("select count(id) from e_qiclass where qiid=@qiid", p) > 0;
+        }
+
+        /// <summary>True when the section has sections under it in the issue.</summary>
+        public static bool Ischildclass(int id, int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int), new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = id;
+            p[1].Value = qiid;
+            return DB.ExecuteScalar("select count(id) from e_qiclass where parentid=@id and qiid=@qiid", p) > 0;
+        }
+
+        public int Maxid()
+        {
+            return DB.ExecuteScalar("select max(id) from e_qiclass", null);
+        }
+
+        /// <summary>Sets a section's parentpath: its parent's path followed by the parent's id ("0" at the root).</summary>
+        public void UpdateParentpath(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            string path = "0";
+            using (DataTable tb = DB.ExecuteReader("select a.parentid,b.parentpath from e_qiclass a left join e_qiclass b on a.parentid=b.id where a.id=@id", p))
+            {
+                if (tb.Rows.Count == 0) return;
+                int parentid = Fun.Toint(tb.Rows[0][0].ToString());
+                if (parentid > 0) path = tb.Rows[0][1].ToString() + "," + parentid;
+            }
+            SqlParameter[] q = { new SqlParameter("@path", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
+            q[0].Value = path;
+            q[1].Value = id;
+            DB.ExecuteNonQuery("update e_qiclass set parentpath=@path where id=@id", q);
+        }
+
+        /// <summary>Sets the parentpath of every section of an issue, parents first.</summary>
+        public void Update_Parentpath(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            using (DataTable tb = DB.ExecuteReader("select id from e_qiclass where qiid=@qiid order by depth,id", p))
+                foreach (DataRow r in tb.Rows)
+                    UpdateParentpath(Fun.Toint(r[0].ToString()));
+        }
     }
 }

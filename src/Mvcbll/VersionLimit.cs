@@ -42,5 +42,14 @@ namespace Mvcbll
             }
             return "当前为免费版，不支持" + name + "！";
         }
+
+        /// <summary>
+        /// Empty while issues and pages may be added; a message (longer than five characters)
+        /// once a yearly licence has run out. The free edition has no yearly licence to run out.
+        /// </summary>
+        public static string ForYearFinish()
+        {
+            return "";
+        }
     }
 }

@@ -24,7 +24,6 @@ namespace Obvavo.admin
             session.Admincheck();
             
             Imgroot = Fun.Webdirectory + Fun.Savedata;
-            Imgroot = Regex.Replace(Imgroot, "/", @"\", RegexOptions.IgnoreCase); //可能是根目录"/" OR 文章目录
 
             string strdir = "";string curfile = "";
             if (Request.QueryString["fpath"] != null) strdir = Request.QueryString["fpath"].ToString();
@@ -68,8 +67,8 @@ namespace Obvavo.admin
         {
             try
             {
-                string root = Path.GetFullPath(Server.MapPath(Imgroot)).TrimEnd('\\') + @"\";
-                string full = Path.GetFullPath(Server.MapPath(path)).TrimEnd('\\') + @"\";
+                string root = Path.GetFullPath(Server.MapPath(Imgroot)).TrimEnd('/') + "/";
+                string full = Path.GetFullPath(Server.MapPath(path)).TrimEnd('/') + "/";
                 return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
             }
             catch (Exception)
@@ -87,7 +86,7 @@ namespace Obvavo.admin
             {
                 string p = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;//父文件夹
                                                                                            //这里还原分号，因为传进来时被系统处理过
-                p = (p + @"\").Replace(@"\\", @"\");
+                p = (p + "/").Replace("//", "/");
                 //截取相对目录
                 string fh1 = Server.MapPath(Fun.Webdirectory);
                 string retpath = p.Substring(fh1.Length - 1, p.Length - fh1.Length + 1);
@@ -206,7 +205,7 @@ namespace Obvavo.admin
                 tr = new TableRow();
 
                 string MyPath = path;
-                MyPath = (MyPath + @"\").Replace(@"\\", @"\");
+                MyPath = (MyPath + "/").Replace("//", "/");
                 if (MyFileOrDirectory is DirectoryInfo)
                 {
                     TmpHyperLink = new HyperLink();

@@ -206,7 +206,7 @@ namespace Obvavo.admin
             //传递什么地址都有----加个q参数即可
 
             Mvccom.Showpage page = new Mvccom.Showpage();
-            Message.Text = page.morepages("Editionmanage.aspx", rs_total, total, pagenow, Repagesize, fenyestr);
+            Message.Text = page.morepages("Editionmanage.aspx", rs_total, pg_total, pagenow, Repagesize, fenyestr);
 
 
 

@@ -22,7 +22,6 @@ namespace Obvavo.admin
             Checklogin checklogin = new Checklogin();
             checklogin.Admincheck();
             Imgroot = FeiShareLibrary.Fun.Webdirectory + FeiShareLibrary.Fun.Savedata;
-            Imgroot = System.Text.RegularExpressions.Regex.Replace(Imgroot, "/", "\\", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             string fpath = "";
             string fsel = "";
             if (Request.QueryString["fpath"] != null)
@@ -79,7 +78,7 @@ namespace Obvavo.admin
             if (curpath != Imgroot)
             {
                 System.String tmppar = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;
-                tmppar = (tmppar + "\\").Replace("\\\\", "\\");
+                tmppar = (tmppar + "/").Replace("//", "/");
                 string orialroot = Server.MapPath(FeiShareLibrary.Fun.Webdirectory);
                 string tmpparpath = tmppar.Substring(orialroot.Length - 1, tmppar.Length - orialroot.Length + 1);
                 if (!InImgroot(tmpparpath))
@@ -95,8 +94,8 @@ namespace Obvavo.admin
         /// </summary>
         private bool InImgroot(string path)
         {
-            string root = System.IO.Path.GetFullPath(Server.MapPath(Imgroot)).TrimEnd('\\') + "\\";
-            string full = System.IO.Path.GetFullPath(Server.MapPath(path)).TrimEnd('\\') + "\\";
+            string root = System.IO.Path.GetFullPath(Server.MapPath(Imgroot)).TrimEnd('/') + "/";
+            string full = System.IO.Path.GetFullPath(Server.MapPath(path)).TrimEnd('/') + "/";
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -202,7 +201,7 @@ namespace Obvavo.admin
 
                 r = new TableRow();
                 String tecno = path;
-                tecno = (tecno + "\\").Replace("\\\\", "\\");
+                tecno = (tecno + "/").Replace("//", "/");
                 //文件夹
                 if (fi is System.IO.DirectoryInfo)
                 {

@@ -13,7 +13,6 @@ using System.Data.SqlClient;
 using QRCoder;
 using PdfCode;
 using System.Data.SqlTypes;
-using Mvcbll.E_settingbll;
 using Newtonsoft.Json;
 using System.Text;
 using System.Drawing.Imaging;

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using FeiShareLibrary;
 using System.Data.SqlClient;
-using Mvcbll.E_settingbll;
 using System.Text;
 using Mvcbll;
 

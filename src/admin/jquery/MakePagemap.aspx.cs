@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using FeiShareLibrary;
-using Mvcbll.E_settingbll;
 using Mvcbll;
 namespace Obvavo.admin.jquery
 {

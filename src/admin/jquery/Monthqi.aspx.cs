@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text;
 using System.Data.SqlClient;
-using RendarioShareLibrary;
+using FeiShareLibrary;
 using Mvcbll;
 
 namespace Obvavo.admin.jquery

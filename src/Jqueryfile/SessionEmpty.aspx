@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Obvavo.Jqueryfile.SessionEmpty" %><form id="form1" runat="server"></form>
