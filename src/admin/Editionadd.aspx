@@ -21,11 +21,24 @@
     <p>版面小图：<uc:Upzoompic ID="Upzoompic1" runat="server" /></p>
     <p><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /></p>
     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    <h4>整期PDF发布</h4>
+    <p>把一个多页PDF发布为所选刊期的全部版面（第N页放入上级版面下的第N个版面）：
+        <span class="upfile"><input type="text" id="qipdf" /> <input type="file" /> <input type="button" value="上传" onclick="upfile(this, '<%= Webd() %>editors/uploadinc/Upallfiles.aspx?extname=pdf')" /></span>
+        上级版面：<select id="bigpageid"><option value="0">根级</option></select>
+        <label><input type="checkbox" id="qipdf_pdf" checked="checked" />拆分单页PDF</label> <input type="button" value="发布" onclick="makeqi();" /></p>
     <script type="text/javascript">
         function checkform() {
             if (!document.getElementById('qi_sel').value) { alert('请选择刊期！'); return false; }
             if (!document.getElementById('<%= pagetitle_txt.ClientID %>').value) { alert('版面标题不能为空！'); return false; }
             return true;
+        }
+        postjson('jquery/Pageclass.aspx', { p: 0 }, function (r) { setoptions(document.getElementById('bigpageid'), r.classtable, 'id', 'classname'); });
+        /* Publishes all pages of the chosen issue from one PDF (jquery/MakeqiPhoto). */
+        function makeqi() {
+            var q = document.getElementById('qi_sel').value, p = document.getElementById('qipdf').value;
+            if (!q || !p) { alert('请选择刊期并上传PDF！'); return; }
+            postjson('jquery/MakeqiPhoto.aspx', { p: p, id: q, bigpageid: document.getElementById('bigpageid').value, pdf: document.getElementById('qipdf_pdf').checked ? 1 : 0 },
+                function (r) { alert(r.msg); });
         }
         /* A page's PDF or big picture just uploaded: jquery/MakePhoto makes its pictures (a big picture alone: jquery/MakePagemap scales it). */
         function Uploaded(box, path) {

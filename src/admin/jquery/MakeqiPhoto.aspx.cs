@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text;
 using System.IO;
-using RendarioShareLibrary;
+using FeiShareLibrary;
 
 namespace Obvavo.admin.jquery
 {
@@ -436,7 +436,7 @@ namespace Obvavo.admin.jquery
             int quality = Mvcbll.E_settingbll.Sitesetting.Qualitynum;
 
             int qq = pdfc.ConvertPDF2Image(pdfFile, pdfPath, jpgPath, ispdf, isjpg, 0, 0, System.Drawing.Imaging.ImageFormat.Jpeg,
-                pwidth, pheight, mwidth, ismobile, quality, 3, 1, ref pages);
+                pwidth, pheight, mwidth, ismobile, quality, 3, 1, out pages);
 
             pdfc = null;
 
