@@ -116,6 +116,8 @@ namespace Tests
             Assert.Contains("本期下D01版面已添加，请不要重复添加！", dup);
             Assert.False(File.Exists(Path.Combine(Site.Root, "src", pdf)));
             Assert.Equal(2, Site.Scalar("select count(*) from e_eachedition where qiid=" + qiid));
+            string form = b.Get("/admin/Editionadd.aspx");
+            Assert.Contains("版面不能为空！", b.Submit("/admin/Editionadd.aspx", form, "Add", Form("qi_sel", qiid.ToString(), "numberid_txt", "3", "pagetitle_txt", "None")));
 
             Assert.Contains("Sport", b.Get("/admin/Editionmanage.aspx?qi=" + qiid));
             Assert.Contains("\"classname\": \"D02\"", b.Post("/admin/jquery/Eachqipage.aspx", Form("qiid", qiid.ToString())));

@@ -100,7 +100,7 @@ namespace Obvavo.admin
             }
             if (pageid == 0)
             {
-                Fun.script("alert('版面不能为空！');this.location.href='Editionadd.aspx';", this.Page, "classcript");
+                Response.Write("<script>alert('版面不能为空！');this.location.href='Editionadd.aspx';</script>");
                 Fun.SetCache_Minute("addoredit_edition", "");
                 Response.End();
             }

@@ -218,7 +218,7 @@ namespace Obvavo.admin
             }
             if (C_pageid==0)
              {
-                 Fun.script("alert('分类不能为空！');this.location.href='Editionedit.aspx?id="+id.ToString()+"';",this.Page,"classcript");
+                 Response.Write("<script>alert('分类不能为空！');this.location.href='Editionedit.aspx?id="+id.ToString()+"';</script>");
                 Fun.SetCache_Minute("addoredit_edition", "");
                  Response.End();
              }
