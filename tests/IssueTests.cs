@@ -184,7 +184,7 @@ namespace Tests
             Assert.Contains("年份添加成功", b.Submit("/admin/Yearmanage.aspx", page, "Add", Form("years_txt", "2031")));
             Assert.Contains("<option value=\"2031\"", b.Get("/admin/Termadd.aspx"));
             page = b.Get("/admin/Yearmanage.aspx");
-            Assert.Contains("年份删除成功", b.Submit("/admin/Yearmanage.aspx", page, null, Form("__EVENTTARGET", "ctl00$ContentPlaceHolder1$GridView1", "__EVENTARGUMENT", "Delete$0")));
+            Assert.Contains("年份删除成功", b.Submit("/admin/Yearmanage.aspx", page, null, Form("__EVENTTARGET", "ctl00$ContentPlaceHolder1$GridView1", "__EVENTARGUMENT", "Delete$" + (Site.Scalar("select count(*) from e_year") - 1))));
             Assert.Equal(0, Site.Scalar("select count(*) from e_year where years=2031"));
 
             Assert.Contains("\"success\":0", Upload(b, "/editors/uploadinc/Upallfiles.aspx?extname=pdf", "notes.txt", new byte[] { 65 }));
