@@ -18,5 +18,14 @@ namespace Tests
             Assert.Contains("数据库没有报刊记录", page);
             Assert.Contains("/admin/", page);
         }
+    
+        [Fact]
+        public void HomeShowsTheFirstIssueOnceAdded()
+        {
+            Assert.Contains("数据库没有报刊记录", site.FirstHome);
+            new Paper("2033-02-03", "首发");
+            int status;
+            Assert.DoesNotContain("数据库没有报刊记录", site.Get("/", out status));
+        }
     }
 }
