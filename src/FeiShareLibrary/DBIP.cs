@@ -51,5 +51,18 @@ namespace FeiShareLibrary
                 return o == null || o == DBNull.Value ? 0 : Convert.ToInt32(o);
             }
         }
+
+        public static int ExecuteNonQuery(string sql, SqlParameter[] parms)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, conn))
+            {
+                if (parms != null) cmd.Parameters.AddRange(parms);
+                conn.Open();
+                int n = cmd.ExecuteNonQuery();
+                cmd.Parameters.Clear();
+                return n;
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Data;
 using Mvcmode;
 using System.Text;
 using FeiShareLibrary;
+using System.Data.SqlClient;
 
 namespace Mvcbll
 {
@@ -44,6 +45,69 @@ namespace Mvcbll
                         Parentid = Fun.Toint(r["parentid"].ToString()), Depth = Fun.Toint(r["depth"].ToString()), Parentpath = r["parentpath"].ToString() });
             }
             return list;
+        }
+
+        static SqlParameter Id(int id)
+        {
+            SqlParameter p = new SqlParameter("@id", SqlDbType.Int);
+            p.Value = id;
+            return p;
+        }
+
+        /// <summary>The depth of the deepest category (0 for top-level ones only).</summary>
+        public static int Depth()
+        {
+            return DB.ExecuteScalar("select max(depth) from e_class", null);
+        }
+
+        /// <summary>The ids of a category's ancestors from the top down, then its own, comma separated; "" for none.</summary>
+        public static string Classpath(int classid)
+        {
+            using (DataTable tb = DB.ExecuteReader("select parentpath from e_class where id=@id", new SqlParameter[] { Id(classid) }))
+            {
+                if (tb.Rows.Count == 0) return "";
+                string path = tb.Rows[0][0].ToString();
+                return (path == "0" || path == "" ? "" : path.Substring(2) + ",") + classid;
+            }
+        }
+
+        /// <summary>A category's name with its ancestors' before it, joined by "&gt;"; "" for none.</summary>
+        public static string Classns(int classid, int type)
+        {
+            StringBuilder s = new StringBuilder();
+            foreach (string id in Classpath(classid).Split(','))
+            {
+                if (id == "") continue;
+                using (DataTable tb = DB.ExecuteReader("select classname from e_class where id=@id", new SqlParameter[] { Id(Fun.Toint(id)) }))
+                    if (tb.Rows.Count > 0) s.Append((s.Length > 0 ? "&gt;" : "") + tb.Rows[0][0]);
+            }
+            return s.ToString();
+        }
+
+        /// <summary>True when the category has categories under it.</summary>
+        public static bool Ischildclass(int classid)
+        {
+            return DB.ExecuteScalar("select count(id) from e_class where parentid=@id", new SqlParameter[] { Id(classid) }) > 0;
+        }
+
+        public int Maxid()
+        {
+            return DB.ExecuteScalar("select max(id) from e_class", null);
+        }
+
+        /// <summary>Sets a category's parentpath: its parent's path followed by the parent's id ("0" at the top).</summary>
+        public void UpdateParentpath(int id)
+        {
+            string path = "0";
+            using (DataTable tb = DB.ExecuteReader("select a.parentid,b.parentpath from e_class a left join e_class b on a.parentid=b.id where a.id=@id", new SqlParameter[] { Id(id) }))
+            {
+                if (tb.Rows.Count == 0) return;
+                int parentid = Fun.Toint(tb.Rows[0][0].ToString());
+                if (parentid > 0) path = tb.Rows[0][1].ToString() + "," + parentid;
+            }
+            SqlParameter[] q = { new SqlParameter("@path", SqlDbType.VarChar, 200), Id(id) };
+            q[0].Value = path;
+            DB.ExecuteNonQuery("update e_class set parentpath=@path where id=@id", q);
         }
     }
 }

@@ -107,5 +107,42 @@ namespace Mvcbll
             pic = p.ToLower().StartsWith("http") ? p : Fun.Webdirectory + p;
             return edition.Pagemap ?? "";
         }
+
+        /// <summary>
+        /// The names of the pages whose ids are given, comma separated, in the same order
+        /// ("第01版 title"); "" for an id that is no page.
+        /// </summary>
+        public static string Pagenames(string editionids)
+        {
+            string[] ids = (editionids ?? "").Split(',');
+            string[] names = new string[ids.Length];
+            for (int i = 0; i < ids.Length; i++)
+            {
+                SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+                p[0].Value = Fun.Toint(ids[i]);
+                using (DataTable tb = DB.ExecuteReader("select numberid,pagetitle from e_eachedition where id=@id", p))
+                    names[i] = tb.Rows.Count == 0 ? "" : "第" + Fun.Toint(tb.Rows[0][0].ToString()).ToString("00") + "版 " + tb.Rows[0][1];
+            }
+            return string.Join(",", names);
+        }
+
+        /// <summary>Stores the links to the pages before and after a page.</summary>
+        public static int Update_Edition_Href(int editionid, string prelink, string nextlink)
+        {
+            SqlParameter[] p = { new SqlParameter("@prelink", SqlDbType.VarChar, 200), new SqlParameter("@nextlink", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = prelink;
+            p[1].Value = nextlink;
+            p[2].Value = editionid;
+            return DB.ExecuteNonQuery("update e_eachedition set prelink=@prelink,nextlink=@nextlink where id=@id", p);
+        }
+
+        /// <summary>Stores a page's hot-spot map.</summary>
+        public static int Update_pagemap(string pagemap, int editionid)
+        {
+            SqlParameter[] p = { new SqlParameter("@pagemap", SqlDbType.NText), new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = pagemap;
+            p[1].Value = editionid;
+            return DB.ExecuteNonQuery("update e_eachedition set pagemap=@pagemap where id=@id", p);
+        }
     }
 }

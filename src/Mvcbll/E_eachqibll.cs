@@ -110,5 +110,26 @@ namespace Mvcbll
             List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
             return list.Count > 0 ? list[0].Issuedate.ToString() : "";
         }
+
+        static string Dateof(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = qiid;
+            using (DataTable tb = DB.ExecuteReader("select issuedate,totalqi from e_eachqi where id=@id", p))
+                return tb.Rows.Count == 0 ? "" : tb.Rows[0][0].ToString() + "|" + tb.Rows[0][1];
+        }
+
+        /// <summary>An issue's date (shown or not); "" when there is no such issue.</summary>
+        public static string Issuedate(int qiid)
+        {
+            return Dateof(qiid).Split('|')[0];
+        }
+
+        /// <summary>An issue as the management lists name it: its date and number; "" when there is none.</summary>
+        public static string Eachissuedate(int qiid)
+        {
+            string[] d = Dateof(qiid).Split('|');
+            return d.Length < 2 ? "" : Fun.Totime(d[0]).ToString("yyyy-MM-dd") + " 第" + d[1] + "期";
+        }
     }
 }

@@ -21,5 +21,14 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>The name of the section a page (edition) belongs to; "" when none.</summary>
+        public static string Classn_edition(int editionid)
+        {
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = editionid;
+            using (DataTable tb = DB.ExecuteReader("select b.classname from e_eachedition a inner join e_pageclass b on a.pageid=b.id where a.id=@id", p))
+                return tb.Rows.Count > 0 ? tb.Rows[0][0].ToString() : "";
+        }
     }
 }

@@ -34,5 +34,13 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>True when the issue has contents sections.</summary>
+        public static bool Isqiclass(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            return DB.ExecuteScalar("select count(id) from e_qiclass where qiid=@qiid", p) > 0;
+        }
     }
 }

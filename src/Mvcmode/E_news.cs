@@ -14,5 +14,14 @@ namespace Mvcmode
         public string SubTitle { get; set; }
         public string Picsmall { get; set; }
         public string Link { get; set; }
+        public string Keywords { get; set; }
+        public string Content { get; set; }
+        public string Froms { get; set; }
+        public string Fromsurl { get; set; }
+        public string Author { get; set; }
+        public string Reporter { get; set; }
+        public string Editer { get; set; }
+        public string Auditor { get; set; }
+        public string Tvurl { get; set; }
     }
 }

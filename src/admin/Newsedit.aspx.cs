@@ -11,7 +11,6 @@ using FeiShareLibrary;
 using Mvcbll;
 using Mvccom;
 using Mvcmode;
-using PdfCode;
 
 namespace Obvavo.admin
 {

@@ -49,7 +49,7 @@ namespace Obvavo.admin
                 newsid = Fun.Toint(dr[2].ToString());
                 editionid = Fun.Toint(dr[3].ToString());
                 issuedate = dr[0].ToString();
-                E_newsbll.EnewsNext(editionid, newsid, issuedate, out pre_info, out next_info, out preidc, out nextidc);
+                E_newsbll.EnewsNext(editionid, newsid, issuedate, ref pre_info, ref next_info, ref preidc, ref nextidc);
                 if (pre_info == "")pre_info = "no";
                 if (next_info == "")next_info = "no";
                 int m = Mvc_info.Update_News_Href(infoid, pre_info, next_info, preidc, nextidc);
@@ -79,7 +79,7 @@ namespace Obvavo.admin
                 issuedate = dr[2].ToString();
                 if (issuedate != "")
                 {
-                    E_eacheditionbll.EditionNext(qiid, editionid, issuedate, out urlpre, out urlnext);
+                    E_eacheditionbll.EditionNext(qiid, editionid, issuedate, ref urlpre, ref urlnext);
                     if (urlpre == "") urlpre = "no";
                     if (urlnext == "") urlnext = "no";
                     int m = E_eacheditionbll.Update_Edition_Href(editionid, urlpre, urlnext);

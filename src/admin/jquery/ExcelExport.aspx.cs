@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using PelbeDex;
+using FeiShareLibrary;
 namespace Obvavo.admin.jquery
 {
     public partial class ExcelExport : System.Web.UI.Page

@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using PelbeDex;
+using FeiShareLibrary;
 using System.Data.SqlClient;
 using Mvcbll;
 namespace Obvavo.admin.jquery

@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using RendarioShareLibrary;
+using FeiShareLibrary;
 using Mvcbll;
 
 namespace Obvavo.admin.jquery
