@@ -144,5 +144,43 @@ namespace Mvcbll
             p[1].Value = editionid;
             return DB.ExecuteNonQuery("update e_eachedition set pagemap=@pagemap where id=@id", p);
         }
+
+        static SqlParameter[] Editionparms(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string zoompic,
+            int isurl, string pdfurl, string pagepath, int ismany, int id)
+        {
+            SqlParameter[] p =
+            {
+                new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@pageid", SqlDbType.Int), new SqlParameter("@numberid", SqlDbType.Int),
+                new SqlParameter("@pagetitle", SqlDbType.NVarChar, 100), new SqlParameter("@pagepic", SqlDbType.VarChar, 200), new SqlParameter("@pagepdf", SqlDbType.VarChar, 200),
+                new SqlParameter("@zoompic", SqlDbType.VarChar, 200), new SqlParameter("@isurl", SqlDbType.Bit), new SqlParameter("@pdfurl", SqlDbType.VarChar, 200),
+                new SqlParameter("@pagepath", SqlDbType.VarChar, 200), new SqlParameter("@ismany", SqlDbType.Int), new SqlParameter("@id", SqlDbType.Int)
+            };
+            object[] v = { qiid, pageid, numberid, pagetitle ?? "", pagepic ?? "", pagepdf ?? "", zoompic ?? "", isurl == 1, pdfurl ?? "", pagepath ?? "", ismany, id };
+            for (int i = 0; i < p.Length; i++) p[i].Value = v[i];
+            return p;
+        }
+
+        /// <summary>
+        /// Adds a page to an issue: 1 when added, 0 when the issue already has a page of that
+        /// section. toppic (a top thumbnail) has no column and is not kept.
+        /// </summary>
+        public static int Insert(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string toppic, string zoompic,
+            int isurl, string pdfurl, string pagepath, int ismany)
+        {
+            SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int), new SqlParameter("@pageid", SqlDbType.Int) };
+            p[0].Value = qiid;
+            p[1].Value = pageid;
+            if (DB.ExecuteScalar("select count(id) from e_eachedition where qiid=@qiid and pageid=@pageid", p) > 0) return 0;
+            DB.ExecuteNonQuery("insert into e_eachedition (qiid,pageid,numberid,pagetitle,pagepic,pagepdf,zoompic,isurl,pdfurl,pagepath,ismany,addtime) "
+                + "values (@qiid,@pageid,@numberid,@pagetitle,@pagepic,@pagepdf,@zoompic,@isurl,@pdfurl,@pagepath,@ismany,getdate())",
+                Editionparms(qiid, pageid, numberid, pagetitle, pagepic, pagepdf, zoompic, isurl, pdfurl, pagepath, ismany, 0));
+            return 1;
+        }
+
+        /// <summary>The id of the newest page.</summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachedition", null); }
+        }
     }
 }

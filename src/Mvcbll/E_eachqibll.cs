@@ -131,5 +131,39 @@ namespace Mvcbll
             string[] d = Dateof(qiid).Split('|');
             return d.Length < 2 ? "" : Fun.Totime(d[0]).ToString("yyyy-MM-dd") + " 第" + d[1] + "期";
         }
+
+        static SqlParameter[] Qiparms(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow,
+            string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink, int id)
+        {
+            SqlParameter[] p =
+            {
+                new SqlParameter("@startdate", SqlDbType.NVarChar, 50), new SqlParameter("@enddate", SqlDbType.NVarChar, 50), new SqlParameter("@totalqi", SqlDbType.Int),
+                new SqlParameter("@nowyear", SqlDbType.Int), new SqlParameter("@nowmonth", SqlDbType.Int), new SqlParameter("@nowday", SqlDbType.Int),
+                new SqlParameter("@y_qi", SqlDbType.Int), new SqlParameter("@issuedate", SqlDbType.DateTime), new SqlParameter("@isshow", SqlDbType.Bit),
+                new SqlParameter("@qiname", SqlDbType.NVarChar, 100), new SqlParameter("@qipic", SqlDbType.VarChar, 200), new SqlParameter("@downpic", SqlDbType.VarChar, 200),
+                new SqlParameter("@ispicurl", SqlDbType.Bit), new SqlParameter("@downpicurl", SqlDbType.VarChar, 200), new SqlParameter("@downpdf", SqlDbType.VarChar, 200),
+                new SqlParameter("@ispdfurl", SqlDbType.Bit), new SqlParameter("@downpdfurl", SqlDbType.VarChar, 200), new SqlParameter("@qilink", SqlDbType.VarChar, 200),
+                new SqlParameter("@id", SqlDbType.Int)
+            };
+            object[] v = { startdate ?? "", enddate ?? "", totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow == 1, qiname ?? "", qipic ?? "", downpic ?? "",
+                ispicurl == 1, downpicurl ?? "", downpdf ?? "", ispdfurl == 1, downpdfurl ?? "", qilink ?? "", id };
+            for (int i = 0; i < p.Length; i++) p[i].Value = v[i];
+            return p;
+        }
+
+        /// <summary>Adds an issue; returns its id.</summary>
+        public static int Insert(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow,
+            string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink)
+        {
+            return DB.ExecuteScalar("insert into e_eachqi (startdate,enddate,totalqi,nowyear,nowmonth,nowday,y_qi,issuedate,isshow,qiname,qipic,downpic,ispicurl,downpicurl,downpdf,ispdfurl,downpdfurl,qilink,addtime) "
+                + "values (@startdate,@enddate,@totalqi,@nowyear,@nowmonth,@nowday,@y_qi,@issuedate,@isshow,@qiname,@qipic,@downpic,@ispicurl,@downpicurl,@downpdf,@ispdfurl,@downpdfurl,@qilink,getdate()); select @@identity",
+                Qiparms(startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink, 0));
+        }
+
+        /// <summary>The id of the newest issue.</summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachqi", null); }
+        }
     }
 }

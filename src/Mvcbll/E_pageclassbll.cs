@@ -30,5 +30,14 @@ namespace Mvcbll
             using (DataTable tb = DB.ExecuteReader("select b.classname from e_eachedition a inner join e_pageclass b on a.pageid=b.id where a.id=@id", p))
                 return tb.Rows.Count > 0 ? tb.Rows[0][0].ToString() : "";
         }
+
+        /// <summary>The path of a section from the root: its parentpath followed by its own id; "" when there is none.</summary>
+        public static string Pagepath(int pageid)
+        {
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = pageid;
+            using (DataTable tb = DB.ExecuteReader("select parentpath from e_pageclass where id=@id", p))
+                return tb.Rows.Count == 0 ? "" : tb.Rows[0][0] + "," + pageid;
+        }
     }
 }

@@ -116,7 +116,7 @@ namespace Obvavo.admin
                 urlpa = urlpa + "&amp;sort=" + sotype;
             }
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Termmanage.aspx", pagecount, pagetool, pagenow, pagesize, urlpa);
+            Message.Text = sp.morepages("Excelexport.aspx", pagecount, pagetool, pagenow, pagesize, urlpa);
         }
 
         protected void Submithao_Click(object sender, EventArgs e)

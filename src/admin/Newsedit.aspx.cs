@@ -554,8 +554,8 @@ namespace Obvavo.admin
                 pp[0].Value = sp1;
                 SqlDataReader re = DB.DataReader(sql, pp);
                 int newsidd = 0;
-                // infoid is overwritten by each row read here. Code after the loop sees the value
-                // from the last row of the last page, not the edited article's infoid.
+                // infoid is overwritten by each row read here, so code after the loop takes the
+                // edited article's infoid from infoid_txt.
                 infoid = 0;
                 int editionidd = Fun.Toint(sp1);
                 string issuedated = "";
@@ -619,7 +619,7 @@ namespace Obvavo.admin
                 pathstr = mnb.detail(newpath, edittime.ToString(), innewsid, 1, 0);
                 mnb.Update_Info(pathstr, newid);
 
-                Mvc_info.Makepic(showtype, picsmall, infoid, newid);
+                Mvc_info.Makepic(showtype, picsmall, Fun.Toint(infoid_txt.Value), newid);
             }
             if (E_settingbll.Sitesetting.Iscms == 1)
             {

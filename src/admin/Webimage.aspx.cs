@@ -132,7 +132,7 @@ namespace Obvavo.admin
                     switch (filetype.ToLower())
                     {
                         case "jpg":
-                            filePath = (path + "\\").Replace("\\\\", "\\");
+                            filePath = (path + "/").Replace("//", "/");
                             filePath += fileName;
                             string workpath = Server.MapPath(filePath);
                             Map map = new Map();
@@ -163,7 +163,7 @@ namespace Obvavo.admin
                 {
                     CurFolder = (DirectoryInfo)FileOrDir;
                     fileName = CurFolder.Name;
-                    filePath = (path + "\\").Replace("\\\\", "\\");
+                    filePath = (path + "/").Replace("//", "/");
                     filePath += fileName;
                     PrecessJpg(filePath, qualitynum, imgwidth);
                 }
