@@ -76,6 +76,10 @@ namespace Tests
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_infopic where picname='配图' and infoid=" + info1));
             Assert.Equal(qi[1], Site.Scalar("select editionid from e_newsban where newsid=" + first));
             Assert.Equal(classid, Site.Scalar("select classid from e_news where id=" + first));
+            string form = Admin.Login(site, "admin", "123456").Get("/admin/Newsedit.aspx?id=" + first);
+            Assert.Contains("第一篇", form);
+            Assert.Contains("第01版 要闻(<a href=\"javascript:delpage(" + qi[1], form);
+            Assert.Contains("value=\"" + classid + "\" selected=\"selected\">经济", form);
             Browser b = Save(site, second, new Dictionary<string, string> { { "title_txt", "第二篇" }, { "edittime_txt", "2021-03-02 09:00" },
                 { "qi_sel", qi[0].ToString() }, { "eachpage", qi[1].ToString() } }, null, out answer);
             Assert.Contains("新闻修改成功", answer);
