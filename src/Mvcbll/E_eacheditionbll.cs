@@ -288,5 +288,29 @@ namespace Mvcbll
             p[0].Value = pageid;
             return DB.ExecuteScalar("select count(id) from e_eachedition where pageid=@pageid", p) > 0;
         }
-    }
+    
+
+        /// <summary>
+        /// The names of the pages whose ids are given, comma separated, in the same order
+        /// ("第01版 title"); "" for an id that is no page.
+        /// </summary>
+        public static string Pagenames(string editionids)
+        {
+            string[] ids = (editionids ?? "").Split(',');
+            string[] names = new string[ids.Length];
+            for (int i = 0; i < ids.Length; i++)
+            {
+                SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+                p[0].Value = Fun.Toint(ids[i]);
+                using (DataTable tb = DB.ExecuteReader("select numberid,pagetitle from e_eachedition where id=@id", p))
+                    names[i] = tb.Rows.Count == 0 ? "" : "第" + Fun.Toint(tb.Rows[0][0].ToString()).ToString("00") + "版 " + tb.Rows[0][1];
+            }
+            return string.Join(",", names);
+        }
+        /// <summary>The id of the newest page.</summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachedition", null); }
+        }
+}
 }

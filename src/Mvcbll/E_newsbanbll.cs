@@ -6,10 +6,10 @@ using FeiShareLibrary;
 
 namespace Mvcbll
 {
-    /// <summary>The pages an article is placed on (e_newsban).</summary>
+    /// <summary>Which pages (editions) an article is on: e_newsban.</summary>
     public class E_newsbanbll
     {
-        /// <summary>The ids of the article's pages, comma separated in the order they were given.</summary>
+        /// <summary>The ids of the article's pages, comma separated; "0" when it is on none.</summary>
         public string Editionids(int newsid)
         {
             SqlParameter[] p = { new SqlParameter("@newsid", SqlDbType.Int) };
@@ -21,7 +21,7 @@ namespace Mvcbll
                     if (ids.Length > 0) ids.Append(",");
                     ids.Append(r[0]);
                 }
-            return ids.ToString();
+            return ids.Length > 0 ? ids.ToString() : "0";
         }
     }
 }

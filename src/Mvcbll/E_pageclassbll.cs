@@ -144,5 +144,7 @@ namespace Mvcbll
                 return id;
             }
         }
-    }
+    
+
+}
 }

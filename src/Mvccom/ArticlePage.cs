@@ -1,10 +1,12 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace Mvccom
 {
     /// <summary>
-    /// The page break of an article's text: the editors' own break tags are stored as PageBreak,
-    /// and the article page shows the text split at it.
+    /// Page breaks inside an article's text. The text keeps PageBreak (TinyMCE's own break, inside
+    /// a paragraph) or PageBreak_Show (between paragraphs); the editors show their own placeholders
+    /// instead, and the article page shows the text split at the break.
     /// </summary>
     public class ArticlePage
     {
@@ -13,10 +15,11 @@ namespace Mvccom
         /// <summary>The break as it stands between two paragraphs.</summary>
         public string PageBreak_Show { get { return "<p>" + PageBreak + "</p>"; } }
 
-        /// <summary>The text with the editor's break tag turned into PageBreak.</summary>
+        /// <summary>The editors' page-break placeholders turned back into PageBreak.</summary>
         public string RepReplace(string content)
         {
-            return (content ?? "").Replace("_tinymce_page_break_tag_", PageBreak);
+            if (content == null) return "";
+            return Regex.Replace(content, "_tinymce_page_break_tag_|_baidu_page_break_tag_", PageBreak);
         }
 
         /// <summary>The text's pages, split at the break (one page when it has none).</summary>
