@@ -23,7 +23,7 @@ namespace Tests
         [Fact]
         public void IssuesAndPagesAsJson()
         {
-            int first = Issue("2031-03-01", 901, true), second = Issue("2031-03-02", 902, true);
+            int first = Issue("2031-03-01", 7901, true), second = Issue("2031-03-02", 7902, true);
             Site.Sql("insert into e_eachedition (qiid,numberid,pagetitle,pagepic) values (" + second + ",1,'要闻','Savedata/p1.jpg')");
             int page = Site.Scalar("select max(id) from e_eachedition");
             Site.Sql("insert into mvc_info (title,isshow) values ('应用接口的文章',1)");
@@ -34,7 +34,7 @@ namespace Tests
             Assert.Contains(all, q => (int)q["Id"] == first);
             Assert.Contains(all, q => (int)q["Id"] == second);
             JObject issue = JObject.Parse(site.Get("/api/pagelist/" + second, out status));
-            Assert.Equal(902, (int)issue["Eachqi"]["Totalqi"]);
+            Assert.Equal(7902, (int)issue["Eachqi"]["Totalqi"]);
             Assert.Equal("要闻", (string)issue["editions"][0]["Pagetitle"]);
             Assert.Equal("/Savedata/p1.jpg", (string)issue["editions"][0]["Pagepic"]);
             Assert.Equal("应用接口的文章", (string)issue["editions"][0]["Newslist"][0]["Title"]);
@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void UpdateReleaseShowsTodaysHiddenIssueOnce()
         {
-            int id = Issue(DateTime.Now.ToString("yyyy-MM-dd"), 903, false);
+            int id = Issue(DateTime.Now.ToString("yyyy-MM-dd"), 7903, false);
             int status;
             Assert.Equal("1", site.Get("/api/updaterelease", out status).Trim());
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachqi where isshow=1 and id=" + id));
