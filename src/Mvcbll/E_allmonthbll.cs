@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -19,6 +21,25 @@ namespace Mvcbll
             p[0].Value = year;
             p[1].Value = month;
             DB.ExecuteNonQuery("insert into e_allmonth (cyear,cmonth) values (@cyear,@cmonth)", p);
+        }
+
+        /// <summary>Every month that has issues.</summary>
+        public static List<E_allmonth> GetAllmonth()
+        {
+            List<E_allmonth> list = new List<E_allmonth>();
+            using (DataTable tb = DB.ExecuteReader("select cyear,cmonth from e_allmonth order by cyear,cmonth", null))
+                foreach (DataRow r in tb.Rows)
+                    list.Add(new E_allmonth { Cyear = Fun.Toint(r[0].ToString()), Cmonth = Fun.Toint(r[1].ToString()) });
+            return list;
+        }
+
+        /// <summary>Orders months within a year, January first.</summary>
+        public class ComparerClass : IComparer<E_allmonth>
+        {
+            public int Compare(E_allmonth x, E_allmonth y)
+            {
+                return x.Cmonth.CompareTo(y.Cmonth);
+            }
         }
     }
 }

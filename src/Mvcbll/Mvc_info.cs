@@ -106,5 +106,17 @@ namespace Mvcbll
                 P("@infotime", SqlDbType.DateTime, infotime), P("@doccode", SqlDbType.VarChar, newid.ToString()) };
             return DB.ExecuteNonQuery(sql, p);
         }
+
+        /// <summary>Counts one more reading of an article.</summary>
+        public static void Updatehits(int infoid)
+        {
+            DB.ExecuteNonQuery("update mvc_info set hits=hits+1 where id=@id", new[] { P("@id", SqlDbType.Int, infoid) });
+        }
+
+        /// <summary>Counts one more like of an article.</summary>
+        public static void Updategood(int infoid)
+        {
+            DB.ExecuteNonQuery("update mvc_info set goods=goods+1 where id=@id", new[] { P("@id", SqlDbType.Int, infoid) });
+        }
     }
 }
