@@ -25,5 +25,8 @@ namespace FeiShareLibrary
 
         /// <summary>News mode (the article category menu) is not part of the free edition.</summary>
         public static string Isnews { get { return "0"; } }
+    
+        /// <summary>The number of rows on a page of the order lists.</summary>
+        public static int Pagesize { get { return 20; } }
     }
 }

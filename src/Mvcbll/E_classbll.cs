@@ -45,5 +45,13 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>The name of a category; "" when there is none.</summary>
+        public static string Classns(int id, int type)
+        {
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) { Value = id } };
+            using (DataTable tb = DB.ExecuteReader("select classname from e_class where id=@id", p))
+                return tb.Rows.Count > 0 ? tb.Rows[0][0].ToString() : "";
+        }
     }
 }

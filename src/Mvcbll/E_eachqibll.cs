@@ -110,5 +110,13 @@ namespace Mvcbll
             List<E_eachqi> list = List("select top 1 " + fields + " from e_eachqi where isshow=1 order by issuedate,id", null);
             return list.Count > 0 ? list[0].Issuedate.ToString() : "";
         }
+
+        /// <summary>The date of an issue as yyyy-MM-dd; "" when there is none.</summary>
+        public static string Eachissuedate(int qiid)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) { Value = qiid } };
+            using (DataTable tb = DB.ExecuteReader("select issuedate from e_eachqi where id=@id", p))
+                return tb.Rows.Count > 0 ? Fun.Totime(tb.Rows[0][0].ToString()).ToString("yyyy-MM-dd") : "";
+        }
     }
 }

@@ -21,5 +21,13 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>The section name of an edition (page); "" when there is none.</summary>
+        public static string Classn_edition(int editionid)
+        {
+            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) { Value = editionid } };
+            using (DataTable tb = DB.ExecuteReader("select b.classname from e_eachedition a inner join e_pageclass b on a.pageid=b.id where a.id=@id", p))
+                return tb.Rows.Count > 0 ? tb.Rows[0][0].ToString() : "";
+        }
     }
 }

@@ -101,5 +101,30 @@ namespace Mvcbll
             if (o is bool) return (bool)o ? 1 : 0;
             return Fun.Toint(o.ToString());
         }
+
+        /// <summary>Saves the settings row id and drops the cached settings, so the next read has them.</summary>
+        public void Update_admin(string sitename, string sitedom, int e_type, int mwidth, string e_style, string m_style, string logo, int logotype, int issort, string icp,
+            string declaration, int iscopy, int copytype, int isping, int isshen, int ismobile, int isfee, int pwidth, int pheight, string defaultpage, string editor,
+            int qualitynum, string mulattr, int id)
+        {
+            string[] snames = { "sitename", "sitedom", "e_style", "m_style", "logo", "icp", "declaration", "defaultpage", "editor", "mulattr" };
+            object[] svalues = { sitename, sitedom, e_style, m_style, logo, icp, declaration, defaultpage, editor, mulattr };
+            string[] inames = { "e_type", "mwidth", "logotype", "issort", "iscopy", "copytype", "isping", "isshen", "ismobile", "isfee", "pwidth", "pheight", "qualitynum", "id" };
+            object[] ivalues = { e_type, mwidth, logotype, issort, iscopy, copytype, isping, isshen, ismobile, isfee, pwidth, pheight, qualitynum, id };
+            System.Collections.Generic.List<System.Data.SqlClient.SqlParameter> p = new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter>();
+            string set = "";
+            for (int i = 0; i < snames.Length; i++)
+            {
+                p.Add(new System.Data.SqlClient.SqlParameter("@" + snames[i], SqlDbType.NVarChar) { Value = svalues[i] ?? "" });
+                set += snames[i] + "=@" + snames[i] + ",";
+            }
+            for (int i = 0; i < inames.Length; i++)
+            {
+                p.Add(new System.Data.SqlClient.SqlParameter("@" + inames[i], SqlDbType.Int) { Value = ivalues[i] });
+                if (inames[i] != "id") set += inames[i] + "=@" + inames[i] + ",";
+            }
+            DB.ExecuteNonQuery("update e_setting set " + set.TrimEnd(',') + " where id=@id", p.ToArray());
+            HttpRuntime.Cache.Remove(cachename);
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Text;
-using PelbeDex;
+using FeiShareLibrary;
 namespace Obvavo.admin.jquery
 {
     public partial class Areaclass : System.Web.UI.Page

@@ -11,7 +11,6 @@ using Mvcbll;
 using FeiShareLibrary;
 using System.Data.SqlClient;
 using System.Text;
-using Mvcbll.E_settingbll;
 namespace Obvavo.admin.jquery
 {
     public class Getmobandes : System.Web.UI.Page

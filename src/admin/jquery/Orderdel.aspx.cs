@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text;
-using RendarioShareLibrary;
+using FeiShareLibrary;
 using Mvcbll;
 
 namespace Obvavo.admin.jquery

@@ -45,3 +45,13 @@ document.addEventListener('submit', function (e) {
     for (var i = 0; i < boxes.length; i++)
         if (boxes[i].value !== '') boxes[i].value = hex_md5(boxes[i].value);
 }, true);
+
+/* The add and edit forms' own check before posting; the server's validators do the checking. */
+function checkform() {
+    return true;
+}
+
+/* Opens a page of the management area in a window of its own. */
+function Win_open(url) {
+    window.open(url, '_blank');
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Mvcmode
+{
+    /// <summary>A subscription package (e_package); Startdate and Enddate are the two parts of pfixed.</summary>
+    public class E_package
+    {
+        public int Id { get; set; }
+        public string Pname { get; set; }
+        public decimal Pfee { get; set; }
+        public string Pdes { get; set; }
+        public int Daypre { get; set; }
+        public int Daynext { get; set; }
+        public string Startdate { get; set; }
+        public string Enddate { get; set; }
+    }
+}

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Obvavo.admin.tinyMCE" %>
+<asp:TextBox ID="txtContent" runat="server" TextMode="MultiLine" />
