@@ -516,7 +516,7 @@ namespace Obvavo.admin
             bll.Update_admin(sitename, sitedom, FeiShareLibrary.Fun.Toint(e_type), mwidth, e_style, m_style, logo, FeiShareLibrary.Fun.Toint(logotype), FeiShareLibrary.Fun.Toint(issort), icp, declaration, iscopy, copytype, isping, isshen, ismobile, isfee, pwidth, pheight, defaultpage, editor, qualitynum, mulattr, id);
 
             //修改成功，必须重启。
-            Response.Write("<script>if (confirm('修改成功！要重启应用程序才能生效，是否确定重启?')){this.location.href='ResetApplication.aspx' ;}else {this.location.href='SiteSetting.aspx';}</script>");
+            Response.Write("<script>if (confirm('修改成功！要重启应用程序才能生效，是否确定重启?')){this.location.href='ResetApp.aspx' ;}else {this.location.href='SiteSetting.aspx';}</script>");
         }
 
         /// <summary>

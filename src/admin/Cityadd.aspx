@@ -1,0 +1,14 @@
+<%@ Page Language="C#" MasterPageFile="~/admin/Admin.Master" Inherits="Obvavo.admin.Cityadd" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <h3><asp:Literal ID="Literal1" runat="server" /></h3>
+    <p>上级地区：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
+    <p>地区名称：<asp:TextBox ID="cnname_txt" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="cnname_txt" ErrorMessage="地区名称不能为空" EnableClientScript="false" Display="None" /></p>
+    <p>拼音：<asp:TextBox ID="pinyin_txt" runat="server" /></p>
+    <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="50" /></p>
+    <asp:HiddenField ID="depth_txt" runat="server" />
+    <asp:HiddenField ID="action_txt" runat="server" />
+    <asp:HiddenField ID="id_txt" runat="server" />
+    <p><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /> <asp:Button ID="Edit" runat="server" Text="修改" OnClick="Edit_Click" /></p>
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+</asp:Content>
