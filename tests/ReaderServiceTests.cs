@@ -34,6 +34,16 @@ namespace Tests
         }
 
         [Fact]
+        public void MailServerThatFailsItsTestMailIsNotSaved()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            string page = b.Submit("/admin/Dingyuesetup.aspx", b.Get("/admin/Dingyuesetup.aspx"), "Add", new Dictionary<string, string> {
+                { "smtpemail_txt", "paper@example.com" }, { "smtpserver_txt", "127.0.0.1:1" } });
+            Assert.Contains("邮箱配置错误", page);
+            Assert.Equal(0, Site.Scalar("select count(*) from e_smtp where smtpserver='127.0.0.1:1'"));
+        }
+
+        [Fact]
         public void CommentsAreRefusedInTheFreeEditionAndApprovedAndDeletedBehindTheCheck()
         {
             Browser b = Admin.Login(site, "admin", "123456");

@@ -199,6 +199,7 @@ namespace Obvavo.admin
                         }
                         //send mail
                         em.SendMailSmtp(body.Title, bodytxt_str, body.Fromchen, body.Fromemail, email, "", body.Bodycode, smtp);
+                        isSendOk = em.Flag;
 
                         if (isSendOk == false)
                         {

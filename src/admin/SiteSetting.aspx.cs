@@ -142,10 +142,8 @@ namespace Obvavo.admin
                 {
                     e_type_txt.SelectedValue = null;
                 }
-                // This runs before e_style is read from the row, so Classdes always gets the empty
-                // string here.
-                mobandes_txt.Text = E_mobanbll.Classdes(e_style);
                 e_style = dr["e_style"].ToString();
+                mobandes_txt.Text = E_mobanbll.Classdes(e_style);
                 try
                 {
                     e_style_txt.SelectedValue = e_style;
