@@ -1066,6 +1066,29 @@ new
         }
 
         /// <summary>
+        /// MVC's handler is run through its synchronous entry, where Mono ends a request that
+        /// Response.Redirect or Response.End stops inside an action as ASP.NET does, instead of
+        /// reporting the thread abort as an error.
+        /// </summary>
+        protected void Application_PostMapRequestHandler(object sender, EventArgs e)
+        {
+            MvcHandler mvc = HttpContext.Current.Handler as MvcHandler;
+            if (mvc != null)
+                HttpContext.Current.Handler = new SyncMvcHandler(mvc);
+        }
+
+        class SyncMvcHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
+        {
+            readonly IHttpHandler mvc;
+
+            public SyncMvcHandler(IHttpHandler mvc) { this.mvc = mvc; }
+
+            public bool IsReusable { get { return false; } }
+
+            public void ProcessRequest(HttpContext context) { mvc.ProcessRequest(context); }
+        }
+
+        /// <summary>
         /// The result is always false, whatever domain is passed in.
         /// </summary>
         bool flag(string userdomain)
@@ -1279,7 +1302,23 @@ new
             }
         }
 
-
-
+        /// <summary>
+        /// The output-cache keys the actions name: "skincache" varies by the reader's skin,
+        /// "usercache" by the skin and the signed-in reader (cookie user_en), so no reader is
+        /// given a page cached for another skin or another reader.
+        /// </summary>
+        public override string GetVaryByCustomString(HttpContext context, string custom)
+        {
+            string skin = ViewEngineExtension.GetSelectSkinName(new HttpContextWrapper(context));
+            switch (custom)
+            {
+                case "skincache":
+                    return "skin=" + skin;
+                case "usercache":
+                    HttpCookie user = context.Request.Cookies["user_en"];
+                    return "skin=" + skin + ";user=" + (user == null ? "" : user.Value);
+            }
+            return base.GetVaryByCustomString(context, custom);
+        }
     }
 }

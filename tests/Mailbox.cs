@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -10,35 +8,21 @@ using System.Threading;
 namespace Tests
 {
     /// <summary>
-    /// The mail server stand-in for tests: Debian's aiosmtpd on 127.0.0.1:Port keeping every mail
-    /// it gets in a Maildir, read back as decoded text.
+    /// The mailbox of the test site's mail stand-in (aiosmtpd, started by ops/start.sh on
+    /// Site.MailPort): every mail it got, read back as decoded text.
     /// </summary>
-    public class Mailbox : IDisposable
+    public static class Mailbox
     {
-        public const int Port = 1597;
-        public static readonly string Server = "127.0.0.1:" + Port;
-        readonly string dir = Path.Combine(Site.Root, "run-test", "maildir");
-        readonly Process server;
+        /// <summary>The stand-in's address, as the mail server setting takes it (host:port).</summary>
+        public static readonly string Server = "127.0.0.1:" + Site.MailPort;
+        static readonly string dir = Path.Combine(Site.Root, "run-test", "site", "mail", "new");
 
-        public Mailbox()
-        {
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m aiosmtpd -n -l " + Server + " -c aiosmtpd.handlers.Mailbox " + dir) { UseShellExecute = false });
-            for (int i = 0; i < 50; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", Port)) return; }
-                catch (SocketException) { Thread.Sleep(200); }
-            }
-            throw new Exception("the mail stand-in did not start");
-        }
-
-        /// <summary>The mails received, each as its headers and body with encoded parts decoded.</summary>
-        public List<string> Mails()
+        /// <summary>Each mail as its headers and body with encoded words and a base64 body decoded.</summary>
+        static List<string> Mails()
         {
             List<string> mails = new List<string>();
-            string box = Path.Combine(dir, "new");
-            if (!Directory.Exists(box)) return mails;
-            foreach (string f in Directory.GetFiles(box))
+            if (!Directory.Exists(dir)) return mails;
+            foreach (string f in Directory.GetFiles(dir))
             {
                 string raw = File.ReadAllText(f);
                 raw = Regex.Replace(raw, @"=\?utf-8\?([BQ])\?([^?]*)\?=", m => Encoding.UTF8.GetString(m.Groups[1].Value.ToUpper() == "B" ? Convert.FromBase64String(m.Groups[2].Value)
@@ -49,16 +33,16 @@ namespace Tests
             return mails;
         }
 
-        /// <summary>The mails that contain all of the texts.</summary>
-        public List<string> Find(params string[] texts)
+        /// <summary>The mails that contain all of the texts, waiting a little for them to arrive.</summary>
+        public static List<string> Find(params string[] texts)
         {
-            return Mails().FindAll(m => Array.TrueForAll(texts, t => m.Contains(t)));
-        }
-
-        public void Dispose()
-        {
-            if (!server.HasExited) server.Kill();
-            server.WaitForExit();
+            List<string> found = new List<string>();
+            for (int i = 0; i < 25 && found.Count == 0; i++)
+            {
+                if (i > 0) Thread.Sleep(200);
+                found = Mails().FindAll(m => Array.TrueForAll(texts, t => m.Contains(t)));
+            }
+            return found;
         }
     }
 }

@@ -10,12 +10,11 @@ namespace Tests
     /// subscribers and newsletters, reader accounts and levels, packages, orders, prepaid cards.
     /// </summary>
     [Collection("site")]
-    public class ReaderServiceTests : IClassFixture<Mailbox>
+    public class ReaderServiceTests
     {
         readonly Site site;
-        readonly Mailbox mailbox;
 
-        public ReaderServiceTests(SiteFixture f, Mailbox m) { site = f.Site; mailbox = m; }
+        public ReaderServiceTests(SiteFixture f) { site = f.Site; }
 
         static int Last(string table)
         {
@@ -74,7 +73,7 @@ namespace Tests
         [Fact]
         public void GuestbookReplyIsMailedToTheVisitor()
         {
-            Browser b = WithMailServer();
+            Browser b = Admin.Login(site, "admin", "123456");
             Site.Sql("insert into mvc_msg (contact,email,des) values ('李四','visitor@example.com','请问怎么订阅？')");
             int id = Last("mvc_msg");
             string page = b.Get("/admin/msgreply.aspx?id=" + id);
@@ -83,8 +82,8 @@ namespace Tests
                 { "reply_txt", "在订阅页面填写邮箱即可。" }, { "isreply_txt", "on" }, { "isshow_txt", "on" } });
             Assert.Contains("留言回复成功", page);
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_msg where id=" + id + " and isreply=1 and isshow=1"));
-            Assert.Single(mailbox.Find("X-RcptTo: visitor@example.com", "在订阅页面填写邮箱即可。"));
-            Assert.Single(mailbox.Find("X-RcptTo: paper@example.com", "李四在线留言!-系统确认发送"));
+            Assert.Single(Mailbox.Find("X-RcptTo: visitor@example.com", "在订阅页面填写邮箱即可。"));
+            Assert.Single(Mailbox.Find("X-RcptTo: webmaster@localhost", "李四在线留言!-系统确认发送"));
         }
 
         [Fact]
@@ -107,8 +106,8 @@ namespace Tests
             Assert.Contains("本周新刊", page);
             page = b.Submit("/admin/Dingyuesend.aspx?s=0", page, "Add", new Dictionary<string, string> { { "mainbody", body.ToString() }, { "mailselect", "0" } });
             Assert.Contains("所选邮件发送完毕", page);
-            Assert.Single(mailbox.Find("X-RcptTo: one@example.com", "本周新刊", "第十期已经出版。"));
-            Assert.Single(mailbox.Find("X-RcptTo: two@example.com", "本周新刊"));
+            Assert.Single(Mailbox.Find("X-RcptTo: one@example.com", "本周新刊", "第十期已经出版。"));
+            Assert.Single(Mailbox.Find("X-RcptTo: two@example.com", "本周新刊"));
             Assert.Equal(2, Site.Scalar("select count(*) from e_reader where id in (" + one + "," + two + ") and issend=1 and isdui=0"));
             Assert.Equal(1, Site.Scalar("select count(*) from e_body where id=" + body + " and issend=1"));
         }

@@ -7,13 +7,68 @@ using Mvcmode;
 
 namespace Mvcbll
 {
-    /// <summary>
-    /// Subscription packages (e_package): a reader who buys one may read the issues from daypre
-    /// days before to daynext days after the day they pay, or between the fixed dates of pfixed
-    /// ("start,end") when it has them.
-    /// </summary>
+    /// <summary>Subscription packages (e_package).</summary>
     public class E_packagebll
     {
+        const string select = "select id,pname,pfee,pdes,daypre,daypredes,daynext,daynextdes,pfixed,sortid from e_package ";
+
+        /// <summary>
+        /// A package from its row. The issues it lets a reader read run from Startdate to Enddate:
+        /// the fixed dates (pfixed "start,end") when it has them, otherwise from daypre days
+        /// before today to daynext days after.
+        /// </summary>
+        static E_package Read(DataRow r)
+        {
+            E_package k = new E_package();
+            k.Id = Fun.Toint(r["id"].ToString());
+            k.Pname = r["pname"].ToString();
+            k.Pfee = Convert.ToDecimal(r["pfee"]);
+            k.Pdes = r["pdes"].ToString();
+            k.Daypre = Fun.Toint(r["daypre"].ToString());
+            k.Daypredes = r["daypredes"].ToString();
+            k.Daynext = Fun.Toint(r["daynext"].ToString());
+            k.Daynextdes = r["daynextdes"].ToString();
+            k.Pfixed = r["pfixed"].ToString();
+            k.Sortid = Fun.Toint(r["sortid"].ToString());
+            string[] fixeddates = k.Pfixed.Split(',');
+            if (fixeddates.Length == 2 && fixeddates[0].Trim() != "" && fixeddates[1].Trim() != "")
+            {
+                k.Startdate = fixeddates[0].Trim();
+                k.Enddate = fixeddates[1].Trim();
+            }
+            else
+            {
+                k.Startdate = DateTime.Today.AddDays(-k.Daypre).ToString("yyyy-MM-dd");
+                k.Enddate = DateTime.Today.AddDays(k.Daynext).ToString("yyyy-MM-dd");
+            }
+            return k;
+        }
+
+        /// <summary>The package; an empty one (Id 0) when there is none.</summary>
+        public static E_package Getpackage(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            using (DataTable tb = DB.ExecuteReader(select + "where id=@id", p))
+                return tb.Rows.Count > 0 ? Read(tb.Rows[0]) : new E_package();
+        }
+
+        /// <summary>The packages of a comma-separated id list, as a reader's packageid holds them; every package for "".</summary>
+        public static List<E_package> GetPackageList(string ids)
+        {
+            List<E_package> list = new List<E_package>();
+            using (DataTable tb = DB.ExecuteReader(select + "order by sortid,id", null))
+            {
+                List<string> want = new List<string>();
+                foreach (string id in (ids ?? "").Split(','))
+                    if (Fun.Toint(id) > 0) want.Add(Fun.Toint(id).ToString());
+                foreach (DataRow r in tb.Rows)
+                    if ((ids ?? "").Trim() == "" || want.Contains(r["id"].ToString()))
+                        list.Add(Read(r));
+            }
+            return list;
+        }
+
         public int Insert(string pname, decimal pfee, string pdes, int daypre, string daypredes, int daynext, string daynextdes, string pfixed, int sortid)
         {
             return DB.ExecuteNonQuery("insert into e_package (pname,pfee,pdes,daypre,daypredes,daynext,daynextdes,pfixed,sortid) values "
@@ -43,39 +98,6 @@ namespace Mvcbll
         {
             if (DB.ExecuteScalar("select count(id) from e_order where packageid=@id", Id(id)) > 0) return 0;
             return DB.ExecuteNonQuery("delete from e_package where id=@id", Id(id)) > 0 ? 1 : 0;
-        }
-
-        /// <summary>One package; an empty one (Id 0) when there is none.</summary>
-        public static E_package Getpackage(int id)
-        {
-            List<E_package> list = List("select id,pname,pfee,pdes,daypre,daynext,pfixed from e_package where id=@id", Id(id));
-            return list.Count > 0 ? list[0] : new E_package { Pname = "", Pdes = "", Startdate = "", Enddate = "" };
-        }
-
-        /// <summary>The packages of a comma list of ids, in their order.</summary>
-        public static List<E_package> GetPackageList(string ids)
-        {
-            List<E_package> list = new List<E_package>();
-            foreach (string s in (ids ?? "").Split(','))
-            {
-                if (Fun.Toint(s) <= 0) continue;
-                E_package p = Getpackage(Fun.Toint(s));
-                if (p.Id > 0) list.Add(p);
-            }
-            return list;
-        }
-
-        static List<E_package> List(string sql, SqlParameter[] p)
-        {
-            List<E_package> list = new List<E_package>();
-            using (DataTable tb = DB.ExecuteReader(sql, p))
-                foreach (DataRow r in tb.Rows)
-                {
-                    string[] fixedd = (r["pfixed"].ToString() + ",").Split(',');
-                    list.Add(new E_package { Id = Fun.Toint(r["id"].ToString()), Pname = r["pname"].ToString(), Pfee = Convert.ToDecimal(r["pfee"]), Pdes = r["pdes"].ToString(),
-                        Daypre = Fun.Toint(r["daypre"].ToString()), Daynext = Fun.Toint(r["daynext"].ToString()), Startdate = fixedd[0], Enddate = fixedd[1] });
-                }
-            return list;
         }
 
         static SqlParameter[] Id(int id)

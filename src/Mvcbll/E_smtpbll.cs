@@ -1,33 +1,30 @@
-using System;
 using System.Data;
-using System.Data.SqlClient;
-using System.Web;
 using FeiShareLibrary;
 using Mvcmode;
+using System.Data.SqlClient;
 
 namespace Mvcbll
 {
-    /// <summary>The managers' mail servers (e_smtp), one row per manager.</summary>
+    /// <summary>The mail server settings (e_smtp).</summary>
     public class E_smtpbll
     {
-        const string cachename = "smtpcache";
-
-        /// <summary>The first mail server set up, which the site's own mails go through (cached).</summary>
+        /// <summary>The first e_smtp row, on the submission port; an empty one when there is none.</summary>
         public static E_smtp Smtpcache
         {
             get
             {
-                E_smtp s = HttpRuntime.Cache[cachename] as E_smtp;
-                if (s != null) return s;
-                s = new E_smtp { Smtpemail = "", Smtppass = "", Smtpserver = "", Smtpport = 587 };
-                using (DataTable tb = DB.ExecuteReader("select top 1 smtpemail,smtpserver,smtppass from e_smtp order by id", null))
+                E_smtp s = new E_smtp();
+                s.Smtpport = 587;
+                using (DataTable tb = DB.ExecuteReader("select top 1 id,smtpchen,smtpemail,smtpserver,smtppass from e_smtp order by id", null))
                 {
                     if (tb.Rows.Count == 0) return s;
-                    s.Smtpemail = tb.Rows[0]["smtpemail"].ToString();
-                    s.Smtpserver = tb.Rows[0]["smtpserver"].ToString();
-                    s.Smtppass = tb.Rows[0]["smtppass"].ToString();
+                    DataRow r = tb.Rows[0];
+                    s.Id = Fun.Toint(r["id"].ToString());
+                    s.Smtpchen = r["smtpchen"].ToString();
+                    s.Smtpemail = r["smtpemail"].ToString();
+                    s.Smtpserver = r["smtpserver"].ToString();
+                    s.Smtppass = r["smtppass"].ToString();
                 }
-                HttpRuntime.Cache.Insert(cachename, s);
                 return s;
             }
         }
@@ -38,7 +35,6 @@ namespace Mvcbll
             SqlParameter[] p = { new SqlParameter("@adminid", SqlDbType.Int) };
             p[0].Value = adminid;
             if (DB.ExecuteScalar("select count(id) from e_smtp where adminid=@adminid", p) > 0) return 0;
-            HttpRuntime.Cache.Remove(cachename);
             return DB.ExecuteNonQuery("insert into e_smtp (adminid,smtpchen,smtpemail,smtpserver,smtppass) values (@adminid,@smtpchen,@smtpemail,@smtpserver,@smtppass)",
                 Parms(adminid, smtpchen, smtpemail, smtpserver, smtppass, 0));
         }
@@ -46,7 +42,6 @@ namespace Mvcbll
         /// <summary>Changes the server row isid of the manager.</summary>
         public int Update(int adminid, int id, string smtpchen, string smtpemail, string smtpserver, string smtppass, int isid)
         {
-            HttpRuntime.Cache.Remove(cachename);
             return DB.ExecuteNonQuery("update e_smtp set smtpchen=@smtpchen,smtpemail=@smtpemail,smtpserver=@smtpserver,smtppass=@smtppass where id=@id and adminid=@adminid",
                 Parms(adminid, smtpchen, smtpemail, smtpserver, smtppass, isid));
         }

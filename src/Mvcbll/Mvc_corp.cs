@@ -1,9 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 using FeiShareLibrary;
+using System.Collections.Generic;
 
 namespace Mvcbll
 {
@@ -27,6 +27,21 @@ namespace Mvcbll
                 }
             }
             return s.ToString();
+        }
+
+        /// <summary>The ids from the top about page down to this one, comma separated; "" for 0.</summary>
+        public string Classpath(int id)
+        {
+            if (id == 0) return "";
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            string path = "";
+            using (DataTable tb = DB.ExecuteReader("select parentpath from mvc_corp where id=@id", p))
+                if (tb.Rows.Count > 0) path = tb.Rows[0][0].ToString();
+            StringBuilder s = new StringBuilder();
+            foreach (string part in path.Split(','))
+                if (Fun.Toint(part) > 0) s.Append(part.Trim() + ",");
+            return s.ToString() + id;
         }
 
         /// <summary>Adds an about section; map1 is its map picture, pic1 (map2) its picture.</summary>

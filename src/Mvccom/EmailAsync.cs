@@ -8,45 +8,45 @@ using Mvcmode;
 namespace Mvccom
 {
     /// <summary>
-    /// Sends a mail through a manager's mail server. The server may be given as host:port, which
-    /// then overrides the port the pages set.
+    /// Sends a mail through the site's SMTP server (e_smtp); Flag tells whether it went. The
+    /// server may be given as host:port, which then overrides the port the callers set.
     /// </summary>
     public class EmailAsync
     {
-        /// <summary>True when the last mail was accepted by the server.</summary>
         public bool Flag { get; private set; }
 
         /// <summary>
-        /// Sends an HTML mail from fromname &lt;fromemail&gt; to toemail (several addresses split by
-        /// comma or semicolon), in the character set bodycode, with the file addfile attached when
-        /// it is given and exists.
+        /// Sends an HTML mail from fromemail (shown as fromname) to toemail, with the file at
+        /// attachment when there is one. A server with a password is signed in to over TLS.
         /// </summary>
-        public void SendMailSmtp(string title, string body, string fromname, string fromemail, string toemail, string addfile, string bodycode, E_smtp smtp)
+        public void SendMailSmtp(string subject, string body, string fromname, string fromemail, string toemail, string attachment, string encoding, E_smtp smtp)
         {
             Flag = false;
             try
             {
-                Encoding code = Encoding.GetEncoding(string.IsNullOrEmpty(bodycode) ? "utf-8" : bodycode);
+                Encoding enc = Encoding.GetEncoding(string.IsNullOrEmpty(encoding) ? "utf-8" : encoding);
                 using (MailMessage m = new MailMessage())
                 {
-                    m.From = new MailAddress(fromemail, fromname, code);
-                    foreach (string to in (toemail ?? "").Split(new[] { ',', ';', '，', '；' }, StringSplitOptions.RemoveEmptyEntries))
-                        if (to.Trim() != "") m.To.Add(to.Trim());
-                    m.Subject = title;
-                    m.SubjectEncoding = code;
+                    m.From = new MailAddress(fromemail, fromname, enc);
+                    m.To.Add(toemail);
+                    m.Subject = subject;
+                    m.SubjectEncoding = enc;
                     m.Body = body;
-                    m.BodyEncoding = code;
+                    m.BodyEncoding = enc;
                     m.IsBodyHtml = true;
-                    if (!string.IsNullOrEmpty(addfile) && File.Exists(addfile)) m.Attachments.Add(new Attachment(addfile));
+                    if (!string.IsNullOrEmpty(attachment) && File.Exists(attachment)) m.Attachments.Add(new Attachment(attachment));
                     string host = smtp.Smtpserver ?? "";
-                    int port = smtp.Smtpport > 0 ? smtp.Smtpport : 25;
+                    int port = smtp.Smtpport > 0 ? smtp.Smtpport : 587;
                     int colon = host.LastIndexOf(':');
                     if (colon > 0 && int.TryParse(host.Substring(colon + 1), out port)) host = host.Substring(0, colon);
-                    using (SmtpClient client = new SmtpClient(host, port))
+                    SmtpClient c = new SmtpClient(host, port);
+                    c.Timeout = 20000;
+                    if (!string.IsNullOrEmpty(smtp.Smtppass))
                     {
-                        if (!string.IsNullOrEmpty(smtp.Smtppass)) client.Credentials = new NetworkCredential(smtp.Smtpemail, smtp.Smtppass);
-                        client.Send(m);
+                        c.EnableSsl = true;
+                        c.Credentials = new NetworkCredential(smtp.Smtpemail, smtp.Smtppass);
                     }
+                    c.Send(m);
                 }
                 Flag = true;
             }

@@ -2,7 +2,7 @@ using System;
 
 namespace Mvcmode
 {
-    /// <summary>The invoice details a reader gave for an order (e_fapiao).</summary>
+    /// <summary>An invoice request for an order (e_fapiao).</summary>
     public class E_fapiao
     {
         public int Id { get; set; }
