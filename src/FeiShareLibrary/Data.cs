@@ -31,5 +31,8 @@ namespace FeiShareLibrary
     
         /// <summary>The number of rows on a page of the order lists.</summary>
         public static int Pagesize { get { return 20; } }
+
+        /// <summary>The picture a page or article shows when it has none of its own.</summary>
+        public static string Defautlogo { get { return "images/logo.png"; } }
     }
 }

@@ -18,7 +18,7 @@ namespace Obvavo.admin.controls
         {
             get
             {
-                string saved = Uploaded.Save(pic_file, "", true);
+                string saved = Upsmall.Save(pic_file.PostedFile, "");
                 if (saved != "")
                 {
                     int id = new Mvcbll.Mvc_corppic().Insert(saved);

@@ -1,38 +1,29 @@
 using System;
-using System.Data;
-using System.Data.SqlClient;
-using System.Text;
-using FeiShareLibrary;
+using System.Web.UI;
+using Mvcbll;
 
 namespace Obvavo.admin.controls
 {
     /// <summary>
-    /// Picks an issue: year and month (posted as qi_year, qi_month) and an issue of them
-    /// (qi_sel, an e_eachqi id).
+    /// Picks an issue by year, month and issue (posted as qi_year, qi_month, qi_sel) and one of
+    /// its pages (eachpage, its name in pagevalue); the boxes are filled by admin/js/controls.js
+    /// from jquery/year, Month, Monthqi and Eachqipage, starting from the values set here.
     /// </summary>
-    public class Date_Qi : System.Web.UI.UserControl
+    public class Date_Qi : UserControl
     {
         public int Year { get; set; }
-
         public int Month { get; set; }
-
         public int Qi { get; set; }
+        /// <summary>1 on add and edit forms: with many issues and no year chosen, still offer the issue set.</summary>
+        public int Isadd { get; set; }
+        /// <summary>1: offer only issues that have pages.</summary>
+        public int Isnews { get; set; }
+        public string Editionid { get; set; }
+        public string Pagename { get; set; }
 
-        /// <summary>The issues of the chosen year and month (all when none is chosen), newest first.</summary>
-        protected string Issues()
+        protected string Qiname
         {
-            string where = "1=1";
-            if (Year > 0) where += " and year(issuedate)=@y";
-            if (Year > 0 && Month > 0) where += " and month(issuedate)=@m";
-            SqlParameter[] p = { new SqlParameter("@y", SqlDbType.Int), new SqlParameter("@m", SqlDbType.Int) };
-            p[0].Value = Year;
-            p[1].Value = Month;
-            StringBuilder s = new StringBuilder("<option value=\"\">请选择期次</option>");
-            using (DataTable tb = DB.ExecuteReader("select top 200 id,issuedate,totalqi from e_eachqi where " + where + " order by issuedate desc", p))
-                foreach (DataRow r in tb.Rows)
-                    s.Append("<option value=\"" + r["id"] + "\"" + (r["id"].ToString() == Qi.ToString() ? " selected=\"selected\"" : "") + ">"
-                        + Convert.ToDateTime(r["issuedate"]).ToString("yyyy-MM-dd") + " 总第" + r["totalqi"] + "期</option>");
-            return s.ToString();
+            get { return Qi > 0 ? E_eachqibll.Eachissuedate(Qi) : ""; }
         }
     }
 }

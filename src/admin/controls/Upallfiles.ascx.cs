@@ -1,29 +1,30 @@
 using System;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace Obvavo.admin.controls
 {
-    /// <summary>An attached file of the given extensions, chosen by path or uploaded.</summary>
+    /// <summary>
+    /// A file of a given type (a video, an attachment): its address in a box, replaced by a file
+    /// chosen beside it, saved as Upsmall saves its file.
+    /// </summary>
     public class Upallfiles : System.Web.UI.UserControl
     {
         protected TextBox map_txt;
         protected FileUpload map_file;
+        string saved;
 
         public string Webd { get; set; }
-
-        /// <summary>The extensions taken (comma list), e.g. txt.</summary>
         public string Extname { get; set; }
-
-        /// <summary>The name the page's script knows the box by.</summary>
+        /// <summary>The id the page's scripts know this control by.</summary>
         public string Upid { get; set; }
 
         public string Map
         {
             get
             {
-                string saved = Uploaded.Save(map_file, Extname, false);
-                if (saved != "") map_txt.Text = saved;
-                return map_txt.Text.Trim();
+                if (saved == null) saved = Upsmall.Save(map_file.PostedFile, Extname);
+                return saved != "" ? saved : map_txt.Text.Trim();
             }
             set { map_txt.Text = value; }
         }

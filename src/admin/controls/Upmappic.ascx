@@ -1,3 +1,3 @@
 <%@ Control Language="C#" Inherits="Obvavo.admin.controls.Upmappic" %>
-<asp:TextBox ID="map_txt" runat="server" Width="300" /> <asp:FileUpload ID="map_file" runat="server" />
-<% if (map_txt.Text != "") { %><br /><img src="<%= Webd + map_txt.Text %>" width="<%= Width %>" alt="" /><% } %>
+<script type="text/javascript" src="<%= Webd + FeiShareLibrary.Fun.ManageDirectory %>/js/controls.js"></script>
+<span class="upfile"><asp:TextBox ID="path" runat="server" Width="360" /> <input type="file" /> <input type="button" value="上传" onclick="upfile(this, '<%= Webd %>editors/uploadinc/Upallfiles.aspx?extname=jpg,jpeg,gif,png')" /></span>
