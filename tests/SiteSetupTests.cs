@@ -56,6 +56,7 @@ namespace Tests
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_corppic where corpid=" + id));
             Assert.Contains("关于我们", b.Get("/admin/Corpmanage.aspx"));
             Assert.Contains("关于我们", b.Post("/admin/jquery/Corp.aspx", new Dictionary<string, string> { { "p", "0" } }));
+            Assert.Contains("本报创刊于1950年。", b.Get("/about/aboutus"));
         }
 
         [Fact]
@@ -84,7 +85,9 @@ namespace Tests
         [Fact]
         public void SiteTypeIsSavedUnderTheLicensedNameAndTheRestartTakesIt()
         {
+            Paper p = new Paper("2001-03-05", "ST");
             Browser b = Admin.Login(site, "admin", "123456");
+            Assert.Contains("第02版：体育ST", b.Get(p.PageUrl(p.Page2, "02")));
             Dictionary<string, string> values = new Dictionary<string, string> { { "sitename_txt", "别的报名" }, { "e_type_txt", "1" }, { "issort_txt", "0" } };
             string page = b.Submit("/admin/SiteSetting.aspx", b.Get("/admin/SiteSetting.aspx"), "Add", values);
             Assert.Contains("ResetApp.aspx", page);
@@ -92,6 +95,7 @@ namespace Tests
             b = Restart(b);
             page = b.Get("/admin/SiteSetting.aspx");
             Assert.Contains("<option selected=\"selected\" value=\"1\">杂志</option>", page);
+            Assert.Contains("第02面：体育ST", b.Get(p.PageUrl(p.Page2, "02")));
             values["e_type_txt"] = "0";
             b.Submit("/admin/SiteSetting.aspx", page, "Add", values);
             Assert.Equal(1, Site.Scalar("select count(*) from e_setting where id=1 and e_type=0"));
