@@ -75,7 +75,7 @@ namespace Tests
             Assert.Contains("重启成功", b.Submit("/admin/ResetApp.aspx", b.Get("/admin/ResetApp.aspx"), "Button1", new Dictionary<string, string>()));
             for (int i = 0; i < 30; i++)
             {
-                System.Threading.Thread.Sleep(1000);
+                System.Threading.Thread.Sleep(2000);
                 b = Admin.Login(site, "admin", "123456");
                 if (b.Get("/admin/SiteSetting.aspx").Contains("e_type_txt")) return b;
             }

@@ -348,5 +348,12 @@ namespace Mvcbll
             p[2].Value = qiid;
             DB.ExecuteNonQuery("update e_eachqi set qipic=@qipic,downpic=@downpic where id=@id", p);
         }
-    }
+    
+
+        /// <summary>The id of the newest issue.</summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachqi", null); }
+        }
+}
 }

@@ -84,5 +84,7 @@ namespace Mvcbll
                 foreach (DataRow r in tb.Rows)
                     UpdateParentpath(Fun.Toint(r[0].ToString()));
         }
-    }
+    
+
+}
 }

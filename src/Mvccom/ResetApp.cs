@@ -10,7 +10,13 @@ namespace Mvccom
         {
             try
             {
-                HttpRuntime.UnloadAppDomain();
+                // Unloaded a moment later, once the asking request has ended: unloaded at once,
+                // Mono could fail that request while it released its session.
+                System.Threading.ThreadPool.QueueUserWorkItem(delegate
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    HttpRuntime.UnloadAppDomain();
+                });
                 return true;
             }
             catch

@@ -15,6 +15,8 @@ namespace Mvcmode
         public string Picsmall { get; set; }
         public string Link { get; set; }
         public string Content { get; set; }
+        public string Froms { get; set; }
+        public string Fromsurl { get; set; }
         public string Author { get; set; }
         public string Reporter { get; set; }
         public string Editer { get; set; }
