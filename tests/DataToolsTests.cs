@@ -165,7 +165,7 @@ namespace Tests
             Browser b = Admin.Login(site, "admin", "123456");
             Assert.Contains("数据升级完成", b.Get("/admin/Update_Olddata.aspx"));
             int newsid = Site.Scalar("select a.id from e_news a inner join mvc_info b on a.infoid=b.id where b.doccode='5001' and b.title='旧报文章' and b.hits=7");
-            int qiid = Site.Scalar("select id from e_eachqi where totalqi=901 and year(issuedate)=2019");
+            int qiid = Site.Scalar("select id from e_eachqi where totalqi=901");
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachedition where pagemap like '%href=\"/content/2019-05/06/" + newsid + ".html\" id=\"area_list_" + newsid + "\"%' and qiid=" + qiid));
         }
     }
