@@ -152,7 +152,7 @@ namespace Mvcbll
             SqlParameter[] p = { new SqlParameter("@packageid", SqlDbType.VarChar, 120), new SqlParameter("@starttime", SqlDbType.VarChar, 500), new SqlParameter("@endtime", SqlDbType.VarChar, 500), new SqlParameter("@userid", SqlDbType.Int), new SqlParameter("@old", SqlDbType.VarChar, 120) };
             p[3].Value = order.Userid;
             p[4].Value = order.Packageid.ToString();
-            if (order.Status == 1)
+            if (order.Status == 1 || order.Status == 3)
             {
                 p[0].Value = order.Packageid.ToString();
                 p[1].Value = package.Startdate;
@@ -166,6 +166,20 @@ namespace Mvcbll
                 p[2].Value = "";
                 DB.ExecuteNonQuery("update mvc_userreg set packageid=@packageid,starttime=@starttime,endtime=@endtime where userid=@userid and packageid=@old", p);
             }
+        }
+
+        /// <summary>Deletes an order with its invoice details: 1 when it was there.</summary>
+        public int Delorder_admin(int id)
+        {
+            DB.ExecuteNonQuery("delete from e_fapiao where orderid=@id", Id(id));
+            return DB.ExecuteNonQuery("delete from e_order where id=@id", Id(id)) > 0 ? 1 : 0;
+        }
+
+        static SqlParameter[] Id(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            return p;
         }
     }
 }

@@ -68,5 +68,43 @@ namespace Mvcbll
             }
             return list;
         }
+
+        public int Insert(string pname, decimal pfee, string pdes, int daypre, string daypredes, int daynext, string daynextdes, string pfixed, int sortid)
+        {
+            return DB.ExecuteNonQuery("insert into e_package (pname,pfee,pdes,daypre,daypredes,daynext,daynextdes,pfixed,sortid) values "
+                + "(@pname,@pfee,@pdes,@daypre,@daypredes,@daynext,@daynextdes,@pfixed,@sortid)", Parms(pname, pfee, pdes, daypre, daypredes, daynext, daynextdes, pfixed, sortid, 0));
+        }
+
+        public int Update(int id, string pname, decimal pfee, string pdes, int daypre, string daypredes, int daynext, string daynextdes, string pfixed, int sortid)
+        {
+            return DB.ExecuteNonQuery("update e_package set pname=@pname,pfee=@pfee,pdes=@pdes,daypre=@daypre,daypredes=@daypredes,daynext=@daynext,daynextdes=@daynextdes,"
+                + "pfixed=@pfixed,sortid=@sortid where id=@id", Parms(pname, pfee, pdes, daypre, daypredes, daynext, daynextdes, pfixed, sortid, id));
+        }
+
+        static SqlParameter[] Parms(string pname, decimal pfee, string pdes, int daypre, string daypredes, int daynext, string daynextdes, string pfixed, int sortid, int id)
+        {
+            SqlParameter[] p = {
+                new SqlParameter("@pname", SqlDbType.NVarChar), new SqlParameter("@pfee", SqlDbType.Decimal), new SqlParameter("@pdes", SqlDbType.NVarChar),
+                new SqlParameter("@daypre", SqlDbType.Int), new SqlParameter("@daypredes", SqlDbType.NVarChar), new SqlParameter("@daynext", SqlDbType.Int),
+                new SqlParameter("@daynextdes", SqlDbType.NVarChar), new SqlParameter("@pfixed", SqlDbType.VarChar), new SqlParameter("@sortid", SqlDbType.Int),
+                new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = pname ?? ""; p[1].Value = pfee; p[2].Value = pdes ?? ""; p[3].Value = daypre; p[4].Value = daypredes ?? ""; p[5].Value = daynext;
+            p[6].Value = daynextdes ?? ""; p[7].Value = pfixed ?? ""; p[8].Value = sortid; p[9].Value = id;
+            return p;
+        }
+
+        /// <summary>Deletes a package that has no orders: 1, or 0 when orders refer to it.</summary>
+        public int Del(int id)
+        {
+            if (DB.ExecuteScalar("select count(id) from e_order where packageid=@id", Id(id)) > 0) return 0;
+            return DB.ExecuteNonQuery("delete from e_package where id=@id", Id(id)) > 0 ? 1 : 0;
+        }
+
+        static SqlParameter[] Id(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            return p;
+        }
     }
 }

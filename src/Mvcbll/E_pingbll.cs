@@ -166,5 +166,23 @@ namespace Mvcbll
             p[0].Value = id;
             DB.ExecuteNonQuery("update e_ping set plgood=plgood+1 where id=@id", p);
         }
+
+        /// <summary>The first num replies to a comment, oldest first; all of them when type is 1, else only those shown.</summary>
+        public List<E_ping> pagereplylist(int num, int pingid, int type)
+        {
+            SqlParameter[] p = { new SqlParameter("@pid", SqlDbType.Int) { Value = pingid } };
+            List<E_ping> list = new List<E_ping>();
+            using (DataTable tb = DB.ExecuteReader("select top " + num + " " + fields + " from e_ping where parentid=@pid" + (type == 1 ? "" : " and isshen=1") + " order by id", p))
+                foreach (DataRow r in tb.Rows) list.Add(Read(r));
+            return list;
+        }
+
+        /// <summary>Deletes a comment with its replies: 1 when the comment was there, else 0.</summary>
+        public int Delping(int id)
+        {
+            int n = DB.ExecuteNonQuery("delete from e_ping where id=@id", new[] { new SqlParameter("@id", SqlDbType.Int) { Value = id } });
+            DB.ExecuteNonQuery("delete from e_ping where parentid=@id", new[] { new SqlParameter("@id", SqlDbType.Int) { Value = id } });
+            return n > 0 ? 1 : 0;
+        }
     }
 }

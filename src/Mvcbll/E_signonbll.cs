@@ -1,6 +1,7 @@
 using System.Data;
 using FeiShareLibrary;
 using Mvcmode;
+using System.Data.SqlClient;
 
 namespace Mvcbll
 {
@@ -22,6 +23,19 @@ namespace Mvcbll
                     return s;
                 }
             }
+        }
+
+        /// <summary>Saves the key and the address, with the time saved.</summary>
+        public void Update(string signkey, string userurl)
+        {
+            SqlParameter[] p = { new SqlParameter("@signkey", SqlDbType.VarChar), new SqlParameter("@userurl", SqlDbType.VarChar) };
+            p[0].Value = signkey ?? "";
+            p[1].Value = userurl ?? "";
+            if (DB.ExecuteNonQuery("update e_signon set signkey=@signkey,userurl=@userurl,lasttime=getdate()", p) > 0) return;
+            p = new SqlParameter[] { new SqlParameter("@signkey", SqlDbType.VarChar), new SqlParameter("@userurl", SqlDbType.VarChar) };
+            p[0].Value = signkey ?? "";
+            p[1].Value = userurl ?? "";
+            DB.ExecuteNonQuery("insert into e_signon (signkey,userurl,lasttime) values (@signkey,@userurl,getdate())", p);
         }
     }
 }

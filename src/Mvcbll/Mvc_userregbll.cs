@@ -90,30 +90,32 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// Adds a profile for the account userid (userclass from apply_type; contact holds the
-        /// contact name linkname); 1 when stored.
+        /// Adds a reader's profile: the region cityid, the profile's userclass, id card number
+        /// and contact person (registration passes none of the first three and the real name as
+        /// contact); 1 when stored.
         /// </summary>
-        public int Insert(int apply_type, int userid, string usernick, string realname, int hits, string contact, string linkname, string email, string tel, string fax, string mobile, string address, string postcode, string qq, string web, string userlogo, string birthday, int sex, int hangye, string zhiwu, string xueli)
+        public int Insert(int cityid, int userid, string usernick, string realname, int userclass, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string qq, string web, string userlogo, string birthday, int sex, int hangye, string zhiwu, string xueli)
         {
             SqlParameter[] p =
             {
                 new SqlParameter("@userid", SqlDbType.Int), new SqlParameter("@userclass", SqlDbType.Int),
                 new SqlParameter("@usernick", SqlDbType.NVarChar, 50), new SqlParameter("@realname", SqlDbType.NVarChar, 50),
-                new SqlParameter("@hits", SqlDbType.Int), new SqlParameter("@contact", SqlDbType.NVarChar, 50),
+                new SqlParameter("@cityid", SqlDbType.Int), new SqlParameter("@contact", SqlDbType.NVarChar, 50),
                 new SqlParameter("@email", SqlDbType.VarChar, 50), new SqlParameter("@tel", SqlDbType.VarChar, 50),
                 new SqlParameter("@fax", SqlDbType.VarChar, 50), new SqlParameter("@mobile", SqlDbType.VarChar, 50),
                 new SqlParameter("@address", SqlDbType.NVarChar, 200), new SqlParameter("@postcode", SqlDbType.VarChar, 20),
                 new SqlParameter("@userqq", SqlDbType.VarChar, 50), new SqlParameter("@userweb", SqlDbType.VarChar, 200),
                 new SqlParameter("@userlogo", SqlDbType.VarChar, 200), new SqlParameter("@birthday", SqlDbType.DateTime),
                 new SqlParameter("@sex", SqlDbType.TinyInt), new SqlParameter("@hangye", SqlDbType.TinyInt),
-                new SqlParameter("@zhiwu", SqlDbType.NVarChar, 50), new SqlParameter("@xueli", SqlDbType.NVarChar, 50)
+                new SqlParameter("@zhiwu", SqlDbType.NVarChar, 50), new SqlParameter("@xueli", SqlDbType.NVarChar, 50),
+                new SqlParameter("@usersfz", SqlDbType.VarChar, 50)
             };
             p[0].Value = userid;
-            p[1].Value = apply_type;
+            p[1].Value = userclass;
             p[2].Value = Fun.left(usernick, 50);
             p[3].Value = Fun.left(realname, 50);
-            p[4].Value = hits;
-            p[5].Value = Fun.left(contact != "" ? contact : linkname, 50);
+            p[4].Value = cityid;
+            p[5].Value = Fun.left(contact, 50);
             p[6].Value = Fun.left(email, 50);
             p[7].Value = Fun.left(tel, 50);
             p[8].Value = Fun.left(fax, 50);
@@ -128,7 +130,8 @@ namespace Mvcbll
             p[17].Value = (byte)hangye;
             p[18].Value = Fun.left(zhiwu, 50);
             p[19].Value = Fun.left(xueli, 50);
-            return DB.ExecuteNonQuery("insert into mvc_userreg (userid,userclass,usernick,realname,hits,contact,email,tel,fax,mobile,address,postcode,userqq,userweb,userlogo,birthday,sex,hangye,zhiwu,xueli,addtime) values (@userid,@userclass,@usernick,@realname,@hits,@contact,@email,@tel,@fax,@mobile,@address,@postcode,@userqq,@userweb,@userlogo,@birthday,@sex,@hangye,@zhiwu,@xueli,getdate())", p);
+            p[20].Value = Fun.left(usersfz, 50);
+            return DB.ExecuteNonQuery("insert into mvc_userreg (userid,userclass,usernick,realname,hits,cityid,contact,email,tel,fax,mobile,address,postcode,userqq,userweb,userlogo,birthday,sex,hangye,zhiwu,xueli,usersfz,addtime) values (@userid,@userclass,@usernick,@realname,0,@cityid,@contact,@email,@tel,@fax,@mobile,@address,@postcode,@userqq,@userweb,@userlogo,@birthday,@sex,@hangye,@zhiwu,@xueli,@usersfz,getdate())", p);
         }
 
         /// <summary>Changes the profile's own details (contact holds linkname).</summary>
@@ -229,6 +232,63 @@ namespace Mvcbll
             p[0].Value = userid;
             DB.ExecuteNonQuery("delete from mvc_user where id=@id", p);
             return n;
+        }
+
+        /// <summary>Changes the profile id of the account userid as the management area edits it; province is not kept.</summary>
+        public int Update(int cityid, int userid, int id, string usernick, string realname, int province, string usersfz, string contact, string email, string tel, string fax,
+            string mobile, string address, string postcode, string userqq, string userweb, string userlogo, string birthday, int sex, int hangye, string zhiwu, string xueli)
+        {
+            SqlParameter[] p =
+            {
+                new SqlParameter("@usernick", SqlDbType.NVarChar, 50), new SqlParameter("@realname", SqlDbType.NVarChar, 50),
+                new SqlParameter("@usersfz", SqlDbType.VarChar, 50), new SqlParameter("@contact", SqlDbType.NVarChar, 50),
+                new SqlParameter("@email", SqlDbType.VarChar, 50), new SqlParameter("@tel", SqlDbType.VarChar, 50),
+                new SqlParameter("@fax", SqlDbType.VarChar, 50), new SqlParameter("@mobile", SqlDbType.VarChar, 50),
+                new SqlParameter("@address", SqlDbType.NVarChar, 200), new SqlParameter("@postcode", SqlDbType.VarChar, 20),
+                new SqlParameter("@userqq", SqlDbType.VarChar, 50), new SqlParameter("@userweb", SqlDbType.VarChar, 200),
+                new SqlParameter("@userlogo", SqlDbType.VarChar, 200), new SqlParameter("@birthday", SqlDbType.DateTime),
+                new SqlParameter("@sex", SqlDbType.TinyInt), new SqlParameter("@hangye", SqlDbType.TinyInt),
+                new SqlParameter("@zhiwu", SqlDbType.NVarChar, 50), new SqlParameter("@xueli", SqlDbType.NVarChar, 50),
+                new SqlParameter("@cityid", SqlDbType.Int), new SqlParameter("@id", SqlDbType.Int), new SqlParameter("@userid", SqlDbType.Int)
+            };
+            p[0].Value = Fun.left(usernick, 50);
+            p[1].Value = Fun.left(realname, 50);
+            p[2].Value = Fun.left(usersfz, 50);
+            p[3].Value = Fun.left(contact, 50);
+            p[4].Value = Fun.left(email, 50);
+            p[5].Value = Fun.left(tel, 50);
+            p[6].Value = Fun.left(fax, 50);
+            p[7].Value = Fun.left(mobile, 50);
+            p[8].Value = Fun.left(address, 200);
+            p[9].Value = Fun.left(postcode, 20);
+            p[10].Value = Fun.left(userqq, 50);
+            p[11].Value = Fun.left(userweb, 200);
+            p[12].Value = Fun.left(userlogo, 200);
+            p[13].Value = Date(birthday);
+            p[14].Value = (byte)sex;
+            p[15].Value = (byte)hangye;
+            p[16].Value = Fun.left(zhiwu, 50);
+            p[17].Value = Fun.left(xueli, 50);
+            p[18].Value = cityid;
+            p[19].Value = id;
+            p[20].Value = userid;
+            return DB.ExecuteNonQuery("update mvc_userreg set usernick=@usernick,realname=@realname,usersfz=@usersfz,contact=@contact,email=@email,tel=@tel,fax=@fax,mobile=@mobile,address=@address,postcode=@postcode,userqq=@userqq,userweb=@userweb,userlogo=@userlogo,birthday=@birthday,sex=@sex,hangye=@hangye,zhiwu=@zhiwu,xueli=@xueli,cityid=@cityid where id=@id and userid=@userid", p);
+        }
+
+        /// <summary>Takes the reader's package and its reading dates away.</summary>
+        public int UpdateDateClear(int userid)
+        {
+            SqlParameter[] p = { new SqlParameter("@userid", SqlDbType.Int) { Value = userid } };
+            return DB.ExecuteNonQuery("update mvc_userreg set packageid='',starttime='',endtime='' where userid=@userid", p);
+        }
+
+        /// <summary>Gives the readers who have the package its fixed reading dates, when it has them (pfixed).</summary>
+        public void UpdateDatePackage(E_package package)
+        {
+            if (package == null || package.Id == 0 || (package.Pfixed ?? "").Split(',').Length != 2) return;
+            SqlParameter[] p = { new SqlParameter("@starttime", SqlDbType.VarChar, 500) { Value = package.Startdate }, new SqlParameter("@endtime", SqlDbType.VarChar, 500) { Value = package.Enddate },
+                new SqlParameter("@packageid", SqlDbType.VarChar, 120) { Value = package.Id.ToString() } };
+            DB.ExecuteNonQuery("update mvc_userreg set starttime=@starttime,endtime=@endtime where packageid=@packageid", p);
         }
     }
 }

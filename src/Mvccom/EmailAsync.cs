@@ -7,7 +7,10 @@ using Mvcmode;
 
 namespace Mvccom
 {
-    /// <summary>Sends a mail through the site's SMTP server (e_smtp); Flag tells whether it went.</summary>
+    /// <summary>
+    /// Sends a mail through the site's SMTP server (e_smtp); Flag tells whether it went. The
+    /// server may be given as host:port, which then overrides the port the callers set.
+    /// </summary>
     public class EmailAsync
     {
         public bool Flag { get; private set; }
@@ -32,7 +35,11 @@ namespace Mvccom
                     m.BodyEncoding = enc;
                     m.IsBodyHtml = true;
                     if (!string.IsNullOrEmpty(attachment) && File.Exists(attachment)) m.Attachments.Add(new Attachment(attachment));
-                    SmtpClient c = new SmtpClient(smtp.Smtpserver, smtp.Smtpport > 0 ? smtp.Smtpport : 587);
+                    string host = smtp.Smtpserver ?? "";
+                    int port = smtp.Smtpport > 0 ? smtp.Smtpport : 587;
+                    int colon = host.LastIndexOf(':');
+                    if (colon > 0 && int.TryParse(host.Substring(colon + 1), out port)) host = host.Substring(0, colon);
+                    SmtpClient c = new SmtpClient(host, port);
                     c.Timeout = 20000;
                     if (!string.IsNullOrEmpty(smtp.Smtppass))
                     {

@@ -20,14 +20,14 @@ namespace Obvavo.admin.controls
 
         public string Webd { get; set; }
 
-        /// <summary>The extension the file must start with ("xls" takes .xls and .xlsx); pictures when unset.</summary>
+        /// <summary>An extension taken besides pictures ("swf" for an ad; "xls" takes .xls and .xlsx).</summary>
         public string Extname { get; set; }
 
         public string Picsmall
         {
             get
             {
-                if (saved == null) saved = Save(picsmall_file.PostedFile, Extname);
+                if (saved == null) saved = Save(picsmall_file.PostedFile, string.IsNullOrEmpty(Extname) ? "" : "jpg,jpeg,gif,png,bmp," + Extname);
                 return saved != "" ? saved : picsmall_txt.Text.Trim();
             }
             set { picsmall_txt.Text = value; }
