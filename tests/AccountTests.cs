@@ -27,8 +27,8 @@ namespace Tests
         {
             Browser b = new Browser(site);
             Assert.Contains("account/regsave", b.Get("/account/reg"));
-            b.SetCookie("CheckCode", "R5G2");
-            Assert.Contains("注册成功", b.Post("/account/regsave", Form("checkcode", "R5G2", "username", name, "password", "pw123456",
+            b.GetBytes("/jquery/checkcode");
+            Assert.Contains("注册成功", b.Post("/account/regsave", Form("checkcode", b.Cookie("CheckCode"), "username", name, "password", "pw123456",
                 "email", name + "@example.com", "usernick", "昵称" + name, "realname", "实名", "sex", "1")));
             return b;
         }
@@ -37,8 +37,8 @@ namespace Tests
         public void RegisterSignInEditProfileChangePasswordAndSignOut()
         {
             Browser b = new Browser(site);
-            b.SetCookie("CheckCode", "R5G2");
-            Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", Form("checkcode", "R5G3", "username", "reader_a1", "password", "pw123456", "email", "a1@example.com")));
+            b.GetBytes("/jquery/checkcode");
+            Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", Form("checkcode", "ZZZZZ", "username", "reader_a1", "password", "pw123456", "email", "a1@example.com")));
             b = Reader(site, "reader_a1");
             Assert.Contains("account/mypackage", b.Get("/account/"));
             Assert.Contains("value=\"reader_a1@example.com\"", b.Get("/account/editinfo"));

@@ -45,10 +45,10 @@ namespace Tests
             // Only the listed document types are taken: a page the server would run is refused.
             Assert.Contains("只能上传", b.Submit(up, b.Get(up), null, Form(), new Dictionary<string, Tuple<string, byte[]>> { { "upfile", Tuple.Create("x.aspx", new byte[] { 60 }) } }));
 
-            b.SetCookie("CheckCode", "T7K2");
+            b.GetBytes("/jquery/checkcode");
             Dictionary<string, string> form = Form("checkcode", "XXXX", "title", "一篇来稿", "detail", "来稿正文", "doc", url, "contactman", "李四", "tel", "123", "email", "lisi@example.com");
             Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
-            form["checkcode"] = "t7k2";
+            form["checkcode"] = b.Cookie("CheckCode").ToLower();
             Assert.Equal("success", b.Post("/about/tougaosave", form));
             Assert.Equal(1, Site.Scalar("select count(*) from e_article where title='一篇来稿' and fordoc='" + url + "' and contact='李四'"));
             Assert.Equal("have save", b.Post("/about/tougaosave", form));
@@ -59,10 +59,10 @@ namespace Tests
         {
             Browser b = new Browser(site);
             Assert.Contains("liuyan/addsave", b.Get("/liuyan"));
-            b.SetCookie("CheckCode", "Q4W8");
-            Dictionary<string, string> form = Form("verifyCode", "Q4W9", "contact", "王留言", "email", "w@example.com", "des", "请问何时出版下一期？");
+            b.GetBytes("/jquery/checkcode");
+            Dictionary<string, string> form = Form("verifyCode", "ZZZZZ", "contact", "王留言", "email", "w@example.com", "des", "请问何时出版下一期？");
             Assert.Contains("请输入正确的验证码", b.Post("/liuyan/addsave", form));
-            form["verifyCode"] = "q4w8";
+            form["verifyCode"] = b.Cookie("CheckCode").ToLower();
             form["des"] = "太短";
             Assert.Contains("留言内容太少", b.Post("/liuyan/addsave", form));
             form["des"] = "请问何时出版下一期？";

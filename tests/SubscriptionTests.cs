@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Mvcbll;
-using Mvcmode;
 using Xunit;
 
 namespace Tests
@@ -50,17 +48,14 @@ namespace Tests
             Assert.Contains("\"companyname\": \"某某传媒有限公司\"", b.Post("/account/fapiaosave", Form("orderid", orderid.ToString(), "companyname", "某某传媒有限公司", "shuihao", "91110000", "contact", "钱七")));
             Assert.Contains("已申请", b.Get("/account/myorder"));
 
-            // The card payment (Jquery/CardPay, not yet in the build) done from behind, as it does it.
             Site.Sql("insert into e_card (cardnum,cardfee,orderid) values ('CARD-S1-0001',200,0)");
-            Assert.Null(E_cardbll.GetmodelNum("CARD-S1-NONE"));
-            E_card card = E_cardbll.GetmodelNum("CARD-S1-0001");
-            Assert.Equal(0, card.Orderid);
-            Assert.True(card.Cardfee >= E_orderbll.Getorder(orderid).Zonger);
-            E_orderbll orderbll = new E_orderbll();
-            orderbll.Update_id(orderid, DateTime.Now, 1, 3);
-            orderbll.UpdateUser(orderid);
-            new E_cardbll().UpdateOrderid(orderid, card.Id);
-            Assert.Equal(orderid, E_cardbll.GetmodelNum("CARD-S1-0001").Orderid);
+            Assert.Equal("", b.Get("/jquery/getcard?cardnum=CARD-S1-NONE"));
+            Assert.Equal("", b.Get("/jquery/cardpay?cardnum=CARD-S1-NONE&orderid=" + orderid));
+            Assert.StartsWith("200", b.Get("/jquery/getcard?cardnum=CARD-S1-0001"));
+            Assert.Equal("0", b.Get("/jquery/getorderstate?orderid=" + orderid));
+            Assert.EndsWith(":0:1", b.Get("/jquery/cardpay?cardnum=CARD-S1-0001&orderid=" + orderid));
+            Assert.EndsWith(":" + orderid + ":2", b.Get("/jquery/cardpay?cardnum=CARD-S1-0001&orderid=" + orderid));
+            Assert.Equal("1", b.Get("/jquery/getorderstate?orderid=" + orderid));
 
             Assert.Contains("已付款", b.Get("/account/myorder?orderid=" + orderid));
             string mine = b.Get("/account/mypackage");

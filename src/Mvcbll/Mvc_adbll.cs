@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -36,6 +38,30 @@ namespace Mvcbll
             SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
             p[0].Value = id;
             return DB.ExecuteNonQuery("delete from mvc_ad where id=@id", p);
+        }
+
+        /// <summary>The ads of the positions whose English names (mvc_adtype.classen) are given, comma separated, in position order.</summary>
+        public static List<Mvc_ad> adlist(string classens)
+        {
+            List<Mvc_ad> list = new List<Mvc_ad>();
+            foreach (string classen in (classens ?? "").Split(','))
+            {
+                SqlParameter[] p = { new SqlParameter("@classen", SqlDbType.VarChar, 50) };
+                p[0].Value = classen.Trim();
+                using (DataTable tb = DB.ExecuteReader("select a.id,b.classen,a.adtitle,a.adlink,a.adfile,a.adwidth,a.adheight,a.addes from mvc_ad a inner join mvc_adtype b on a.typeid=b.id where b.classen=@classen order by a.id desc", p))
+                    foreach (DataRow r in tb.Rows)
+                        list.Add(new Mvc_ad { Id = Fun.Toint(r["id"].ToString()), Classen = r["classen"].ToString(), Adtitle = r["adtitle"].ToString(), Adlink = r["adlink"].ToString(),
+                            Adfile = r["adfile"].ToString(), Adwidth = Fun.Toint(r["adwidth"].ToString()), Adheight = Fun.Toint(r["adheight"].ToString()), Addes = r["addes"].ToString() });
+            }
+            return list;
+        }
+
+        /// <summary>Counts one more click on an ad.</summary>
+        public static void Updatehits(int id)
+        {
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
+            p[0].Value = id;
+            DB.ExecuteNonQuery("update mvc_ad set hits=hits+1 where id=@id", p);
         }
     }
 }
