@@ -78,5 +78,13 @@ namespace Tests
             string page = site.Get("/Jqueryfile/HttpsPage.aspx?url=" + Uri.EscapeDataString("http://127.0.0.1:" + site.Port + "/admin/login/Default.aspx") + "&http=https://proxy/", out status);
             Assert.Contains("src=\"https://proxy/../js/admin.js\"", page);
         }
+    
+        [Fact]
+        public void MobileRestartAndDeleteFileAnswerAsTheCodeDoes()
+        {
+            int status;
+            Assert.Contains("没有找到手机版应用程序", site.Get("/services/mobilereset", out status));
+            Assert.Equal("文件删除成功！", new Browser(site).Post("/services/deletefile", new System.Collections.Generic.Dictionary<string, string> { { "p", "Savedata/none.txt" } }));
+        }
     }
 }
