@@ -65,7 +65,9 @@ namespace Tests
         [Fact]
         public void PartnerSignedUserAuthSignsInAndAWrongSignatureIsRefused()
         {
-            Site.Sql("update e_signon set signkey='partner-key-1'");
+            Site.Sql("delete from e_signon");
+            Assert.Contains("单一登录参数未设置", new Browser(site).Post("/services/userauth", Form("UserName", "sso_user", "Md5Auth", Md5("Key=&UserName=sso_user"))));
+            Site.Sql("insert into e_signon (signkey,userurl) values ('partner-key-1','')");
             try
             {
                 Browser b = new Browser(site);
@@ -78,7 +80,7 @@ namespace Tests
                 b.Get("/account/mypackage");
                 Assert.EndsWith("/account/login", b.Url);
             }
-            finally { Site.Sql("update e_signon set signkey=''"); }
+            finally { Site.Sql("delete from e_signon"); }
         }
 
         static string Md5(string s)

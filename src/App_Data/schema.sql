@@ -717,7 +717,6 @@ INSERT INTO [mvc_seo] ([classid],[title],[keywords],[description]) VALUES (2, N'
 
 -- Single rows that the admin pages only read and update.
 INSERT INTO [mvc_companyinfo] ([companyname],[simname],[address],[postcode],[tel],[fax],[email]) VALUES (N'数字报', N'数字报', N'', N'', N'', N'', N'');
-INSERT INTO [e_signon] ([signkey],[userurl],[lasttime]) VALUES (N'', N'', getdate());
 INSERT INTO [e_cmsset] ([cmstype],[cataurl],[cataurl2],[posturl]) VALUES (0, N'', N'', N'');
 INSERT INTO [mvc_key] ([keyword]) VALUES (N'');
 
