@@ -65,21 +65,7 @@ namespace FeiShareLibrary
         /// <summary>An open reader for a long statement, with its timeout in seconds.</summary>
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms, int timeout)
         {
-            SqlConnection conn = new SqlConnection(ConnectionString);
-            try
-            {
-                SqlCommand cmd = Command(conn, sql, parms);
-                cmd.CommandTimeout = timeout;
-                conn.Open();
-                SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
-                cmd.Parameters.Clear();
-                return dr;
-            }
-            catch
-            {
-                conn.Close();
-                throw;
-            }
+            return Reader(ConnectionString, sql, parms, timeout);
         }
 
         public static DataTable ExecuteReader(string sql)
@@ -94,15 +80,7 @@ namespace FeiShareLibrary
 
         public static int ExecuteNonQuery(string sql, SqlParameter[] parms, int timeout)
         {
-            using (SqlConnection conn = new SqlConnection(ConnectionString))
-            using (SqlCommand cmd = Command(conn, sql, parms))
-            {
-                cmd.CommandTimeout = timeout;
-                conn.Open();
-                int n = cmd.ExecuteNonQuery();
-                cmd.Parameters.Clear();
-                return n;
-            }
+            return NonQuery(ConnectionString, sql, parms, timeout);
         }
 
         public static int ExecuteScalar(string sql)
@@ -139,10 +117,28 @@ namespace FeiShareLibrary
         /// <summary>An open reader; closing it closes its connection.</summary>
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms)
         {
-            SqlConnection conn = new SqlConnection(ConnectionString);
+            return Reader(ConnectionString, sql, parms, 30);
+        }
+
+        public static int ExecuteNonQuery(string sql, SqlParameter[] parms)
+        {
+            return NonQuery(ConnectionString, sql, parms, 30);
+        }
+
+        /// <summary>The first column of the first row as an int; 0 when there is none or it is NULL.</summary>
+        public static int ExecuteScalar(string sql, SqlParameter[] parms)
+        {
+            return Scalar(ConnectionString, sql, parms);
+        }
+
+        /// <summary>An open reader on the database of connection; closing it closes its connection.</summary>
+        internal static SqlDataReader Reader(string connection, string sql, SqlParameter[] parms, int timeout)
+        {
+            SqlConnection conn = new SqlConnection(connection);
             try
             {
                 SqlCommand cmd = Command(conn, sql, parms);
+                cmd.CommandTimeout = timeout;
                 conn.Open();
                 SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 cmd.Parameters.Clear();
@@ -155,11 +151,12 @@ namespace FeiShareLibrary
             }
         }
 
-        public static int ExecuteNonQuery(string sql, SqlParameter[] parms)
+        internal static int NonQuery(string connection, string sql, SqlParameter[] parms, int timeout)
         {
-            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlConnection conn = new SqlConnection(connection))
             using (SqlCommand cmd = Command(conn, sql, parms))
             {
+                cmd.CommandTimeout = timeout;
                 conn.Open();
                 int n = cmd.ExecuteNonQuery();
                 cmd.Parameters.Clear();
@@ -167,10 +164,9 @@ namespace FeiShareLibrary
             }
         }
 
-        /// <summary>The first column of the first row as an int; 0 when there is none or it is NULL.</summary>
-        public static int ExecuteScalar(string sql, SqlParameter[] parms)
+        internal static int Scalar(string connection, string sql, SqlParameter[] parms)
         {
-            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlConnection conn = new SqlConnection(connection))
             using (SqlCommand cmd = Command(conn, sql, parms))
             {
                 conn.Open();

@@ -18,51 +18,22 @@ namespace FeiShareLibrary
 
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms)
         {
-            return DataReader(sql, parms, 30);
+            return DB.Reader(ConnectionString, sql, parms, 30);
         }
 
         public static SqlDataReader DataReader(string sql, SqlParameter[] parms, int timeout)
         {
-            SqlConnection conn = new SqlConnection(ConnectionString);
-            try
-            {
-                SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = timeout;
-                if (parms != null) cmd.Parameters.AddRange(parms);
-                conn.Open();
-                SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
-                cmd.Parameters.Clear();
-                return dr;
-            }
-            catch
-            {
-                conn.Close();
-                throw;
-            }
+            return DB.Reader(ConnectionString, sql, parms, timeout);
         }
 
         public static int ExecuteScalar(string sql)
         {
-            using (SqlConnection conn = new SqlConnection(ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, conn))
-            {
-                conn.Open();
-                object o = cmd.ExecuteScalar();
-                return o == null || o == DBNull.Value ? 0 : Convert.ToInt32(o);
-            }
+            return DB.Scalar(ConnectionString, sql, null);
         }
 
         public static int ExecuteNonQuery(string sql, SqlParameter[] parms)
         {
-            using (SqlConnection conn = new SqlConnection(ConnectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, conn))
-            {
-                if (parms != null) cmd.Parameters.AddRange(parms);
-                conn.Open();
-                int n = cmd.ExecuteNonQuery();
-                cmd.Parameters.Clear();
-                return n;
-            }
+            return DB.NonQuery(ConnectionString, sql, parms, 30);
         }
     }
 }

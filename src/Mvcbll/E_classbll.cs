@@ -148,16 +148,7 @@ namespace Mvcbll
         /// <summary>Sets a category's parentpath: its parent's path followed by the parent's id ("0" at the top).</summary>
         public void UpdateParentpath(int id)
         {
-            string path = "0";
-            using (DataTable tb = DB.ExecuteReader("select a.parentid,b.parentpath from e_class a left join e_class b on a.parentid=b.id where a.id=@id", new SqlParameter[] { Id(id) }))
-            {
-                if (tb.Rows.Count == 0) return;
-                int parentid = Fun.Toint(tb.Rows[0][0].ToString());
-                if (parentid > 0) path = tb.Rows[0][1].ToString() + "," + parentid;
-            }
-            SqlParameter[] q = { new SqlParameter("@path", SqlDbType.VarChar, 200), Id(id) };
-            q[0].Value = path;
-            DB.ExecuteNonQuery("update e_class set parentpath=@path where id=@id", q);
+            Treepath.Update("e_class", "id", id);
         }
-}
+    }
 }

@@ -355,5 +355,5 @@ namespace Mvcbll
         {
             get { return DB.ExecuteScalar("select max(id) from e_eachqi", null); }
         }
-}
+    }
 }

@@ -312,5 +312,5 @@ namespace Mvcbll
         {
             get { return DB.ExecuteScalar("select max(id) from e_news", null); }
         }
-}
+    }
 }

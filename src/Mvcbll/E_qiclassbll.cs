@@ -60,19 +60,7 @@ namespace Mvcbll
         /// <summary>Sets a section's parentpath: its parent's path followed by the parent's id ("0" at the root).</summary>
         public void UpdateParentpath(int id)
         {
-            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
-            p[0].Value = id;
-            string path = "0";
-            using (DataTable tb = DB.ExecuteReader("select a.parentid,b.parentpath from e_qiclass a left join e_qiclass b on a.parentid=b.id where a.id=@id", p))
-            {
-                if (tb.Rows.Count == 0) return;
-                int parentid = Fun.Toint(tb.Rows[0][0].ToString());
-                if (parentid > 0) path = tb.Rows[0][1].ToString() + "," + parentid;
-            }
-            SqlParameter[] q = { new SqlParameter("@path", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
-            q[0].Value = path;
-            q[1].Value = id;
-            DB.ExecuteNonQuery("update e_qiclass set parentpath=@path where id=@id", q);
+            Treepath.Update("e_qiclass", "id", id);
         }
 
         /// <summary>Sets the parentpath of every section of an issue, parents first.</summary>
@@ -84,7 +72,5 @@ namespace Mvcbll
                 foreach (DataRow r in tb.Rows)
                     UpdateParentpath(Fun.Toint(r[0].ToString()));
         }
-    
-
-}
+    }
 }

@@ -45,13 +45,7 @@ namespace Mvcbll
         /// <summary>Sets the region's parentpath from its parent's: the parent's path and the parent's id.</summary>
         public void UpdateParentpath(int areaid)
         {
-            string path = "0";
-            using (DataTable tb = DB.ExecuteReader("select b.areaid,b.parentpath from mvc_area a inner join mvc_area b on a.parentid=b.areaid where a.areaid=@id", Id("@id", areaid)))
-                if (tb.Rows.Count > 0) path = tb.Rows[0]["parentpath"] + "," + tb.Rows[0]["areaid"];
-            SqlParameter[] p = { new SqlParameter("@path", SqlDbType.VarChar), new SqlParameter("@id", SqlDbType.Int) };
-            p[0].Value = path;
-            p[1].Value = areaid;
-            DB.ExecuteNonQuery("update mvc_area set parentpath=@path where areaid=@id", p);
+            Treepath.Update("mvc_area", "areaid", areaid);
         }
 
         /// <summary>The names of the region and its parents, from the top down.</summary>

@@ -82,12 +82,7 @@ namespace Mvcbll
         /// <summary>Sets the section's parentpath from its parent's: the parent's path and the parent's id.</summary>
         public void UpdateParentpath(int id)
         {
-            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) { Value = id } };
-            string path = "0";
-            using (DataTable tb = DB.ExecuteReader("select b.id,b.parentpath from mvc_corp a inner join mvc_corp b on a.parentid=b.id where a.id=@id", p))
-                if (tb.Rows.Count > 0) path = tb.Rows[0]["parentpath"] + "," + tb.Rows[0]["id"];
-            SqlParameter[] p2 = { new SqlParameter("@path", SqlDbType.VarChar) { Value = path }, new SqlParameter("@id", SqlDbType.Int) { Value = id } };
-            DB.ExecuteNonQuery("update mvc_corp set parentpath=@path where id=@id", p2);
+            Treepath.Update("mvc_corp", "id", id);
         }
     }
 }
