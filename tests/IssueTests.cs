@@ -111,6 +111,10 @@ namespace Tests
             int e1 = Site.Scalar("select id from e_eachedition where qiid=" + qiid + " and numberid=1"), e2 = e1 + 1;
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachedition where id=" + e1 + " and nextlink like '%edition" + e2 + "_02.html' and prelink='no'"));
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachedition where id=" + e2 + " and pagepdf='" + pdf + "' and pagepic like 'Savedata/%.jpg'"));
+            Browser reader = new Browser(site);
+            string front = reader.Get("/content/2026-03/05/edition" + e1 + "_01.html");
+            Assert.DoesNotContain("上一版", front);
+            Assert.Contains("Sport", reader.Get(Regex.Match(front, "href=\"([^\"]*)\">下一版").Groups[1].Value));
 
             string dup = AddPage(b, qiid, s1, 1, "Again", out pdf);
             Assert.Contains("本期下D01版面已添加，请不要重复添加！", dup);

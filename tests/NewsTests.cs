@@ -84,7 +84,10 @@ namespace Tests
                 { "qi_sel", qi[0].ToString() }, { "eachpage", qi[1].ToString() } }, null, out answer);
             Assert.Contains("新闻修改成功", answer);
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_info where nextlink like '%/content/2021-03/%/" + second + ".html' and nexttitle='第二篇' and prelink='no' and id=" + info1));
-            Assert.Equal(1, Site.Scalar("select count(*) from mvc_info a inner join e_news b on a.id=b.infoid where a.pretitle='第一篇' and a.nextlink='no' and b.id=" + second));
+            Assert.Equal(1, Site.Scalar("select count(*) from mvc_info a inner join e_news b on a.id=b.infoid where a.pretitle='第一篇' and a.nextlink='no' and a.nexttitle='' and b.id=" + second));
+            string article = new Browser(site).Get("/content/2021-03/" + (701 % 28 + 1).ToString("00") + "/" + first + ".html");
+            Assert.Contains("下一篇：<a href=\"/content/2021-03/", article);
+            Assert.DoesNotContain("href=\"no\"", article);
             string list = b.Get("/admin/Newsmanage.aspx");
             Assert.Contains("第一篇", list);
             Assert.Contains("经济", list);

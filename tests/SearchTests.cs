@@ -44,6 +44,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SearchByYearOrMonthListsWhatItCounts()
+        {
+            int qi = Issue("2034-07-08");
+            Article(qi, "2034-07-08", "年月词的文章");
+            int status;
+            foreach (string when in new[] { "&y=2034", "&y=2034&m=7" })
+            {
+                string page = site.Get("/search?q=" + Uri.EscapeDataString("年月词") + when, out status);
+                Assert.Contains("共找到 1 篇", page);
+                Assert.Contains("年月词的文章", page);
+            }
+        }
+
+        [Fact]
         public void EmptySearchGoesToTheSearchForm()
         {
             Browser b = new Browser(site);

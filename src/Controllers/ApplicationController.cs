@@ -38,6 +38,21 @@ namespace Obvavo.Controllers
 
         }
 
+        /// <summary>
+        /// Keeps this answer out of the output cache. Mono's output cache ignores
+        /// SetNoServerCaching, so a copy it keeps anyway is refused whenever it would be served.
+        /// </summary>
+        protected void NoServerCaching()
+        {
+            Response.Cache.SetNoServerCaching();
+            Response.Cache.AddValidationCallback(Refuse, null);
+        }
+
+        static void Refuse(HttpContext context, object data, ref HttpValidationStatus status)
+        {
+            status = HttpValidationStatus.Invalid;
+        }
+
         public void Appview()
         {
             int _Error = 0;

@@ -53,7 +53,7 @@ namespace Obvavo.Controllers
             ViewData["issuedate"] = issuedate;
             if (eq.Id == 0)
             {
-                Response.Cache.SetNoServerCaching(); // the message asks for a refresh once an issue is added
+                NoServerCaching(); // the message asks for a refresh once an issue is added
                 // The back-end link base depends on the platform: the paper's web URL on Linux,
                 // the site directory otherwise.
                 if (Fun.IsLinux == 1) Response.Write("数据库没有报刊记录,请进入后台填加报刊……<br> <a href=\"" + Fun.PaperWebUrl + Fun.ManageDirectory + "/\">进入后台管理</a>");

@@ -116,7 +116,7 @@ namespace Obvavo.Controllers {
             totalqi = eachqidata.Totalqi;
             issuedate = eachqidata.Issuedate.ToString();
             if (ed.Id == 0) {// 数据库没有报刊记录
-                Response.Cache.SetNoServerCaching(); // the message asks for a refresh once an issue is added
+                NoServerCaching(); // the message asks for a refresh once an issue is added
                 if (Fun.PaperWebUrl.Split(':').Length > 2)
                     Response.Write("数据库没有报刊记录,请进入后台填加报刊……如果已经添加，请刷新浏览器！<br> <a href=\"" + Fun.PaperWebUrl + Fun.ManageDirectory + "/\">进入后台管理</a>");
                 else

@@ -254,14 +254,22 @@ namespace Mvcbll
             return DB.ExecuteNonQuery("delete from e_eachedition where id=@id", p) > 0 ? 1 : 0;
         }
 
-        /// <summary>Stores the links to the page before and after this one.</summary>
+        /// <summary>
+        /// Stores the links to the page before and after this one, as EditionNext gives them, in
+        /// the form the pages show them: below the site root as the computed ones, "no" for none.
+        /// </summary>
         public static int Update_Edition_Href(int id, string prelink, string nextlink)
         {
             SqlParameter[] p = { new SqlParameter("@prelink", SqlDbType.VarChar, 200), new SqlParameter("@nextlink", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
-            p[0].Value = prelink ?? "";
-            p[1].Value = nextlink ?? "";
+            p[0].Value = Rooted(prelink);
+            p[1].Value = Rooted(nextlink);
             p[2].Value = id;
             return DB.ExecuteNonQuery("update e_eachedition set prelink=@prelink,nextlink=@nextlink where id=@id", p);
+        }
+
+        static string Rooted(string link)
+        {
+            return string.IsNullOrEmpty(link) || link == "no" ? link ?? "" : Fun.Webdirectory + link;
         }
 
         /// <summary>Stores the page's hot-spot map.</summary>

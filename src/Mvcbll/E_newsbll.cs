@@ -117,11 +117,12 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// The links and titles of the articles before and after the given one on its page; those
-        /// given empty are filled, and stay empty where there is none.
+        /// The links and titles of the articles before and after the given one on its page; all
+        /// four are set, empty where there is none.
         /// </summary>
         public static void EnewsNext(int editionid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
         {
+            prelink = nextlink = pretitle = nexttitle = "";
             Next(Contentlist(editionid, issuedate), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
         }
 

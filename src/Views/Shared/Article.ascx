@@ -21,8 +21,8 @@
 <% if (!string.IsNullOrEmpty(Model.Tvurl)) { %><p><a href="<%= Model.Tvurl %>">视频</a></p><% } %>
 <p>编辑：<%= Model.Editer %> 审核：<%= Model.Auditor %></p>
 <p>
-<% if (!string.IsNullOrEmpty(Model.Prelink)) { %>上一篇：<a href="<%= Model.Prelink %>"><%= Model.Pretitle %></a><% } %>
-<% if (!string.IsNullOrEmpty(Model.Nextlink)) { %>下一篇：<a href="<%= Model.Nextlink %>"><%= Model.Nexttitle %></a><% } %>
+<% if (!string.IsNullOrEmpty(Model.Prelink) && Model.Prelink != "no") { %>上一篇：<a href="<%= Model.Prelink %>"><%= Model.Pretitle %></a><% } %>
+<% if (!string.IsNullOrEmpty(Model.Nextlink) && Model.Nextlink != "no") { %>下一篇：<a href="<%= Model.Nextlink %>"><%= Model.Nexttitle %></a><% } %>
 </p>
 </div>
 <div id="page">
