@@ -25,7 +25,9 @@
 <% if (!string.IsNullOrEmpty(Model.Nextlink)) { %>下一篇：<a href="<%= Model.Nextlink %>"><%= Model.Nexttitle %></a><% } %>
 </p>
 </div>
+<% if (E_settingbll.Sitesetting.Isping == 1) { %><iframe id="comment" src="<%= ViewData["Webd"] %>comment/pagecomment?qiid=<%= Model.Qiid %>&amp;editionid=<%= ed.Id %>&amp;newsid=<%= ViewData["newsid"] %>" width="100%" height="400"></iframe><% } %>
 <div id="page">
+<p><a href="<%= ViewData["Webd"] %>content/printimg?src=<%= HttpUtility.UrlEncode(ed.Pagepic) %>">打印本版</a></p>
 <% if (!ed.Pagemap.Contains("<img")) { %><img id="editionimg" src="<%= ed.Pagepic %>" alt="<%= ed.Pagetitle %>" /><% } %>
 <%= ed.Pagemap %>
 </div>

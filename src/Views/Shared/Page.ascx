@@ -5,6 +5,7 @@
 <div id="page">
 <h2>第<%= ed.Pagename %><%= ban %>：<%= ed.Pagetitle %></h2>
 <p>
+<a href="<%= ViewData["Webd"] %>content/printimg?src=<%= HttpUtility.UrlEncode(ed.Pagepic) %>">打印</a>
 <% if (ed.Prelink != "no") { %><a href="<%= ed.Prelink %>">上一<%= ban %></a><% } %>
 <% if (ed.Nextlink != "no") { %><a href="<%= ed.Nextlink %>">下一<%= ban %></a><% } %>
 <% if (ed.Pagepdf != null && !ed.Pagepdf.EndsWith("/")) { %><a href="<%= ed.Pagepdf %>">PDF</a><% } %>
