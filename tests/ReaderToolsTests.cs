@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -66,6 +67,20 @@ namespace Tests
             int status;
             Assert.Contains("免费版请不要修改软件版权标识", site.Get("/jquery/powerby", out status));
             Assert.Contains("indexOf('免费版')<0", site.Get("/jquery/readtitle", out status));
+        }
+
+        [Fact]
+        public void ReadingPagesCarryTheCreditThePowerbyScriptAccepts()
+        {
+            Paper p = new Paper("2034-01-15", "W");
+            int status;
+            string accepted = Regex.Match(site.Get("/jquery/powerby", out status), "var powerstr = '(.*?)';").Groups[1].Value;
+            foreach (string url in new[] { p.Path, p.PageUrl(p.Page1, "01"), p.Path + "/" + p.News[1] + ".html" })
+            {
+                string page = site.Get(url, out status);
+                Assert.Contains("jquery/powerby", page);
+                Assert.Equal(accepted.ToLower(), Regex.Match(page, "<span id=\"powerby\">(.*?)</span>").Groups[1].Value.ToLower());
+            }
         }
 
         [Fact]

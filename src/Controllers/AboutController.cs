@@ -97,7 +97,7 @@ namespace Obvavo.Controllers
             }
             string newsleft = "";
             ViewData["mvc_companyinfo"] = Mvc_companyinfobll.Mvc_companyinfo;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.paperworks.example/\" title=\"数字报刊解决方案提供商\" target=\"blank\">paperworks.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             switch (skinname)
             {
                 case "blue":
@@ -211,7 +211,7 @@ namespace Obvavo.Controllers
             }
             string newsleft = "";
             ViewData["mvc_companyinfo"] = Mvc_companyinfobll.Mvc_companyinfo;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.paperworks.example/\" title=\"数字报刊解决方案提供商\" target=\"blank\">paperworks.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             switch (skinname)
             {
                 case "blue":

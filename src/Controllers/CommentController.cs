@@ -172,7 +172,7 @@ namespace Obvavo.Controllers
 
                 ViewData["footmenu"] = footmenu;
 
-                ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-maker.example/\" target=\"blank\">epaper-maker.example</a></span>";
+                ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
                 footmenu = null;
 
 

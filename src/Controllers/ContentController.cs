@@ -895,7 +895,7 @@ namespace Obvavo.Controllers
             string showstr = "";
             showstr = Mvc_corp.Con_About(0);
             ViewData["footmenu"] = showstr;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.talvera.com/\" title=\"数字报刊解决方案提供商\" target=\"blank\">talvera.com</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             showstr = null;
             //Seo处理
             ViewData["Title"] = classinfoobj.Classname + "_" + ViewData["Title"];
@@ -945,7 +945,7 @@ namespace Obvavo.Controllers
             string showstr = "";
             showstr = Mvc_corp.Con_About(0);
             ViewData["footmenu"] = showstr;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.talvera.com/\" title=\"数字报刊解决方案提供商\" target=\"blank\">talvera.com</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             showstr = null;
             //Seo处理
             ViewData["Title"] = "专题推荐" + "_" + ViewData["Title"];

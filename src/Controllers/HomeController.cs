@@ -121,7 +121,7 @@ namespace Obvavo.Controllers
 
 
             ViewData["footmenu"] = footmenu;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.example/\" target=\"blank\">talvera.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             footmenu = null;
             return View(mseo);
         }

@@ -31,9 +31,9 @@ namespace Obvavo.Controllers
           setTimeout(function(){
             getbkinfo(); 
             var powerby = document.getElementById(""powerby"");
-            var powerstrshow = '制作单位：www.talvera.example(免费版请不要修改软件版权标识) <a title=""数字报刊解决方案提供商"" href=""http://www.talvera.example/"" target=""blank"">talvera.example</a>';
-            var powerstr = '制作单位：<a title=""数字报刊解决方案提供商"" href=""http://www.talvera.example/"" target=""blank"">talvera.example</a>';
-            var powerstr2 = '制作单位：<a title=数字报刊解决方案提供商 href=""http://www.talvera.example/"" target=blank>talvera.example</a>';
+            var powerstrshow = '制作单位：www.talvera.com(免费版请不要修改软件版权标识) <a title=""数字报刊解决方案提供商"" href=""http://www.talvera.com/"" target=""blank"">talvera.com</a>';
+            var powerstr = '制作单位：<a title=""数字报刊解决方案提供商"" href=""http://www.talvera.com/"" target=""blank"">talvera.com</a>';
+            var powerstr2 = '制作单位：<a title=数字报刊解决方案提供商 href=""http://www.talvera.com/"" target=blank>talvera.com</a>';
             if (powerby == null) {
                 document.body.innerHTML+=powerstrshow;      
               //  console.log('1'+powerstr2);

@@ -56,7 +56,7 @@ namespace Obvavo.Controllers
                 ViewData["plsign"] = plsign;
                 ViewData["plemail"] = plemail;
             }
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-solutions.example/\" target=\"blank\">paper-solutions.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             return View();
         }
 

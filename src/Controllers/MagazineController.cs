@@ -130,7 +130,7 @@ namespace Obvavo.Controllers
 
             string footmenu = "";
             footmenu = Mvc_corp.Con_About(0); ViewData["footmenu"] = footmenu;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
             return View();
         }
@@ -283,7 +283,7 @@ namespace Obvavo.Controllers
             string footmenu = "";
             footmenu = Mvc_corp.Con_About(0);
             ViewData["footmenu"] = footmenu;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
 
             string updateurl = Webd + "jquery/powerby";
@@ -553,7 +553,7 @@ namespace Obvavo.Controllers
 
             string footmenu = "";
             footmenu = Mvc_corp.Con_About(0); ViewData["footmenu"] = footmenu;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
 
             string skinitem = MvcViewEngine.ViewEngineExtension.GetSelectSkinName(this.HttpContext);
@@ -693,7 +693,7 @@ namespace Obvavo.Controllers
          
             string footmenu = "";
             footmenu = Mvc_corp.Con_About(0); ViewData["footmenu"] = footmenu;
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
 
             ViewData["Title"] = eachqinm + "页面导航_" + ViewData["Title"];
@@ -807,7 +807,7 @@ namespace Obvavo.Controllers
             string footmenu = "";
             footmenu = Mvc_corp.Con_About(0); ViewData["footmenu"] = footmenu;
 
-            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.epaper-vendor.example/\" title=\"数字报刊解决方案提供商\" target=\"blank\">epaper-vendor.example</a></span>";
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
           
             ViewData["Title"] = ec.Classname + "_" + ViewData["Title"];
             ViewData["Keywords"] = ec.Classname + "," + ViewData["Keywords"];
