@@ -84,18 +84,23 @@ namespace Tests
         }
 
         [Fact]
-        public void SpeechIsRefusedInTheFreeEditionAndMadeBehindTheCheck()
+        public void SpeechIsRefusedInTheFreeEditionAndBehindTheCheckPlaysAtThePlayersAddress()
         {
             Paper p = new Paper("2034-01-13", "S");
             int status;
             Assert.Contains("no right!", site.Get("/jquery/outputwav?id=" + p.News[2], out status));
-            string wav = System.IO.Path.Combine(Site.Root, "run-test", "speech.wav");
+            // Where Outputwav writes the file and where its players point.
+            string address = Mvccom.SpeakThread.Wavfolder + "article_" + p.News[2] + ".wav";
+            string wav = System.IO.Path.Combine(Site.Root, "src", address);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(wav));
             if (System.IO.File.Exists(wav)) System.IO.File.Delete(wav);
             Mvccom.SpeakThread s = new Mvccom.SpeakThread { Titlestr = "球赛", Bodystr = "<p>今天的比赛很精彩。</p>", Wulipath = wav, Sessionid = "t1" };
             s.SpeakChinaThread();
             for (int i = 0; i < 100 && s.State == "0"; i++) System.Threading.Thread.Sleep(100);
             Assert.Equal("1", s.Msg + s.State);
             Assert.True(new System.IO.FileInfo(wav).Length > 1000);
+            Assert.StartsWith("RIFF", site.Get("/" + address, out status));
+            Assert.Equal(200, status);
         }
 
         [Fact]

@@ -437,7 +437,7 @@ namespace Obvavo.Controllers
             dr.Close();
             dr.Dispose();
 
-            string path = Server.MapPath(Fun.Webdirectory + Fun.Savedata + "/wav/");
+            string path = Server.MapPath(Fun.Webdirectory + SpeakThread.Wavfolder);
             string wulipath = "";
             wulipath = path + wavfile;
 
@@ -486,7 +486,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 3)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
                     
                         str = @"<span class=""showplayer"" id=""showplayer1"">
                            <embed id=""speakaudio"" name=""speakaudio"" type=""application/x-oleobject"" classid=""CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95"" src=""" + mywav + @""" >                            
@@ -522,7 +522,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 2)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
                     
                         str = @"<span class=""showplayer"" id=""showplayer1"">
                         <object id=""speakaudio"" name=""speakaudio"" classid=""clsid:166B1BCA-3F9C-11CF-8075-444553540000"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/director/sw.cab#version=10,1,1,0""  title=""tts wav"">
@@ -558,7 +558,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 2)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
 
                     str = @"<span class=""showplayer"" id=""showplayer1"">
                     <object classid=""clsid:D27CDB6E-AE6D-11cf-96B8-444553540000"" id=""audio"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab"">
@@ -587,7 +587,7 @@ namespace Obvavo.Controllers
 
             string str = "html5 error";
             string mywav = "article_" + id + ".wav";
-            mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+            mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
 
             if (FeiShareLibrary.Data.ProductType > 2)
             {

@@ -14,6 +14,10 @@ namespace Mvccom
     public class SpeakThread
     {
         const string engine = "espeak-ng";
+
+        /// <summary>The folder below the site that speech files are written to and played from.</summary>
+        public static string Wavfolder { get { return Fun.Savedata + "/wav/"; } }
+
         public string Titlestr { get; set; }
         public string Bodystr { get; set; }
         public string Wulipath { get; set; }
