@@ -83,13 +83,18 @@ namespace Tests
         }
 
         [Fact]
-        public void EmailSignUpIsStoredOnce()
+        public void EmailSignUpFormStoresTheAddressOnceForTheManagersList()
         {
+            Paper p = new Paper("2034-01-16", "E");
             Browser b = new Browser(site);
-            Assert.Equal("success", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1@example.com")));
-            Assert.Equal("have save", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1@example.com")));
-            Assert.Equal("format error", b.Post("/dingyue/dingyuesave", Form("s_email", "sub1-at-example")));
+            Match form = Regex.Match(b.Get(p.Path), "<form method=\"post\" action=\"([^\"]+)\"><p>邮件订阅：<input type=\"text\" name=\"s_email\"");
+            Assert.True(form.Success);
+            string action = form.Groups[1].Value;
+            Assert.Equal("success", b.Post(action, Form("s_email", "sub1@example.com")));
+            Assert.Equal("have save", b.Post(action, Form("s_email", "sub1@example.com")));
+            Assert.Equal("format error", b.Post(action, Form("s_email", "sub1-at-example")));
             Assert.Equal(1, Site.Scalar("select count(*) from e_reader where email='sub1@example.com'"));
+            Assert.Contains("<td>sub1@example.com</td>", Admin.Login(site, "admin", "123456").Get("/admin/Dingyuemanage.aspx"));
         }
 
         [Fact]
