@@ -31,9 +31,9 @@ namespace Obvavo.Controllers
           setTimeout(function(){
             getbkinfo(); 
             var powerby = document.getElementById(""powerby"");
-            var powerstrshow = '制作单位：www.talvera.example(免费版请不要修改软件版权标识) <a title=""数字报刊解决方案提供商"" href=""http://www.talvera.example/"" target=""blank"">talvera.example</a>';
-            var powerstr = '制作单位：<a title=""数字报刊解决方案提供商"" href=""http://www.talvera.example/"" target=""blank"">talvera.example</a>';
-            var powerstr2 = '制作单位：<a title=数字报刊解决方案提供商 href=""http://www.talvera.example/"" target=blank>talvera.example</a>';
+            var powerstrshow = '制作单位：www.talvera.com(免费版请不要修改软件版权标识) <a title=""数字报刊解决方案提供商"" href=""http://www.talvera.com/"" target=""blank"">talvera.com</a>';
+            var powerstr = '制作单位：<a title=""数字报刊解决方案提供商"" href=""http://www.talvera.com/"" target=""blank"">talvera.com</a>';
+            var powerstr2 = '制作单位：<a title=数字报刊解决方案提供商 href=""http://www.talvera.com/"" target=blank>talvera.com</a>';
             if (powerby == null) {
                 document.body.innerHTML+=powerstrshow;      
               //  console.log('1'+powerstr2);
@@ -437,7 +437,7 @@ namespace Obvavo.Controllers
             dr.Close();
             dr.Dispose();
 
-            string path = Server.MapPath(Fun.Webdirectory + Fun.Savedata + "/wav/");
+            string path = Server.MapPath(Fun.Webdirectory + SpeakThread.Wavfolder);
             string wulipath = "";
             wulipath = path + wavfile;
 
@@ -486,7 +486,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 3)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
                     
                         str = @"<span class=""showplayer"" id=""showplayer1"">
                            <embed id=""speakaudio"" name=""speakaudio"" type=""application/x-oleobject"" classid=""CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95"" src=""" + mywav + @""" >                            
@@ -522,7 +522,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 2)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
                     
                         str = @"<span class=""showplayer"" id=""showplayer1"">
                         <object id=""speakaudio"" name=""speakaudio"" classid=""clsid:166B1BCA-3F9C-11CF-8075-444553540000"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/director/sw.cab#version=10,1,1,0""  title=""tts wav"">
@@ -558,7 +558,7 @@ namespace Obvavo.Controllers
                 if (FeiShareLibrary.Data.ProductType > 2)
                 {
                     string mywav = "article_" + id + ".wav";
-                    mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+                    mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
 
                     str = @"<span class=""showplayer"" id=""showplayer1"">
                     <object classid=""clsid:D27CDB6E-AE6D-11cf-96B8-444553540000"" id=""audio"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab"">
@@ -587,7 +587,7 @@ namespace Obvavo.Controllers
 
             string str = "html5 error";
             string mywav = "article_" + id + ".wav";
-            mywav = Fun.PaperWebUrl + "img/wav/" + mywav;
+            mywav = Fun.PaperWebUrl + SpeakThread.Wavfolder + mywav;
 
             if (FeiShareLibrary.Data.ProductType > 2)
             {
