@@ -1,13 +1,14 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
 <!DOCTYPE html>
-<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title></head>
+<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title>
+<script type="text/javascript" src="<%= ViewData["Webd"] %>js/reader.js"></script></head>
 <body>
 <p><a href="<%= ViewData["Webd"] %>"><%= Html.Encode(ViewData["Sitename"]) %></a> <%= ViewData["path"] %> <%= ViewData["today"] %></p>
 <%= ViewData["topmenu"] %>
 <div id="corpleft"><%= ViewData["corpleft"] %></div>
 <h1><%= Html.Encode(ViewData["classname"]) %></h1>
 <div id="content"><%= ViewData["content"] %></div>
-<form method="post" action="<%= ViewData["Webd"] %>about/tougaosave">
+<form method="post" action="<%= ViewData["Webd"] %>about/tougaosave" onsubmit="return postencoded(this)">
 <p>标题：<input type="text" name="title" /></p>
 <p>内容：<textarea name="detail" rows="8" cols="60"></textarea></p>
 <p>稿件：<input type="text" name="doc" /><br />

@@ -1,6 +1,7 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
 <!DOCTYPE html>
-<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title></head>
+<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title>
+<script type="text/javascript" src="<%= ViewData["Webd"] %>js/reader.js"></script></head>
 <body>
 <h1>我的订单</h1>
 <p><a href="<%= ViewData["Webd"] %>account/mypackage">订阅</a> | <a href="<%= ViewData["Webd"] %>account/myorder">我的订单</a> | <a href="<%= ViewData["Webd"] %>account/editinfo">个人资料</a> | <a href="<%= ViewData["Webd"] %>account/editpass">修改密码</a> | <a href="<%= ViewData["Webd"] %>account/binduser">绑定帐号</a> | <a href="<%= ViewData["Webd"] %>account/loginout">退出</a></p>
@@ -10,7 +11,7 @@
 <tr class="order"><td><%= Html.Encode(o.Ordernum) %></td><td><%= Html.Encode(Mvcbll.E_packagebll.Getpackage(o.Packageid).Pname) %></td><td><%= o.Zonger %></td><td><%= o.Addtime %></td>
 <td><%= o.Status == 1 ? "已付款" : "未付款" %><% if (o.Status != 1) { %> <a href="<%= ViewData["Webd"] %>account/mypayment?orderid=<%= o.Id %>">付款</a><% } %></td>
 <td><%= o.Isfapiao == 1 ? "已申请" : "" %>
-<form method="post" action="<%= ViewData["Webd"] %>account/fapiaosave"><input type="hidden" name="orderid" value="<%= o.Id %>" />
+<form method="post" action="<%= ViewData["Webd"] %>account/fapiaosave" onsubmit="return postencoded(this)"><input type="hidden" name="orderid" value="<%= o.Id %>" />
 单位：<input type="text" name="companyname" /> 税号：<input type="text" name="shuihao" /> 联系人：<input type="text" name="contact" /> 地址：<input type="text" name="address" /> 电话：<input type="text" name="mobile" /> 备注：<input type="text" name="remark" /> <input type="submit" value="申请发票" /></form></td></tr>
 <% } %>
 </table>

@@ -1,6 +1,7 @@
 <%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
 <!DOCTYPE html>
-<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title></head>
+<html><head><meta charset="utf-8" /><title><%= Html.Encode(ViewData["Title"]) %></title>
+<script type="text/javascript" src="<%= ViewData["Webd"] %>js/reader.js"></script></head>
 <body>
 <h1>在线留言</h1>
 <p>共<%= ViewData["total"] %>条留言</p>
@@ -8,7 +9,7 @@
 <div class="msg"><p><strong><%= Html.Encode(m.Contact) %></strong> <%= m.Addtime %></p><p><%= FeiShareLibrary.Fun.Textout(m.Des) %></p></div>
 <% } %>
 <p><%= ViewData["pagemsg"] %></p>
-<form method="post" action="<%= ViewData["Webd"] %>liuyan/addsave">
+<form method="post" action="<%= ViewData["Webd"] %>liuyan/addsave" onsubmit="return postencoded(this)">
 <p>姓名：<input type="text" name="contact" value="<%= Html.Encode(ViewData["plsign"]) %>" /></p>
 <p>Email：<input type="text" name="email" value="<%= Html.Encode(ViewData["plemail"]) %>" /></p>
 <p>公司：<input type="text" name="company" /> 网址：<input type="text" name="companyurl" /></p>
