@@ -63,6 +63,20 @@ namespace Tests
         }
 
         [Fact]
+        public void PasswordPageChecksTheNewPasswordAndHasAMessageForEachAnswer()
+        {
+            Browser b = Reader(site, "reader_p1");
+            string page = b.Get("/account/editpass");
+            Assert.Contains("onsubmit=\"return editpass(this)\"", page);
+            Assert.Contains("f.pass1.value != f.pass2.value", page);
+            // What the action answers, posted as the page's script posts, is an answer the page shows as a message.
+            string wrong = b.Post("/account/editpasssave", Form("oldpass", "wrong", "pass1", "new+pw%1", "pass2", "new+pw%1"));
+            string right = b.Post("/account/editpasssave", Form("oldpass", "pw123456", "pass1", "new+pw%1", "pass2", "new+pw%1"));
+            foreach (string answer in new[] { wrong, right, "empty" })
+                Assert.Matches("[{ ]" + answer + ": '[^']+'", page);
+        }
+
+        [Fact]
         public void PartnerSignedUserAuthSignsInAndAWrongSignatureIsRefused()
         {
             Site.Sql("delete from e_signon");

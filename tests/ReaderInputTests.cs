@@ -83,6 +83,32 @@ namespace Tests
         }
 
         [Fact]
+        public void GuestbookAndContributionPostedEncodedAsTheirPagesPostKeepTheirText()
+        {
+            const string text = "C++ a+b 100% <b>粗</b>", stored = "C++ a+b 100% &lt;b&gt;粗&lt;/b&gt;";
+            Browser b = new Browser(site);
+            Assert.Contains("encodeURIComponent", b.Get("/js/reader.js"));
+            Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/liuyan"));
+            b.GetBytes("/jquery/checkcode");
+            Assert.Contains("留言成功", b.Post("/liuyan/addsave", Encoded("verifyCode", b.Cookie("CheckCode"), "contact", "加号读者", "des", text)));
+            Site.Sql("update mvc_msg set isshow=1 where contact='加号读者'");
+            Assert.Contains("<p>" + stored + "</p>", b.Get("/liuyan"));
+
+            Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/about/contribute"));
+            b.GetBytes("/jquery/checkcode");
+            Assert.Equal("success", b.Post("/about/tougaosave", Encoded("checkcode", b.Cookie("CheckCode"), "title", text, "detail", text, "contactman", "加号作者", "tel", "+86 10", "email", "plus@example.com")));
+            Assert.Equal(1, Site.Scalar("select count(*) from e_article where contact='加号作者' and tel='+86 10' and title='" + stored + "' and [content]='" + stored + "'"));
+        }
+
+        /// <summary>Fields as js/reader.js posts them: each value encoded with encodeURIComponent.</summary>
+        static Dictionary<string, string> Encoded(params string[] kv)
+        {
+            Dictionary<string, string> d = Form(kv);
+            foreach (string k in d.Keys.ToList()) d[k] = Uri.EscapeDataString(d[k]);
+            return d;
+        }
+
+        [Fact]
         public void EmailSignUpIsStoredOnce()
         {
             Browser b = new Browser(site);
