@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -36,6 +39,26 @@ namespace Tests
             Assert.Contains("登录成功", page);
         }
     
+        [Fact]
+        public void LogGoBoxAndGuestbookPagerShowThePageAskedFor()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            StringBuilder sql = new StringBuilder();
+            for (int i = 1; i <= 40; i++)
+                sql.Append("insert into mvc_log (logtype,username,logcon) values (1,'admin','翻页日志" + i.ToString("00") + "');"
+                    + "insert into mvc_msg (contact,des) values ('翻页留言" + i.ToString("00") + "','请问何时出版');");
+            Site.Sql(sql.ToString());
+            string page = b.Submit("/admin/Logmanage.aspx?logtype=1", b.Get("/admin/Logmanage.aspx?logtype=1"), "Submithao", new Dictionary<string, string> { { "gopage", "2" } });
+            Assert.Contains("<strong>2</strong>", page);
+            Assert.Contains("翻页日志08", page);
+            Assert.DoesNotContain("翻页日志09", page);
+            page = b.Get("/admin/Msgmanage.aspx");
+            page = b.Get("/admin/" + WebUtility.HtmlDecode(Regex.Match(page, "href=\"(Msgmanage.aspx[^\"]*pg=2)\"").Groups[1].Value));
+            Assert.Contains("<strong>2</strong>", page);
+            Assert.Contains("翻页留言22", page);
+            Assert.DoesNotContain("翻页留言23", page);
+        }
+
         [Fact]
         public void ChangedPasswordLogsIn()
         {

@@ -73,7 +73,9 @@ namespace Tests
             page = b.Get("/admin/Pageclassadd.aspx?parentid=" + parent);
             Assert.Contains("版面添加成功", b.Submit("/admin/Pageclassadd.aspx?parentid=" + parent, page, "Add", Form("classname_txt", "C01要闻", "sortid_txt", "1")));
             int child = Site.Scalar("select id from e_pageclass where classname='C01要闻' and depth=1 and parentpath='0," + parent + "'");
-            Assert.Contains("C01要闻", b.Get("/admin/Pageclassmanage.aspx"));
+            string list = b.Get("/admin/Pageclassmanage.aspx");
+            Assert.Contains("C叠 [0]", list);
+            Assert.Contains("C01要闻 [1]", list);
             Assert.Contains("\"classname\": \"C01要闻\"", b.Post("/admin/jquery/Pageclass.aspx", Form("p", parent.ToString())));
 
             page = b.Get("/admin/Pageclassadd.aspx?action=edit&id=" + child);

@@ -63,7 +63,7 @@ namespace Obvavo.admin
             List<Mvc_log> li = new List<Mvc_log>();
             string pagename = "Logmanage.aspx";
 
-            Mvc_logbll.Pagelist(0, pagename, _logtype, ref li, ref this.total, ref this.pagemsg);
+            Mvc_logbll.Pagelist(pa, pagename, _logtype, ref li, ref this.total, ref this.pagemsg);
             try
             {
                 Repeater1.DataSource = li;

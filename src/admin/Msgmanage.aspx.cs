@@ -42,8 +42,8 @@ namespace Obvavo.admin
                 pa = Int16.Parse(Request.QueryString["pg"].ToString());
             if (inp > 0)
                 pa = inp;
-            if (Request.QueryString["t"] != null)
-                tl = Int32.Parse(Request.QueryString["t"].ToString());
+            if (Request.QueryString["tl"] != null)
+                tl = Int32.Parse(Request.QueryString["tl"].ToString());
 
             string tbname = " mvc_msg ";
             string tbfile = "id,contact,company,email,des,isshow,isreply,isshow,addtime";

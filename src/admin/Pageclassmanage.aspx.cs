@@ -88,7 +88,7 @@ namespace Obvavo.admin
                         // list rather than per branch.
                         i = i + 1;
                         id = int.Parse(dr.ItemArray[0].ToString());
-                        depth = int.Parse(dr.ItemArray[6].ToString());
+                        depth = int.Parse(dr.ItemArray[4].ToString());
                         if ((i % 2 == 0) && (i >= 2))
                         { trbg = ""; }
                         else
