@@ -52,6 +52,10 @@ namespace Tests
             Assert.Equal("success", b.Post("/about/tougaosave", form));
             Assert.Equal(1, Site.Scalar("select count(*) from e_article where title='一篇来稿' and fordoc='" + url + "' and contact='李四'"));
             Assert.Equal("have save", b.Post("/about/tougaosave", form));
+            Browser a = Admin.Login(site, "admin", "123456");
+            string edit = a.Get("/admin/Tougaoedit.aspx?id=" + Site.Scalar("select id from e_article where title='一篇来稿'"));
+            string link = Regex.Match(edit, "<a href=\"([^\"]+)\" target=\"_blank\">下载</a>").Groups[1].Value;
+            Assert.Equal("投稿正文", Encoding.UTF8.GetString(a.GetBytes(new Uri(new Uri(a.Url), link).AbsoluteUri)));
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace Obvavo.Jqueryfile
             Directory.CreateDirectory(Server.MapPath("~/" + folder));
             string name = DateTime.Now.ToString("yyyyMMddHHmmssfff") + new Random().Next(100, 1000) + "." + ext;
             file.SaveAs(Server.MapPath("~/" + folder + name));
-            string url = Fun.Webdirectory + folder + name;
+            string url = folder + name;
             Message = "上传成功：<span id=\"upurl\">" + url + "</span><script type=\"text/javascript\">var f=parent.document.getElementsByName('"
                 + HttpUtility.JavaScriptStringEncode(Inputname) + "');if(f.length>0)f[0].value='" + HttpUtility.JavaScriptStringEncode(url) + "';</script>";
         }
