@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -57,6 +58,32 @@ namespace Tests
             Assert.Contains("<strong>2</strong>", page);
             Assert.Contains("翻页留言22", page);
             Assert.DoesNotContain("翻页留言23", page);
+        }
+
+        [Fact]
+        public void ManagementPagesShowNoBrokenPicture()
+        {
+            Site.Sql("insert into mvc_info (title,ispic,tvurl) values ('图标文章',1,'http://127.0.0.1/v.mp4')");
+            Site.Sql("insert into e_news (infoid,qiid) values ((select max(id) from mvc_info),0)");
+            Site.Sql("insert into mvc_infopic (infoid,picurl) values ((select max(id) from mvc_info),'Savedata/upfile/icon.gif')");
+            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9901,'图标省',0,0,'0')");
+            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9902,'图标市',9901,1,'0,9901')");
+            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9903,'图标县',9902,2,'0,9901,9902')");
+            string dir = Path.Combine(Site.Root, "src", "Savedata", "icons-t");
+            Directory.CreateDirectory(Path.Combine(dir, "sub"));
+            foreach (string f in new[] { "a.pdf", "a.jpg", "a.gif", "a.txt" }) File.WriteAllText(Path.Combine(dir, f), "x");
+            Browser b = Admin.Login(site, "admin", "123456");
+            string pages = b.Get("/admin/Newsmanage.aspx") + b.Get("/admin/DirBrowse.aspx?fpath=/Savedata/icons-t") + b.Get("/admin/Citymanage.aspx")
+                + b.Post("/admin/jquery/City.aspx", new Dictionary<string, string> { { "p", "9901" } });
+            HashSet<string> pictures = new HashSet<string>();
+            foreach (Match m in Regex.Matches(pages, "<img[^>]*src=\"([^\"]+)\"")) pictures.Add(m.Groups[1].Value);
+            foreach (string name in new[] { "image.gif", "tv.gif", "conimage.png", "pdf.jpg", "jpg.jpg", "gif.jpg", "file.jpg", "di.jpg", "tree/jia.gif", "tree/jian.gif" })
+                Assert.Contains("images/" + name, pictures);
+            foreach (string src in pictures)
+            {
+                b.GetBytes(new Uri(new Uri("http://127.0.0.1:" + site.Port + "/admin/"), src).AbsoluteUri);
+                Assert.True(b.Status == 200, src);
+            }
         }
 
         [Fact]
