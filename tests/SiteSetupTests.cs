@@ -95,10 +95,11 @@ namespace Tests
             b = Restart(b);
             page = b.Get("/admin/SiteSetting.aspx");
             Assert.Contains("<option selected=\"selected\" value=\"1\">杂志</option>", page);
+            Assert.Contains("<option selected=\"selected\" value=\"default\">默认模板</option>", page);
             Assert.Contains("第02面：体育ST", b.Get(p.PageUrl(p.Page2, "02")));
             values["e_type_txt"] = "0";
             b.Submit("/admin/SiteSetting.aspx", page, "Add", values);
-            Assert.Equal(1, Site.Scalar("select count(*) from e_setting where id=1 and e_type=0"));
+            Assert.Equal(1, Site.Scalar("select count(*) from e_setting where id=1 and e_type=0 and e_style='default'"));
             Restart(b);
         }
 

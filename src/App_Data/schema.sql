@@ -706,9 +706,12 @@ CREATE TABLE [mvc_msgreply] (
 -- application fall back to its default route (Main).
 INSERT INTO [e_setting] ([sitename],[sitedom],[e_type],[mwidth],[e_style],[m_style],[logo],[logotype],[issort],[icp],[declaration],[iscopy],[copytype],[isping],[isshen],[ismobile],[isfee],[pwidth],[pheight],[defaultpage],[editor],[qualitynum],[mulattr]) VALUES (N'数字报', N'127.0.0.1:8080', 0, 640, N'default', N'mobile', N'', 0, 0, N'', N'', 0, 0, 1, 0, 0, 0, 1000, 1400, N'', N'tinymce', 90, N'ispage:0,ismaster:0,isintime:0,iscms:0,isuserlogin:0,isuserstyle:0,isCC:0,isNoAgent:0,isAllowIP:0,isdatesort:0,isInserrpic:0,iskey:0,isgray:0,ispassdate:0');
 
--- The front-end template of site type 0 (newspaper); MvcApplication.AddEngine makes one view
+-- The front-end template of each site type the settings page offers (0 newspaper, 1 magazine,
+-- 8 multi-title portal), all on the default views; MvcApplication.AddEngine makes one view
 -- engine per classen of the current e_type.
 INSERT INTO [e_moban] ([typeid],[classname],[classen],[classdes],[sortid]) VALUES (0, N'默认模板', N'default', N'默认', 1);
+INSERT INTO [e_moban] ([typeid],[classname],[classen],[classdes],[sortid]) VALUES (1, N'默认模板', N'default', N'默认', 1);
+INSERT INTO [e_moban] ([typeid],[classname],[classen],[classdes],[sortid]) VALUES (8, N'默认模板', N'default', N'默认', 1);
 
 -- SEO rows: classid 1 = home page (Mvc_seobll.Homeseo), 2 = inner pages (Mvc_seobll.Pageseo);
 -- admin/Seomanage.aspx.cs names only these two.
