@@ -143,7 +143,9 @@ namespace Tests
             Site.Sql("insert into e_newsban (newsid,editionid) values ((select max(id) from e_news)," + id + ")");
             int news = Site.Scalar("select max(id) from e_news");
 
-            Assert.Contains("ProductLimit.aspx?from=84", b.Get("/admin/Hotedit.aspx?id=" + id));
+            string refused = b.Get("/admin/Hotedit.aspx?id=" + id);
+            Assert.Contains("ProductLimit.aspx?from=84", refused);
+            Assert.DoesNotContain("alert(", refused);
             Assert.Contains("不支持版面热区编辑", b.Get("/admin/ProductLimit.aspx?from=84"));
             Assert.Contains("/content/2026-03/05/" + news + ".html", b.Get("/Jqueryfile/List_editor_link.aspx?editionid=" + id));
 

@@ -16,15 +16,15 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// Refuses a function that the free edition does not include: tells the manager msg and
-        /// sends them to ProductLimit.aspx, which names the function by its code.
+        /// Refuses a function that the free edition does not include: tells the manager msg, if any,
+        /// and sends them to ProductLimit.aspx, which names the function by its code.
         /// </summary>
         public static void FreeLimit(string page, string msg, string code)
         {
             if (Data.ProductType > 0) return;
             HttpResponse r = HttpContext.Current.Response;
             r.Clear();
-            r.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');this.location.href='" + Fun.Webdirectory + Fun.ManageDirectory + "/ProductLimit.aspx?from=" + HttpUtility.UrlEncode(code) + "';</script>");
+            r.Write("<script>" + (string.IsNullOrEmpty(msg) ? "" : "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');") + "this.location.href='" + Fun.Webdirectory + Fun.ManageDirectory + "/ProductLimit.aspx?from=" + HttpUtility.UrlEncode(code) + "';</script>");
             r.End();
         }
 
