@@ -74,6 +74,9 @@ namespace Tests
             Assert.EndsWith(".bak", file);
             Assert.StartsWith(Savedata("database"), file);
             Assert.True(new FileInfo(file).Length > 0);
+            int status;
+            site.Get("/Savedata/database/" + Path.GetFileName(file), out status);
+            Assert.Equal(404, status);
         }
 
         [Fact]
