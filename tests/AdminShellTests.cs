@@ -68,7 +68,6 @@ namespace Tests
             Site.Sql("insert into mvc_infopic (infoid,picurl) values ((select max(id) from mvc_info),'Savedata/upfile/icon.gif')");
             Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9901,'图标省',0,0,'0')");
             Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9902,'图标市',9901,1,'0,9901')");
-            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9903,'图标县',9902,2,'0,9901,9902')");
             string dir = Path.Combine(Site.Root, "src", "Savedata", "icons-t");
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             foreach (string f in new[] { "a.pdf", "a.jpg", "a.gif", "a.txt" }) File.WriteAllText(Path.Combine(dir, f), "x");
