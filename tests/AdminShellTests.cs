@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -36,6 +40,51 @@ namespace Tests
             Assert.Contains("登录成功", page);
         }
     
+        [Fact]
+        public void LogGoBoxAndGuestbookPagerShowThePageAskedFor()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            StringBuilder sql = new StringBuilder();
+            for (int i = 1; i <= 40; i++)
+                sql.Append("insert into mvc_log (logtype,username,logcon) values (1,'admin','翻页日志" + i.ToString("00") + "');"
+                    + "insert into mvc_msg (contact,des) values ('翻页留言" + i.ToString("00") + "','请问何时出版');");
+            Site.Sql(sql.ToString());
+            string page = b.Submit("/admin/Logmanage.aspx?logtype=1", b.Get("/admin/Logmanage.aspx?logtype=1"), "Submithao", new Dictionary<string, string> { { "gopage", "2" } });
+            Assert.Contains("<strong>2</strong>", page);
+            Assert.Contains("翻页日志08", page);
+            Assert.DoesNotContain("翻页日志09", page);
+            page = b.Get("/admin/Msgmanage.aspx");
+            page = b.Get("/admin/" + WebUtility.HtmlDecode(Regex.Match(page, "href=\"(Msgmanage.aspx[^\"]*pg=2)\"").Groups[1].Value));
+            Assert.Contains("<strong>2</strong>", page);
+            Assert.Contains("翻页留言22", page);
+            Assert.DoesNotContain("翻页留言23", page);
+        }
+
+        [Fact]
+        public void ManagementPagesShowNoBrokenPicture()
+        {
+            Site.Sql("insert into mvc_info (title,ispic,tvurl) values ('图标文章',1,'http://127.0.0.1/v.mp4')");
+            Site.Sql("insert into e_news (infoid,qiid) values ((select max(id) from mvc_info),0)");
+            Site.Sql("insert into mvc_infopic (infoid,picurl) values ((select max(id) from mvc_info),'Savedata/upfile/icon.gif')");
+            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9901,'图标省',0,0,'0')");
+            Site.Sql("insert into mvc_area (areaid,cnname,parentid,depth,parentpath) values (9902,'图标市',9901,1,'0,9901')");
+            string dir = Path.Combine(Site.Root, "src", "Savedata", "icons-t");
+            Directory.CreateDirectory(Path.Combine(dir, "sub"));
+            foreach (string f in new[] { "a.pdf", "a.jpg", "a.gif", "a.txt" }) File.WriteAllText(Path.Combine(dir, f), "x");
+            Browser b = Admin.Login(site, "admin", "123456");
+            string pages = b.Get("/admin/Newsmanage.aspx") + b.Get("/admin/DirBrowse.aspx?fpath=/Savedata/icons-t") + b.Get("/admin/Citymanage.aspx")
+                + b.Post("/admin/jquery/City.aspx", new Dictionary<string, string> { { "p", "9901" } });
+            HashSet<string> pictures = new HashSet<string>();
+            foreach (Match m in Regex.Matches(pages, "<img[^>]*src=\"([^\"]+)\"")) pictures.Add(m.Groups[1].Value);
+            foreach (string name in new[] { "image.gif", "tv.gif", "conimage.png", "pdf.jpg", "jpg.jpg", "gif.jpg", "file.jpg", "di.jpg", "tree/jia.gif", "tree/jian.gif" })
+                Assert.Contains("images/" + name, pictures);
+            foreach (string src in pictures)
+            {
+                b.GetBytes(new Uri(new Uri("http://127.0.0.1:" + site.Port + "/admin/"), src).AbsoluteUri);
+                Assert.True(b.Status == 200, src);
+            }
+        }
+
         [Fact]
         public void ChangedPasswordLogsIn()
         {

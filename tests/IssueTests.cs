@@ -73,7 +73,9 @@ namespace Tests
             page = b.Get("/admin/Pageclassadd.aspx?parentid=" + parent);
             Assert.Contains("版面添加成功", b.Submit("/admin/Pageclassadd.aspx?parentid=" + parent, page, "Add", Form("classname_txt", "C01要闻", "sortid_txt", "1")));
             int child = Site.Scalar("select id from e_pageclass where classname='C01要闻' and depth=1 and parentpath='0," + parent + "'");
-            Assert.Contains("C01要闻", b.Get("/admin/Pageclassmanage.aspx"));
+            string list = b.Get("/admin/Pageclassmanage.aspx");
+            Assert.Contains("C叠 [0]", list);
+            Assert.Contains("C01要闻 [1]", list);
             Assert.Contains("\"classname\": \"C01要闻\"", b.Post("/admin/jquery/Pageclass.aspx", Form("p", parent.ToString())));
 
             page = b.Get("/admin/Pageclassadd.aspx?action=edit&id=" + child);
@@ -145,7 +147,9 @@ namespace Tests
             Site.Sql("insert into e_newsban (newsid,editionid) values ((select max(id) from e_news)," + id + ")");
             int news = Site.Scalar("select max(id) from e_news");
 
-            Assert.Contains("ProductLimit.aspx?from=84", b.Get("/admin/Hotedit.aspx?id=" + id));
+            string refused = b.Get("/admin/Hotedit.aspx?id=" + id);
+            Assert.Contains("ProductLimit.aspx?from=84", refused);
+            Assert.DoesNotContain("alert(", refused);
             Assert.Contains("不支持版面热区编辑", b.Get("/admin/ProductLimit.aspx?from=84"));
             Assert.Contains("/content/2026-03/05/" + news + ".html", b.Get("/Jqueryfile/List_editor_link.aspx?editionid=" + id));
 
