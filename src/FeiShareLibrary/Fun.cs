@@ -226,11 +226,25 @@ namespace FeiShareLibrary
         }
 
         /// <summary>Markup removed, leaving the text.</summary>
-        public static string ClearHTML(string s)
+        static string Notags(string s)
         {
             if (s == null) return "";
             s = Regex.Replace(s, "<(script|style)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             return Regex.Replace(s, "<[^>]*>", "").Replace("&nbsp;", " ").Trim();
+        }
+
+        /// <summary>
+        /// Editor text cleaned for storing: of the markup only paragraphs, line breaks, pictures and
+        /// page breaks stay (text with no paragraph gets one a line), and each paragraph of text
+        /// begins with two full-width spaces.
+        /// </summary>
+        public static string ClearHTML(string s)
+        {
+            s = Regex.Replace(ClearHTMLEdit(s), "<style[^>]*>.*?</style>|<(?!/?(p|br|img)\\b|!-- pagebreak -->)[^>]*>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            s = Regex.Replace(s, "<(/?p|br)\\b[^>]*>", m => "<" + m.Groups[1].Value.ToLower() + ">", RegexOptions.IgnoreCase).Trim();
+            if (!s.Contains("<p>"))
+                s = Regex.Replace(s, "[^\\r\\n]+", m => m.Value.Trim() == "" ? "" : "<p>" + m.Value.Trim() + "</p>");
+            return Regex.Replace(s, "<p>(?>(\\s|&nbsp;|\u3000)*)(?=[^<\\s])", "<p>\u3000\u3000");
         }
 
         /// <summary>Text for phones: markup removed, paragraphs kept as line breaks.</summary>
@@ -238,7 +252,7 @@ namespace FeiShareLibrary
         {
             if (s == null) return "";
             s = Regex.Replace(s, "<(br|/p)[^>]*>", "\n", RegexOptions.IgnoreCase);
-            return ClearHTML(s);
+            return Notags(s);
         }
 
         /// <summary>Edited article text: scripts, frames and event attributes removed, the rest kept.</summary>
@@ -252,7 +266,7 @@ namespace FeiShareLibrary
         /// <summary>Markup and line breaks removed.</summary>
         public static string Htmlno(string s)
         {
-            return ClearHTML(s).Replace("\r", "").Replace("\n", "");
+            return Notags(s).Replace("\r", "").Replace("\n", "");
         }
 
         /// <summary>Text for XML and attributes: the five special characters escaped.</summary>

@@ -97,7 +97,7 @@ namespace Mvcbll
                 n.Classname = E_classbll.Classlink(n.Classid);
                 title = n.Title;
                 keyword = n.Keywords;
-                description = Fun.left(Fun.ClearHTML(n.Content).Trim(), 120);
+                description = Fun.left(Fun.Htmlno(n.Content).Trim(), 120);
                 return n;
             }
         }

@@ -19,7 +19,7 @@ namespace Mvccom
         public string Bodyprocess(string bodystr, int htmltype)
         {
             if (htmltype == 1) return bodystr ?? "";
-            return Fun.Textout(Fun.ClearHTML(bodystr));
+            return Fun.Textout(Fun.ClearHTML_ForMobile(bodystr));
         }
     }
 }

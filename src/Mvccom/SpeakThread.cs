@@ -55,7 +55,7 @@ namespace Mvccom
         /// <summary>Starts making Wulipath from the title and the text of the body; Msg tells why it could not start.</summary>
         public void SpeakChinaThread()
         {
-            string text = (Titlestr ?? "") + "。\n" + Fun.ClearHTML(Bodystr ?? "");
+            string text = (Titlestr ?? "") + "。\n" + Fun.ClearHTML_ForMobile(Bodystr ?? "");
             string key = "speak_" + Sessionid, path = Wulipath, voice = Fun.SelectVoice;
             HttpRuntime.Cache.Insert(key, "0");
             try
