@@ -3,15 +3,15 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>广告名称：<asp:TextBox ID="adtitle_txt" runat="server" Width="300" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="adtitle_txt" ErrorMessage="广告名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="adtitle_txt" ErrorMessage="广告名称不能为空" Display="None" /></p>
     <p>说明：<asp:TextBox ID="addes_txt" runat="server" Width="300" /></p>
     <p>广告位置：<asp:DropDownList ID="typeid_txt" runat="server" onchange="adtype(this.value);" /> <asp:Literal ID="typedes_txt" runat="server" /></p>
     <p>宽：<asp:TextBox ID="adwidth_txt" runat="server" Width="60" /> px
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="adwidth_txt" ErrorMessage="宽度不能为空" EnableClientScript="false" Display="None" />
-        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="adwidth_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="宽度应为整数" EnableClientScript="false" Display="None" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="adwidth_txt" ErrorMessage="宽度不能为空" Display="None" />
+        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="adwidth_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="宽度应为整数" Display="None" />
         高：<asp:TextBox ID="adheight_txt" runat="server" Width="60" /> px
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="adheight_txt" ErrorMessage="高度不能为空" EnableClientScript="false" Display="None" />
-        <asp:CompareValidator ID="comparevalidator1" runat="server" ControlToValidate="adheight_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="高度应为整数" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="adheight_txt" ErrorMessage="高度不能为空" Display="None" />
+        <asp:CompareValidator ID="comparevalidator1" runat="server" ControlToValidate="adheight_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="高度应为整数" Display="None" /></p>
     <p>链接：<asp:TextBox ID="adlink_txt" runat="server" Width="300" /></p>
     <p>图片或动画：<uc:Upsmall ID="Upsmall1" runat="server" /></p>
     <asp:HiddenField ID="action_txt" runat="server" />

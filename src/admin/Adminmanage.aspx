@@ -15,16 +15,16 @@
         <asp:Button ID="Submithao" runat="server" Text="GO" OnClick="Submithao_Click" CausesValidation="false" /></p>
     <h4><span id="Label1" runat="server">添加管理员</span><span id="Label2" runat="server">修改管理员</span></h4>
     <p>用户名：<asp:TextBox ID="adminuser_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="adminuser_txt" ErrorMessage="用户名不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="adminuser_txt" ErrorMessage="用户名不能为空" Display="None" /></p>
     <p>姓名：<asp:TextBox ID="adminname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="adminname_txt" ErrorMessage="姓名不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="adminname_txt" ErrorMessage="姓名不能为空" Display="None" /></p>
     <p>密码：<asp:TextBox ID="adminpass_txt" runat="server" TextMode="Password" CssClass="md5pass" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="adminpass_txt" ErrorMessage="密码不能为空" EnableClientScript="false" Display="None" />
-        <asp:CustomValidator ID="CustomValidator2" runat="server" ControlToValidate="adminpass_txt" EnableClientScript="false" Display="None" />
-        <asp:CustomValidator ID="CustomValidatoredit" runat="server" ControlToValidate="adminpass_txt" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="adminpass_txt" ErrorMessage="密码不能为空" Display="None" />
+        <asp:CustomValidator ID="CustomValidator2" runat="server" ControlToValidate="adminpass_txt" Display="None" />
+        <asp:CustomValidator ID="CustomValidatoredit" runat="server" ControlToValidate="adminpass_txt" Display="None" /></p>
     <p>确认密码：<asp:TextBox ID="adminpassI_txt" runat="server" TextMode="Password" CssClass="md5pass" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="adminpassI_txt" ErrorMessage="确认密码不能为空" EnableClientScript="false" Display="None" />
-        <asp:CustomValidator ID="Customvalidator4" runat="server" ControlToValidate="adminpassI_txt" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="adminpassI_txt" ErrorMessage="确认密码不能为空" Display="None" />
+        <asp:CustomValidator ID="Customvalidator4" runat="server" ControlToValidate="adminpassI_txt" ClientValidationFunction="samepass" ErrorMessage="两次密码不一致" Display="None" /></p>
     <p>管理级别：<asp:DropDownList ID="jbid_txt" runat="server" /></p>
     <p><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /> <asp:Button ID="Edit" runat="server" Text="修改" OnClick="Edit_Click" /></p>
     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -3,7 +3,7 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>所属导航：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
     <p>导航名称：<asp:TextBox ID="classname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="导航名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="导航名称不能为空" Display="None" /></p>
     <p><asp:CheckBox ID="isrefer_txt" runat="server" Text="链接到网址" /> <input type="text" id="referurl_txt" runat="server" /></p>
     <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="50" /></p>
     <p>英文名：<asp:TextBox ID="classen_txt" runat="server" /></p>

@@ -3,7 +3,7 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>上级地区：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
     <p>地区名称：<asp:TextBox ID="cnname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="cnname_txt" ErrorMessage="地区名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="cnname_txt" ErrorMessage="地区名称不能为空" Display="None" /></p>
     <p>拼音：<asp:TextBox ID="pinyin_txt" runat="server" /></p>
     <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="50" /></p>
     <asp:HiddenField ID="depth_txt" runat="server" />

@@ -3,9 +3,9 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>上级分类：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
     <p>分类名称：<asp:TextBox ID="classname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="分类名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="分类名称不能为空" Display="None" /></p>
     <p>英文名称：<asp:TextBox ID="classen_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="classen_txt" ErrorMessage="英文名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="classen_txt" ErrorMessage="英文名称不能为空" Display="None" /></p>
     <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="50" /></p>
     <p>说明：<asp:TextBox ID="classdes_txt" runat="server" /></p>
     <p><asp:CheckBox ID="isrefer_txt" runat="server" Text="链接到网址" /> <input type="text" id="referurl_txt" runat="server" /></p>

@@ -9,10 +9,10 @@
     <p>刊期：<uc:Date_Qi ID="Date_Qi1" runat="server" /></p>
     <p>版面：<uc:Pageclass ID="Pageclass1" runat="server" /></p>
     <p>版号：<asp:TextBox ID="numberid_txt" runat="server" Width="60" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="numberid_txt" ErrorMessage="版号不能为空" EnableClientScript="false" Display="None" />
-        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="numberid_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="版号必须是数字" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="numberid_txt" ErrorMessage="版号不能为空" Display="None" />
+        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="numberid_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="版号必须是数字" Display="None" /></p>
     <p>版面标题：<asp:TextBox ID="pagetitle_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="pagetitle_txt" ErrorMessage="版面标题不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="pagetitle_txt" ErrorMessage="版面标题不能为空" Display="None" /></p>
     <p>版面PDF：<label><input type="radio" name="forpdf" value="0" checked="checked" />上传</label> <uc:Uponenopostpic ID="Uponenopostpic1" runat="server" /><br />
         <label><input type="radio" name="forpdf" value="1" />服务器文件</label> <input type="text" name="pagepdf_txt2" id="pagepdf_txt2" />
         <a href="javascript:void(0);" onclick="window.open('FileBrowse.aspx?n=pagepdf_txt2','browse','width=640,height=480');">浏览</a>

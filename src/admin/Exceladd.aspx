@@ -3,7 +3,7 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>名称：<asp:TextBox ID="excelname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="excelname_txt" ErrorMessage="名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="excelname_txt" ErrorMessage="名称不能为空" Display="None" /></p>
     <p>数据表名（须含Sheet字样）：<asp:TextBox ID="tablename_txt" runat="server" /></p>
     <p>图片目录：<asp:TextBox ID="filedir_txt" runat="server" /></p>
     <p>Excel文件（.xls/.xlsx）：<uc:Upsmall ID="Upsmall1" runat="server" /></p>

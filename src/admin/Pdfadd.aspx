@@ -5,7 +5,7 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>刊期与版面：<uc:Date_Qi ID="Date_Qi1" runat="server" /></p>
     <p>任务名称：<asp:TextBox ID="pname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="pname_txt" ErrorMessage="任务名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="pname_txt" ErrorMessage="任务名称不能为空" Display="None" /></p>
     <p>PDF文件：<uc:Uponenopostpic ID="pdfpath_txt" runat="server" /></p>
     <p><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /> <a href="Pdfmanage.aspx">PDF管理</a></p>
     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -3,7 +3,7 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>上级目录：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
     <p>目录名称：<asp:TextBox ID="classname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="目录名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="目录名称不能为空" Display="None" /></p>
     <p>英文名称：<asp:TextBox ID="classen_txt" runat="server" /></p>
     <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="60" /></p>
     <asp:HiddenField ID="depth_txt" runat="server" /><asp:HiddenField ID="action_txt" runat="server" /><asp:HiddenField ID="id_txt" runat="server" /><asp:HiddenField ID="qiid_txt" runat="server" />

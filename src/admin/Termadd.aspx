@@ -7,12 +7,12 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>开始日期：<asp:TextBox ID="startdate_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="startdate_txt" ErrorMessage="开始日期不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="startdate_txt" ErrorMessage="开始日期不能为空" Display="None" /></p>
     <p>结束日期：<asp:TextBox ID="enddate_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="enddate_txt" ErrorMessage="结束日期不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="enddate_txt" ErrorMessage="结束日期不能为空" Display="None" /></p>
     <p>总期数：<asp:TextBox ID="totalqi_txt" runat="server" Width="60" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="totalqi_txt" ErrorMessage="总期数不能为空" EnableClientScript="false" Display="None" />
-        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="totalqi_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="总期数必须是数字" EnableClientScript="false" Display="None" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="totalqi_txt" ErrorMessage="总期数不能为空" Display="None" />
+        <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="totalqi_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="总期数必须是数字" Display="None" />
         年期数：<asp:TextBox ID="y_qi_txt" runat="server" Width="60" /></p>
     <p>出版日期：<uc:Yearselect ID="year_txt" runat="server" /> <uc:Monthselect ID="month_txt" runat="server" /> <uc:Dayselect ID="day_txt" runat="server" /></p>
     <p><asp:CheckBox ID="isshow_txt" runat="server" Text="显示" Checked="true" /></p>

@@ -4,13 +4,13 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>用户名：<asp:TextBox ID="user_en_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="user_en_txt" ErrorMessage="用户名不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="user_en_txt" ErrorMessage="用户名不能为空" Display="None" /></p>
     <p>新密码：<asp:TextBox ID="user_pwd_txt" runat="server" TextMode="Password" /> (不改请留空)
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="user_pwd_txt" ErrorMessage="密码不能为空" EnableClientScript="false" Display="None" />
-        <asp:CustomValidator ID="CustomValidator2" runat="server" ControlToValidate="user_pwd_txt" ErrorMessage="密码格式不对" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="user_pwd_txt" ErrorMessage="密码不能为空" Display="None" />
+        <asp:CustomValidator ID="CustomValidator2" runat="server" ControlToValidate="user_pwd_txt" ErrorMessage="密码格式不对" Display="None" /></p>
     <p>确认密码：<asp:TextBox ID="user_pwdI_txt" runat="server" TextMode="Password" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="user_pwdI_txt" ErrorMessage="确认密码不能为空" EnableClientScript="false" Display="None" />
-        <asp:CustomValidator ID="Customvalidator4" runat="server" ControlToValidate="user_pwdI_txt" ErrorMessage="两次密码不一致" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="user_pwdI_txt" ErrorMessage="确认密码不能为空" Display="None" />
+        <asp:CustomValidator ID="Customvalidator4" runat="server" ControlToValidate="user_pwdI_txt" ClientValidationFunction="samepass" ErrorMessage="两次密码不一致" Display="None" /></p>
     <p>密码问题：<asp:TextBox ID="user_que_txt" runat="server" /> 答案：<asp:TextBox ID="user_ans_txt" runat="server" /></p>
     <p>级别：<asp:DropDownList ID="jbid_txt" runat="server" />
         状态：<asp:DropDownList ID="user_state_txt" runat="server"><asp:ListItem Value="1">正常</asp:ListItem><asp:ListItem Value="0">锁定</asp:ListItem></asp:DropDownList></p>
@@ -24,7 +24,7 @@
     <p>地区：<uc:Areaclass ID="Areaclass1" runat="server" /></p>
     <p>身份证：<asp:TextBox ID="usersfz_txt" runat="server" /> 联系人：<asp:TextBox ID="contact_txt" runat="server" /></p>
     <p>邮箱：<asp:TextBox ID="email_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="email_txt" ErrorMessage="邮箱不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="email_txt" ErrorMessage="邮箱不能为空" Display="None" /></p>
     <p>电话：<asp:TextBox ID="tel_txt" runat="server" /> 传真：<asp:TextBox ID="fax_txt" runat="server" /> 手机：<asp:TextBox ID="mobile_txt" runat="server" /></p>
     <p>地址：<asp:TextBox ID="address_txt" runat="server" Width="300" /> 邮编：<asp:TextBox ID="postcode_txt" runat="server" /></p>
     <p>QQ：<asp:TextBox ID="userqq_txt" runat="server" /> 网址：<asp:TextBox ID="userweb_txt" runat="server" /></p>

@@ -20,7 +20,7 @@
         <asp:Button ID="Submithao" runat="server" Text="GO" OnClick="Submithao_Click" CausesValidation="false" /></p>
     <h4><span id="Label1" runat="server">添加级别</span><span id="Label2" runat="server">修改级别</span></h4>
     <p>级别名称：<asp:TextBox ID="jbname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="jbname_txt" ErrorMessage="级别名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="jbname_txt" ErrorMessage="级别名称不能为空" Display="None" /></p>
     <p>
         <asp:CheckBox ID="haoadd_txt" runat="server" Text="增加" />
         <asp:CheckBox ID="haoedit_txt" runat="server" Text="修改" />

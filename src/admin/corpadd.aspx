@@ -7,7 +7,7 @@
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>上级栏目：<asp:DropDownList ID="parentid_txt" runat="server" /> <asp:Literal ID="show_txt" runat="server" /></p>
     <p>栏目名称：<asp:TextBox ID="classname_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="栏目名称不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="栏目名称不能为空" Display="None" /></p>
     <p>英文名（网址 about/英文名）：<asp:TextBox ID="classen_txt" runat="server" /></p>
     <p>关键字：<asp:TextBox ID="classkey_txt" runat="server" Width="300" /></p>
     <p>描述：<asp:TextBox ID="classdes_txt" runat="server" Width="300" /></p>

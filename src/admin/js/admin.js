@@ -39,12 +39,19 @@ function hex_md5(str) {
     return out;
 }
 
-/* Password boxes (class md5pass) are posted as the MD5 hash of what was typed, never in clear. */
+/* Password boxes (class md5pass) are posted as the MD5 hash of what was typed, never in clear,
+   once the form's validators have let it go. */
 document.addEventListener('submit', function (e) {
+    if (e.defaultPrevented) return;
     var boxes = e.target.querySelectorAll('input.md5pass');
     for (var i = 0; i < boxes.length; i++)
         if (boxes[i].value !== '') boxes[i].value = hex_md5(boxes[i].value);
-}, true);
+});
+
+/* The confirmation boxes' CustomValidator: the same as the password box (its ID without the I). */
+function samepass(source, args) {
+    args.IsValid = args.Value == document.getElementById(source.controltovalidate.replace(/I_txt$/, '_txt')).value;
+}
 
 /* The add and edit forms' own check before posting; the server's validators do the checking. */
 function checkform() {
