@@ -1,2 +1,4 @@
 <%@ Control Language="C#" Inherits="Obvavo.admin.tinyMCE" %>
-<asp:TextBox ID="txtContent" runat="server" TextMode="MultiLine" />
+<asp:TextBox ID="txtContent" runat="server" TextMode="MultiLine" style="min-width:99%" />
+<% if (!string.IsNullOrEmpty(Upfile)) { %><br />插入图片：<input type="file" accept="image/*" onchange="editorpic(this, '<%= txtContent.ClientID %>', '<%= Upfile %>')" />
+<script type="text/javascript" src="<%= Webd + FeiShareLibrary.Fun.ManageDirectory %>/js/controls.js"></script><% } %>

@@ -41,6 +41,19 @@ function upfile(btn, url) {
     });
 }
 
+/* Uploads the picture chosen under a text box to the box's handler and puts it into the text at
+   the cursor as an img tag; its id joins the form's list of the text's pictures (Upcon, CorpUpcon). */
+function editorpic(file, boxid, url) {
+    var fd = new FormData(), box = document.getElementById(boxid), ids = box.form.querySelector('input[id$=picids_txt]');
+    fd.append('file', file.files[0]);
+    postjson(url, fd, function (r) {
+        if (r.success != 1) { alert(r.msg || r); return; }
+        box.setRangeText('\n<img src="' + r.url + '" alt="" />\n', box.selectionStart, box.selectionEnd, 'end');
+        if (ids) ids.value = ids.value ? ids.value + ',' + r.id : r.id;
+        file.value = '';
+    });
+}
+
 /* The last Date_Qi on the page: year, month, issue and page boxes. */
 function dateqi() {
     var y = document.getElementById('qi_year'), m = document.getElementById('qi_month'), q = document.getElementById('qi_sel');
