@@ -24,7 +24,7 @@ namespace Tests
             return new[] { qiid, page1, page1 + 1 };
         }
 
-        /// <summary>An article not yet placed, as the missing add page would leave it; returns its e_news id.</summary>
+        /// <summary>An article not yet placed; returns its e_news id.</summary>
         static int Article(int qiid)
         {
             Site.Sql("insert into mvc_info (title,isshow) values ('',1)");

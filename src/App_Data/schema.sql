@@ -731,7 +731,7 @@ INSERT INTO [mvc_userjb] ([jbname],[haoadd],[haoedit],[haodel],[haomove],[haofp]
 
 -- Admin role 1 with every right; menus is the comma list of mvc_adminmenu ids the role sees
 -- (the format admin/Adminjbmanage.aspx.cs writes: ids joined by ',' with no spaces).
-INSERT INTO [mvc_adminjb] ([jbname],[haosee],[haoadd],[haoedit],[haomove],[haodel],[adminsee],[adminadd],[adminedit],[admindel],[ismanage],[issafe],[islogsee],[islogdel],[menus]) VALUES (N'超级管理员', 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, N'1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,30,31,32,33,34,35,36,37,38,39,40,41,42,43,44,45,46,47,48,49,50,51,52,53,54,55,56,57,58,59,60');
+INSERT INTO [mvc_adminjb] ([jbname],[haosee],[haoadd],[haoedit],[haomove],[haodel],[adminsee],[adminadd],[adminedit],[admindel],[ismanage],[issafe],[islogsee],[islogdel],[menus]) VALUES (N'超级管理员', 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, N'1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,30,31,32,33,34,35,36,37,38,39,40,41,42,43,44,45,46,47,48,49,50,51,52,53,54,55,56,57,58,59,60,61');
 
 -- The admin account: user admin, initial password 123456 (adminpass is its stored hash).
 INSERT INTO [mvc_admin] ([adminuser],[adminname],[adminpass],[jbid],[inputdate],[editdate],[lasttime]) VALUES (N'admin', N'管理员', N'14e1b600b1fd579f47433b88e8d85291', 1, getdate(), getdate(), getdate());
@@ -799,3 +799,4 @@ INSERT INTO [mvc_adminmenu] ([id],[classname],[classen],[classdes],[parentid],[d
 INSERT INTO [mvc_adminmenu] ([id],[classname],[classen],[classdes],[parentid],[depth],[parentpath],[sortid],[isrefer],[referurl]) VALUES (58, N'数据备份', N'databak', N'数据备份', 7, 2, N'0,7', 7, 1, N'databak.aspx');
 INSERT INTO [mvc_adminmenu] ([id],[classname],[classen],[classdes],[parentid],[depth],[parentpath],[sortid],[isrefer],[referurl]) VALUES (59, N'图片优化', N'Webimage', N'图片优化', 7, 2, N'0,7', 8, 1, N'Webimage.aspx');
 INSERT INTO [mvc_adminmenu] ([id],[classname],[classen],[classdes],[parentid],[depth],[parentpath],[sortid],[isrefer],[referurl]) VALUES (60, N'清理无用图片', N'delnousepic', N'清理无用图片', 7, 2, N'0,7', 9, 1, N'delnousepic.aspx');
+INSERT INTO [mvc_adminmenu] ([id],[classname],[classen],[classdes],[parentid],[depth],[parentpath],[sortid],[isrefer],[referurl]) VALUES (61, N'添加稿件', N'Newsadd', N'添加稿件', 2, 2, N'0,2', 0, 1, N'Newsadd.aspx');

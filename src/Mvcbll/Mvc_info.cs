@@ -79,6 +79,13 @@ namespace Mvcbll
             DB.ExecuteNonQuery("delete from e_newsban where newsid not in (select id from e_news)", null);
         }
 
+        /// <summary>Adds an empty article text, shown, for the article form to save into; its id.</summary>
+        public static int Insert()
+        {
+            DB.ExecuteNonQuery("insert into mvc_info (title,isshow,addtime,edittime) values ('',1,getdate(),getdate())", null);
+            return Topid();
+        }
+
         /// <summary>The id of the newest article text.</summary>
         public static int Topid()
         {

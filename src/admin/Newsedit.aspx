@@ -6,11 +6,13 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>刊期版面：<uc:Date_Qi ID="Date_Qi1" runat="server" /> 已选版面：<span id="pageshow"><%= pageshowmsg %></span></p>
-    <input type="hidden" name="qiclid_txt" value="<%= nowqiclid %>" />
+    <p>目录：<select name="qiclid_txt" id="qiclid_txt"><option value="0">请选择</option><% if (nowqiclid > 0) { %><option value="<%= nowqiclid %>" selected="selected"><%= nowqiclid %></option><% } %></select></p>
     <p>分类：<asp:PlaceHolder ID="PlaceHolder_newsclass" runat="server" /></p>
+    <% if (Cmsset != null) { %><p>CMS分类：<select name="cmscata_0"><%= Cmsoptions(Cmsset.Cataurl) %></select> <select name="cmscata2_0"><%= Cmsoptions(Cmsset.Cataurl2) %></select>
+        <input type="hidden" name="cmsdepth1" value="0" /><input type="hidden" name="cmsdepth2" value="0" /></p><% } %>
     <p>引题：<asp:TextBox ID="jiantitle_txt" runat="server" Width="400" /></p>
     <p>标题：<asp:TextBox ID="title_txt" runat="server" Width="400" /> 点击：<asp:Literal ID="hits_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="title_txt" ErrorMessage="标题不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="title_txt" ErrorMessage="标题不能为空" Display="None" /></p>
     <p>副题：<asp:TextBox ID="subtitle_txt" runat="server" Width="400" /></p>
     <p>手机标题：<asp:TextBox ID="waptitle_txt" runat="server" Width="400" /></p>
     <p>关键字：<asp:TextBox ID="keywords_txt" runat="server" /></p>
@@ -25,7 +27,7 @@
     <p id="tvdiv" style="display:none">视频：<uc:Upallfiles ID="UpallfilesTv1" runat="server" /></p>
     <p>来源：<asp:TextBox ID="froms_txt" runat="server" /> 来源网址：<asp:TextBox ID="fromsurl_txt" runat="server" /></p>
     <p>排序：<asp:TextBox ID="sortid_txt" runat="server" Width="50" /> 更新时间：<asp:TextBox ID="edittime_txt" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="edittime_txt" ErrorMessage="更新时间不能为空" EnableClientScript="false" Display="None" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="edittime_txt" ErrorMessage="更新时间不能为空" Display="None" />
         点击数：<asp:TextBox ID="hits2_txt" runat="server" Width="60" /></p>
     <p><asp:CheckBox ID="iscmsfabu" runat="server" Text="同步发布到CMS" /></p>
     <asp:HiddenField ID="action_txt" runat="server" />
@@ -52,7 +54,27 @@
             var box = document.getElementById('pagevalue');
             var ids = box.value.split(',').filter(function (v) { return v != String(id); });
             box.value = ids.length ? ids.join(',') : '0';
+            document.getElementById('eachpage').selectedIndex = 0;
             document.getElementById('pageshow').innerHTML = '（已移除' + name + '，保存后生效）';
         }
+        // A page chosen joins the article's pages (pagevalue); another issue starts them afresh
+        // and lists its contents entries (jquery/qiclass).
+        document.getElementById('eachpage').addEventListener('change', function () {
+            var p = this, box = document.getElementById('pagevalue'), name = p.options[p.selectedIndex].text;
+            if (!p.value) return;
+            box.value = box.value.split(',').filter(function (v) { return v != '' && v != '0' && v != p.value; }).concat([p.value]).join(',');
+            document.getElementById('pageshow').innerHTML += ' ' + name + '(<a href="javascript:delpage(' + p.value + ',\'' + name + '\')">删除</a>)';
+        });
+        function qiclass() {
+            var q = document.getElementById('qi_sel'), c = document.getElementById('qiclid_txt');
+            if (q.value) postjson(adminroot + 'jquery/qiclass.aspx', { qi: q.value }, function (r) { setoptions(c, r.classtable, 'id', 'classname'); });
+        }
+        document.getElementById('qi_sel').addEventListener('change', function () {
+            document.getElementById('pagevalue').value = '0';
+            document.getElementById('pageshow').innerHTML = '';
+            document.getElementById('qiclid_txt').length = 1;
+            qiclass();
+        });
+        qiclass();
     </script>
 </asp:Content>

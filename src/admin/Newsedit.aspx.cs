@@ -389,8 +389,11 @@ namespace Obvavo.admin
 
         protected void Edit_Click(object sender, EventArgs e)
         {
-            Mvc_adminjbbll.Verifi("haoedit", null);
             int id = Fun.Toint(id_txt.Value);
+            // An article with no id yet is a new one (Newsadd): it is added below, once its pages
+            // are known, and then saved as an edit.
+            string done = id == 0 ? "添加" : "修改";
+            Mvc_adminjbbll.Verifi(id == 0 ? "haoadd" : "haoedit", null);
             //将检测是否有其他后台正在操作数据表，将加锁，以免字段错位
             if (Fun.GetCache("addoredit_news") != null && Fun.GetCache("addoredit_news").ToString() == "have use")
             {
@@ -400,6 +403,8 @@ namespace Obvavo.admin
             else
                 Fun.SetCache_Minute("addoredit_news", "have use");
             int infoid = Fun.Toint(infoid_txt.Value);
+            if (id == 0)
+                infoid = Mvc_info.Insert();
             string classckname = "";
             int classid = 0;
             if (Share.BkType.Id == 0)
@@ -534,7 +539,12 @@ namespace Obvavo.admin
             if (Request.Form["qiclid_txt"] != null && Request.Form["qiclid_txt"].ToString() != "")
                 qiclid_txt = Fun.Toint(Request.Form["qiclid_txt"].ToString());
             E_newsbll newsbll = new E_newsbll();
-            if (Share.BkType.Id == 0)
+            if (id == 0)
+            {
+                rel = newsbll.Insert(classid, qiclid_txt, infoid, qiid, issuedate, selectpagevalue);
+                id = newsbll.Topid;
+            }
+            else if (Share.BkType.Id == 0)
             {
 
                 if (classid >= 0)
@@ -697,16 +707,33 @@ namespace Obvavo.admin
             if (uploadnum < 3 && showtype == 2)
             {
                 Fun.SetCache_Minute("addoredit_news", "");
-                Response.Write("新闻修改成功！您选择的是三图显示模式，但是您内容图片上传太少！  <a href=\"" + HttpUtility.HtmlAttributeEncode(fromurl) + "\">返回</a>");
+                Response.Write("新闻" + done + "成功！您选择的是三图显示模式，但是您内容图片上传太少！  <a href=\"" + HttpUtility.HtmlAttributeEncode(fromurl) + "\">返回</a>");
             }
             else
             {
                 Fun.SetCache_Minute("addoredit_news", "");
-                Response.Write("<!doctype html><html><head><meta charset=\"" + Fun.Webcode + "\"></head><body><script type=\"text/javascript\">alert('新闻修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(fromurl) + "';</script></body></html>");
+                Response.Write("<!doctype html><html><head><meta charset=\"" + Fun.Webcode + "\"></head><body><script type=\"text/javascript\">alert('新闻" + done + "成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(fromurl) + "';</script></body></html>");
             }
             // Response.End stops the request here, so nothing after the chosen message is sent.
             Response.End();
 
+        }
+
+        /// <summary>
+        /// The options of a CMS category box: "0" and the categories the CMS lists at url, as JSON
+        /// {"classtable":[{"id":..,"classname":..}]} like the admin/jquery category lists; only "0"
+        /// when it answers otherwise.
+        /// </summary>
+        protected string Cmsoptions(string url)
+        {
+            System.Text.StringBuilder s = new System.Text.StringBuilder("<option value=\"0\">请选择</option>");
+            try
+            {
+                foreach (Newtonsoft.Json.Linq.JToken c in Newtonsoft.Json.Linq.JObject.Parse(HttpService.Get(url))["classtable"])
+                    s.Append("<option value=\"" + HttpUtility.HtmlAttributeEncode((string)c["id"]) + "\">" + HttpUtility.HtmlEncode((string)c["classname"]) + "</option>");
+            }
+            catch (Exception) { }
+            return s.ToString();
         }
 
         /// <summary>

@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="uc" TagName="Date_Qi" Src="~/admin/controls/Date_Qi.ascx" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3>版面内容管理</h3>
-    <p><uc:Date_Qi ID="Date_Qi1" runat="server" /> 标题：<input type="text" name="key" value="<%= HttpUtility.HtmlEncode(keyword) %>" />
+    <p><a href="Newsadd.aspx">添加稿件</a> | <uc:Date_Qi ID="Date_Qi1" runat="server" /> 标题：<input type="text" name="key" value="<%= HttpUtility.HtmlEncode(keyword) %>" />
         <asp:Button ID="Search1" runat="server" Text="查询" OnClick="Search1_Click" /></p>
     <table>
         <tr><th></th><th>标题</th><th>分类</th><th>刊期</th><th>版面</th><th>点击</th><th>添加时间</th><th></th></tr>

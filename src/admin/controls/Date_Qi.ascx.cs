@@ -6,8 +6,9 @@ namespace Obvavo.admin.controls
 {
     /// <summary>
     /// Picks an issue by year, month and issue (posted as qi_year, qi_month, qi_sel) and one of
-    /// its pages (eachpage, its name in pagevalue); the boxes are filled by admin/js/controls.js
-    /// from jquery/year, Month, Monthqi and Eachqipage, starting from the values set here.
+    /// its pages (eachpage; pagevalue holds Editionid, the pages the article form adds to); the
+    /// boxes are filled by admin/js/controls.js from jquery/year, Month, Monthqi and Eachqipage,
+    /// starting from the values set here.
     /// </summary>
     public class Date_Qi : UserControl
     {

@@ -57,7 +57,7 @@ function editorpic(file, boxid, url) {
 /* The last Date_Qi on the page: year, month, issue and page boxes. */
 function dateqi() {
     var y = document.getElementById('qi_year'), m = document.getElementById('qi_month'), q = document.getElementById('qi_sel');
-    var p = document.getElementById('eachpage'), pv = document.getElementById('pagevalue'), box = y.parentNode;
+    var p = document.getElementById('eachpage'), box = y.parentNode;
     function pages() {
         if (!q.value) { p.length = 1; return; }
         postjson(adminroot + 'jquery/Eachqipage.aspx', { qiid: q.value }, function (r) { setoptions(p, r.classtable, 'id', 'classname'); });
@@ -74,7 +74,6 @@ function dateqi() {
     y.onchange = function () { m.length = 1; q.length = 1; months(); };
     m.onchange = function () { q.length = 1; issues(); };
     q.onchange = function () { p.length = 1; pages(); };
-    p.onchange = function () { pv.value = p.value ? p.options[p.selectedIndex].text : ''; };
 }
 
 /* The last Pageclass on the page: one box per level; a section's order goes into the page-number box. */
