@@ -30,7 +30,7 @@
         function checkform() {
             if (!document.getElementById('qi_sel').value) { alert('请选择刊期！'); return false; }
             if (!document.getElementById('<%= pagetitle_txt.ClientID %>').value) { alert('版面标题不能为空！'); return false; }
-            return true;
+            return validators();
         }
         postjson('jquery/Pageclass.aspx', { p: 0 }, function (r) { setoptions(document.getElementById('bigpageid'), r.classtable, 'id', 'classname'); });
         /* Publishes all pages of the chosen issue from one PDF (jquery/MakeqiPhoto). */

@@ -25,7 +25,7 @@
         function checkform() {
             if (!document.getElementById('qi_sel').value) { alert('请选择刊期！'); return false; }
             if (!document.getElementById('<%= pagetitle_txt.ClientID %>').value) { alert('版面标题不能为空！'); return false; }
-            return true;
+            return validators();
         }
         /* A page's PDF or big picture just uploaded: jquery/MakePhoto makes its pictures (a big picture alone: jquery/MakePagemap scales it). */
         function Uploaded(box, path) {

@@ -53,9 +53,15 @@ function samepass(source, args) {
     args.IsValid = args.Value == document.getElementById(source.controltovalidate.replace(/I_txt$/, '_txt')).value;
 }
 
-/* The add and edit forms' own check before posting; the server's validators do the checking. */
+/* The validators' check, when the server sent the page their script. */
+function validators() {
+    return typeof Page_ClientValidate != 'function' || Page_ClientValidate();
+}
+
+/* The add and edit forms' own check before posting (their buttons return it before they post);
+   a page with checks of its own ends them with validators(). */
 function checkform() {
-    return true;
+    return validators();
 }
 
 /* Opens a page of the management area in a window of its own. */
