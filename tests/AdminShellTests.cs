@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -47,6 +49,18 @@ namespace Tests
                 { "adminpass_txt", Admin.Hash("new-pass") }, { "adminpassI_txt", Admin.Hash("new-pass") } });
             Assert.Contains("修改成功", page);
             Admin.Login(site, "editor", "new-pass");
+        }
+
+        [Fact]
+        public void FormsSendTheirValidatorsToABrowser()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            b.UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36";
+            string page = b.Get("/admin/Adminpass.aspx");
+            Assert.Contains("ctl00_ContentPlaceHolder1_RequiredFieldValidator5.errormessage = \"确认密码不能为空\"", page);
+            Assert.Contains("ctl00_ContentPlaceHolder1_CompareValidator1.controltocompare = \"ctl00_ContentPlaceHolder1_adminpass_txt\"", page);
+            Assert.Contains("WebForm_OnSubmit", page);
+            Assert.Contains("RequiredFieldValidatorEvaluateIsValid", b.Get(WebUtility.HtmlDecode(Regex.Match(page, "src=\"(/WebResource.axd[^\"]+)\"").Groups[1].Value)));
         }
 
         [Fact]

@@ -17,6 +17,8 @@ namespace Tests
         readonly CookieContainer cookies = new CookieContainer();
         public int Status;
         public string Url;
+        /// <summary>The User-Agent sent (none by default): the site sends validator scripts to a browser only.</summary>
+        public string UserAgent;
 
         public Browser(Site site) { this.site = site; }
 
@@ -130,6 +132,7 @@ namespace Tests
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
                 req.CookieContainer = cookies;
+                req.UserAgent = UserAgent;
                 req.AllowAutoRedirect = false;
                 req.Timeout = 120000;
                 if (body != null)

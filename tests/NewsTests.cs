@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -94,6 +95,38 @@ namespace Tests
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_info where nextlink='no' and prelink='no' and id=" + info1));
             Assert.Equal("ok", b.Post("/admin/jquery/NewsDel.aspx", new Dictionary<string, string> { { "ids", first.ToString() } }));
             Assert.Equal(0, Site.Scalar("select count(*) from e_news where id=" + first));
+        }
+
+        /// <summary>Uploads a picture as the text box does; its record id and address.</summary>
+        internal static Match Textpicture(Browser b, string handler)
+        {
+            byte[] gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+            return Regex.Match(b.Submit("/editors/uploadinc/" + handler, "", null, new Dictionary<string, string>(),
+                new Dictionary<string, Tuple<string, byte[]>> { { "file", Tuple.Create("text.gif", gif) } }), "\"id\":(\\d+),\"url\":\"([^\"]+)\"");
+        }
+
+        [Fact]
+        public void ArticleIsAddedOnItsPagesAndContentsEntryWithThePictureInItsText()
+        {
+            int[] qi = Issue(704);
+            Site.Sql("insert into e_qiclass (qiid,classname,parentid,depth,parentpath) values (" + qi[0] + ",'导读',0,0,'0')");
+            int qiclid = Site.Scalar("select max(id) from e_qiclass");
+            Browser b = Admin.Login(site, "admin", "123456");
+            Assert.Contains("href=\"Newsadd.aspx\"", b.Get("/admin/Newsmanage.aspx"));
+            Match pic = Textpicture(b, "Up.aspx");
+            string text = "<p>新的正文。</p>\n<img src=\"" + pic.Groups[2].Value + "\" alt=\"\" />";
+            string page = b.Get("/admin/Newsadd.aspx");
+            Assert.Contains("版面内容添加", page);
+            Assert.Contains("新闻添加成功", b.Submit("/admin/Newsadd.aspx", page, "Add", new Dictionary<string, string> { { "title_txt", "新添的一篇" },
+                { "qi_sel", qi[0].ToString() }, { "eachpage", qi[2].ToString() }, { "pagevalue", qi[1] + "," + qi[2] }, { "qiclid_txt", qiclid.ToString() },
+                { "txtContent", text }, { "picids_txt", pic.Groups[1].Value } }));
+            int newsid = Site.Scalar("select max(id) from e_news");
+            Assert.Equal(qiclid, Site.Scalar("select qiclid from e_news where qiid=" + qi[0] + " and id=" + newsid));
+            Assert.Equal(2, Site.Scalar("select count(*) from e_newsban where newsid=" + newsid));
+            Assert.Equal(newsid, Site.Scalar("select b.id from mvc_infopic a inner join e_news b on a.infoid=b.infoid where a.id=" + pic.Groups[1].Value));
+            string article = new Browser(site).Get("/content/2021-03/05/" + newsid + ".html");
+            Assert.Contains("新添的一篇", article);
+            Assert.Contains(text, article);
         }
 
         [Fact]

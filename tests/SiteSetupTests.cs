@@ -44,19 +44,21 @@ namespace Tests
         }
 
         [Fact]
-        public void AboutSectionIsAddedWithItsPicture()
+        public void AboutSectionIsAddedWithItsPictureAndIndentedParagraphs()
         {
             Browser b = Admin.Login(site, "admin", "123456");
+            Match pic = NewsTests.Textpicture(b, "CorpUp.aspx");
             string page = b.Get("/admin/corpadd.aspx");
-            page = b.Submit("/admin/corpadd.aspx", page, "Add", new Dictionary<string, string> {
-                { "classname_txt", "关于我们" }, { "classen_txt", "aboutus" }, { "txtContent", "本报创刊于1950年。" } },
+            page = b.Submit("/admin/corpadd.aspx", page, "Add", new Dictionary<string, string> { { "classname_txt", "关于我们" }, { "classen_txt", "aboutus" },
+                { "txtContent", "本报创刊于1950年。\r\n<b>每周</b>出版两期。\r\n<img src=\"" + pic.Groups[2].Value + "\" />" }, { "picids_txt", pic.Groups[1].Value } },
                 new Dictionary<string, Tuple<string, byte[]>> { { "pic_file", Tuple.Create("office.jpg", new byte[] { 255, 216, 255 }) } });
             Assert.Contains("栏目添加成功", page);
-            int id = Site.Scalar("select id from mvc_corp where classen='aboutus' and content='本报创刊于1950年。' and parentpath='0'");
-            Assert.Equal(1, Site.Scalar("select count(*) from mvc_corppic where corpid=" + id));
+            string content = "<p>\u3000\u3000本报创刊于1950年。</p>\r\n<p>\u3000\u3000每周出版两期。</p>\r\n<p><img src=\"" + pic.Groups[2].Value + "\" /></p>";
+            int id = Site.Scalar("select id from mvc_corp where classen='aboutus' and content='" + content + "' and parentpath='0'");
+            Assert.Equal(2, Site.Scalar("select count(*) from mvc_corppic where corpid=" + id));
             Assert.Contains("关于我们", b.Get("/admin/Corpmanage.aspx"));
             Assert.Contains("关于我们", b.Post("/admin/jquery/Corp.aspx", new Dictionary<string, string> { { "p", "0" } }));
-            Assert.Contains("本报创刊于1950年。", b.Get("/about/aboutus"));
+            Assert.Contains(content, b.Get("/about/aboutus"));
         }
 
         [Fact]
