@@ -99,6 +99,18 @@ namespace Tests
         }
 
         [Fact]
+        public void FormsSendTheirValidatorsToABrowser()
+        {
+            Browser b = Admin.Login(site, "admin", "123456");
+            b.UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36";
+            string page = b.Get("/admin/Adminpass.aspx");
+            Assert.Contains("ctl00_ContentPlaceHolder1_RequiredFieldValidator5.errormessage = \"确认密码不能为空\"", page);
+            Assert.Contains("ctl00_ContentPlaceHolder1_CompareValidator1.controltocompare = \"ctl00_ContentPlaceHolder1_adminpass_txt\"", page);
+            Assert.Contains("WebForm_OnSubmit", page);
+            Assert.Contains("RequiredFieldValidatorEvaluateIsValid", b.Get(WebUtility.HtmlDecode(Regex.Match(page, "src=\"(/WebResource.axd[^\"]+)\"").Groups[1].Value)));
+        }
+
+        [Fact]
         public void MenuEntryAddedShows()
         {
             Browser b = Admin.Login(site, "admin", "123456");

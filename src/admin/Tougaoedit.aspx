@@ -2,7 +2,7 @@
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3><asp:Literal ID="Literal1" runat="server" /></h3>
     <p>标题：<asp:TextBox ID="title_txt" runat="server" Width="400" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="title_txt" ErrorMessage="标题不能为空" EnableClientScript="false" Display="None" /></p>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="title_txt" ErrorMessage="标题不能为空" Display="None" /></p>
     <p>联系人：<asp:TextBox ID="contact_txt" runat="server" /></p>
     <p>内容：<br /><textarea id="content_txt" runat="server" rows="15" cols="80"></textarea></p>
     <p>附件：<asp:Literal ID="fordoc_show" runat="server" /> <asp:Literal ID="fordoc_down" runat="server" /></p>

@@ -41,10 +41,23 @@ function upfile(btn, url) {
     });
 }
 
+/* Uploads the picture chosen under a text box to the box's handler and puts it into the text at
+   the cursor as an img tag; its id joins the form's list of the text's pictures (Upcon, CorpUpcon). */
+function editorpic(file, boxid, url) {
+    var fd = new FormData(), box = document.getElementById(boxid), ids = box.form.querySelector('input[id$=picids_txt]');
+    fd.append('file', file.files[0]);
+    postjson(url, fd, function (r) {
+        if (r.success != 1) { alert(r.msg || r); return; }
+        box.setRangeText('\n<img src="' + r.url + '" alt="" />\n', box.selectionStart, box.selectionEnd, 'end');
+        if (ids) ids.value = ids.value ? ids.value + ',' + r.id : r.id;
+        file.value = '';
+    });
+}
+
 /* The last Date_Qi on the page: year, month, issue and page boxes. */
 function dateqi() {
     var y = document.getElementById('qi_year'), m = document.getElementById('qi_month'), q = document.getElementById('qi_sel');
-    var p = document.getElementById('eachpage'), pv = document.getElementById('pagevalue'), box = y.parentNode;
+    var p = document.getElementById('eachpage'), box = y.parentNode;
     function pages() {
         if (!q.value) { p.length = 1; return; }
         postjson(adminroot + 'jquery/Eachqipage.aspx', { qiid: q.value }, function (r) { setoptions(p, r.classtable, 'id', 'classname'); });
@@ -61,7 +74,6 @@ function dateqi() {
     y.onchange = function () { m.length = 1; q.length = 1; months(); };
     m.onchange = function () { q.length = 1; issues(); };
     q.onchange = function () { p.length = 1; pages(); };
-    p.onchange = function () { pv.value = p.value ? p.options[p.selectedIndex].text : ''; };
 }
 
 /* The last Pageclass on the page: one box per level; a section's order goes into the page-number box. */
