@@ -1077,6 +1077,21 @@ new
                 HttpContext.Current.Handler = new SyncMvcHandler(mvc);
         }
 
+        /// <summary>
+        /// An answer that sets a cookie is not served to others from the output cache, as ASP.NET
+        /// keeps no such answer; Mono's would hand the first reader's session cookie to everyone.
+        /// </summary>
+        protected void Application_PostReleaseRequestState(object sender, EventArgs e)
+        {
+            if (Response.Cookies.Count > 0) Response.Cache.AddValidationCallback(Refuse, null);
+        }
+
+        /// <summary>Refuses a kept answer whenever it would be served from the output cache.</summary>
+        internal static void Refuse(HttpContext context, object data, ref HttpValidationStatus status)
+        {
+            status = HttpValidationStatus.Invalid;
+        }
+
         class SyncMvcHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
         {
             readonly IHttpHandler mvc;

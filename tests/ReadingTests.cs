@@ -81,6 +81,9 @@ namespace Tests
             Assert.Contains("<a href=\"/content/cA/c" + p.Class + ".do\">栏目A</a>", page);
             Assert.Contains("下一篇：<a href=\"" + p.Path + "/" + p.News[1] + ".html\">二条A</a>", page);
             Assert.Contains("jquery/Updatehits?infoid=", page);
+            Browser other = new Browser(site);
+            Assert.Contains("<h1>头条A</h1>", other.Get(p.Path + "/" + p.News[0] + ".html"));
+            Assert.NotEqual(b.Cookie("ASP.NET_SessionId"), other.Cookie("ASP.NET_SessionId"));
             Site.Sql("update mvc_info set isshow=0 where title=N'二条A'");
             Assert.Contains("没有找到新闻记录！", b.Get(p.Path + "/" + p.News[1] + ".html"));
             Assert.Equal(404, b.Status);

@@ -45,12 +45,7 @@ namespace Obvavo.Controllers
         protected void NoServerCaching()
         {
             Response.Cache.SetNoServerCaching();
-            Response.Cache.AddValidationCallback(Refuse, null);
-        }
-
-        static void Refuse(HttpContext context, object data, ref HttpValidationStatus status)
-        {
-            status = HttpValidationStatus.Invalid;
+            Response.Cache.AddValidationCallback(MvcApplication.Refuse, null);
         }
 
         public void Appview()
