@@ -169,6 +169,9 @@ namespace Tests
                 string page = b.Get("/admin/Qiclassadd.aspx?parentid=0&qi=" + qiid);
                 Assert.Contains("目录分类添加成功", b.Submit("/admin/Qiclassadd.aspx?parentid=0&qi=" + qiid, page, "Add", Form("classname_txt", name)));
             }
+            int top = Site.Scalar("select id from e_qiclass where qiid=" + qiid + " and classname='要闻'");
+            string child = b.Get("/admin/Qiclassadd.aspx?parentid=" + top + "&qi=" + qiid);
+            Assert.Contains("目录分类添加成功", b.Submit("/admin/Qiclassadd.aspx?parentid=" + top + "&qi=" + qiid, child, "Add", Form("classname_txt", "国内")));
             Assert.Contains("体育", b.Get("/admin/Qiclassmanage.aspx?qi=" + qiid));
             Assert.Contains("\"classname\": \"要闻\"", b.Post("/admin/jquery/qiclass.aspx", Form("qi", qiid.ToString())));
             Assert.Contains("目录管理", b.Get("/admin/Termmanage.aspx"));
@@ -176,6 +179,8 @@ namespace Tests
             string copy = b.Get("/admin/Copyqiclass.aspx?qi=" + qiid);
             Assert.Contains("复制成功", b.Submit("/admin/Copyqiclass.aspx?qi=" + qiid, copy, "Startcopy", Form("forqiid_txt", other.ToString())));
             Assert.Equal(2, Site.Scalar("select count(*) from e_qiclass where qiid=" + other + " and parentpath='0'"));
+            top = Site.Scalar("select id from e_qiclass where qiid=" + other + " and classname='要闻'");
+            Assert.Equal(1, Site.Scalar("select count(*) from e_qiclass where qiid=" + other + " and classname='国内' and parentid=" + top + " and parentpath='0," + top + "'"));
 
             int id = Site.Scalar("select id from e_qiclass where qiid=" + qiid + " and classname='体育'");
             string edit = b.Get("/admin/Qiclassadd.aspx?action=edit&id=" + id + "&qi=" + qiid);

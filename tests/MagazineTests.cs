@@ -45,5 +45,14 @@ namespace Tests
             Assert.Contains("第02面：体育G", page);
             Assert.Contains("球赛G", page);
         }
+
+        [Fact]
+        public void ArticleNeighboursRunAcrossThePagesOfTheIssueWithTheirTitles()
+        {
+            Site.Sql("update mvc_info set prelink='" + p.Path + "/" + p.News[0] + ".html',nextlink='no' where id=(select infoid from e_news where id=" + p.News[1] + ")");
+            string page = new Browser(site).Get(p.Path + "/" + p.News[1] + ".html");
+            Assert.Contains("上一篇：<a href=\"" + p.Path + "/" + p.News[0] + ".html\">头条G</a>", page);
+            Assert.Contains("下一篇：<a href=\"" + p.Path + "/" + p.News[2] + ".html\">球赛G</a>", page);
+        }
     }
 }

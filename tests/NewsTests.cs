@@ -117,7 +117,7 @@ namespace Tests
             Browser b = Admin.Login(site, "admin", "123456");
             Assert.Contains("href=\"Newsadd.aspx\"", b.Get("/admin/Newsmanage.aspx"));
             Match pic = Textpicture(b, "Up.aspx");
-            string text = "<p>新的正文。</p>\n<img src=\"" + pic.Groups[2].Value + "\" alt=\"\" />";
+            string text = "新的正文。\r\n第二段。\r\n<img src=\"" + pic.Groups[2].Value + "\" alt=\"\" />";
             string page = b.Get("/admin/Newsadd.aspx");
             Assert.Contains("版面内容添加", page);
             Assert.Contains("新闻添加成功", b.Submit("/admin/Newsadd.aspx", page, "Add", new Dictionary<string, string> { { "title_txt", "新添的一篇" },
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Equal(newsid, Site.Scalar("select b.id from mvc_infopic a inner join e_news b on a.infoid=b.infoid where a.id=" + pic.Groups[1].Value));
             string article = new Browser(site).Get("/content/2021-03/05/" + newsid + ".html");
             Assert.Contains("新添的一篇", article);
-            Assert.Contains(text, article);
+            Assert.Contains("<p>新的正文。</p>\r\n<p>第二段。</p>\r\n<p><img src=\"" + pic.Groups[2].Value + "\" alt=\"\" /></p>", article);
         }
 
         [Fact]

@@ -66,8 +66,12 @@ namespace Tests
         {
             Browser b = Admin.Login(site, "admin", "123456");
             string pdf = IssueTests.Upload(b, pdfupload, "task.pdf", Pdf.Make("HarbourNews", "WeatherReport"));
+            Site.Sql("insert into e_eachqi (totalqi,issuedate,isshow) values (1,'2032-09-10',1)");
+            int qiid = Site.Scalar("select max(id) from e_eachqi");
+            Site.Sql("insert into e_eachedition (qiid,numberid,pagetitle) values (" + qiid + ",1,'任务版')");
+            int edition = Site.Scalar("select max(id) from e_eachedition");
             string name = "task" + DateTime.Now.Ticks, page = b.Get("/admin/Pdfadd.aspx");
-            Assert.Contains("PDF任务添加成功", b.Submit("/admin/Pdfadd.aspx", page, "Add", Form("pname_txt", name, "pdfpath_txt$path", pdf)));
+            Assert.Contains("PDF任务添加成功", b.Submit("/admin/Pdfadd.aspx", page, "Add", Form("pname_txt", name, "pdfpath_txt$path", pdf, "qi_sel", qiid.ToString(), "eachpage", edition.ToString())));
             int id = Site.Scalar("select id from e_pdf where pname='" + name + "' and isextract=0");
             Assert.Contains("马上处理", b.Get("/admin/Pdfmanage.aspx"));
 
@@ -78,6 +82,8 @@ namespace Tests
             Assert.Contains("HarbourNews", text);
             Assert.Contains("WeatherReport", text);
             Assert.Contains("WeatherReport", b.Get("/admin/pdftext.aspx?id=" + id + "&action=process"));
+            int status;
+            Assert.Contains("共找到 1 个版面", site.Get("/pagesearch?type=3&q=WeatherReport", out status));
 
             page = b.Get("/admin/Pdfedit.aspx?id=" + id);
             Assert.Contains("已处理", page);

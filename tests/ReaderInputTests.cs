@@ -94,9 +94,13 @@ namespace Tests
             Assert.Contains("encodeURIComponent", b.Get("/js/reader.js"));
             Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/liuyan"));
             b.GetBytes("/jquery/checkcode");
-            Assert.Contains("留言成功", b.Post("/liuyan/addsave", Encoded("verifyCode", b.Cookie("CheckCode"), "contact", "加号读者", "des", text)));
-            Site.Sql("update mvc_msg set isshow=1 where contact='加号读者'");
-            Assert.Contains("<p>" + stored + "</p>", b.Get("/liuyan"));
+            const string name = "O&#39;Brien &lt;b&gt;粗&lt;/b&gt;";
+            Assert.Contains("留言成功", b.Post("/liuyan/addsave", Encoded("verifyCode", b.Cookie("CheckCode"), "contact", "O'Brien <b>粗</b>", "des", text)));
+            Site.Sql("update mvc_msg set isshow=1 where contact='" + name + "'");
+            string page = b.Get("/liuyan");
+            Assert.Contains("<p>" + stored + "</p>", page);
+            Assert.Contains("<strong>" + name + "</strong>", page);
+            Assert.Contains("<td>" + name + "</td>", Admin.Login(site, "admin", "123456").Get("/admin/Msgmanage.aspx"));
 
             Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/about/contribute"));
             b.GetBytes("/jquery/checkcode");

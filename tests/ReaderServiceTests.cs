@@ -22,12 +22,12 @@ namespace Tests
         }
 
         /// <summary>Sets the manager's mail server to the stand-in, as the mail server page does (it sends itself a test mail).</summary>
-        Browser WithMailServer()
+        Browser WithMailServer(string email = "webmaster@localhost")
         {
             Browser b = Admin.Login(site, "admin", "123456");
             string page = b.Get("/admin/Dingyuesetup.aspx");
             page = b.Submit("/admin/Dingyuesetup.aspx", page, "Add", new Dictionary<string, string> {
-                { "smtpchen_txt", "数字报" }, { "smtpemail_txt", "paper@example.com" }, { "smtppass_txt", "" }, { "smtpserver_txt", Mailbox.Server } });
+                { "smtpchen_txt", "数字报" }, { "smtpemail_txt", email }, { "smtppass_txt", "" }, { "smtpserver_txt", Mailbox.Server } });
             Assert.Contains("邮箱配置成功", page);
             return b;
         }
@@ -71,9 +71,9 @@ namespace Tests
         }
 
         [Fact]
-        public void GuestbookReplyIsMailedToTheVisitor()
+        public void GuestbookReplyIsMailedToTheVisitorThroughTheMailServerSetOnItsPage()
         {
-            Browser b = Admin.Login(site, "admin", "123456");
+            Browser b = WithMailServer("desk@example.com");
             Site.Sql("insert into mvc_msg (contact,email,des) values ('李四','visitor@example.com','请问怎么订阅？')");
             int id = Last("mvc_msg");
             string page = b.Get("/admin/msgreply.aspx?id=" + id);
@@ -83,7 +83,8 @@ namespace Tests
             Assert.Contains("留言回复成功", page);
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_msg where id=" + id + " and isreply=1 and isshow=1"));
             Assert.Single(Mailbox.Find("X-RcptTo: visitor@example.com", "在订阅页面填写邮箱即可。"));
-            Assert.Single(Mailbox.Find("X-RcptTo: webmaster@localhost", "李四在线留言!-系统确认发送"));
+            Assert.Single(Mailbox.Find("X-RcptTo: desk@example.com", "李四在线留言!-系统确认发送"));
+            WithMailServer();
         }
 
         [Fact]

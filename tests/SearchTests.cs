@@ -46,10 +46,10 @@ namespace Tests
         [Fact]
         public void SearchByYearOrMonthListsWhatItCounts()
         {
-            int qi = Issue("2034-07-08");
-            Article(qi, "2034-07-08", "年月词的文章");
+            int qi = Issue("2034-01-01");
+            Article(qi, "2034-01-01", "年月词的文章");
             int status;
-            foreach (string when in new[] { "&y=2034", "&y=2034&m=7" })
+            foreach (string when in new[] { "&y=2034", "&y=2034&m=1" })
             {
                 string page = site.Get("/search?q=" + Uri.EscapeDataString("年月词") + when, out status);
                 Assert.Contains("共找到 1 篇", page);

@@ -61,6 +61,11 @@ namespace Tests
             string mine = b.Get("/account/mypackage");
             Assert.Contains("class=\"mypackage\">全年订阅甲：" + DateTime.Today.ToString("yyyy-MM-dd") + " 至 " + DateTime.Today.AddDays(365).ToString("yyyy-MM-dd"), mine);
             Assert.Equal(package.ToString(), Site.Scalar("select packageid from mvc_userreg where userid=(select id from mvc_user where user_en='buyer_s1')").ToString());
+
+            Assert.Equal("ok", Admin.Login(site, "admin", "123456").Post("/admin/jquery/upstate.aspx", Form("id", orderid.ToString(), "paystate", "3")));
+            string invoiced = b.Get("/account/myorder");
+            Assert.Contains("已付款", invoiced);
+            Assert.DoesNotContain("支付宝付款", invoiced);
         }
     }
 }

@@ -724,8 +724,9 @@ INSERT INTO [e_cmsset] ([cmstype],[cataurl],[cataurl2],[posturl]) VALUES (0, N''
 INSERT INTO [mvc_key] ([keyword]) VALUES (N'');
 
 -- The mail server the site sends through: the mail stand-in on this machine (see README); the
--- guestbook mails each message to smtpemail.
-INSERT INTO [e_smtp] ([adminid],[smtpchen],[smtpemail],[smtpserver],[smtppass]) VALUES (0, N'网站', N'webmaster@localhost', N'127.0.0.1', N'');
+-- guestbook mails each message to smtpemail. It is the seeded manager's (id 1), so 邮件服务器
+-- (Dingyuesetup) shows and changes it.
+INSERT INTO [e_smtp] ([adminid],[smtpchen],[smtpemail],[smtpserver],[smtppass]) VALUES (1, N'网站', N'webmaster@localhost', N'127.0.0.1', N'');
 
 -- Member levels: registration (AccountController) and admin/Useradd use level id 2 by default,
 -- so two rows are made so that id 2 exists.

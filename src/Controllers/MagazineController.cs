@@ -522,7 +522,7 @@ namespace Obvavo.Controllers
            string pretitle = "";
            string nexttitle = "";
            // EnewsNext_Qi resolves the neighbours within the same issue and also returns their
-           // titles. It starts from the stored article links.
+           // titles, all four set afresh from the articles of the issue.
            E_newsbll.EnewsNext_Qi(qi.Id, id, pginfo, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
 
            content.Prelink = prelink;

@@ -288,8 +288,8 @@ namespace Obvavo.Controllers
                     endy = date.ToShortDateString().Replace("-", "/");
                     Startydate = Fun.Totime(starty);
                     Endydate = Fun.Totime(endy);
-                    mywhere = mywhere + " and b.issuedate>'" + starty + "' and b.issuedate<'" + endy + "' ";
-                    mywhere2 = mywhere2 + " and b.issuedate>@starty and b.issuedate<@endy ";
+                    mywhere = mywhere + " and b.issuedate>='" + starty + "' and b.issuedate<'" + endy + "' ";
+                    mywhere2 = mywhere2 + " and b.issuedate>=@starty and b.issuedate<@endy ";
                 }
             }
             if (nowqi > 0)

@@ -329,8 +329,8 @@ namespace Obvavo.Controllers
                     endyear = t.ToShortDateString().Replace("-", "/");
                     cc = Fun.Totime(startyear);
                     dd = Fun.Totime(endyear);
-                    strwhere = strwhere + " and a.issuedate>'" + startyear + "' and a.issuedate<'" + endyear + "' ";
-                    wherenul += " and a.issuedate>@starty and a.issuedate<@endy ";
+                    strwhere = strwhere + " and a.issuedate>='" + startyear + "' and a.issuedate<'" + endyear + "' ";
+                    wherenul += " and a.issuedate>=@starty and a.issuedate<@endy ";
                 }
             }
             if (yqi > 0)

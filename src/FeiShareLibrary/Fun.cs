@@ -240,11 +240,16 @@ namespace FeiShareLibrary
         /// </summary>
         public static string ClearHTML(string s)
         {
-            s = Regex.Replace(ClearHTMLEdit(s), "<style[^>]*>.*?</style>|<(?!/?(p|br|img)\\b|!-- pagebreak -->)[^>]*>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            s = Regex.Replace(Unscripted(s), "<style[^>]*>.*?</style>|<(?!/?(p|br|img)\\b|!-- pagebreak -->)[^>]*>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             s = Regex.Replace(s, "<(/?p|br)\\b[^>]*>", m => "<" + m.Groups[1].Value.ToLower() + ">", RegexOptions.IgnoreCase).Trim();
-            if (!s.Contains("<p>"))
-                s = Regex.Replace(s, "[^\\r\\n]+", m => m.Value.Trim() == "" ? "" : "<p>" + m.Value.Trim() + "</p>");
-            return Regex.Replace(s, "<p>(?>(\\s|&nbsp;|\u3000)*)(?=[^<\\s])", "<p>\u3000\u3000");
+            return Regex.Replace(Paragraphs(s), "<p>(?>(\\s|&nbsp;|\u3000)*)(?=[^<\\s])", "<p>\u3000\u3000");
+        }
+
+        /// <summary>Text with no paragraph of its own gets one a line; other text stays as it is.</summary>
+        static string Paragraphs(string s)
+        {
+            if (Regex.IsMatch(s, "<p\\b", RegexOptions.IgnoreCase)) return s;
+            return Regex.Replace(s, "[^\\r\\n]+", m => m.Value.Trim() == "" ? "" : "<p>" + m.Value.Trim() + "</p>");
         }
 
         /// <summary>Text for phones: markup removed, paragraphs kept as line breaks.</summary>
@@ -255,8 +260,16 @@ namespace FeiShareLibrary
             return Notags(s);
         }
 
-        /// <summary>Edited article text: scripts, frames and event attributes removed, the rest kept.</summary>
+        /// <summary>
+        /// Edited article text: scripts, frames and event attributes removed, the rest kept; text
+        /// with no paragraph of its own gets one a line.
+        /// </summary>
         public static string ClearHTMLEdit(string s)
+        {
+            return Paragraphs(Unscripted(s).Trim());
+        }
+
+        static string Unscripted(string s)
         {
             if (s == null) return "";
             s = Regex.Replace(s, "<(script|iframe|object)[^>]*>.*?</\\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);

@@ -129,6 +129,7 @@ namespace Mvcbll
         /// <summary>As EnewsNext, among all the articles of the issue.</summary>
         public static void EnewsNext_Qi(int qiid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
         {
+            prelink = nextlink = pretitle = nexttitle = "";
             Next(Newslist(0, qiid, 0, 0), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
         }
 

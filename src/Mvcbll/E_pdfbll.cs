@@ -60,7 +60,10 @@ namespace Mvcbll
             return DB.ExecuteNonQuery("delete from e_pdf where id=@id", p);
         }
 
-        /// <summary>Stores the extracted text (as HTML) and the path of its text file.</summary>
+        /// <summary>
+        /// Stores the extracted text (as HTML) and the path of its text file, and the plain text
+        /// as the page text (pagecontent) of the task's page, which the page search reads.
+        /// </summary>
         public void UpdateText(string pcontent, string textpath, int id)
         {
             SqlParameter[] p = { new SqlParameter("@pcontent", SqlDbType.NText), new SqlParameter("@textpath", SqlDbType.VarChar, 200), new SqlParameter("@id", SqlDbType.Int) };
@@ -68,6 +71,10 @@ namespace Mvcbll
             p[1].Value = textpath ?? "";
             p[2].Value = id;
             DB.ExecuteNonQuery("update e_pdf set pcontent=@pcontent,textpath=@textpath where id=@id", p);
+            SqlParameter[] q = { new SqlParameter("@text", SqlDbType.NText), new SqlParameter("@id", SqlDbType.Int) };
+            q[0].Value = Fun.ClearHTML_ForMobile(pcontent);
+            q[1].Value = id;
+            DB.ExecuteNonQuery("update e_eachedition set pagecontent=@text where id=(select editionid from e_pdf where id=@id)", q);
         }
 
         /// <summary>Marks the task extracted (1) or not (0).</summary>

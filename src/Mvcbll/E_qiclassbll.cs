@@ -63,9 +63,18 @@ namespace Mvcbll
             Treepath.Update("e_qiclass", "id", id);
         }
 
-        /// <summary>Sets the parentpath of every section of an issue, parents first.</summary>
+        /// <summary>
+        /// Sets the parentpath of every section of an issue, parents first. A section whose parent
+        /// belongs to another issue (one copied from there) is first put under the copy of that
+        /// parent in this issue: its section of the same name, English name and depth.
+        /// </summary>
         public void Update_Parentpath(int qiid)
         {
+            SqlParameter[] q = { new SqlParameter("@qiid", SqlDbType.Int) };
+            q[0].Value = qiid;
+            DB.ExecuteNonQuery("update e_qiclass set parentid=isnull((select min(c.id) from e_qiclass c inner join e_qiclass o on o.id=e_qiclass.parentid"
+                + " where c.qiid=@qiid and c.classname=o.classname and isnull(c.classen,'')=isnull(o.classen,'') and c.depth=o.depth),parentid)"
+                + " where qiid=@qiid and parentid in (select id from e_qiclass where qiid<>@qiid)", q);
             SqlParameter[] p = { new SqlParameter("@qiid", SqlDbType.Int) };
             p[0].Value = qiid;
             using (DataTable tb = DB.ExecuteReader("select id from e_qiclass where qiid=@qiid order by depth,id", p))

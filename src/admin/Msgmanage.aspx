@@ -5,8 +5,8 @@
         <tr><th>联系人</th><th>公司</th><th>邮箱</th><th>留言</th><th>时间</th><th>状态</th><th></th></tr>
         <asp:Repeater ID="Repeater1" runat="server">
             <ItemTemplate>
-                <tr><td><%# HttpUtility.HtmlEncode(Eval("contact")) %></td><td><%# HttpUtility.HtmlEncode(Eval("company")) %></td><td><%# HttpUtility.HtmlEncode(Eval("email")) %></td>
-                    <td><%# HttpUtility.HtmlEncode(leftmore(Eval("des").ToString(), 40)) %></td><td><%# Eval("addtime") %></td><td><%# Isreply(Eval("isreply"), Eval("isshow")) %></td>
+                <tr><td><%# Eval("contact") %></td><td><%# Eval("company") %></td><td><%# Eval("email") %></td>
+                    <td><%# leftmore(Eval("des").ToString(), 40) %></td><td><%# Eval("addtime") %></td><td><%# Isreply(Eval("isreply"), Eval("isshow")) %></td>
                     <td><a href="msgreply.aspx?id=<%# Eval("id") %>">回复</a> <a href="msgreply.aspx?action=del&amp;id=<%# Eval("id") %>" onclick="return confirm('确实要删除吗?');">删除</a></td></tr>
             </ItemTemplate>
         </asp:Repeater>

@@ -29,7 +29,7 @@
     <p>地址：<asp:TextBox ID="address_txt" runat="server" Width="300" /> 邮编：<asp:TextBox ID="postcode_txt" runat="server" /></p>
     <p>QQ：<asp:TextBox ID="userqq_txt" runat="server" /> 网址：<asp:TextBox ID="userweb_txt" runat="server" /></p>
     <p>头像：<uc:Upsmall ID="Upsmall1" runat="server" /></p>
-    <p>订阅套餐：<% foreach (Mvcmode.E_package pk in packagelist) { %><%= HttpUtility.HtmlEncode(pk.Pname) %> <% } %>
+    <p>订阅套餐：<% foreach (Mvcmode.E_package pk in packagelist) { %><%= pk.Pname %> <% } %>
         <asp:CheckBox ID="isclear" runat="server" Text="清除套餐" /></p>
     <asp:HiddenField ID="action_txt" runat="server" />
     <asp:HiddenField ID="id_txt" runat="server" />

@@ -11,7 +11,7 @@
 出生日期：<input type="text" name="birthday" value="<%= Model.Birthday == DateTime.MinValue ? "" : Model.Birthday.ToString("yyyy-MM-dd") %>" /></p>
 <p>电话：<input type="text" name="phone" value="<%= Html.Encode(Model.Tel) %>" /> 手机：<input type="text" name="mobilephone" value="<%= Html.Encode(Model.Mobile) %>" /></p>
 <p>地址：<input type="text" name="address" value="<%= Html.Encode(Model.Address) %>" /> 邮编：<input type="text" name="zip" value="<%= Html.Encode(Model.Postcode) %>" /></p>
-<p>行业：<input type="text" name="industry" value="<%= Model.Hangye %>" /> 职务：<input type="text" name="post" value="<%= Html.Encode(Model.Zhiwu) %>" /> 学历：<input type="text" name="degree" value="<%= Html.Encode(Model.Xueli) %>" /></p>
+<p>行业：<input type="text" name="industry" value="<%= Model.Hangye %>" /> 职务：<input type="text" name="post" value="<%= Model.Zhiwu %>" /> 学历：<input type="text" name="degree" value="<%= Model.Xueli %>" /></p>
 <p><input type="submit" value="保存" /></p>
 </form>
 </body></html>

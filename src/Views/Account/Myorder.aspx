@@ -8,9 +8,9 @@
 <p>共<%= ViewData["total"] %>个订单</p>
 <table border="1"><tr><th>订单号</th><th>套餐</th><th>金额</th><th>下单时间</th><th>状态</th><th>发票</th></tr>
 <% foreach (Mvcmode.E_order o in (System.Collections.Generic.List<Mvcmode.E_order>)ViewData["orderlist"]) { %>
-<tr class="order"><td><%= Html.Encode(o.Ordernum) %></td><td><%= Html.Encode(Mvcbll.E_packagebll.Getpackage(o.Packageid).Pname) %></td><td><%= o.Zonger %></td><td><%= o.Addtime %></td>
-<td><%= o.Status == 1 ? "已付款" : "未付款" %><% if (o.Status != 1) { %> <a href="<%= ViewData["Webd"] %>account/mypayment?orderid=<%= o.Id %>">付款</a><% } %>
-<% if (o.Status != 1) { %><form method="post" action="<%= ViewData["Webd"] %>account/pay"><input type="hidden" name="productid" value="<%= o.Packageid %>" /><input type="hidden" name="ordernum" value="<%= Html.Encode(o.Ordernum) %>" /><input type="hidden" name="moneypay" value="alipay" /><input type="submit" value="支付宝付款" /></form><% } %>
+<tr class="order"><td><%= Html.Encode(o.Ordernum) %></td><td><%= Mvcbll.E_packagebll.Getpackage(o.Packageid).Pname %></td><td><%= o.Zonger %></td><td><%= o.Addtime %></td>
+<% bool paid = o.Status == 1 || o.Status == 3; %><td><%= paid ? "已付款" : "未付款" %><% if (!paid) { %> <a href="<%= ViewData["Webd"] %>account/mypayment?orderid=<%= o.Id %>">付款</a><% } %>
+<% if (!paid) { %><form method="post" action="<%= ViewData["Webd"] %>account/pay"><input type="hidden" name="productid" value="<%= o.Packageid %>" /><input type="hidden" name="ordernum" value="<%= Html.Encode(o.Ordernum) %>" /><input type="hidden" name="moneypay" value="alipay" /><input type="submit" value="支付宝付款" /></form><% } %>
 <form method="post" action="<%= ViewData["Webd"] %>account/orderdel"><input type="hidden" name="id" value="<%= o.Id %>" /><input type="submit" value="删除" /></form></td>
 <td><%= o.Isfapiao == 1 ? "已申请" : "" %>
 <% if (o.Isfapiao == 1) { %><form method="post" action="<%= ViewData["Webd"] %>account/showfapiao"><input type="hidden" name="orderid" value="<%= o.Id %>" /><input type="submit" value="查看发票" /></form><% } %>

@@ -5,8 +5,8 @@
 <% Mvcmode.E_package package = ViewData["package"] as Mvcmode.E_package; Mvcmode.E_order order = ViewData["order"] as Mvcmode.E_order; %>
 <h1>确认订单</h1>
 <p><a href="<%= ViewData["Webd"] %>account/mypackage">订阅</a> | <a href="<%= ViewData["Webd"] %>account/myorder">我的订单</a> | <a href="<%= ViewData["Webd"] %>account/editinfo">个人资料</a> | <a href="<%= ViewData["Webd"] %>account/editpass">修改密码</a> | <a href="<%= ViewData["Webd"] %>account/binduser">绑定帐号</a> | <a href="<%= ViewData["Webd"] %>account/loginout">退出</a></p>
-<p>套餐：<%= Html.Encode(package.Pname) %> 价格：<%= package.Pfee %>元</p>
-<p><%= Html.Encode(package.Pdes) %></p>
+<p>套餐：<%= package.Pname %> 价格：<%= package.Pfee %>元</p>
+<p><%= package.Pdes %></p>
 <p>阅读期限：<%= package.Startdate %> 至 <%= package.Enddate %></p>
 <form method="post" action="<%= ViewData["Webd"] %>account/ordersave">
 <input type="hidden" name="productid" value="<%= package.Id %>" />

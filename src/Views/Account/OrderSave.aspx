@@ -6,7 +6,7 @@
 <h1>订单已生成</h1>
 <p><a href="<%= ViewData["Webd"] %>account/mypackage">订阅</a> | <a href="<%= ViewData["Webd"] %>account/myorder">我的订单</a> | <a href="<%= ViewData["Webd"] %>account/editinfo">个人资料</a> | <a href="<%= ViewData["Webd"] %>account/editpass">修改密码</a> | <a href="<%= ViewData["Webd"] %>account/binduser">绑定帐号</a> | <a href="<%= ViewData["Webd"] %>account/loginout">退出</a></p>
 <p>订单号：<span id="ordernum"><%= Html.Encode(ViewData["ordernum"]) %></span></p>
-<p>套餐：<%= Html.Encode(package.Pname) %> 金额：<%= package.Pfee %>元</p>
+<p>套餐：<%= package.Pname %> 金额：<%= package.Pfee %>元</p>
 <% if (order != null) { %>
 <form method="post" action="<%= ViewData["Webd"] %>account/pay">
 <input type="hidden" name="productid" value="<%= package.Id %>" /><input type="hidden" name="ordernum" value="<%= Html.Encode(order.Ordernum) %>" />

@@ -6,7 +6,7 @@
 <h1>在线留言</h1>
 <p>共<%= ViewData["total"] %>条留言</p>
 <% foreach (Mvcmode.Mvc_msg m in (System.Collections.Generic.List<Mvcmode.Mvc_msg>)ViewData["msglist"]) { %>
-<div class="msg"><p><strong><%= Html.Encode(m.Contact) %></strong> <%= m.Addtime %></p><p><%= FeiShareLibrary.Fun.Textout(m.Des) %></p></div>
+<div class="msg"><p><strong><%= m.Contact %></strong> <%= m.Addtime %></p><p><%= FeiShareLibrary.Fun.Textout(m.Des) %></p></div>
 <% } %>
 <p><%= ViewData["pagemsg"] %></p>
 <form method="post" action="<%= ViewData["Webd"] %>liuyan/addsave" onsubmit="return postencoded(this)">
