@@ -9,11 +9,11 @@
             if (!e.target.id || e.target.id.indexOf('img') != 0) return;
             var id = e.target.id.substring(3), box = document.getElementById('province' + id);
             if (!box) return;
-            if (box.getAttribute('data-open')) { box.innerHTML = ''; box.style.display = ''; box.removeAttribute('data-open'); return; }
+            if (box.style.display) { box.innerHTML = ''; box.style.display = ''; return; }
             var x = new XMLHttpRequest();
             x.open('POST', 'jquery/City.aspx');
             x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-            x.onload = function () { box.innerHTML = x.responseText; box.style.display = 'block'; box.setAttribute('data-open', '1'); };
+            x.onload = function () { box.innerHTML = x.responseText; box.style.display = 'block'; };
             x.send('p=' + id);
         });
     </script>
