@@ -109,11 +109,12 @@ namespace Mvcbll
             return p;
         }
 
-        static void Next(List<E_news> list, int id, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        static void Next(List<E_news> list, int id, out string prelink, out string nextlink, out string pretitle, out string nexttitle)
         {
             int i = list.FindIndex(n => n.Id == id);
-            if (prelink == "" && i > 0) { prelink = list[i - 1].Link; pretitle = list[i - 1].Title; }
-            if (nextlink == "" && i >= 0 && i < list.Count - 1) { nextlink = list[i + 1].Link; nexttitle = list[i + 1].Title; }
+            prelink = nextlink = pretitle = nexttitle = "";
+            if (i > 0) { prelink = list[i - 1].Link; pretitle = list[i - 1].Title; }
+            if (i >= 0 && i < list.Count - 1) { nextlink = list[i + 1].Link; nexttitle = list[i + 1].Title; }
         }
 
         /// <summary>
@@ -122,15 +123,13 @@ namespace Mvcbll
         /// </summary>
         public static void EnewsNext(int editionid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
         {
-            prelink = nextlink = pretitle = nexttitle = "";
-            Next(Contentlist(editionid, issuedate), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+            Next(Contentlist(editionid, issuedate), id, out prelink, out nextlink, out pretitle, out nexttitle);
         }
 
         /// <summary>As EnewsNext, among all the articles of the issue.</summary>
         public static void EnewsNext_Qi(int qiid, int id, string issuedate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
         {
-            prelink = nextlink = pretitle = nexttitle = "";
-            Next(Newslist(0, qiid, 0, 0), id, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+            Next(Newslist(0, qiid, 0, 0), id, out prelink, out nextlink, out pretitle, out nexttitle);
         }
 
         /// <summary>
