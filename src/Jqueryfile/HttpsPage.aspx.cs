@@ -19,7 +19,8 @@ namespace Obvavo.Jqueryfile
             if (Request.QueryString["http"] != null)
                 http = Request.QueryString["http"].ToString();
 
-            if (url != "")
+            // Only this site's own pages are fetched.
+            if (url.StartsWith(Fun.GetWeburl, StringComparison.OrdinalIgnoreCase))
             {
                 string strhtml = Mvccom.HttpService.Get(url);
 
@@ -28,14 +29,14 @@ namespace Obvavo.Jqueryfile
                      System.Text.RegularExpressions.RegexOptions.IgnoreCase |
                       System.Text.RegularExpressions.RegexOptions.Compiled
                 );
-                strhtml = re.Replace(strhtml, "src=\"" + http + "$1\"");
+                strhtml = re.Replace(strhtml, "src=\"" + System.Web.HttpUtility.HtmlAttributeEncode(http) + "$1\"");
 
                 //修改 css
                 var re2 = new System.Text.RegularExpressions.Regex(@"href=""(.*?)""",
                     System.Text.RegularExpressions.RegexOptions.IgnoreCase |
                      System.Text.RegularExpressions.RegexOptions.Compiled
                );
-                strhtml = re2.Replace(strhtml, "href=\"" + http + "$1\"");
+                strhtml = re2.Replace(strhtml, "href=\"" + System.Web.HttpUtility.HtmlAttributeEncode(http) + "$1\"");
 
                  Response.Write(strhtml);
             }
