@@ -123,6 +123,12 @@ namespace Tests
             again.Post("/Jqueryfile/Weixinlogin.aspx", Form("userinfo", userinfo, "enopenid", FeiShareLibrary.Fun.Encrypt("o_wx_t1", key), "fromurl", "/account/editinfo"));
             Assert.Contains("个人资料：wx_o_wx_t1", again.Get("/account/editinfo"));
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_userweixin where unionid='u_wx_t1'"));
+            Assert.Contains("个人资料：wx_o_wx_t1", again.Post("/Jqueryfile/Weixinlogin.aspx", Form("userinfo", userinfo, "enopenid", FeiShareLibrary.Fun.Encrypt("o_wx_t1", key), "fromurl", "http://127.0.0.1:" + site.Port + "/account/editinfo")));
+
+            // WeChat users whose details carry no unionid each get their own account.
+            foreach (string openid in new[] { "o_wx_n1", "o_wx_n2" })
+                Assert.Contains("个人资料：wx_" + openid, new Browser(site).Post("/Jqueryfile/Weixinlogin.aspx", Form("userinfo", "{\"openid\":\"" + openid + "\",\"nickname\":\"无\"}",
+                    "enopenid", FeiShareLibrary.Fun.Encrypt(openid, key), "fromurl", "/account/editinfo")));
         }
     }
 }

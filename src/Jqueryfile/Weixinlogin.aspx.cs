@@ -39,11 +39,11 @@ namespace Obvavo.Jqueryfile
                 Dictionary<string, object> model = JsonConvert.DeserializeObject<Dictionary<string, object>>(userinfo);
                 Funs.Savelog(userinfo);
                 string openid = ((string)model["openid"]);
-                string unionid = ((string)model["unionid"]);
+                string unionid = model.ContainsKey("unionid") ? Convert.ToString(model["unionid"]) : "";
                 if (openid == openidtoen)
                 {
                     Mvcbll.Mvc_userweixinbll userwxbll = new Mvcbll.Mvc_userweixinbll();
-                    int userid = Mvcbll.Mvc_userweixinbll.UseridGet(unionid);
+                    int userid = Mvcbll.Mvc_userweixinbll.UseridGet(unionid, openid);
                     if (userid > 0)
                     {
                         userwxbll.Weixinlogin(model, userid);
@@ -52,6 +52,10 @@ namespace Obvavo.Jqueryfile
                     {
                         userwxbll.Weixinreg(model, ref userid);
                     }
+                    // Only this site's own addresses (its address, the paper's, or a path on it).
+                    if (!fromurl.StartsWith(Fun.GetWeburl, StringComparison.OrdinalIgnoreCase) && !fromurl.StartsWith(Fun.PaperWebUrl, StringComparison.OrdinalIgnoreCase)
+                        && !(fromurl.StartsWith("/") && !fromurl.StartsWith("//") && !fromurl.StartsWith("/\\")))
+                        fromurl = Fun.Webdirectory + "account/";
                     Response.Redirect(fromurl);
                 }
                 Response.End();

@@ -43,12 +43,13 @@ namespace Mvcbll
             return DB.ExecuteScalar("select count(id) from mvc_userweixin where userid=@userid", p);
         }
 
-        /// <summary>The account tied to a WeChat unionid; 0 when there is none.</summary>
-        public static int UseridGet(string unionid)
+        /// <summary>The account tied to a WeChat unionid and openid; 0 when there is none.</summary>
+        public static int UseridGet(string unionid, string openid)
         {
-            SqlParameter[] p = { new SqlParameter("@unionid", SqlDbType.VarChar, 50) };
+            SqlParameter[] p = { new SqlParameter("@unionid", SqlDbType.VarChar, 50), new SqlParameter("@openid", SqlDbType.VarChar, 50) };
             p[0].Value = unionid;
-            return DB.ExecuteScalar("select top 1 userid from mvc_userweixin where unionid=@unionid order by id", p);
+            p[1].Value = openid;
+            return DB.ExecuteScalar("select top 1 userid from mvc_userweixin where unionid=@unionid and openid=@openid order by id", p);
         }
 
         static string Str(Dictionary<string, object> model, string key)
