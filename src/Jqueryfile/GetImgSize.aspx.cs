@@ -28,6 +28,7 @@ namespace Obvavo.Jqueryfile
             int imgheight; //高度 
             imgwidth = iimage.Width;
             imgheight = iimage.Height;
+            iimage.Dispose();
             re = imgwidth.ToString() + "," + imgheight.ToString();
             Response.Write(re);
             Response.End();

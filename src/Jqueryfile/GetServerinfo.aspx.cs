@@ -61,7 +61,7 @@ namespace Obvavo.Jqueryfile
             }
 
             string clientinfo = Request.Headers["User-Agent"]; //客户端信息
-            string iisrequest = Fun.GetCache("iisrequest").ToString();
+            string iisrequest = Convert.ToString(Fun.GetCache("iisrequest"));
 
             Response.Write("<html><title>服务器信息</title><body>");
             Response.Write("53BK数字报刊制作系统版本: " + Data.AppVersion.ToString() + "<br>");
