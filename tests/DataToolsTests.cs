@@ -50,6 +50,8 @@ namespace Tests
             Assert.Contains("入库成功", b.Post("/admin/jquery/ExceltoSqlserver.aspx", form));
             Assert.Equal(3, Site.Scalar("select count(*) from Sheet_t711"));
             Assert.Contains("入库失败", b.Post("/admin/jquery/ExceltoSqlserver.aspx", form));
+            Site.Sql("insert into mvc_excel (excelname,excelfile,tablename) values ('无文件','Savedata/none-t711.xlsx','Sheet_n711')");
+            Assert.Contains("入库失败", b.Post("/admin/jquery/ExceltoSqlserver.aspx", new Dictionary<string, string> { { "id", Site.Scalar("select id from mvc_excel where excelname='无文件'").ToString() } }));
             Assert.Contains("未导入刊期总期数记录：999", b.Post("/admin/jquery/ExceltoImport.aspx", form));
             Assert.Equal(qi[2], Site.Scalar("select c.editionid from mvc_info a inner join e_news b on a.id=b.infoid inner join e_newsban c on b.id=c.newsid where a.title='导入二' and a.author='乙'"));
             Assert.Contains("已入库", b.Get("/admin/Excelmanage.aspx"));

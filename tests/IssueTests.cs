@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -48,6 +50,10 @@ namespace Tests
             Assert.Contains("\"year\": \"2026\"", b.Get("/admin/jquery/year.aspx"));
             Assert.Contains("\"month\": \"3\"", b.Post("/admin/jquery/Month.aspx", Form("year", "2026")));
             Assert.Contains("第9001期(2026/03/05)", b.Post("/admin/jquery/Monthqi.aspx", Form("year", "2026", "month", "3")));
+            // An edition left behind by a deleted issue does not break the list of issues with editions.
+            Site.Sql("insert into e_eachedition (qiid,numberid,pagetitle) values (" + (id + 100000) + ",1,'孤版')");
+            try { JObject.Parse(b.Post("/admin/jquery/Monthqi.aspx", Form("isnews", "1"))); }
+            finally { Site.Sql("delete from e_eachedition where qiid=" + (id + 100000)); }
 
             string page = b.Get("/admin/Termadd.aspx");
             page = b.Submit("/admin/Termadd.aspx", page, "Add", Form("startdate_txt", "1", "enddate_txt", "2", "totalqi_txt", "9001", "year_txt", "2026"));
@@ -185,6 +191,9 @@ namespace Tests
             int id = Site.Scalar("select id from e_qiclass where qiid=" + qiid + " and classname='体育'");
             string edit = b.Get("/admin/Qiclassadd.aspx?action=edit&id=" + id + "&qi=" + qiid);
             Assert.Contains("目录分类修改成功", b.Submit("/admin/Qiclassadd.aspx?action=edit&id=" + id + "&qi=" + qiid, edit, "Edit", Form("classname_txt", "文体")));
+            edit = b.Get("/admin/Qiclassadd.aspx?action=edit&id=" + id + "&qi=" + qiid);
+            Assert.Contains("目录分类修改成功", b.Submit("/admin/Qiclassadd.aspx?action=edit&id=" + id + "&qi=" + qiid, edit, "Edit", Form("classname_txt", "图文\\视频")));
+            Assert.Contains("图文\\视频", JObject.Parse(b.Post("/admin/jquery/qiclass.aspx", Form("qi", qiid.ToString())))["classtable"].Select(c => (string)c["classname"]));
             Assert.Contains("分类删除成功", b.Get("/admin/Qiclassadd.aspx?action=del&id=" + id + "&qi=" + qiid));
             Assert.Equal(0, Site.Scalar("select count(*) from e_qiclass where id=" + id));
         }

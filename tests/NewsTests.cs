@@ -159,6 +159,9 @@ namespace Tests
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_infopic where picname='新' and id=" + id));
             Assert.Equal("1", b.Post("/admin/jquery/Delpic.aspx", new Dictionary<string, string> { { "p", id.ToString() } }));
             Assert.False(File.Exists(Path.Combine(Site.Root, "src/Savedata/upfile/del-test.gif")));
+            File.WriteAllText(Path.Combine(Site.Root, "src/Savedata/upfile/del-small.gif"), "x");
+            Assert.Equal("图片删除成功！", b.Post("/admin/jquery/Delsmallpic.aspx", new Dictionary<string, string> { { "p", "Savedata/upfile/del-small.gif" } }));
+            Assert.False(File.Exists(Path.Combine(Site.Root, "src/Savedata/upfile/del-small.gif")));
         }
 
         [Fact]

@@ -76,6 +76,7 @@ namespace Tests
             Assert.Contains("马上处理", b.Get("/admin/Pdfmanage.aspx"));
 
             Assert.Equal("ok", b.Post("/admin/jquery/pdfprocess.aspx", Form("pdfid", id.ToString())));
+            Assert.Equal("该PDF任务已处理或不存在！", b.Post("/admin/jquery/pdfprocess.aspx", Form("pdfid", id.ToString())));
             Assert.Equal(1, Site.Scalar("select count(*) from e_pdf where id=" + id + " and isextract=1 and textpath='PdfProcess/temppdf/" + name + ".txt'"));
             Assert.Equal(2, Site.Scalar("select count(*) from e_pdfpic where pdfid=" + id + " and picpath like '%.jpg'"));
             string text = b.Get("/admin/pdftext.aspx?id=" + id);

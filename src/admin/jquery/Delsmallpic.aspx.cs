@@ -28,7 +28,8 @@ namespace Obvavo.admin.jquery
                 //删除小图硬盘上
                 path = Fun.Webdirectory + path;
                 path = Server.MapPath(path);
-                if (File.Exists(path))
+                // Only files under the upload folder (Savedata) are deleted.
+                if (File.Exists(path) && Path.GetFullPath(path).StartsWith(Path.GetFullPath(Server.MapPath(Fun.Webdirectory + Fun.Savedata)) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete(path);
                 }

@@ -65,6 +65,10 @@ namespace Obvavo.admin.jquery
 
 
             }
+            else
+            {
+                issuccess = 0; outmsg = "找不到excel文件！";
+            }
 
             //0错误1正常
             if (issuccess == 0)

@@ -89,8 +89,8 @@ namespace Obvavo.admin.jquery
                         sqlwherew += " and a.nowmonth=" + month.ToString() + " ";
                 }
 
-                sql1 = "select distinct a.id,(N'第'+cast(a.totalqi as varchar) +N'期(' + CONVERT(varchar, a.issuedate, 111)+N')') as qi,a.totalqi,a.issuedate from e_eachqi as a right join e_eachedition as b on a.id=b.qiid  where 1=1 " + sqlwherew + "  order by a." + orderbyc + desc1;
-                sql2 = "select count(distinct a.id) from e_eachqi as a right join e_eachedition as b on a.id=b.qiid where  1=1 " + sqlwherew;
+                sql1 = "select distinct a.id,(N'第'+cast(a.totalqi as varchar) +N'期(' + CONVERT(varchar, a.issuedate, 111)+N')') as qi,a.totalqi,a.issuedate from e_eachqi as a inner join e_eachedition as b on a.id=b.qiid  where 1=1 " + sqlwherew + "  order by a." + orderbyc + desc1;
+                sql2 = "select count(distinct a.id) from e_eachqi as a inner join e_eachedition as b on a.id=b.qiid where  1=1 " + sqlwherew;
             }
 
             int total1 = DB.ExecuteScalar(sql2, null);

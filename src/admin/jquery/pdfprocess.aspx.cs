@@ -63,8 +63,7 @@ namespace Obvavo.admin.jquery
             string webdirectory = Fun.Webdirectory;
             string txtpath = "";
             string pdfpicpath = "";
-            // When no row matched, conversion is skipped and pdfpicpath stays empty, so the
-            // DirectoryInfo below is built from an empty path.
+            // When no row matched, the request answers so and ends before any conversion.
             if (pdfpath.Length > 0)
             {
                 PdfCode.PdfExport pdfe = new PdfCode.PdfExport();
@@ -84,6 +83,11 @@ namespace Obvavo.admin.jquery
                 // The fixed 8-second wait gives the image export time to write its files before
                 // the folder is listed; a slower export leaves pages out of the listing.
                 System.Threading.Thread.Sleep(8000);
+            }
+            else
+            {
+                Response.Write("该PDF任务已处理或不存在！");
+                Response.End();
             }
 
             DirectoryInfo theFolder = new DirectoryInfo(pdfpicpath);

@@ -51,14 +51,13 @@ namespace Obvavo.admin.jquery
             while (sdr.Read())
             {
                 ccount++;
-                // Column values go into the JSON unescaped, so a class name containing a quote or
-                // a backslash breaks the output.
+                // The class name is escaped for the JSON string.
                 if (ccount == allso)
                 {
                     gg.Append("{ \"id\": \"");
                     gg.Append(sdr[0].ToString());
                     gg.Append("\", \"classname\": \"");
-                    gg.Append(sdr[1].ToString());
+                    gg.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
                     gg.Append("\" }");
                 }
                 else
@@ -66,7 +65,7 @@ namespace Obvavo.admin.jquery
                     gg.Append("{ \"id\": \"");
                     gg.Append(sdr[0].ToString());
                     gg.Append("\", \"classname\": \"");
-                    gg.Append(sdr[1].ToString());
+                    gg.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
                     gg.Append("\" },");
                 }
 
