@@ -27,9 +27,8 @@ namespace Tests
         {
             Browser b = new Browser(site);
             Assert.Contains("account/regsave", b.Get("/account/reg"));
-            b.GetBytes("/jquery/checkcode");
-            Assert.Contains("注册成功", b.Post("/account/regsave", Form("checkcode", b.Cookie("CheckCode"), "username", name, "password", "pw123456",
-                "email", name + "@example.com", "usernick", "昵称" + name, "realname", "实名", "sex", "1")));
+            Assert.Contains("注册成功", Captcha.Post(b, "/account/regsave", Form("username", name, "password", "pw123456",
+                "email", name + "@example.com", "usernick", "昵称" + name, "realname", "实名", "sex", "1"), "checkcode"));
             return b;
         }
 
@@ -39,6 +38,12 @@ namespace Tests
             Browser b = new Browser(site);
             b.GetBytes("/jquery/checkcode");
             Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", Form("checkcode", "ZZZZZ", "username", "reader_a1", "password", "pw123456", "email", "a1@example.com")));
+            // A captcha once used is not taken again.
+            Dictionary<string, string> reg = Form("username", "reader_a0", "password", "pw123456", "email", "a0@example.com");
+            Assert.Contains("注册成功", Captcha.Post(b, "/account/regsave", reg, "checkcode"));
+            reg["username"] = "reader_a00";
+            reg["email"] = "a00@example.com";
+            Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", reg));
             b = Reader(site, "reader_a1");
             Assert.Contains("account/mypackage", b.Get("/account/"));
             Assert.Contains("value=\"reader_a1@example.com\"", b.Get("/account/editinfo"));

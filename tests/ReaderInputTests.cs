@@ -48,14 +48,22 @@ namespace Tests
             b.GetBytes("/jquery/checkcode");
             Dictionary<string, string> form = Form("checkcode", "XXXX", "title", "一篇来稿", "detail", "来稿正文", "doc", url, "contactman", "李四", "tel", "123", "email", "lisi@example.com");
             Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
-            form["checkcode"] = b.Cookie("CheckCode").ToLower();
-            Assert.Equal("success", b.Post("/about/tougaosave", form));
+            Assert.Equal("success", Captcha.Post(b, "/about/tougaosave", form, "checkcode"));
             Assert.Equal(1, Site.Scalar("select count(*) from e_article where title='一篇来稿' and fordoc='" + url + "' and contact='李四'"));
-            Assert.Equal("have save", b.Post("/about/tougaosave", form));
+            Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
+            Assert.Equal("have save", Captcha.Post(b, "/about/tougaosave", form, "checkcode"));
             Browser a = Admin.Login(site, "admin", "123456");
             string edit = a.Get("/admin/Tougaoedit.aspx?id=" + Site.Scalar("select id from e_article where title='一篇来稿'"));
             string link = Regex.Match(edit, "<a href=\"([^\"]+)\" target=\"_blank\">下载</a>").Groups[1].Value;
             Assert.Equal("投稿正文", Encoding.UTF8.GetString(a.GetBytes(new Uri(new Uri(a.Url), link).AbsoluteUri)));
+
+            // In the skin whose form asks for sign-in, a signed-in reader's page is not given to a visitor.
+            Browser reader = AccountTests.Reader(site, "author_c1"), visitor = new Browser(site);
+            reader.SetCookie("skinname", "dali");
+            visitor.SetCookie("skinname", "dali");
+            Assert.Contains("about/tougaosave", reader.Get("/about/contribute"));
+            visitor.Get("/about/contribute");
+            Assert.Contains("/account/login", visitor.Url);
         }
 
         [Fact]
@@ -66,11 +74,12 @@ namespace Tests
             b.GetBytes("/jquery/checkcode");
             Dictionary<string, string> form = Form("verifyCode", "ZZZZZ", "contact", "王留言", "email", "w@example.com", "des", "请问何时出版下一期？");
             Assert.Contains("请输入正确的验证码", b.Post("/liuyan/addsave", form));
-            form["verifyCode"] = b.Cookie("CheckCode").ToLower();
             form["des"] = "太短";
-            Assert.Contains("留言内容太少", b.Post("/liuyan/addsave", form));
+            Assert.Contains("留言内容太少", Captcha.Post(b, "/liuyan/addsave", form, "verifyCode"));
             form["des"] = "请问何时出版下一期？";
-            Assert.Contains("留言成功", b.Post("/liuyan/addsave", form));
+            // The code of a captcha once checked is not taken again.
+            Assert.Contains("请输入正确的验证码", b.Post("/liuyan/addsave", form));
+            Assert.Contains("留言成功", Captcha.Post(b, "/liuyan/addsave", form, "verifyCode"));
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_msg where contact='王留言'"));
 
             string box = Path.Combine(Site.Root, "run-test", "site", "mail", "new");
@@ -93,9 +102,8 @@ namespace Tests
             Browser b = new Browser(site);
             Assert.Contains("encodeURIComponent", b.Get("/js/reader.js"));
             Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/liuyan"));
-            b.GetBytes("/jquery/checkcode");
             const string name = "O&#39;Brien &lt;b&gt;粗&lt;/b&gt;";
-            Assert.Contains("留言成功", b.Post("/liuyan/addsave", Encoded("verifyCode", b.Cookie("CheckCode"), "contact", "O'Brien <b>粗</b>", "des", text)));
+            Assert.Contains("留言成功", Captcha.Post(b, "/liuyan/addsave", Encoded("contact", "O'Brien <b>粗</b>", "des", text), "verifyCode"));
             Site.Sql("update mvc_msg set isshow=1 where contact='" + name + "'");
             string page = b.Get("/liuyan");
             Assert.Contains("<p>" + stored + "</p>", page);
@@ -103,8 +111,7 @@ namespace Tests
             Assert.Contains("<td>" + name + "</td>", Admin.Login(site, "admin", "123456").Get("/admin/Msgmanage.aspx"));
 
             Assert.Contains("onsubmit=\"return postencoded(this)\"", b.Get("/about/contribute"));
-            b.GetBytes("/jquery/checkcode");
-            Assert.Equal("success", b.Post("/about/tougaosave", Encoded("checkcode", b.Cookie("CheckCode"), "title", text, "detail", text, "contactman", "加号作者", "tel", "+86 10", "email", "plus@example.com")));
+            Assert.Equal("success", Captcha.Post(b, "/about/tougaosave", Encoded("title", text, "detail", text, "contactman", "加号作者", "tel", "+86 10", "email", "plus@example.com"), "checkcode"));
             Assert.Equal(1, Site.Scalar("select count(*) from e_article where contact='加号作者' and tel='+86 10' and title='" + stored + "' and [content]='" + stored + "'"));
         }
 

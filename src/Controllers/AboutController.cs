@@ -120,7 +120,7 @@ namespace Obvavo.Controllers
             return View();
         }
 
-        [OutputCache(Duration = 1500, VaryByParam = "none", VaryByCustom = "skincache")]
+        [OutputCache(Duration = 1500, VaryByParam = "none", VaryByCustom = "usercache")]
         [LoginFilter(Order = 1)]
         public ActionResult Contribute()
         {
@@ -251,9 +251,11 @@ namespace Obvavo.Controllers
             {
                 trueimg = false;
             }
-            if (Request.Cookies["CheckCode"] != null && Request.Form["checkcode"] != null)
+            string checkcode = Session["CheckCode"] as string;
+            Session.Remove("CheckCode");
+            if (checkcode != null && Request.Form["checkcode"] != null)
             {
-                if (string.Compare(Request.Cookies["CheckCode"].Value, Request.Form["checkcode"].ToString(), true) != 0)
+                if (string.Compare(checkcode, Request.Form["checkcode"].ToString(), true) != 0)
                 {
                     trueimg = false;
                 }

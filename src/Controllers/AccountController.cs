@@ -220,9 +220,11 @@ namespace Obvavo.Controllers
             {
                 CheckCode = false;
             }
-            if (Request.Cookies["CheckCode"] != null && Request.Form["checkcode"] != null)
+            string checkcode = Session["CheckCode"] as string;
+            Session.Remove("CheckCode");
+            if (checkcode != null && Request.Form["checkcode"] != null)
             {
-                if (String.Compare(Request.Cookies["CheckCode"].Value, Request.Form["checkcode"].ToString(), true) != 0)
+                if (String.Compare(checkcode, Request.Form["checkcode"].ToString(), true) != 0)
                 {
                     CheckCode = false;
                 }

@@ -76,9 +76,11 @@ namespace Obvavo.Controllers
             {
                 errorpost = false;
             }
-            if ((Request.Cookies["CheckCode"] != null) && (Request.Form["verifyCode"] != null))
+            string checkcode = Session["CheckCode"] as string;
+            Session.Remove("CheckCode");
+            if ((checkcode != null) && (Request.Form["verifyCode"] != null))
             {
-                if (string.Compare(Request.Cookies["CheckCode"].Value, Request.Form["verifyCode"].ToString(), true) != 0)
+                if (string.Compare(checkcode, Request.Form["verifyCode"].ToString(), true) != 0)
                 {
                     errorpost = false;
                 }

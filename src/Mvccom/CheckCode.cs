@@ -9,12 +9,12 @@ using System.Web;
 namespace Mvccom
 {
     /// <summary>
-    /// The public forms' captcha: the code is kept in the cookie "CheckCode", which the
+    /// The public forms' captcha: the code is kept in the session as "CheckCode", which the
     /// contribution, guestbook and registration forms compare with what the reader typed.
     /// </summary>
     public class CheckCode
     {
-        /// <summary>Four characters, digits or capital letters, kept in the cookie CheckCode.</summary>
+        /// <summary>Four characters, digits or capital letters, kept in the session as CheckCode.</summary>
         public string GenerateCheckCode()
         {
             string checkCode = "";
@@ -31,9 +31,7 @@ namespace Mvccom
                         checkCode += (char)('A' + number / 2 % 26);
                 }
             }
-            HttpCookie c = new HttpCookie("CheckCode", checkCode);
-            c.Path = "/";
-            HttpContext.Current.Response.Cookies.Set(c);
+            HttpContext.Current.Session["CheckCode"] = checkCode;
             return checkCode;
         }
 
