@@ -491,19 +491,21 @@ new
 
                 // Requests that look like probes are counted per session. The count is stored as a
                 // string. The first hit stores "1", and the fifth raises it to 5, which exceeds 4
-                // and bans the IP.
+                // and bans the IP. An error raised before session state is acquired (an address
+                // no page takes, such as a missing .axd) has no session and is not counted.
                 if (extension == ".php" || extension == ".jsp" || extension == ".asp" || url.Contains("win.ini") || url.Contains(".action") || url.Contains("(select") || url.Contains("waitfor"))
                 {
                     int stopclick = 1;
+                    System.Web.SessionState.HttpSessionState session = HttpContext.Current.Session;
 
-                    if (Session["stopcount"] != null)
+                    if (session != null && session["stopcount"] != null)
                     {
-                        stopclick = Fun.Toint(Session["stopcount"].ToString());
+                        stopclick = Fun.Toint(session["stopcount"].ToString());
                         stopclick++;
-                        Session["stopcount"] = stopclick.ToString();
+                        session["stopcount"] = stopclick.ToString();
                     }
-                    else
-                        Session["stopcount"] = "1";
+                    else if (session != null)
+                        session["stopcount"] = "1";
 
                     if (stopclick > 4)
                     {
@@ -1123,7 +1125,9 @@ new
 
 
             string url = System.Web.HttpContext.Current.Request.Url.ToString();
-            string nowurl = url.ToLower();
+            // Only the path is matched below: a query string or host naming a skipped folder
+            // does not skip the IP checks.
+            string nowurl = System.Web.HttpContext.Current.Request.Path.ToLower();
 
             // Both paths are built with surrounding slashes, so only a whole directory segment
             // matches, such as "/admin/" but not "/adminx".

@@ -146,6 +146,22 @@ namespace Tests
         }
 
         [Fact]
+        public void BannedAddressIsRefusedWhateverTheQuery()
+        {
+            // A reader behind a proxy (its forwarded address) who asked for an archive is banned.
+            Func<string, int> get = path =>
+            {
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
+                req.Headers["X-Forwarded-For"] = "192.0.2.41";
+                try { using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse()) return (int)resp.StatusCode; }
+                catch (WebException ex) when (ex.Response != null) { return (int)((HttpWebResponse)ex.Response).StatusCode; }
+            };
+            get("/site.7z");
+            Assert.Equal(403, get("/"));
+            Assert.Equal(403, get("/?from=favicon"));
+        }
+
+        [Fact]
         public void ErrorAndNotFoundPagesAndPrintImage()
         {
             Browser b = new Browser(site);
