@@ -47,6 +47,12 @@ namespace Tests
             Assert.Equal("0", b.Post("/account/fapiaosave", Form("orderid", orderid.ToString(), "companyname", "短名")));
             Assert.Contains("\"companyname\": \"某某传媒有限公司\"", b.Post("/account/fapiaosave", Form("orderid", orderid.ToString(), "companyname", "某某传媒有限公司", "shuihao", "91110000", "contact", "钱七")));
             Assert.Contains("已申请", b.Get("/account/myorder"));
+            // Another reader gets neither that order's invoice nor a new one on it, nor a crash for an order saved unasked.
+            Browser other = AccountTests.Reader(site, "buyer_s2");
+            Assert.Equal("0", other.Post("/account/showfapiao", Form("orderid", orderid.ToString())));
+            Assert.Equal("0", other.Post("/account/fapiaosave", Form("orderid", orderid.ToString(), "companyname", "另一家传媒有限公司")));
+            Assert.Contains("某某传媒有限公司", b.Post("/account/showfapiao", Form("orderid", orderid.ToString())));
+            Assert.Contains("请不要刷新本页面", other.Post("/account/ordersave", Form("productid", package.ToString())));
 
             Site.Sql("insert into e_card (cardnum,cardfee,orderid) values ('CARD-S1-0001',200,0)");
             Assert.Equal("", b.Get("/jquery/getcard?cardnum=CARD-S1-NONE"));

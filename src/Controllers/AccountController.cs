@@ -323,11 +323,10 @@ namespace Obvavo.Controllers
             string degreeid = Fun.rep(form["degree"]);
 
             Mvc_userbll userbll = new Mvc_userbll();
-            int ret = userbll.Insert(user_en, pass, r_question, r_answer, isuserclass, usertype, isjbid, loginip);
-            int userid = userbll.Topid();
+            int userid = userbll.Insert(user_en, pass, r_question, r_answer, isuserclass, usertype, isjbid, loginip);
 
             Mvc_userregbll bll = new Mvc_userregbll();  
-            ret = bll.Insert(apply_type, userid, r_nickname, r_realname, hits, r_contact, r_linkname, r_email, r_tel, r_fax, r_mobile, r_address, r_zipcode, r_qq, r_webaddress, headpic,             r_birthday, usersex, industryid, post, degreeid );
+            int ret = bll.Insert(apply_type, userid, r_nickname, r_realname, hits, r_contact, r_linkname, r_email, r_tel, r_fax, r_mobile, r_address, r_zipcode, r_qq, r_webaddress, headpic,             r_birthday, usersex, industryid, post, degreeid );
 
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
 
@@ -406,7 +405,7 @@ namespace Obvavo.Controllers
             ViewData["package"] = package;
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
 
-            if (Session["order"].ToString() == "add")
+            if (Convert.ToString(Session["order"]) == "add")
             {
                 Session["order"] = "";
             }
@@ -424,16 +423,14 @@ namespace Obvavo.Controllers
             decimal fee = package.Pfee;
             int productytpe = 0;            
 
-            bll.Insert(ordernum, userid, productid, fee, productytpe, DateTime.Now);
+            int orderid = bll.Insert(ordernum, userid, productid, fee, productytpe, DateTime.Now);
             ViewData["ordernum"] = ordernum;
 
 
-            int orderid;
             string out_trade_no = ordernum;
             string subject = Data.Bkname + "订阅，订单号：" + out_trade_no;
             decimal total_fee = fee;
             string show_url = "";
-            orderid = bll.Topid();
             string weixinpay = "out_trade_no:" + out_trade_no + ",subject:" + subject + ",total_fee:" + total_fee + ",show_url:" + show_url + ",orderid:"+ orderid;
             weixinpay = Fun.Encrypt(weixinpay, Fun.Encrypt_Pass()); 
             ViewData["weixinpay"] = weixinpay;
@@ -1134,7 +1131,7 @@ namespace Obvavo.Controllers
             
             //发票保存到数据库
 
-            if (orderid > 0 && userid > 0 && companyname.Length > 5)
+            if (orderid > 0 && userid > 0 && companyname.Length > 5 && E_orderbll.Getorder(orderid).Userid == userid)
             {
                 E_fapiaobll bll = new E_fapiaobll();
                 int id = 0;
@@ -1148,8 +1145,7 @@ namespace Obvavo.Controllers
                 }
                 else
                 {
-                    bll.Insert(userid, orderid, companyname, shuihao, contact, address, mobile, remark);
-                    id = bll.Topid();
+                    id = bll.Insert(userid, orderid, companyname, shuihao, contact, address, mobile, remark);
 
                 }
 
@@ -1200,7 +1196,7 @@ namespace Obvavo.Controllers
             if (Request.Form["orderid"] != null)
                 orderid = Fun.Toint(Fun.Urldecode(Request.Form["orderid"].ToString()));
 
-            if (orderid > 0 && userid > 0 )
+            if (orderid > 0 && userid > 0 && E_orderbll.Getorder(orderid).Userid == userid)
             {
                 E_fapiao mymode = E_fapiaobll.GetmodelOrder(orderid);
 

@@ -61,13 +61,14 @@ namespace Mvcbll
             }
         }
 
-        /// <summary>Adds the order's invoice request and marks the order as wanting an invoice.</summary>
-        public void Insert(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
+        /// <summary>Adds the order's invoice request and marks the order as wanting an invoice; the request's id.</summary>
+        public int Insert(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
         {
-            DB.ExecuteNonQuery("insert into e_fapiao (userid,orderid,companyname,shuihao,contact,address,mobile,remark,addtime) values (@userid,@orderid,@companyname,@shuihao,@contact,@address,@mobile,@remark,getdate())", Params(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
+            int id = DB.ExecuteScalar("insert into e_fapiao (userid,orderid,companyname,shuihao,contact,address,mobile,remark,addtime) values (@userid,@orderid,@companyname,@shuihao,@contact,@address,@mobile,@remark,getdate()); select @@identity", Params(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
             SqlParameter[] p = { new SqlParameter("@orderid", SqlDbType.Int) };
             p[0].Value = orderid;
             DB.ExecuteNonQuery("update e_order set isfapiao=1 where id=@orderid", p);
+            return id;
         }
 
         /// <summary>Changes the order's invoice request.</summary>

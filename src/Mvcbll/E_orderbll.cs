@@ -42,8 +42,8 @@ namespace Mvcbll
             get { return DateTime.Now.ToString("yyyyMMddHHmmss") + new Random().Next(1000, 10000); }
         }
 
-        /// <summary>Adds an unpaid order.</summary>
-        public void Insert(string ordernum, int userid, int packageid, decimal zonger, int ptype, DateTime addtime)
+        /// <summary>Adds an unpaid order; its id.</summary>
+        public int Insert(string ordernum, int userid, int packageid, decimal zonger, int ptype, DateTime addtime)
         {
             SqlParameter[] p =
             {
@@ -59,7 +59,7 @@ namespace Mvcbll
             p[3].Scale = 2;
             p[4].Value = ptype;
             p[5].Value = addtime;
-            DB.ExecuteNonQuery("insert into e_order (ordernum,userid,packageid,zonger,ptype,addtime,status,payway,isfapiao) values (@ordernum,@userid,@packageid,@zonger,@ptype,@addtime,0,0,0)", p);
+            return DB.ExecuteScalar("insert into e_order (ordernum,userid,packageid,zonger,ptype,addtime,status,payway,isfapiao) values (@ordernum,@userid,@packageid,@zonger,@ptype,@addtime,0,0,0); select @@identity", p);
         }
 
         /// <summary>The id of the newest order.</summary>

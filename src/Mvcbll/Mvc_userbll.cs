@@ -8,7 +8,7 @@ namespace Mvcbll
     /// <summary>Reader accounts (mvc_user).</summary>
     public class Mvc_userbll
     {
-        /// <summary>Adds an account (user_state from userstate) signed in from ip; 1 when stored.</summary>
+        /// <summary>Adds an account (user_state from userstate) signed in from ip; the new account's id.</summary>
         public int Insert(string user_en, string user_pwd, string user_que, string user_ans, int userstate, int usertype, int jbid, string ip)
         {
             SqlParameter[] p =
@@ -26,7 +26,7 @@ namespace Mvcbll
             p[5].Value = usertype;
             p[6].Value = jbid;
             p[7].Value = Fun.left(ip, 50);
-            return DB.ExecuteNonQuery("insert into mvc_user (user_en,user_pwd,user_que,user_ans,user_state,user_type,jbid,lasttime,lastip,logins,addtime) values (@user_en,@user_pwd,@user_que,@user_ans,@user_state,@user_type,@jbid,getdate(),@lastip,1,getdate())", p);
+            return DB.ExecuteScalar("insert into mvc_user (user_en,user_pwd,user_que,user_ans,user_state,user_type,jbid,lasttime,lastip,logins,addtime) values (@user_en,@user_pwd,@user_que,@user_ans,@user_state,@user_type,@jbid,getdate(),@lastip,1,getdate()); select @@identity", p);
         }
 
         /// <summary>The id of the newest account.</summary>

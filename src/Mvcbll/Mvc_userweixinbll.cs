@@ -117,8 +117,7 @@ namespace Mvcbll
         public void Weixinreg(Dictionary<string, object> model, ref int userid)
         {
             Mvc_userbll userbll = new Mvc_userbll();
-            userbll.Insert(Fun.left("wx_" + Str(model, "openid"), 50), Fun.Md5(Guid.NewGuid().ToString()), "", "", 0, 1, 2, Fun.GetIP());
-            userid = userbll.Topid();
+            userid = userbll.Insert(Fun.left("wx_" + Str(model, "openid"), 50), Fun.Md5(Guid.NewGuid().ToString()), "", "", 0, 1, 2, Fun.GetIP());
             new Mvc_userregbll().Insert(0, userid, Str(model, "nickname"), "", 0, "", "", "", "", "", "", "", "", "", "", Str(model, "headimgurl"), "", Fun.Toint(Str(model, "sex")), 0, "", "");
             DB.ExecuteNonQuery("insert into mvc_userweixin (openid,nickname,sex,city,province,country,headimgurl,privilege,unionid,userid) values (@openid,@nickname,@sex,@city,@province,@country,@headimgurl,@privilege,@unionid,@userid)", Weixinparams(model, userid));
             Login(userid, Str(model, "unionid"));
