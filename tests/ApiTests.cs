@@ -52,6 +52,7 @@ namespace Tests
             string raw = "jsapi_ticket=" + ticket + "&noncestr=" + sign["nonceStr"] + "&timestamp=" + sign["timestamp"] + "&url=http://127.0.0.1/a?b=1";
             using (SHA1 sha = SHA1.Create())
                 Assert.Equal(BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(raw))).Replace("-", "").ToLower(), (string)sign["signature"]);
+            Assert.Contains("imgUrl: 'http://127.0.0.1/logo.jpg'", site.Get("/api/weixindemo?pic=" + Uri.EscapeDataString("http://127.0.0.1/logo.jpg"), out status));
         }
 
         [Fact]

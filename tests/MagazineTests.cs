@@ -41,6 +41,9 @@ namespace Tests
             Assert.Contains("<h1>头条G</h1>", page);
             Assert.Contains("下半G", page);
             Assert.Contains("下一篇：<a href=\"" + p.Path + "/" + p.News[1] + ".html\">二条G</a>", page);
+            Browser blue = new Browser(site);
+            blue.Get("/Skin/blue");
+            Assert.Contains("&nbsp; 02 面）", blue.Get(p.Path + "/" + p.News[2] + ".html"));
             page = b.Get(p.Path + "/menu");
             Assert.Contains("第02面：体育G", page);
             Assert.Contains("球赛G", page);

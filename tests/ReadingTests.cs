@@ -65,6 +65,8 @@ namespace Tests
             Assert.DoesNotContain("头条P", page);
             Assert.Contains("<a href=\"" + p.PageUrl(p.Page1, "01") + "\">上一版</a>", page);
             Assert.Contains("/Savedata/p2.jpg", page);
+            Site.Sql("update e_eachedition set pagepdf='https://cdn.example/p1.pdf' where id=" + p.Page1);
+            Assert.Contains("<a href=\"https://cdn.example/p1.pdf\">PDF</a>", b.Get(p.PageUrl(p.Page1, "01")));
             b.Get(p.PageUrl(p.Page2 + 1000, "02"));
             Assert.Equal(404, b.Status);
         }
@@ -81,6 +83,9 @@ namespace Tests
             Assert.Contains("<a href=\"/content/cA/c" + p.Class + ".do\">栏目A</a>", page);
             Assert.Contains("下一篇：<a href=\"" + p.Path + "/" + p.News[1] + ".html\">二条A</a>", page);
             Assert.Contains("jquery/Updatehits?infoid=", page);
+            // The copy kept for sh=top (no hit counted) is not the one every reader is given.
+            Assert.DoesNotContain("jquery/Updatehits", b.Get(p.Path + "/" + p.News[2] + ".html?sh=top"));
+            Assert.Contains("jquery/Updatehits?infoid=", b.Get(p.Path + "/" + p.News[2] + ".html"));
             Browser other = new Browser(site);
             Assert.Contains("<h1>头条A</h1>", other.Get(p.Path + "/" + p.News[0] + ".html"));
             Assert.NotEqual(b.Cookie("ASP.NET_SessionId"), other.Cookie("ASP.NET_SessionId"));

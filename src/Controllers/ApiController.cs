@@ -400,7 +400,7 @@ namespace Obvavo.Controllers
             if (Request["pic"] != null)
                 pic = Fun.Urldecode(Request["pic"].ToString());
 
-            pic = Fun.Urldecode("http://www.newspaper.example/UpData/2015/4/20150411494.jpg");
+            if (pic == "") pic = Fun.Urldecode("http://www.newspaper.example/UpData/2015/4/20150411494.jpg");
             ViewData["pic"] = pic;
 
             int type = 0;

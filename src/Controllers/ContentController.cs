@@ -85,7 +85,7 @@ namespace Obvavo.Controllers
             string editionmap = "";
             eachedition.Pagemap = E_eacheditionbll.Pagemap(eachedition, eachedition.Id, ref editionmap);
             eachedition.Pagepic = editionmap;
-            if (!eachedition.Pagepdf.ToLower().Contains("http://"))
+            if (!eachedition.Pagepdf.ToLower().Contains("://"))
             {
                 //如果是手机客户端模式
                 if (Fun.IsMobileWeb == "1")
@@ -261,7 +261,7 @@ namespace Obvavo.Controllers
             string editionmap = "";
             eachedition.Pagemap = E_eacheditionbll.Pagemap(eachedition, eachedition.Id, ref editionmap);
             eachedition.Pagepic = editionmap;
-            if (!eachedition.Pagepdf.ToLower().Contains("http://"))
+            if (!eachedition.Pagepdf.ToLower().Contains("://"))
             {
                 //如果是手机客户端模式
                 if (Fun.IsMobileWeb == "1")
@@ -361,7 +361,7 @@ namespace Obvavo.Controllers
         /// <summary>
         /// 新闻正文页面
         /// </summary>
-        [OutputCache(Duration = 320, VaryByParam = "none", VaryByCustom = "usercache", Order = 1)]
+        [OutputCache(Duration = 320, VaryByParam = "sh", VaryByCustom = "usercache", Order = 1)]
         [LoginFilter(Order = 2)]
         public ActionResult View(string yyyy, string mm, string dd, int? id, string page)
         {
@@ -494,7 +494,7 @@ namespace Obvavo.Controllers
             string editionmap = "";
             eachedition.Pagemap = E_eacheditionbll.Pagemap(eachedition, editionid, ref editionmap);
             eachedition.Pagepic = editionmap;
-            if (!eachedition.Pagepdf.ToLower().Contains("http://"))
+            if (!eachedition.Pagepdf.ToLower().Contains("://"))
             {
                 //如果是手机客户端模式
                 if (Fun.IsMobileWeb == "1")
@@ -768,7 +768,7 @@ namespace Obvavo.Controllers
             string editionmap = "";
             eachedition.Pagemap = E_eacheditionbll.Pagemap(eachedition, eachedition.Id, ref editionmap);
             eachedition.Pagepic = editionmap;
-            if (!eachedition.Pagepdf.ToLower().Contains("http://"))
+            if (!eachedition.Pagepdf.ToLower().Contains("://"))
             {
                 //如果是手机客户端模式
                 if (Fun.IsMobileWeb == "1")

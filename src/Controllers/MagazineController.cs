@@ -228,7 +228,7 @@ namespace Obvavo.Controllers
             // replaces Pagepic.
             ed.Pagemap = E_eacheditionbll.Pagemap(ed, ed.Id,ref  mapstring);
             ed.Pagepic = mapstring;
-            if (!ed.Pagepdf.ToLower().Contains("http://"))
+            if (!ed.Pagepdf.ToLower().Contains("://"))
             {
                 if (Fun.IsMobileWeb == "1") ed.Pagepdf = Fun.PaperWebUrl + ed.Pagepdf;
                 else ed.Pagepdf = Webd + ed.Pagepdf;
@@ -399,6 +399,7 @@ namespace Obvavo.Controllers
             }
             else
             {
+                reader.Close();
                 Response.Write("没有找到新闻记录！"); return new EmptyResult();
             }
 
@@ -453,7 +454,7 @@ namespace Obvavo.Controllers
 
             ViewData["issuedate"] = pginfo;
 
-            string numberid = "00" + qiid.ToString();
+            string numberid = "00" + ed.Numberid.ToString();
             ViewData["numberid"] = Fun.right(numberid, 2);
              // Page link id in the same "<id>_<page name>" form that Edition splits.
              string banlinkid = ed.Id + "_" + banname;
@@ -483,7 +484,7 @@ namespace Obvavo.Controllers
             // Unlike Edition, the map is built for banid, the article's own page.
             ed.Pagemap = E_eacheditionbll.Pagemap(ed, banid, ref  mapstring);
             ed.Pagepic = mapstring;
-            if (!ed.Pagepdf.ToLower().Contains("http://"))
+            if (!ed.Pagepdf.ToLower().Contains("://"))
             {
                 if (Fun.IsMobileWeb == "1") ed.Pagepdf = Fun.PaperWebUrl + ed.Pagepdf;
                 else ed.Pagepdf = Webd + ed.Pagepdf;
@@ -660,7 +661,7 @@ namespace Obvavo.Controllers
             string mapstring = "";
             ed.Pagemap = E_eacheditionbll.Pagemap(ed, ed.Id, ref  mapstring);
             ed.Pagepic = mapstring;
-            if (!ed.Pagepdf.ToLower().Contains("http://"))
+            if (!ed.Pagepdf.ToLower().Contains("://"))
             {
                 if (Fun.IsMobileWeb == "1") ed.Pagepdf = Fun.PaperWebUrl + ed.Pagepdf;
                 else ed.Pagepdf = Webd + ed.Pagepdf;

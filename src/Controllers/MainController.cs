@@ -145,7 +145,7 @@ namespace Obvavo.Controllers {
             // Pagemap returns the image map and passes the page picture back through c3.
             ed.Pagemap = E_eacheditionbll.Pagemap(ed, ed.Id, ref c3);
             ed.Pagepic = c3;
-            if (!(ed.Pagepdf.ToLower().Contains("http://"))) {
+            if (!(ed.Pagepdf.ToLower().Contains("://"))) {
                 if (Fun.IsMobileWeb == "1") {
                     ed.Pagepdf = Fun.PaperWebUrl + ed.Pagepdf;
                 }

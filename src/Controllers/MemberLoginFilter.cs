@@ -20,6 +20,7 @@ namespace Obvavo.Controllers
                 string msg2 = "版本错误：网站程序未安装或者数据库未连接！<a href=\"" + Fun.Webdirectory + "Install/Default.aspx?from=setup\">进入安装</a>";
                 filterContext.HttpContext.Response.Write(msg2);
                 filterContext.Result = new EmptyResult();
+                return;
             }
 
             //判断是否未登录,如果未登录,则跳入登录页面            
