@@ -65,6 +65,8 @@ namespace Tests
             Assert.DoesNotContain("头条P", page);
             Assert.Contains("<a href=\"" + p.PageUrl(p.Page1, "01") + "\">上一版</a>", page);
             Assert.Contains("/Savedata/p2.jpg", page);
+            Site.Sql("update e_eachedition set pagepdf='https://cdn.example/p1.pdf' where id=" + p.Page1);
+            Assert.Contains("<a href=\"https://cdn.example/p1.pdf\">PDF</a>", b.Get(p.PageUrl(p.Page1, "01")));
             b.Get(p.PageUrl(p.Page2 + 1000, "02"));
             Assert.Equal(404, b.Status);
         }
@@ -81,6 +83,9 @@ namespace Tests
             Assert.Contains("<a href=\"/content/cA/c" + p.Class + ".do\">栏目A</a>", page);
             Assert.Contains("下一篇：<a href=\"" + p.Path + "/" + p.News[1] + ".html\">二条A</a>", page);
             Assert.Contains("jquery/Updatehits?infoid=", page);
+            // The copy kept for sh=top (no hit counted) is not the one every reader is given.
+            Assert.DoesNotContain("jquery/Updatehits", b.Get(p.Path + "/" + p.News[2] + ".html?sh=top"));
+            Assert.Contains("jquery/Updatehits?infoid=", b.Get(p.Path + "/" + p.News[2] + ".html"));
             Browser other = new Browser(site);
             Assert.Contains("<h1>头条A</h1>", other.Get(p.Path + "/" + p.News[0] + ".html"));
             Assert.NotEqual(b.Cookie("ASP.NET_SessionId"), other.Cookie("ASP.NET_SessionId"));
@@ -143,6 +148,22 @@ namespace Tests
             Assert.Contains("<a href=\"" + p.Path + "\">17</a>", page);
             Assert.DoesNotContain(">16</a>", page);
             Assert.Contains("<a href=\"" + p.Path + "\">", b.Get("/review/paper"));
+        }
+
+        [Fact]
+        public void BannedAddressIsRefusedWhateverTheQuery()
+        {
+            // A reader behind a proxy (its forwarded address) who asked for an archive is banned.
+            Func<string, int> get = path =>
+            {
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
+                req.Headers["X-Forwarded-For"] = "192.0.2.41";
+                try { using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse()) return (int)resp.StatusCode; }
+                catch (WebException ex) when (ex.Response != null) { return (int)((HttpWebResponse)ex.Response).StatusCode; }
+            };
+            get("/site.7z");
+            Assert.Equal(403, get("/"));
+            Assert.Equal(403, get("/?from=favicon"));
         }
 
         [Fact]
