@@ -144,6 +144,23 @@ namespace Tests
             string answer = b.Submit("/admin/Newsedit.aspx?id=" + newsid, page, "Add", new Dictionary<string, string> { { "title_txt", "无版面" }, { "edittime_txt", "2021-03-02" } });
             Assert.Contains("版面不能为空", answer);
             Assert.Equal(0, Site.Scalar("select count(*) from e_newsban where newsid=" + newsid));
+            Site.Sql("insert into e_news (infoid,qiid) values (0," + qi[0] + ")");
+            Assert.Contains("版面内容修改", b.Get("/admin/Newsedit.aspx?id=" + Site.Scalar("select max(id) from e_news")));
+        }
+
+        [Fact]
+        public void ArticleWithoutItsInfoRowIsListedUnsyncedUnderCms()
+        {
+            System.Web.HttpRuntime.Cache.Insert("sitesetting", new Mvcmode.E_setting { Iscms = 1 });
+            try
+            {
+                System.Reflection.MethodInfo showfabu = typeof(Obvavo.admin.Newsmanage).GetMethod("Showfabu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.Contains("未同步", (string)showfabu.Invoke(new Obvavo.admin.Newsmanage(), new object[] { DBNull.Value }));
+            }
+            finally
+            {
+                System.Web.HttpRuntime.Cache.Remove("sitesetting");
+            }
         }
 
         [Fact]

@@ -246,9 +246,9 @@ namespace Obvavo.admin
                 hits_txt.Text = read["hits"].ToString();
                 sortid_txt.Text = read["sortid"].ToString();
                 bool isrf = false;
-                // Only a null value counts as unchecked. A value that is present also triggers the
+                // Only a NULL value counts as unchecked. A value that is present also triggers the
                 // showhttp() script, whatever its truth value.
-                if (read["isrefer"] == null)
+                if (read["isrefer"] is DBNull)
                     isrf = false;
                 else
                 {
@@ -284,13 +284,13 @@ namespace Obvavo.admin
                 string Picids = Mvc_infopicbll.Picids(infoid);
                 Up1.Picids = Picids;//上传控件的图片ID
                 bool ispc = false;
-                if (read["ispic"] == null)
+                if (read["ispic"] is DBNull)
                     ispc = false;
                 else
                     ispc = Convert.ToBoolean(read["ispic"]);
                 ispic_txt.Checked = ispc;
                 bool istj_ = false;
-                if (read["istj"] == null)
+                if (read["istj"] is DBNull)
                     istj_ = false;
                 else
                     istj_ = Convert.ToBoolean(read["istj"]);
@@ -350,6 +350,8 @@ namespace Obvavo.admin
                 }
             }
             innewsid_txt.Value = innewsid.ToString();
+            // The article's category, which Edit_Click reads back when BkType.Id is not 0.
+            classbak_txt.Value = classid.ToString();
             if (E_settingbll.Sitesetting.Iscms == 0)
             {
                 ClassNews cn = (ClassNews)PlaceHolder_newsclass.FindControl("Class1");
@@ -371,6 +373,7 @@ namespace Obvavo.admin
                         ininfoid = Fun.Toint(rd["infoid"].ToString());
                         cid = Fun.Toint(rd["classid"].ToString());
                     }
+                    rd.Close();
                     cn.Classid = cid;
                     ininfoid_txt.Value = ininfoid.ToString();
                 }
@@ -395,6 +398,8 @@ namespace Obvavo.admin
             string done = id == 0 ? "添加" : "修改";
             Mvc_adminjbbll.Verifi(id == 0 ? "haoadd" : "haoedit", null);
             //将检测是否有其他后台正在操作数据表，将加锁，以免字段错位
+            // The check and the set below run under one lock, so two managers cannot both pass it.
+            lock (HttpRuntime.Cache)
             if (Fun.GetCache("addoredit_news") != null && Fun.GetCache("addoredit_news").ToString() == "have use")
             {
                 Response.Write("<script>alert('其他后台管理员正在更新资料，已锁定数据库当前表，请重新添加！<br>这种情况出现几率一个月可能只有一次，但还是被您有幸遇上了。');this.location.href='Newsedit.aspx?id=" + id.ToString() + "';</script>");
@@ -564,9 +569,7 @@ namespace Obvavo.admin
                 pp[0].Value = sp1;
                 SqlDataReader re = DB.DataReader(sql, pp);
                 int newsidd = 0;
-                // infoid is overwritten by each row read here, so code after the loop takes the
-                // edited article's infoid from infoid_txt.
-                infoid = 0;
+                int infoidd = 0;
                 int editionidd = Fun.Toint(sp1);
                 string issuedated = "";
                 string hrefpre = "";
@@ -578,7 +581,7 @@ namespace Obvavo.admin
                     hrefpre = "";
                     hrefnext = "";
                     issuedated = re[0].ToString();
-                    infoid = Fun.Toint(re[1].ToString());
+                    infoidd = Fun.Toint(re[1].ToString());
                     newsidd = Fun.Toint(re[2].ToString());
                     E_newsbll.EnewsNext(editionidd, newsidd, issuedated, ref hrefpre, ref hrefnext, ref pubdate, ref catalogname);
                     // An empty link is stored as "no", which marks that there is no previous or
@@ -587,7 +590,7 @@ namespace Obvavo.admin
                         hrefpre = "no";
                     if (hrefnext == "")
                         hrefnext = "no";
-                    int rel2 = Mvc_info.Update_News_Href(infoid, hrefpre, hrefnext, pubdate, catalogname);
+                    int rel2 = Mvc_info.Update_News_Href(infoidd, hrefpre, hrefnext, pubdate, catalogname);
                 }
                 re.Close();
                 re.Dispose();
@@ -629,7 +632,7 @@ namespace Obvavo.admin
                 pathstr = mnb.detail(newpath, edittime.ToString(), innewsid, 1, 0);
                 mnb.Update_Info(pathstr, newid);
 
-                Mvc_info.Makepic(showtype, picsmall, Fun.Toint(infoid_txt.Value), newid);
+                Mvc_info.Makepic(showtype, picsmall, infoid, newid);
             }
             if (E_settingbll.Sitesetting.Iscms == 1)
             {

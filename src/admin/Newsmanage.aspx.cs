@@ -305,7 +305,7 @@ namespace Obvavo.admin
             string modemsg = "";
             if (Mvcbll.E_settingbll.Sitesetting.Iscms == 1)
             {
-                bool iscms0 = Convert.ToBoolean(iscms);
+                bool iscms0 = iscms != DBNull.Value && Convert.ToBoolean(iscms);
                 if (!iscms0) modemsg = "<span class=\"istj\">未同步</span>";
             }
             return modemsg;

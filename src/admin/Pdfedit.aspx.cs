@@ -94,9 +94,8 @@ namespace Obvavo.admin
 
                 bool issfg = false;
 
-                // Only a null reference is checked; a DBNull value would make Convert.ToBoolean
-                // throw.
-                if (dr["isextract"] == null)
+                // A NULL flag counts as unprocessed.
+                if (dr["isextract"] is DBNull)
                     issfg = false;
                 else
                     issfg = Convert.ToBoolean(dr["isextract"]);

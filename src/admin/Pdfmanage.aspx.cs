@@ -239,7 +239,7 @@ namespace Obvavo.admin
             string botm = "<span style=\"color:red;\">未处理</span> <a href=\"#\" onclick=\"pdfprocess(this," + id.ToString() + ");\">马上处理</a>";
             bool issfg = false;
 
-            if (isextract1 == null)
+            if (isextract1 is DBNull)
                 issfg = false;
             else
                 issfg = Convert.ToBoolean(isextract1);
@@ -260,7 +260,7 @@ namespace Obvavo.admin
             string botm = " class=\"seeno\"";
             bool issfg = false;
 
-            if (isextract1 == null)
+            if (isextract1 is DBNull)
                 issfg = false; 
             else
                 issfg = Convert.ToBoolean(isextract1);

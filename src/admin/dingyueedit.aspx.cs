@@ -68,7 +68,7 @@ namespace Obvavo.admin
                 id_txt.Value = id.ToString();
 
                 bool _isding = false;
-                if (reader["isding"] == null)//判断字段为null
+                if (reader["isding"] is DBNull)//判断字段为null
                     _isding = false;
                 else
                 {
@@ -77,7 +77,7 @@ namespace Obvavo.admin
                 isding_txt.Checked = _isding;
 
                 bool _isvalid = false;
-                if (reader["isvalid"] == null)//判断字段为null
+                if (reader["isvalid"] is DBNull)//判断字段为null
                     _isvalid = false;
                 else
                 {
@@ -86,7 +86,7 @@ namespace Obvavo.admin
                 isvalid_txt.Checked = _isvalid;
 
                 bool _issend = false;
-                if (reader["issend"] == null)//判断字段为null
+                if (reader["issend"] is DBNull)//判断字段为null
                     _issend = false;
                 else
                 {
@@ -95,7 +95,7 @@ namespace Obvavo.admin
                 issend_txt.Checked = _issend;
 
                 bool _isdui = false;
-                if (reader["isdui"] == null)//判断字段为null
+                if (reader["isdui"] is DBNull)//判断字段为null
                     _isdui = false;
                 else
                 {
