@@ -73,6 +73,8 @@ namespace Obvavo.admin
 
 
             //检查是否有其他用户添加资料
+            // The check and the set below run under one lock, so two managers cannot both pass it.
+            lock (HttpRuntime.Cache)
             if (Fun.GetCache("addoredit_edition") != null && Fun.GetCache("addoredit_edition").ToString() == "have use")//else的情况表示曾经有人添加或都要修改
             {
                 Response.Write("<script>alert('其他后台管理员正在更新资料，已锁定数据库当前表，请重新添加！<br>这种情况出现几率一个月可能只有一次，但还是被你有幸遇上了。');this.location.href='Editionadd.aspx';</script>");
