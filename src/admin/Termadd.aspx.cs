@@ -106,9 +106,14 @@ namespace Obvavo.admin
             // 2020 gives 2020-1-1.
             if (day == 0) day = 1;
             if (month == 0) month = 1;
+            // A day the month lacks, such as 30 February, is refused.
+            if (day > DateTime.DaysInMonth(year, month))
+            {
+                Response.Write("<script>alert('" + month.ToString() + "月没有" + day.ToString() + "日！');this.location.href='Termadd.aspx';</script>");
+                Response.End();
+            }
             string qiname = qiname_txt.Text;
-            // The date is parsed from "year-month-day" using the server culture; an impossible day
-            // such as Feb 30 throws here.
+            // The date is parsed from "year-month-day" using the server culture.
             DateTime adddate = Convert.ToDateTime(year.ToString() + "-" + month.ToString() + "-" + day.ToString());
 
             int status = 0;

@@ -137,6 +137,11 @@ namespace Obvavo.admin
                 y_qi = Fun.Toint(y_qi_txt.Text);
             if (nowday == 0) nowday = 1;
             if (nowmonth == 0) nowmonth = 1;
+            if (nowday > DateTime.DaysInMonth(nowyear, nowmonth))
+            {
+                Response.Write("<script>alert('" + nowmonth.ToString() + "月没有" + nowday.ToString() + "日！');this.location.href='Termedit.aspx?id=" + id.ToString() + "';</script>");
+                Response.End();
+            }
             string qiname = qiname_txt.Text;
             DateTime issuedate = Convert.ToDateTime(nowyear.ToString() + "-" + nowmonth.ToString() + "-" + nowday.ToString());
             int isshow = 0;
