@@ -53,6 +53,7 @@ namespace Tests
             Assert.Contains("<strong>2</strong>", page);
             Assert.Contains("翻页日志08", page);
             Assert.DoesNotContain("翻页日志09", page);
+            Assert.Contains("目前是第", b.Submit("/admin/Adminjbmanage.aspx", b.Get("/admin/Adminjbmanage.aspx"), "Submithao", new Dictionary<string, string> { { "gopage", "-2" } }));
             page = b.Get("/admin/Msgmanage.aspx");
             page = b.Get("/admin/" + WebUtility.HtmlDecode(Regex.Match(page, "href=\"(Msgmanage.aspx[^\"]*pg=2)\"").Groups[1].Value));
             Assert.Contains("<strong>2</strong>", page);

@@ -343,11 +343,11 @@ namespace Obvavo.admin
             tiaoHao = gopage.Text.ToString();
             if (tiaoHao.Length > 0)
             {
-                // Text that does not parse gives 0 through Fun.Toint and just rebinds the current
-                // page; a number above the page count is only set on PageIndex, and GridView
-                // handles the range.
+                // Text that does not parse gives 0 through Fun.Toint, and it or a negative number
+                // just rebinds the current page; a number above the page count is only set on
+                // PageIndex, and GridView handles the range.
                 int tiaoZhuan = Fun.Toint(tiaoHao);
-                if (tiaoZhuan == 0)
+                if (tiaoZhuan <= 0)
                 {
                     GridView1ToSource();
                 }

@@ -354,7 +354,7 @@ namespace Obvavo.admin
 			{
 				int nPageIndex = Fun.Toint(yema);
 
-				if (nPageIndex==0)
+				if (nPageIndex<=0)
 					GridView1ToSource();
 				else
 				{

@@ -210,8 +210,8 @@ namespace Obvavo.admin
             if (id.Length > 0)
             {
                 int ys = Fun.Toint(id);
-                // A result of 0 keeps the current page.
-                if (ys == 0)
+                // A result of 0 or below keeps the current page.
+                if (ys <= 0)
                 {
                     GridView1ToSource();
                 }

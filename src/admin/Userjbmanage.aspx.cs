@@ -196,7 +196,7 @@ namespace Obvavo.admin
             if (Pagenum.Length > 0)
             {
                 int num = FeiShareLibrary.Fun.Toint(Pagenum);
-                if (num == 0)
+                if (num <= 0)
                     GridView1ToSource();
                 else
                 {

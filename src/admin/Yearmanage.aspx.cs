@@ -180,8 +180,9 @@ namespace Obvavo.admin
             if (show.Length > 0)
             {
                 int dropdownview = Fun.Toint(show);
-                // A page number that converts to 0 keeps the current page index and just rebinds.
-                if (dropdownview == 0)
+                // A page number that converts to 0 or below keeps the current page index and just
+                // rebinds.
+                if (dropdownview <= 0)
                 {
                     this.GridView1ToSource();
                 }
