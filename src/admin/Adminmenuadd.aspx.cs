@@ -155,9 +155,8 @@ namespace Obvavo.admin
 			int result=DB.ExecuteNonQuery(strSql,prams);
 
 			Mvc_adminmenu Mvc_adminmenung=new Mvc_adminmenu();
-			int maxxid=Mvc_adminmenu.Maxid();
 
-			Mvc_adminmenung.UpdateParentpath(maxxid);
+			Mvc_adminmenung.UpdateParentpath(maxid);
 			
 			strSql=null;
 				   
