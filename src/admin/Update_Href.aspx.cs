@@ -42,6 +42,7 @@ namespace Obvavo.admin
             string issuedate = "", pre_info = "", next_info = "", nextidc = "", preidc = "";
             string urlpre = "";
             string urlnext = "";
+            using (dr)
             while (dr.Read())
             {
                 pre_info = ""; next_info = "";
@@ -70,6 +71,7 @@ namespace Obvavo.admin
             editionid = 0;
             
             issuedate = "";
+            using (dr)
             while (dr.Read())
             {
                 urlpre = "";

@@ -33,6 +33,7 @@ namespace Obvavo.admin
             int cishu = 0;
             Mvcbll.E_allyearbll allyearbll = new Mvcbll.E_allyearbll();
             Mvcbll.E_allmonthbll allmonthbll = new Mvcbll.E_allmonthbll();
+            using (dr)
             while (dr.Read())
             {
                 cishu++;
@@ -64,6 +65,7 @@ namespace Obvavo.admin
                                         };
                     pids2[0].Value = bigstr;
                     SqlDataReader dr2 = DBIP.DataReader(Sql2, pids2, EO_TimeOut);
+                    using (dr2)
                     while (dr2.Read())
                     {
                         smallclassid = Fun.Toint(dr2["SmallClassID"].ToString());
@@ -193,6 +195,7 @@ namespace Obvavo.admin
 
                         string Sql3 = "select id,[title],[content],bigclassname,smallclassname,news_smallclassid,come,[user],infotime,hits from FangBao_News where news_SmallClassID=" + smallclassid + " ";
                         SqlDataReader dr3 = DBIP.DataReader(Sql3, null, EO_TimeOut);
+                        using (dr3)
                         while (dr3.Read())
                         {
                             newid = Fun.Toint(dr3["id"].ToString());
@@ -245,6 +248,7 @@ namespace Obvavo.admin
                             string hr1 = "";
                             string hr2 = "";
                             string hr3 = "";
+                            using (dr4)
                             while (dr4.Read())
                             {
                                 hr1 = "";
