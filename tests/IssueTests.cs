@@ -60,8 +60,8 @@ namespace Tests
             Assert.Contains("刊期修改成功", page);
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachqi where id=" + id + " and qiname='夏季刊' and day(issuedate)=6"));
             Assert.Contains("2月没有30日", b.Submit("/admin/Termedit.aspx?id=" + id, b.Get("/admin/Termedit.aspx?id=" + id), "Add", Form("month_txt", "2", "day_txt", "30")));
-            Assert.Contains("4月没有31日", b.Submit("/admin/Termadd.aspx", b.Get("/admin/Termadd.aspx"), "Add", Form("totalqi_txt", "9002", "year_txt", "2026", "month_txt", "4", "day_txt", "31")));
-            Assert.Equal(0, Site.Scalar("select count(*) from e_eachqi where totalqi=9002"));
+            Assert.Contains("4月没有31日", b.Submit("/admin/Termadd.aspx", b.Get("/admin/Termadd.aspx"), "Add", Form("totalqi_txt", "9431", "year_txt", "2026", "month_txt", "4", "day_txt", "31")));
+            Assert.Equal(0, Site.Scalar("select count(*) from e_eachqi where totalqi=9431"));
             Assert.Contains("刊期删除成功", b.Get("/admin/Termedit.aspx?action=del&id=" + id));
             Assert.Equal(0, Site.Scalar("select count(*) from e_eachqi where id=" + id));
         }
