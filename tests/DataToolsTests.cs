@@ -109,15 +109,18 @@ namespace Tests
         }
 
         [Fact]
-        public void UpgradeAddsTheMissingColumnAndFailsOnASecondRun()
+        public void UpgradeSendsAVisitorToSignInAndAddsTheMissingColumnOnceForAManager()
         {
             Site.Sql("alter table e_link drop column sortid");
-            int status;
-            site.Get("/admin/Update_63_2.aspx", out status);
-            Assert.Equal(200, status);
+            Browser visitor = new Browser(site);
+            visitor.Get("/admin/Update_63_2.aspx");
+            Assert.Contains("/admin/login/Default.aspx", visitor.Url);
+            Browser b = Admin.Login(site, "admin", "123456");
+            b.Get("/admin/Update_63_2.aspx");
+            Assert.Equal(200, b.Status);
             Assert.Equal(0, Site.Scalar("select count(sortid) from e_link"));
-            site.Get("/admin/Update_63_2.aspx", out status);
-            Assert.NotEqual(200, status);
+            b.Get("/admin/Update_63_2.aspx");
+            Assert.NotEqual(200, b.Status);
         }
 
         [Fact]

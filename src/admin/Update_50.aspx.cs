@@ -17,6 +17,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
             string sql = "alter table [dbo].[e_setting] ADD [editor] [varchar] (50) COLLATE Chinese_PRC_CI_AS NULL ";
             FeiShareLibrary.DB.ExecuteNonQuery(sql);
 

@@ -17,6 +17,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
             string sql = "alter table [dbo].[mvc_userreg] ADD [birthday] [datetime] NULL , [sex] [tinyint] NULL ,[hangye] [tinyint] NULL , [zhiwu] [nvarchar](50) COLLATE Chinese_PRC_CI_AS NULL ,[xueli] [nvarchar](50) COLLATE Chinese_PRC_CI_AS NULL ";
             FeiShareLibrary.DB.ExecuteNonQuery(sql);
 

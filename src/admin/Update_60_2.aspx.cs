@@ -18,6 +18,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
 
 
             string sql = " CREATE TABLE [dbo].[mvc_userweixin] (\t[id] [int] IDENTITY (1, 1) NOT NULL ," +

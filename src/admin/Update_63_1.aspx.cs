@@ -17,6 +17,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
             string sql = " CREATE TABLE [dbo].[mvc_key] ([id] [int] IDENTITY (1, 1) NOT NULL ,[keyword] " +
                 " [ntext] COLLATE Chinese_PRC_CI_AS NULL) ON [PRIMARY]      ";
             FeiShareLibrary.DB.ExecuteNonQuery(sql);

@@ -17,6 +17,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
             string sql = " alter table [dbo].[e_link] ADD [sortid] [int] NULL    ";
             FeiShareLibrary.DB.ExecuteNonQuery(sql);
 

@@ -17,6 +17,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Checklogin cl = new Checklogin();
+            cl.Admincheck();//检查管理员有没有登录
             string sql = " CREATE TABLE [dbo].[mvc_excel] ([id][int] IDENTITY(1, 1) NOT NULL,[excelname] " +
                 "[nvarchar] (120) COLLATE Chinese_PRC_CI_AS NULL ,[excelfile][varchar] (80) COLLATE Chinese_PRC_CI_AS NULL ," +
                 "[tablename][varchar] (50) COLLATE Chinese_PRC_CI_AS NULL,[isdata][tinyint] NULL , [isimport] [tinyint] NULL ," +
