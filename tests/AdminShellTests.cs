@@ -158,6 +158,17 @@ namespace Tests
             Assert.Contains("/admin/Noright.aspx", b.Url);
             Assert.Contains("您没有此项操作的权限", page);
             Assert.DoesNotContain("Termmanage.aspx", page);
+            b.Submit("/admin/ResetApp.aspx", b.Get("/admin/ResetApp.aspx"), "Button1", new Dictionary<string, string>());
+            Assert.Contains("/admin/Noright.aspx", b.Url);
+            Site.Sql("insert into e_package (pname,pfee) values ('访客套餐',1)");
+            string package = "/admin/Packageedit.aspx?id=" + Site.Scalar("select max(id) from e_package");
+            b.Submit(package, b.Get(package), "update_userdate", new Dictionary<string, string>());
+            Assert.Contains("/admin/Noright.aspx", b.Url);
+            Site.Sql("insert into e_smtp (adminid,smtpchen,smtpemail,smtpserver,smtppass) values ((select id from mvc_admin where adminuser='guest'),'客','guest@localhost','" + Mailbox.Server + "','')");
+            b.Submit("/admin/Dingyueemail.aspx", b.Get("/admin/Dingyueemail.aspx"), "Sendto", new Dictionary<string, string> {
+                { "toemail_txt", "anyone@example.com" }, { "title_txt", "无权直接发送" }, { "htmltype_txt", "0" } });
+            Assert.Contains("/admin/Noright.aspx", b.Url);
+            Assert.Empty(Mailbox.Find("无权直接发送"));
         }
     }
 }

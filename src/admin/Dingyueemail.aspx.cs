@@ -90,6 +90,7 @@ namespace Obvavo.admin
         }
         protected void Send_Click(object sender, System.EventArgs e)
         {
+            Mvc_adminjbbll.Verifi("haoadd",null);
             Savetoserver(1);
         }
         protected void Edit_Click(object sender, System.EventArgs e)
@@ -179,7 +180,7 @@ namespace Obvavo.admin
             strurl = this.fromrefer.Value;
             if (strurl == "")
                 strurl = "Dingyueemail.aspx";
-            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + strurl + "';</script>");
+            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(strurl) + "';</script>");
         }
       
         protected string Webd()

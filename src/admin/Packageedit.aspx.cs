@@ -110,7 +110,7 @@ namespace Obvavo.admin
             string fromrefer1 = "";
             fromrefer1 = fromrefer.Value;
             if (fromrefer1 == "") fromrefer1 = "Packagemanage.aspx";
-            Response.Write("<script>alert('数字报套餐修改成功！');this.location.href='" + fromrefer1 + "';</script>");
+            Response.Write("<script>alert('数字报套餐修改成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(fromrefer1) + "';</script>");
 
         }
         protected string Webd()
@@ -119,6 +119,7 @@ namespace Obvavo.admin
         }
         protected void update_userdate_Click(object sender, EventArgs e)
         {
+            Mvcbll.Mvc_adminjbbll.Verifi("haoedit", null);
             int id = 0;
             id = FeiShareLibrary.Fun.Toint(id_txt.Value);    
             E_package package = Mvcbll.E_packagebll.Getpackage(id);

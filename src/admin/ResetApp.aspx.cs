@@ -26,10 +26,11 @@ namespace Obvavo.admin
 
         protected void Button1_Click(object sender, EventArgs e)
         { 
+            Mvcbll.Mvc_adminjbbll.Verifi("adminedit");
             Mvccom.ResetApp app = new Mvccom.ResetApp();
-          // The result is not checked; the success message is always shown.
+          // A failed restart is reported as failed.
           bool aa=  app.ResetApplication();
-            Response.Write("<script>alert('重启成功！');this.location.href='Default.aspx';</script>");
+            Response.Write("<script>alert('" + (aa ? "重启成功！" : "重启失败！") + "');this.location.href='Default.aspx';</script>");
              Response.End();  
         }
     }
