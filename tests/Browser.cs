@@ -19,6 +19,8 @@ namespace Tests
         public string Url;
         /// <summary>The User-Agent sent (none by default): the site sends validator scripts to a browser only.</summary>
         public string UserAgent;
+        /// <summary>The Referer sent (none by default): the page a link was followed from.</summary>
+        public string Referer;
 
         public Browser(Site site) { this.site = site; }
 
@@ -133,6 +135,7 @@ namespace Tests
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
                 req.CookieContainer = cookies;
                 req.UserAgent = UserAgent;
+                req.Referer = Referer;
                 req.AllowAutoRedirect = false;
                 req.Timeout = 120000;
                 if (body != null)

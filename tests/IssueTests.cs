@@ -128,7 +128,8 @@ namespace Tests
             Assert.Contains("Sport", b.Get("/admin/Editionmanage.aspx?qi=" + qiid));
             Assert.Contains("\"classname\": \"D02\"", b.Post("/admin/jquery/Eachqipage.aspx", Form("qiid", qiid.ToString())));
             string page = b.Get("/admin/Editionedit.aspx?id=" + e2);
-            Assert.Contains("版面修改成功", b.Submit("/admin/Editionedit.aspx?id=" + e2, page, "Add", Form("pagetitle_txt", "Sports")));
+            page = b.Submit("/admin/Editionedit.aspx?id=" + e2, page, "Add", Form("pagetitle_txt", "Sports", "fromrefer", "Editionmanage.aspx?key=O'Brien"));
+            Assert.Contains("版面修改成功！');window.location.href='Editionmanage.aspx?key=O\\u0027Brien';", page);
             Assert.Equal(1, Site.Scalar("select count(*) from e_eachedition where id=" + e2 + " and pagetitle='Sports' and qiid=" + qiid + " and pageid=" + s2));
 
             Assert.Contains("由于本刊还有版面或者内容数据", b.Get("/admin/Termedit.aspx?action=del&id=" + qiid));

@@ -53,7 +53,8 @@ namespace Tests
             Site.Sql("insert into e_ping (plsign,pldetail,isshen,parentid) values ('读者乙','同意',0," + id + ")");
             Assert.Equal("ok", b.Post("/admin/jquery/plupdate.aspx", new Dictionary<string, string> { { "id", id.ToString() }, { "isshen", "1" } }));
             Assert.Equal(1, Site.Scalar("select count(*) from e_ping where id=" + id + " and isshen=1"));
-            Assert.Contains("评论删除成功", b.Get("/admin/Commentp.aspx?id=" + id + "&action=del"));
+            b.Referer = "http://127.0.0.1:" + site.Port + "/admin/Commentmanage.aspx?key=O'Brien";
+            Assert.Contains("评论删除成功！');this.location.href='http://127.0.0.1:" + site.Port + "/admin/Commentmanage.aspx?key=O\\u0027Brien';", b.Get("/admin/Commentp.aspx?id=" + id + "&action=del"));
             Assert.Equal(0, Site.Scalar("select count(*) from e_ping where id=" + id + " or parentid=" + id));
         }
 
@@ -93,20 +94,21 @@ namespace Tests
             Browser b = WithMailServer();
             Site.Sql("insert into e_reader (email,isvalid,isding) values ('one@example.com',1,1)");
             int one = Last("e_reader");
-            Site.Sql("insert into e_reader (email,isvalid,isding) values ('two@example.com',1,1)");
+            Site.Sql("insert into e_reader (email,isvalid,isding) values ('Two <two@example.com>',1,1)");
             int two = Last("e_reader");
-            string page = b.Get("/admin/Dingyuemanage.aspx");
-            page = b.Submit("/admin/Dingyuemanage.aspx", page, "addsend", new Dictionary<string, string> { { "selid", one + "," + two } });
-            Assert.Contains("已加入发送队列", page);
+            string page = b.Get("/admin/Dingyuemanage.aspx?q=O'Brien");
+            page = b.Submit("/admin/Dingyuemanage.aspx?q=O'Brien", page, "addsend", new Dictionary<string, string> { { "selid", one + "," + two } });
+            Assert.Contains("已加入发送队列任务！');this.location.href='/admin/Dingyuemanage.aspx?q=O\\u0027Brien';", page);
             page = b.Get("/admin/Dingyueemail.aspx");
             page = b.Submit("/admin/Dingyueemail.aspx", page, "Save", new Dictionary<string, string> {
-                { "title_txt", "本周新刊" }, { "txtContent", "第十期已经出版。" }, { "htmltype_txt", "0" } });
-            Assert.Contains("邮件保存成功", page);
+                { "title_txt", "本周新刊" }, { "txtContent", "第十期已经出版。" }, { "htmltype_txt", "0" }, { "fromrefer", "Dingyueemailmanage.aspx?q=O'Brien" } });
+            Assert.Contains("邮件保存成功!');this.location.href='Dingyueemailmanage.aspx?q=O\\u0027Brien';", page);
             int body = Last("e_body");
             page = b.Get("/admin/Dingyuesend.aspx?s=0");
             Assert.Contains("本周新刊", page);
             page = b.Submit("/admin/Dingyuesend.aspx?s=0", page, "Add", new Dictionary<string, string> { { "mainbody", body.ToString() }, { "mailselect", "0" } });
             Assert.Contains("所选邮件发送完毕", page);
+            Assert.Contains("接收人：Two &lt;two@example.com&gt;", page);
             Assert.Single(Mailbox.Find("X-RcptTo: one@example.com", "本周新刊", "第十期已经出版。"));
             Assert.Single(Mailbox.Find("X-RcptTo: two@example.com", "本周新刊"));
             Assert.Equal(2, Site.Scalar("select count(*) from e_reader where id in (" + one + "," + two + ") and issend=1 and isdui=0"));
@@ -131,6 +133,11 @@ namespace Tests
             Assert.Contains("测试省", page);
             page = b.Get("/admin/Useredit.aspx?id=" + regid);
             Assert.Contains("r01@example.com", page);
+            string refused = b.Submit("/admin/Useredit.aspx?id=" + regid, page, "Add", new Dictionary<string, string> {
+                { "usernick_txt", "改名" }, { "user_pwd_txt", "secret2" }, { "user_pwdI_txt", "secret3" } });
+            Assert.Contains("两次输入密码不一致", refused);
+            Assert.DoesNotContain("用户修改成功", refused);
+            Assert.Equal(0, Site.Scalar("select count(*) from mvc_userreg where id=" + regid + " and usernick='改名'"));
             page = b.Submit("/admin/Useredit.aspx?id=" + regid, page, "Add", new Dictionary<string, string> { { "usernick_txt", "老读者" } });
             Assert.Contains("用户修改成功", page);
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_userreg where id=" + regid + " and usernick='老读者'"));
@@ -151,6 +158,9 @@ namespace Tests
                 { "pname_txt", "全年订阅" }, { "pfee_txt", "120" }, { "daypre_txt", "30" }, { "daynext_txt", "365" } });
             Assert.Contains("数字报套餐添加成功", page);
             Assert.Contains("全年订阅", b.Get("/admin/Packagemanage.aspx"));
+            string edit = "/admin/Packageedit.aspx?id=" + Last("e_package");
+            page = b.Submit(edit, b.Get(edit), "Add", new Dictionary<string, string> { { "fromrefer", "Packagemanage.aspx?key=O'Brien" } });
+            Assert.Contains("数字报套餐修改成功！');this.location.href='Packagemanage.aspx?key=O\\u0027Brien';", page);
         }
 
         [Fact]

@@ -35,12 +35,14 @@ namespace Tests
             Assert.Equal("960,90", b.Post("/admin/jquery/Getadtypewidth.aspx", new Dictionary<string, string> { { "type", type.ToString() } }));
             page = b.Get("/admin/ADadd.aspx");
             page = b.Submit("/admin/ADadd.aspx", page, "Add", new Dictionary<string, string> {
-                { "adtitle_txt", "订阅有礼" }, { "typeid_txt", type.ToString() }, { "adwidth_txt", "960" }, { "adheight_txt", "90" }, { "adlink_txt", "http://example.com/" } },
+                { "adtitle_txt", "订阅\"有礼\"" }, { "typeid_txt", type.ToString() }, { "adwidth_txt", "960" }, { "adheight_txt", "90" }, { "adlink_txt", "http://example.com/" } },
                 new Dictionary<string, Tuple<string, byte[]>> { { "picsmall_file", Tuple.Create("ad.gif", new byte[] { 71, 73, 70, 56, 57, 97 }) } });
             Assert.Contains("广告添加成功", page);
-            string file = Regex.Match(b.Get("/admin/ADmanage.aspx"), "src=\"/(Savedata/upfile/[^\"]+\\.gif)\"").Groups[1].Value;
+            string list = b.Get("/admin/ADmanage.aspx");
+            Assert.Contains("alt=\"订阅&quot;有礼&quot;\"", list);
+            string file = Regex.Match(list, "src=\"/(Savedata/upfile/[^\"]+\\.gif)\"").Groups[1].Value;
             Assert.True(File.Exists(Path.Combine(Site.Root, "src", file)), file);
-            Assert.Equal(1, Site.Scalar("select count(*) from mvc_ad where adtitle='订阅有礼' and typeid=" + type + " and adfile='" + file + "'"));
+            Assert.Equal(1, Site.Scalar("select count(*) from mvc_ad where adtitle='订阅\"有礼\"' and typeid=" + type + " and adfile='" + file + "'"));
         }
 
         [Fact]

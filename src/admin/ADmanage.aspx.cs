@@ -119,10 +119,10 @@ namespace Obvavo.admin
             }
             else
             {
-                img = "<a href=\"" + adlink.ToString() + "\"  target=\"_blank\">";
+                img = "<a href=\"" + System.Web.HttpUtility.HtmlAttributeEncode(adlink.ToString()) + "\"  target=\"_blank\">";
                 if (Fun.Toint(adwidth2) > 300)
                 { adwidth2 = "300"; }
-                img += "<img src=\"" + FeiShareLibrary.Fun.Webdirectory + adfile.ToString() + "\" width=\"" + adwidth2 + "\" height=\"" + adheight.ToString() + "\" alt=\"" + adtitle.ToString() + "\" /></a>";
+                img += "<img src=\"" + FeiShareLibrary.Fun.Webdirectory + adfile.ToString() + "\" width=\"" + adwidth2 + "\" height=\"" + adheight.ToString() + "\" alt=\"" + System.Web.HttpUtility.HtmlAttributeEncode(adtitle.ToString()) + "\" /></a>";
 
             }
             return img;

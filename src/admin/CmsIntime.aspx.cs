@@ -46,7 +46,7 @@ namespace Obvavo.admin
             {
 
                 str = "<p class=\"succms\"><span></span>新闻添加成功！ <a href=\"" +
-                      from + "\" >返回</a></p>";
+                      HttpUtility.HtmlAttributeEncode(from) + "\" >返回</a></p>";
                 
                 if (save == "1")
                 {

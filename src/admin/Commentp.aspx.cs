@@ -46,12 +46,12 @@ namespace Obvavo.admin
                     int xffb = mydelbll.Delping(lid);
                     if (xffb == 1)
                     {
-                        Response.Write("<script>alert('评论删除成功！');this.location.href='" + aurl + "';</script>");
+                        Response.Write("<script>alert('评论删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(aurl) + "';</script>");
                         Response.End();
                     }
                     else
                     {
-                        Response.Write("<script>alert('评论没有删除成功！');this.location.href='" + aurl + "';</script>");
+                        Response.Write("<script>alert('评论没有删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(aurl) + "';</script>");
                         Response.End();
                     }
                 }

@@ -219,7 +219,7 @@ namespace Obvavo.admin
             strurl = this.fromrefer.Value;
             if (strurl == "")
                 strurl = "Dingyueemailmanage.aspx";
-            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + strurl + "';</script>");
+            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(strurl) + "';</script>");
         }
         protected string Webd()
         {

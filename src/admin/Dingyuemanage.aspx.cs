@@ -225,7 +225,7 @@ namespace Obvavo.admin
           
             E_readerbll readerbll = new E_readerbll();
             readerbll.Updatetodui(selid);
-            Response.Write("<script>alert('所选订阅邮件邮件已加入发送队列任务！');this.location.href='" + thispage + "';</script>");
+            Response.Write("<script>alert('所选订阅邮件邮件已加入发送队列任务！');this.location.href='" + HttpUtility.JavaScriptStringEncode(thispage) + "';</script>");
         }
         protected void delsend_Click(object sender, System.EventArgs e)
         {
@@ -236,14 +236,14 @@ namespace Obvavo.admin
 
             E_readerbll readerbll = new E_readerbll();
             readerbll.Updatenodui(selid);
-            Response.Write("<script>alert('所选订阅邮件已取消发送任务！');this.location.href='" + thispage + "';</script>");
+            Response.Write("<script>alert('所选订阅邮件已取消发送任务！');this.location.href='" + HttpUtility.JavaScriptStringEncode(thispage) + "';</script>");
         }
         protected void reset_Click(object sender, System.EventArgs e)
         {
             string thispage = Request.Url.PathAndQuery;
             E_readerbll readerbll = new E_readerbll();
             readerbll.Updatenosend();
-            Response.Write("<script>alert('所有邮件已更新为未发送状态！');this.location.href='" + thispage + "';</script>");
+            Response.Write("<script>alert('所有邮件已更新为未发送状态！');this.location.href='" + HttpUtility.JavaScriptStringEncode(thispage) + "';</script>");
         }
     }
 }

@@ -193,7 +193,7 @@ namespace Obvavo.admin
                         if (nosend > 50)
                         {
                             str = "<h1 style=\"color:red\">警告：您已经连续有50封邮件没有发送成功. 程序已自动停止!! 请检查测试邮件服务器是否正常或邮件错误!!<a href=\"Email_Many.aspx\">返回续发</a></h1>";
-                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + str + "\";</script>");
+                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(str) + "\";</script>");
                             Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"\";</script>");
                             Response.End();
                         }
@@ -205,15 +205,15 @@ namespace Obvavo.admin
                         {
                             nosend++;
                             noc++;
-                            str = "<span style='color:red;'>编号：" + eid.ToString() + " 第" + noc.ToString() + "封邮件没有发送成功； &nbsp; 接收人：" + email + "<br></span>";
-                            Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"" + str + "\";</script>");
+                            str = "<span style='color:red;'>编号：" + eid.ToString() + " 第" + noc.ToString() + "封邮件没有发送成功； &nbsp; 接收人：" + HttpUtility.HtmlEncode(email) + "<br></span>";
+                            Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(str) + "\";</script>");
                         }
                         else
                         {
                             nosend = 0;//重置
                             suc++;
-                            str = "<span style='color:green;'>编号：" + eid.ToString() + "  第" + suc.ToString() + "封邮件发送成功； 接收人：" + email + "<br></span>";
-                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + str + "\";</script>");
+                            str = "<span style='color:green;'>编号：" + eid.ToString() + "  第" + suc.ToString() + "封邮件发送成功； 接收人：" + HttpUtility.HtmlEncode(email) + "<br></span>";
+                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(str) + "\";</script>");
                         }
 
 

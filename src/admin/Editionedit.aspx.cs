@@ -121,7 +121,7 @@ namespace Obvavo.admin
                         dr2.Close(); dr2.Dispose();
                         //删除完了根据上版版号下版版号重设一次
 
-                        Response.Write("<script>alert('版面删除成功！');this.location.href='" + refurl + "';</script>");
+                        Response.Write("<script>alert('版面删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(refurl) + "';</script>");
                         Response.End();
                     }
                     else //当删除版面失败时，有两种情况：1，版面已不存在==此种情况不用管
@@ -329,7 +329,7 @@ namespace Obvavo.admin
                 refrerurl = "Editionmanage.aspx";
 
             //成功跳转到上一页面
-            Response.Write("<script>alert('版面修改成功！');window.location.href='" + refrerurl + "';</script>");
+            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(refrerurl) + "';</script>");
             Fun.SetCache_Minute("addoredit_edition", "");//添加模式判断是否可以添加/
 
         }

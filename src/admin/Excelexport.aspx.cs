@@ -109,11 +109,11 @@ namespace Obvavo.admin
             string urlpa = "";
             if (order != "qi")
             {
-                urlpa = urlpa + "&amp;order=" + order;
+                urlpa = urlpa + "&amp;order=" + HttpUtility.UrlEncode(order);
             }
             if (sotype != "down")
             {
-                urlpa = urlpa + "&amp;sort=" + sotype;
+                urlpa = urlpa + "&amp;sort=" + HttpUtility.UrlEncode(sotype);
             }
             Showpage sp = new Showpage();
             Message.Text = sp.morepages("Excelexport.aspx", pagecount, pagetool, pagenow, pagesize, urlpa);

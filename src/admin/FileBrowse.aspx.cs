@@ -38,7 +38,7 @@ namespace Obvavo.admin
                 int tmpwebdirrount = FeiShareLibrary.Fun.Webdirectory.Length;
                 if (FeiShareLibrary.Fun.left(fsel, tmpwebdirrount) == FeiShareLibrary.Fun.Webdirectory)
                     fsel = FeiShareLibrary.Fun.right(fsel, fsel.Length - tmpwebdirrount);
-                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + Inputname + "\").value=\"" + fsel + "\";window.close();</script>");
+                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + HttpUtility.JavaScriptStringEncode(Inputname) + "\").value=\"" + HttpUtility.JavaScriptStringEncode(fsel) + "\";window.close();</script>");
                 Response.End();
             }
 

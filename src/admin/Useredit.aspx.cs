@@ -175,7 +175,10 @@ namespace Obvavo.admin
             {
 
                 if (user_pwd != user_pwdI)
+                {
                     Fun.script("alert('两次输入密码不一致！');this.location.href='Useredit.aspx?id=" + id.ToString() + "';", this.Page, "passclassscript");
+                    return;
+                }
                 else
                     Userpass = Fun.Md5(user_pwd);
             }
