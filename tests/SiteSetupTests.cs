@@ -51,6 +51,7 @@ namespace Tests
             Browser b = Admin.Login(site, "admin", "123456");
             Match pic = NewsTests.Textpicture(b, "CorpUp.aspx");
             string page = b.Get("/admin/corpadd.aspx");
+            Assert.Contains(";width:99%;", page);
             page = b.Submit("/admin/corpadd.aspx", page, "Add", new Dictionary<string, string> { { "classname_txt", "关于我们" }, { "classen_txt", "aboutus" },
                 { "txtContent", "本报创刊于1950年。\r\n<b>每周</b>出版两期。\r\n<img src=\"" + pic.Groups[2].Value + "\" />" }, { "picids_txt", pic.Groups[1].Value } },
                 new Dictionary<string, Tuple<string, byte[]>> { { "pic_file", Tuple.Create("office.jpg", new byte[] { 255, 216, 255 }) } });

@@ -31,7 +31,7 @@ namespace Obvavo.admin
             string Webd = null;
             Webd = this.Webd();
             typeid = E_settingbll.Sitesetting.E_type;
-            bodystr_txt.Width = Unit.Percentage(0.99);
+            bodystr_txt.Width = Unit.Percentage(99);
             bodystr_txt.Heightpx = "320";
             addfile_txt.Webd = Webd;
             addfile_txt.Upid = "htmlfile";
