@@ -140,9 +140,9 @@ namespace Obvavo.admin
             while (m.Success)
             {
                 tmphref = m.Groups[1].ToString().Trim();
-                // Splits the link on "content" case-insensitively; the fourth '/' segment after it
-                // must start with at least six characters, else Substring throws. Example:
-                // "content/a/b/c/140312x.html" gives segment "140312x.html", prefix "140312", id
+                // Splits the link on "content" case-insensitively; the first six characters of the
+                // fourth '/' segment after it (all of a shorter one) give the number. Example:
+                // "content/a/b/140312x.html" gives segment "140312x.html", prefix "140312", id
                 // "area_list_140312".
                 string[] strs = System.Text.RegularExpressions.Regex.Split(tmphref,"content",RegexOptions.IgnoreCase);
                 if (strs.Length > 1)
@@ -151,7 +151,7 @@ namespace Obvavo.admin
                     string[] strs1 = classnumber.Split('/');
                     if (strs1.Length > 3)
                     {
-                        classnumber= Fun.Toint(strs1[3].Substring(0,6)).ToString();
+                        classnumber= Fun.Toint(Fun.left(strs1[3], 6)).ToString();
                         tmpid = " id=\"area_list_" + classnumber + "\"";
                         hreftag = "href=\"" + tmphref + "\"";
                         // Replace acts on every identical href in the text, so duplicate links all
