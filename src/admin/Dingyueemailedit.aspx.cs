@@ -31,7 +31,7 @@ namespace Obvavo.admin
             string Webd = null;
             Webd = this.Webd();
             typeid = E_settingbll.Sitesetting.E_type;
-            bodystr_txt.Width = Unit.Percentage(0.99);
+            bodystr_txt.Width = Unit.Percentage(99);
             bodystr_txt.Heightpx = "320";
             addfile_txt.Webd = Webd;
             addfile_txt.Upid = "htmlfile";
@@ -219,7 +219,7 @@ namespace Obvavo.admin
             strurl = this.fromrefer.Value;
             if (strurl == "")
                 strurl = "Dingyueemailmanage.aspx";
-            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + strurl + "';</script>");
+            Response.Write("<script>alert('" + strMessage + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(strurl) + "';</script>");
         }
         protected string Webd()
         {
