@@ -129,7 +129,7 @@ namespace Obvavo.admin
             if (jbid==0) jbid = 2;
             string coding = "";
             int t = bll.Insert(user_en, user_pwd, user_que, user_ans, vip, authority, jbid, coding);
-            int userid = bll.Topid();
+            int userid = t;
             //用户注册表
             Mvc_userregbll reg = new Mvc_userregbll();
             int lookvip = 0;
