@@ -132,8 +132,10 @@ namespace Tests
 
             // WeChat users whose details carry no unionid each get their own account.
             foreach (string openid in new[] { "o_wx_n1", "o_wx_n2" })
-                Assert.Contains("个人资料：wx_" + openid, new Browser(site).Post("/Jqueryfile/Weixinlogin.aspx", Form("userinfo", "{\"openid\":\"" + openid + "\",\"nickname\":\"无\"}",
+                Assert.Contains("个人资料：wx_" + openid, new Browser(site).Post("/Jqueryfile/Weixinlogin.aspx", Form("userinfo", "{\"openid\":\"" + openid + "\",\"nickname\":\"无<名>\"}",
                     "enopenid", FeiShareLibrary.Fun.Encrypt(openid, key), "fromurl", "/account/editinfo")));
+            // Their nicknames are stored escaped, as registration stores a typed one (the management lists print it as stored).
+            Assert.Equal(2, Site.Scalar("select count(*) from mvc_userreg where usernick='无&lt;名&gt;'"));
         }
     }
 }

@@ -119,7 +119,7 @@ namespace Mvcbll
         {
             Mvc_userbll userbll = new Mvc_userbll();
             userid = userbll.Insert(Fun.left("wx_" + Str(model, "openid"), 50), Fun.Md5(Guid.NewGuid().ToString()), "", "", 0, 1, 2, Fun.GetIP());
-            new Mvc_userregbll().Insert(0, userid, Str(model, "nickname"), "", 0, "", "", "", "", "", "", "", "", "", "", Str(model, "headimgurl"), "", Fun.Toint(Str(model, "sex")), 0, "", "");
+            new Mvc_userregbll().Insert(0, userid, Fun.rep(Str(model, "nickname")), "", 0, "", "", "", "", "", "", "", "", "", "", Str(model, "headimgurl"), "", Fun.Toint(Str(model, "sex")), 0, "", "");
             DB.ExecuteNonQuery("insert into mvc_userweixin (openid,nickname,sex,city,province,country,headimgurl,privilege,unionid,userid) values (@openid,@nickname,@sex,@city,@province,@country,@headimgurl,@privilege,@unionid,@userid)", Weixinparams(model, userid));
             Login(userid, Str(model, "unionid"));
         }
