@@ -191,8 +191,13 @@ namespace Obvavo.admin
             Mvcbll.Mvc_adminjbbll.Verifi("haoedit", null);
             int id = 0;
             id = Fun.Toint(id_txt.Value);
+            // The check and the set below run under one lock, as in Editionadd; a locked table stops the save.
+            lock (HttpRuntime.Cache)
             if (Fun.GetCache("addoredit_edition") != null && Fun.GetCache("addoredit_edition").ToString() == "have use")
+            {
                 Response.Write("<script>alert('其他后台管理员正在更新资料，已锁定数据库当前表，请重新添加！<br>这种情况出现几率一个月可能只有一次，但还是被你有幸遇上了。');this.location.href='Editionedit.aspx?id=" + id.ToString() + "';</script>");
+                Response.End();
+            }
             else
                 Fun.SetCache_Minute("addoredit_edition", "have use");//添加模式判断是否可以添加/
 
