@@ -76,11 +76,5 @@ namespace Mvcbll
         {
             DB.ExecuteNonQuery("update e_fapiao set userid=@userid,companyname=@companyname,shuihao=@shuihao,contact=@contact,address=@address,mobile=@mobile,remark=@remark where orderid=@orderid", Params(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
         }
-
-        /// <summary>The id of the newest invoice request.</summary>
-        public int Topid()
-        {
-            return DB.ExecuteScalar("select max(id) from e_fapiao", null);
-        }
     }
 }

@@ -62,11 +62,6 @@ namespace Mvcbll
             return DB.ExecuteScalar("insert into e_order (ordernum,userid,packageid,zonger,ptype,addtime,status,payway,isfapiao) values (@ordernum,@userid,@packageid,@zonger,@ptype,@addtime,0,0,0); select @@identity", p);
         }
 
-        /// <summary>The id of the newest order.</summary>
-        public int Topid()
-        {
-            return DB.ExecuteScalar("select max(id) from e_order", null);
-        }
 
         /// <summary>The order; an empty one (Id 0) when there is none.</summary>
         public static E_order Getorder(int id)

@@ -29,11 +29,6 @@ namespace Mvcbll
             return DB.ExecuteScalar("insert into mvc_user (user_en,user_pwd,user_que,user_ans,user_state,user_type,jbid,lasttime,lastip,logins,addtime) values (@user_en,@user_pwd,@user_que,@user_ans,@user_state,@user_type,@jbid,getdate(),@lastip,1,getdate()); select @@identity", p);
         }
 
-        /// <summary>The id of the newest account.</summary>
-        public int Topid()
-        {
-            return DB.ExecuteScalar("select max(id) from mvc_user", null);
-        }
 
         /// <summary>The account; an empty one (Id 0) when there is none.</summary>
         public static Mvc_user Getuser(int id)
