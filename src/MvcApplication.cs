@@ -443,20 +443,20 @@ new
                 lasturl = lasturl.Split('?')[0];
                 extension = Path.GetExtension((lasturl)).ToLower();
                 string msg = "";
-                int erornum = 500;
+                int errornum = 500;
                 if (ex is HttpException)
                 {
-                    erornum = (ex as HttpException).GetHttpCode();
+                    errornum = (ex as HttpException).GetHttpCode();
                 }
                 else if (ex is UnauthorizedAccessException)
                 {
-                    erornum = 403;
+                    errornum = 403;
                 }
                 // A missing image, stylesheet or script returns a 404 early and is never logged or
                 // counted toward a ban.
                 if (extension == ".jpg" || extension == ".gif" || extension == ".png" || extension == ".css" || extension == ".js")
                 {
-                    if (erornum == 404)
+                    if (errornum == 404)
                     {
                         this.Server.ClearError();
                         msg = "相关资源找不到！<a href=\"/\">返回</a>";
@@ -479,7 +479,7 @@ new
                     urlreferrer = HttpContext.Current.Request.UrlReferrer.ToString();
 
                 string url = HttpContext.Current.Request.RawUrl.ToLower();
-                string msgtitle = "nouser:" + erornum.ToString();
+                string msgtitle = "nouser:" + errornum.ToString();
                 string myip = Fun.GetRealIP();
 
                 int isip = 0;
@@ -527,7 +527,7 @@ new
                     msg = "access denied! <a href=\"/\">返回</a>";
                     Fun.To404(msg);
                 }
-                else if (erornum == 404)
+                else if (errornum == 404)
                 {
 
                     // Old "shoujibao" addresses get a 301 to the "shouji" path. For example,
