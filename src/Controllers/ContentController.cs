@@ -428,15 +428,15 @@ namespace Obvavo.Controllers
             }
 
             int editionid = 0;
-            string editionid_sigle = "0";
-            editionid_sigle = obj.Editionids;
-            string[] editionstr = editionid_sigle.Split(',');
+            string editionid_single = "0";
+            editionid_single = obj.Editionids;
+            string[] editionstr = editionid_single.Split(',');
             if (editionstr.Length > 1)
             {
-                editionid_sigle = editionstr[0];
+                editionid_single = editionstr[0];
             }
-            if (editionid_sigle.Length > 0)
-                editionid = Fun.Toint(editionid_sigle);
+            if (editionid_single.Length > 0)
+                editionid = Fun.Toint(editionid_single);
             ViewData["editionid_sigle"] = editionid;
 
             int totalqi = 0;
