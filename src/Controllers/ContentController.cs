@@ -136,8 +136,8 @@ namespace Obvavo.Controllers
             if (E_settingbll.Sitesetting.Isfee == 1 || E_settingbll.Sitesetting.Isuserlogin == 1)
             {
                 string feejs = webd + "jquery/feeright?issuedate=" + Fun.Totime(issuedate).ToShortDateString() + "&qiid=" + eachqi.Id + "&numid=" + eachedition.Numberid;
-                string feesript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
-                string feestr = "<script  type=\"text/javascript\">" + feesript + "</script>";
+                string feescript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
+                string feestr = "<script  type=\"text/javascript\">" + feescript + "</script>";
                 eachedition.Pagemap = eachedition.Pagemap.ToString() + feestr;
             }
             ViewData["edition"] = eachedition; //将当前的版面内容传送到模板页
@@ -312,8 +312,8 @@ namespace Obvavo.Controllers
             if (E_settingbll.Sitesetting.Isfee == 1 || E_settingbll.Sitesetting.Isuserlogin == 1)
             {
                 string feejs = webd + "jquery/feeright?issuedate=" + Fun.Totime(issuedate).ToShortDateString() + "&qiid=" + eachqi.Id + "&numid=" + eachedition.Numberid;
-                string feesript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
-                string feestr = "<script  type=\"text/javascript\">" + feesript + "</script>";
+                string feescript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
+                string feestr = "<script  type=\"text/javascript\">" + feescript + "</script>";
                 eachedition.Pagemap = eachedition.Pagemap.ToString() + feestr;
             }
             ViewData["edition"] = eachedition; //将当前的版面内容传送到模板页
@@ -532,8 +532,8 @@ namespace Obvavo.Controllers
             if (E_settingbll.Sitesetting.Isfee == 1 || E_settingbll.Sitesetting.Isuserlogin == 1)
             {
                 string feejs = webd + "jquery/feeright?issuedate=" + Fun.Totime(yyyy).ToShortDateString() + "&qiid=" + eachqi.Id + "&numid=" + eachedition.Numberid;
-                string feesript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
-                feestr = "<script  type=\"text/javascript\">" + feesript + "</script>";
+                string feescript = "var feejs='" + feejs + "&tmp='+ Math.random();loadAsyncScript(feejs,function(){});";
+                feestr = "<script  type=\"text/javascript\">" + feescript + "</script>";
                 eachedition.Pagemap = eachedition.Pagemap.ToString() + feestr;
             }
             
