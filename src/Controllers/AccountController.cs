@@ -421,9 +421,9 @@ namespace Obvavo.Controllers
             string ordernum = bll.Ordernum;
             productid = package.Id;
             decimal fee = package.Pfee;
-            int productytpe = 0;            
+            int producttype = 0;            
 
-            int orderid = bll.Insert(ordernum, userid, productid, fee, productytpe, DateTime.Now);
+            int orderid = bll.Insert(ordernum, userid, productid, fee, producttype, DateTime.Now);
             ViewData["ordernum"] = ordernum;
 
 
