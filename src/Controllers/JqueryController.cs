@@ -705,9 +705,9 @@ namespace Obvavo.Controllers
             if (form["typeid"] != null)
                 typeid = Fun.Toint(form["typeid"]);
 
-            int eidtionid = 0;
+            int editionid = 0;
             if (form["editionid"] != null)
-                eidtionid = Fun.Toint(form["editionid"]);
+                editionid = Fun.Toint(form["editionid"]);
             string issuedate = "";
             if (form["issuedate"] != null)
                 issuedate = Fun.rep(form["issuedate"]);
@@ -715,7 +715,7 @@ namespace Obvavo.Controllers
             if (form["type"] != null)
                 classid = Fun.Toint(form["type"]);
 
-            List<Mvcmode.E_news> edlist = Mvcbll.E_newsbll.Contentlist(eidtionid, issuedate);
+            List<Mvcmode.E_news> edlist = Mvcbll.E_newsbll.Contentlist(editionid, issuedate);
 
             return View(edlist);
         }
