@@ -909,9 +909,9 @@ namespace Obvavo.Controllers
                                 logoPic = logoPic1;
                             }
 
-                            string dPersonalPerceptionsDate = o_user.Birthday.ToString();
-                            string dPersonalPerceptionsDate1 = mvc_userreg.Birthday.ToString();
-                            if (dPersonalPerceptionsDate == "") dPersonalPerceptionsDate = dPersonalPerceptionsDate1;
+                            string birthday = o_user.Birthday.ToString();
+                            string birthday1 = mvc_userreg.Birthday.ToString();
+                            if (birthday == "") birthday = birthday1;
 
                             int sex = o_user.Sex;
 
@@ -951,7 +951,7 @@ namespace Obvavo.Controllers
                             Hits = Hits + Hits1;
 
                             Mvc_userregbll regbll = new Mvc_userregbll();
-                             ret  = regbll.Updatebind(n_userid, usernick, salecity1, citypath, realname, userClassExt, usersfz, linkman, linkemail, tel, fax, move, address, linkpostcode, qq, web,logoPic, dPersonalPerceptionsDate,  sex, industryid, post, degree, packagid, starttime, endtime, Hits);
+                             ret  = regbll.Updatebind(n_userid, usernick, salecity1, citypath, realname, userClassExt, usersfz, linkman, linkemail, tel, fax, move, address, linkpostcode, qq, web,logoPic, birthday,  sex, industryid, post, degree, packagid, starttime, endtime, Hits);
 
 
                             ret = regbll.Binduser("e_order", n_userid, t_userid);
