@@ -927,11 +927,11 @@ namespace Obvavo.Controllers
                             {
                                 degree = degree1;
                             }
-                            string packagid = o_user.Packageid;
-                            string packagid1 = mvc_userreg.Packageid;
-                            if (packagid == "")
+                            string packageid = o_user.Packageid;
+                            string packageid1 = mvc_userreg.Packageid;
+                            if (packageid == "")
                             {
-                                packagid = packagid1;
+                                packageid = packageid1;
                             }
                             string starttime = o_user.Starttime;
                             string starttime1 = mvc_userreg.Starttime;
@@ -951,7 +951,7 @@ namespace Obvavo.Controllers
                             Hits = Hits + Hits1;
 
                             Mvc_userregbll regbll = new Mvc_userregbll();
-                             ret  = regbll.Updatebind(n_userid, usernick, salecity1, citypath, realname, userClassExt, usersfz, linkman, linkemail, tel, fax, move, address, linkpostcode, qq, web,logoPic, birthday,  sex, industryid, post, degree, packagid, starttime, endtime, Hits);
+                             ret  = regbll.Updatebind(n_userid, usernick, salecity1, citypath, realname, userClassExt, usersfz, linkman, linkemail, tel, fax, move, address, linkpostcode, qq, web,logoPic, birthday,  sex, industryid, post, degree, packageid, starttime, endtime, Hits);
 
 
                             ret = regbll.Binduser("e_order", n_userid, t_userid);
