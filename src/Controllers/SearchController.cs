@@ -152,72 +152,72 @@ namespace Obvavo.Controllers
 
             if (stitle != null && stitle != "")
             {
-                string hiki = stitle.ToLower();
-                if (hiki.Contains("ф") || hiki.Contains("€") || hiki.Contains("ュ"))
+                string kw = stitle.ToLower();
+                if (kw.Contains("ф") || kw.Contains("€") || kw.Contains("ュ"))
                 {
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
 
                 //<script代填入非法乱码
-                if (hiki.Contains("<script"))
+                if (kw.Contains("<script"))
                 {
                     stitle = stitle.ToLower().Replace("<script", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
                 //</script>代填入非法乱码
-                if (hiki.Contains("</script>"))
+                if (kw.Contains("</script>"))
                 {
                     stitle = stitle.ToLower().Replace("</script>", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
                 //<img代填入非法乱码
-                if (hiki.Contains("<img"))
+                if (kw.Contains("<img"))
                 {
                     stitle = stitle.ToLower().Replace("<img", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
                 //<iframe>代填入非法乱码
-                if (hiki.Contains("<iframe>"))
+                if (kw.Contains("<iframe>"))
                 {
                     stitle = stitle.ToLower().Replace("<iframe>", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
-                if (hiki.Contains("onclick="))
+                if (kw.Contains("onclick="))
                 {
                     stitle = stitle.ToLower().Replace("onclick=", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
 
-                if (hiki.Contains("onfocus="))
+                if (kw.Contains("onfocus="))
                 {
                     stitle = stitle.ToLower().Replace("onfocus=", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
-                if (hiki.Contains("onmouseover="))
+                if (kw.Contains("onmouseover="))
                 {
                     stitle = stitle.ToLower().Replace("onmouseover=", "");
                     Response.Write("非法字符！");
                     return new EmptyResult();
                 }
-                if (hiki.Contains("\uFFFD"))
+                if (kw.Contains("\uFFFD"))
                 {
                     Response.Write("非法乱码字符:\uFFFD！");
                     return new EmptyResult();
                 }
 
-                if (hiki.Contains("锟?"))
+                if (kw.Contains("锟?"))
                 {
                     Response.Write("非法乱码字符:锟?！");
                     return new EmptyResult();
                 }
-                if (hiki.Length > 26 && !Data.Bkname.Contains("藏文"))
+                if (kw.Length > 26 && !Data.Bkname.Contains("藏文"))
                 {
                     Response.Write("查询字符过多！限制26个字符。");
                     return new EmptyResult();
