@@ -33,15 +33,15 @@ namespace Obvavo.Controllers
                 Response.Write("format error"); Response.End();
             }
 
-            string token = "";
+            string chenname = "";
             int recordcount = 0;
-            int @public = 0;
-            int is_display = 1;
-            int is_valid = 1;
-            int criminal = 0;
+            int isdui = 0;
+            int isding = 1;
+            int isvalid = 1;
+            int issend = 0;
 
             Mvcbll.E_readerbll ereaderbll = new Mvcbll.E_readerbll();
-            recordcount = ereaderbll.Insert(token, email, @public, is_display, is_valid, criminal);
+            recordcount = ereaderbll.Insert(chenname, email, isdui, isding, isvalid, issend);
 
             // An insert count of exactly 1 means a new row; any other count is reported as already
             // saved.
