@@ -15,7 +15,7 @@ namespace Obvavo.Jqueryfile
         protected void Page_Load(object sender, EventArgs e)
         {
             Response.ContentEncoding = System.Text.Encoding.GetEncoding("utf-8");
-            string serversvnfo = ""; //服务器信息
+            string serverinfo = ""; //服务器信息
             HttpWebResponse webresp = null;
             string url = Fun.GetWeburl; //网站地址
             try
@@ -28,7 +28,7 @@ namespace Obvavo.Jqueryfile
                 webreq.Accept = "text/html, application/xhtml+xml, */*";
                 webreq.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; WOW64; Trident/6.0)";
                 webresp = (HttpWebResponse)webreq.GetResponse();
-                serversvnfo = webresp.Headers["Server"].ToString();
+                serverinfo = webresp.Headers["Server"].ToString();
             }
             catch
             {
@@ -72,7 +72,7 @@ namespace Obvavo.Jqueryfile
                            Environment.Version.Revision + "<br>");
             Response.Write("IISRequest: " + iisrequest + "<br>");
             Response.Write("Sql Server数据库版本: " + ver + " " + ver2 + " " + ver3 + " " + ver4 + "<br>");
-            Response.Write("IIS版本（响应标头）: " + serversvnfo + "<br>");
+            Response.Write("IIS版本（响应标头）: " + serverinfo + "<br>");
 
             Response.Write("网站根目录Webdirectory: " + Fun.Webdirectory + "<br>");
             //搜索配置文件路径
