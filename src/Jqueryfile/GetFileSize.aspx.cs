@@ -13,9 +13,9 @@ namespace Obvavo.Jqueryfile
         protected void Page_Load(object sender, EventArgs e)
         {
             Response.ContentEncoding = System.Text.Encoding.GetEncoding("utf-8");
-            string printme = Session.SessionID + "upinfo";
+            string skey = Session.SessionID + "upinfo";
             Upfileinfo filemodel = new Upfileinfo();
-            filemodel = Fun.GetCache(printme) as Upfileinfo;
+            filemodel = Fun.GetCache(skey) as Upfileinfo;
             string re = "";
             if (filemodel != null)
             {
