@@ -16,7 +16,7 @@ namespace Obvavo.Jqueryfile
             if (Request.QueryString["editionid"] != null)
                 editionid = Fun.Toint(Request.QueryString["editionid"].ToString());
             StringBuilder strBuilder = new StringBuilder();
-            string boardst = ""; //版面编号
+            string newshref = ""; //文章链接
             int newsid; //文章ID
             string issuedate = ""; //发布日期
             string title = "";
@@ -32,12 +32,12 @@ namespace Obvavo.Jqueryfile
                     {
                         newsid = Fun.Toint(dr.Rows[i]["id"].ToString());
                         issuedate = dr.Rows[i]["issuedate"].ToString();
-                        boardst = Linknews.detail(newsid, issuedate, 1, 0);
+                        newshref = Linknews.detail(newsid, issuedate, 1, 0);
                         title = dr.Rows[i]["title"].ToString();
                         strBuilder.Append("<li>");
                         strBuilder.Append((i + 1).ToString());
                         strBuilder.Append(". 链接:&nbsp;&nbsp;<span class=\"blue\">");
-                        strBuilder.Append(boardst);
+                        strBuilder.Append(newshref);
                         strBuilder.Append("</span>   说明:&nbsp;&nbsp;<span class=\"blue\">");
                         strBuilder.Append(Fun.W3c(title));
                         strBuilder.Append("</span></li>");
