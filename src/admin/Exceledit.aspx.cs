@@ -116,7 +116,7 @@ namespace Obvavo.admin
         
         public new Admin Master
         {
-            get { return (Admin)(MasterPage)base.Master; }
+            get { return (Admin)base.Master; }
         }
     }
 }

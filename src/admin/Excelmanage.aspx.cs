@@ -167,7 +167,7 @@ namespace Obvavo.admin
                
         public new Admin Master//声明一个属性
         {
-            get { return (Admin)(MasterPage)base.Master; }
+            get { return (Admin)base.Master; }
         }
     }
 }
