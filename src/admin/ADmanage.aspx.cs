@@ -36,7 +36,7 @@ namespace Obvavo.admin
             }
 
             string table = " mvc_ad as a left join mvc_adtype as b  on a.typeid=b.id ";
-            string fileds = "a.id,a.typeid,a.adtitle,a.adfile,a.adlink,a.adwidth,a.adheight,a.addtime,a.hits,b.classname,b.classen";
+            string fields = "a.id,a.typeid,a.adtitle,a.adfile,a.adlink,a.adwidth,a.adheight,a.addtime,a.hits,b.classname,b.classen";
             string unkey = "a.id";
             int pagesize = 18;
             string unName = " 1=1 ";
@@ -47,7 +47,7 @@ namespace Obvavo.admin
                 sqlron += " and a.adtitle like '%' + @keyword + '%' ";
             }
 
-            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fileds, unkey, pagesize, pg, 0, unName);
+            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 0, unName);
             try
             {
                 Repeater1.DataSource = dr;

@@ -36,7 +36,7 @@ namespace Obvavo.admin
 
             string table = " mvc_excel as a left join mvc_exceltype as b  on a.typeid=b.id ";
             table = " mvc_excel as a   ";
-            string fileds = "a.id,a.excelname,a.excelfile,a.tablename,a.isdata,a.isimport,a.exceltype,a.addtime";
+            string fields = "a.id,a.excelname,a.excelfile,a.tablename,a.isdata,a.isimport,a.exceltype,a.addtime";
             string unkey = "a.id";
             int pagesize = 18;
             string unName = " 1=1 ";
@@ -47,7 +47,7 @@ namespace Obvavo.admin
                 sqlron += " and a.excelname like '%' + @keyword + '%' ";
             }
 
-            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fileds, unkey, pagesize, pg, 1, unName);
+            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 1, unName);
             try
             {
                 Repeater1.DataSource = dr;

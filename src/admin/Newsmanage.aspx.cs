@@ -70,7 +70,7 @@ namespace Obvavo.admin
             if (inp > 0) page = inp;
             if (Request.QueryString["tl"] != null) total = int.Parse(Request.QueryString["tl"].ToString());
             string sql = " e_news as a left join mvc_info as b  on a.infoid=b.id ";
-            string fileds = "a.id,a.infoid,a.classid,a.qiid,b.title,b.istj,b.ispic,b.tvurl,b.addtime,b.hits,b.iscms";
+            string fields = "a.id,a.infoid,a.classid,a.qiid,b.title,b.istj,b.ispic,b.tvurl,b.addtime,b.hits,b.iscms";
             string key = "a.id";
             int pagesize = 32;
             string strwhere = " 1=1 ";
@@ -161,7 +161,7 @@ namespace Obvavo.admin
                 strwherestring += " and a.qiid =" + qi.ToString() + " ";
             }
             System.Data.SqlClient.SqlDataReader reader;
-            reader = FeiShareLibrary.DB.mfpagedr(sql, fileds, key, pagesize, page, 1, strwherestring, key);
+            reader = FeiShareLibrary.DB.mfpagedr(sql, fields, key, pagesize, page, 1, strwherestring, key);
             try
             {
                 Repeater1.DataSource = reader;
