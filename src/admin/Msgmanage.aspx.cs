@@ -71,9 +71,9 @@ namespace Obvavo.admin
                 datarow = int.Parse(tl.ToString());
             else
             {
-                string sqltotla = "";
-                sqltotla = "select count(" + keyfield + ") from " + tbname + " where " + pagefilter;
-                datarow = DB.ExecuteScalar(sqltotla, null);
+                string sqltotal = "";
+                sqltotal = "select count(" + keyfield + ") from " + tbname + " where " + pagefilter;
+                datarow = DB.ExecuteScalar(sqltotal, null);
             }
 
             page_size = System.Math.Abs(datarow / pagesize * -1) + (datarow % pagesize == 0 ? 0 : 1);
