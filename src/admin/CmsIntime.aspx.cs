@@ -97,9 +97,9 @@ namespace Obvavo.admin
 
                     string json = xmldata.ToJson() ;
 
-                    int itmeOut = 6; 
+                    int timeout = 6; 
 
-                    string bbbb = HttpService.PostJson(json, sendurl, true, itmeOut, "utf-8");
+                    string bbbb = HttpService.PostJson(json, sendurl, true, timeout, "utf-8");
 
                     Log.Debug("cmsintimes", "Refund response : " + bbbb);
                     DateTime after = DateTime.Now;
