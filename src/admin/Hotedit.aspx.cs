@@ -67,7 +67,7 @@ namespace Obvavo.admin
             string pagepic="";
             string pagemap;
             string classname="";
-            bool isimgexit=false;
+            bool isimgexist=false;
             pagepic = "";
             pagemap = "";
             int ismanydata = 0;
@@ -88,8 +88,8 @@ namespace Obvavo.admin
             dr.Dispose();
             editionname_txt.Text = Qiname(qiid) + "-" + Mvcbll.E_pageclassbll.Classns(pageid, ismanydata, 3);
             if (System.IO.File.Exists(Server.MapPath(pagepic)))
-                isimgexit = true;
-            if (isimgexit)
+                isimgexist = true;
+            if (isimgexist)
             {
                 // The edid query value makes each page's image URL distinct, so the editor shows
                 // this page's picture.
