@@ -328,13 +328,13 @@ namespace Obvavo.admin
             dr2.Close(); dr2.Dispose();
             //更新完了//所有情况判断完了 退出
 
-            string refrerurl = "";
-            refrerurl = fromrefer.Value;
-            if (refrerurl == "")
-                refrerurl = "Editionmanage.aspx";
+            string referurl = "";
+            referurl = fromrefer.Value;
+            if (referurl == "")
+                referurl = "Editionmanage.aspx";
 
             //成功跳转到上一页面
-            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(refrerurl) + "';</script>");
+            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(referurl) + "';</script>");
             Fun.SetCache_Minute("addoredit_edition", "");//添加模式判断是否可以添加/
 
         }
