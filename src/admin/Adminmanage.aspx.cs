@@ -27,10 +27,10 @@ namespace Obvavo.admin
 		private void GridView1ToSource()
 		{
 			string strpermClass="";//分类权限条件
-			string strSerach=" ";//搜索栏中的搜索条件
+			string strSearch=" ";//搜索栏中的搜索条件
 			string strSql="select id,adminuser,adminname,adminpass,jbid,inputdate,editdate,lasttime from mvc_admin where 1=1 order by id   ";
 
-			strSql=strSql+strpermClass+strSerach;//具有相关条件特性的不为空
+			strSql=strSql+strpermClass+strSearch;//具有相关条件特性的不为空
 			
 			DataSet dataSet = DB.ExecuteDataset(strSql,null);
 			GridView1.DataSource = dataSet;
