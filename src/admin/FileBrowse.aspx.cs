@@ -35,9 +35,9 @@ namespace Obvavo.admin
             if (fsel.Length > 3)//含有\
             {
                 fsel = fsel.Replace("\\", "/");
-                int tmpwebdirrount = FeiShareLibrary.Fun.Webdirectory.Length;
-                if (FeiShareLibrary.Fun.left(fsel, tmpwebdirrount) == FeiShareLibrary.Fun.Webdirectory)
-                    fsel = FeiShareLibrary.Fun.right(fsel, fsel.Length - tmpwebdirrount);
+                int tmpwebdircount = FeiShareLibrary.Fun.Webdirectory.Length;
+                if (FeiShareLibrary.Fun.left(fsel, tmpwebdircount) == FeiShareLibrary.Fun.Webdirectory)
+                    fsel = FeiShareLibrary.Fun.right(fsel, fsel.Length - tmpwebdircount);
                 Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + HttpUtility.JavaScriptStringEncode(Inputname) + "\").value=\"" + HttpUtility.JavaScriptStringEncode(fsel) + "\";window.close();</script>");
                 Response.End();
             }
