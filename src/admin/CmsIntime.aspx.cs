@@ -99,9 +99,9 @@ namespace Obvavo.admin
 
                     int timeout = 6; 
 
-                    string bbbb = HttpService.PostJson(json, sendurl, true, timeout, "utf-8");
+                    string postresult = HttpService.PostJson(json, sendurl, true, timeout, "utf-8");
 
-                    Log.Debug("cmsintimes", "Refund response : " + bbbb);
+                    Log.Debug("cmsintimes", "Refund response : " + postresult);
                     DateTime after = DateTime.Now;
                     Int32 time = (int)(after - before).TotalMilliseconds;
 
@@ -113,7 +113,7 @@ namespace Obvavo.admin
                     Session["cata2"] = null;
 
 
-                    Response.Write(bbbb);
+                    Response.Write(postresult);
                     Response.End();
  
                 }
