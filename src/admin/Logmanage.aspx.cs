@@ -78,19 +78,19 @@ namespace Obvavo.admin
             page_size = System.Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
             Showpage sp = new Showpage();
 
-            string gook = "";
+            string pgurl = "";
             if (keyword != "")
             {
                 string webcode = Fun.Webcode;
-                gook = gook + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode));
+                pgurl = pgurl + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode));
             }
             if (_logtype != "")
             {
-                gook = gook + "&amp;logtype=" + _logtype;
+                pgurl = pgurl + "&amp;logtype=" + _logtype;
             }
-            if (gook != "")
-                gook = gook.Substring(5, gook.Length - 5);
-            this.Message.Text = sp.morepages(pagename, page_size, total, pa, pagesize, gook);
+            if (pgurl != "")
+                pgurl = pgurl.Substring(5, pgurl.Length - 5);
+            this.Message.Text = sp.morepages(pagename, page_size, total, pa, pagesize, pgurl);
         }
 
         // 列表分页
@@ -98,11 +98,11 @@ namespace Obvavo.admin
         {
             Submithao.Attributes.Add("onclick", "return val_num(" + gopage.ClientID.ToString() + ")");
 
-            string coursehour = "";
-            coursehour = gopage.Text.ToString();
-            if (coursehour.Length > 0)
+            string thegopage = "";
+            thegopage = gopage.Text.ToString();
+            if (thegopage.Length > 0)
             {
-                int na = Fun.Toint(coursehour);
+                int na = Fun.Toint(thegopage);
                 DataToSource(na);
             }
             else

@@ -77,9 +77,9 @@ namespace Obvavo.admin
             }
 
             page_size = System.Math.Abs(datarow / pagesize * -1) + (datarow % pagesize == 0 ? 0 : 1);
-            string gook = "";
+            string pgurl = "";
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Msgmanage.aspx", page_size, datarow, pa, pagesize, gook);//多功能分页函数
+            Message.Text = sp.morepages("Msgmanage.aspx", page_size, datarow, pa, pagesize, pgurl);//多功能分页函数
         }
 
         // 列表分页
@@ -87,11 +87,11 @@ namespace Obvavo.admin
         {
             Submithao.Attributes.Add("onclick", "return val_num(" + gopage.ClientID.ToString() + ")");
 
-            string coursehour = "";
-            coursehour = gopage.Text.ToString();
-            if (coursehour.Length > 0)
+            string thegopage = "";
+            thegopage = gopage.Text.ToString();
+            if (thegopage.Length > 0)
             {
-                int na = Fun.Toint(coursehour);
+                int na = Fun.Toint(thegopage);
                 DataToSource(na);
             }
             else
