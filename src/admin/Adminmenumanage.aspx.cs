@@ -37,30 +37,30 @@ namespace Obvavo.admin
 			if( dataTable != null && dataTable.Rows.Count > 0 )
 			{ 
 					 
-					int asd=level*60;
+					int pleft=level*60;
 					string bgc="";
 
-					string liid="";
+					string levelstr="";
  
 					switch(level)
 					{
 						case 1:
-							liid="二";
+							levelstr="二";
 							break;
 						case 2:
-							liid="三";
+							levelstr="三";
 							break;
 						case 3:
-							liid="四";
+							levelstr="四";
 							break;
 						case 4:
-							liid="五";
+							levelstr="五";
 							break;
 						case 5:
-							liid="六";
+							levelstr="六";
 							break;
 						default:
-							liid="二";
+							levelstr="二";
 							break;
 					}
 
@@ -79,7 +79,7 @@ namespace Obvavo.admin
 						}
 						
 						htmlBuilder.Append("<li style=\"padding-left:");  
-						htmlBuilder.Append(asd);
+						htmlBuilder.Append(pleft);
 						htmlBuilder.Append("px\" ");
 						htmlBuilder.Append(bgc);
 						htmlBuilder.Append(" > __|");
@@ -102,7 +102,7 @@ namespace Obvavo.admin
 							htmlBuilder.Append("&gt;&gt;  <a class=\"addc\" href=\"Adminmenuadd.aspx?parentid=");
 							htmlBuilder.Append(nid);
 							htmlBuilder.Append("\">添加");
-							htmlBuilder.Append(liid); 
+							htmlBuilder.Append(levelstr); 
 							htmlBuilder.Append("级分类</a>");		
 						}
 			 

@@ -47,7 +47,7 @@ namespace Obvavo.admin
             {
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    int ipdd = 80;
+                    int pleft = 80;
                     string bgstr = "";
                     int infoid = 0;
                     foreach (DataRow dr in dt.Rows)
@@ -59,7 +59,7 @@ namespace Obvavo.admin
                         else
                             bgstr = " class=\"menubg\" ";
                         htmlBuilder.Append("<li style=\"padding-left:");
-                        htmlBuilder.Append(ipdd);
+                        htmlBuilder.Append(pleft);
                         htmlBuilder.Append("px\" ");
                         htmlBuilder.Append(bgstr);
                         htmlBuilder.Append(" >&gt;  <a href=\"Adtypeadd.aspx?action=edit&amp;id=");

@@ -44,27 +44,27 @@ namespace Obvavo.admin
                     //    1，二  2，三  3，四   4,五
                     int lft = level * 60;
                     string classes = "";
-                    string infn = "";
+                    string levelstr = "";
                     switch (level)
                     {
 
                         case 1:
-                            infn = "二";
+                            levelstr = "二";
                             break;
                         case 2:
-                            infn = "三";
+                            levelstr = "三";
                             break;
                         case 3:
-                            infn = "四";
+                            levelstr = "四";
                             break;
                         case 4:
-                            infn = "五";
+                            levelstr = "五";
                             break;
                         case 5:
-                            infn = "六";
+                            levelstr = "六";
                             break;
                         default:
-                            infn = "二";
+                            levelstr = "二";
                             break;
                     }
 
@@ -113,7 +113,7 @@ namespace Obvavo.admin
                             htmlBuilder.Append("<a class=\"addc\" href=\"Classadd.aspx?parentid=");
                             htmlBuilder.Append(infoid);
                             htmlBuilder.Append("\">添加");
-                            htmlBuilder.Append(infn);
+                            htmlBuilder.Append(levelstr);
                             htmlBuilder.Append("级分类</a>");
                         }
                         htmlBuilder.Append("</li>");

@@ -45,7 +45,7 @@ namespace Obvavo.admin
             {
                 if (stady != null && stady.Rows.Count > 0)
                 {
-                    int esplit = level * 60;
+                    int pleft = level * 60;
                     string s1 = "";
                     string classlevel = "";
                     switch (level)
@@ -81,7 +81,7 @@ namespace Obvavo.admin
 
 
                         htmlBuilder.Append("<li style=\"padding-left:");
-                        htmlBuilder.Append(esplit);
+                        htmlBuilder.Append(pleft);
                         htmlBuilder.Append("px\" ");
                         htmlBuilder.Append(s1);
                         htmlBuilder.Append(" > __|");
