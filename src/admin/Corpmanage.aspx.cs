@@ -69,11 +69,11 @@ namespace Obvavo.admin
                             classlevel = "二";
                             break;
                     }
-                    int id_txt = 0;
+                    int classid = 0;
                     foreach (System.Data.DataRow dr in stady.Rows)
                     {
                         i++;
-                        id_txt = int.Parse(dr.ItemArray[0].ToString());
+                        classid = int.Parse(dr.ItemArray[0].ToString());
                         if (i % 2 == 0 && i >= 2)
                             s1 = "";
                         else
@@ -89,19 +89,19 @@ namespace Obvavo.admin
                         htmlBuilder.Append("| <a href=\"Corpadd.aspx?action=edit&parentid=");
                         htmlBuilder.Append(parent);
                         htmlBuilder.Append("&id=");
-                        htmlBuilder.Append(id_txt);
+                        htmlBuilder.Append(classid);
                         htmlBuilder.Append("\" >");
                         htmlBuilder.Append(dr.ItemArray[1].ToString());
                         htmlBuilder.Append(" [");
-                        htmlBuilder.Append(id_txt);
+                        htmlBuilder.Append(classid);
                         htmlBuilder.Append("]</a> （<a href=\"Corpadd.aspx?action=del&id=");
-                        htmlBuilder.Append(id_txt);
+                        htmlBuilder.Append(classid);
                         htmlBuilder.Append("\"><span onclick=\"return confirm('确实要删除此栏目吗?');\">删除</span></a>）  >>  <a class=\"addc\" href=\"Corpadd.aspx?parentid=");
-                        htmlBuilder.Append(id_txt);
+                        htmlBuilder.Append(classid);
                         htmlBuilder.Append("\">添加");
                         htmlBuilder.Append(classlevel);
                         htmlBuilder.Append("级栏目</a></li>");
-                        Menushow(id_txt, level + 1);
+                        Menushow(classid, level + 1);
                     }
                 }
             }
