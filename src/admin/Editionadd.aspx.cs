@@ -91,10 +91,10 @@ namespace Obvavo.admin
                 qiid = Int32.Parse(Request.Form["qi_sel"].ToString());
             }
 
-            int delpage=Pageclass1.Depth;
+            int depth=Pageclass1.Depth;
             string tempname="";
             int pageid = 0;
-            for (int i = 0; i <= delpage; i++)
+            for (int i = 0; i <= depth; i++)
             {
                 tempname = "selpage" + i.ToString();
                 if (Request.Form[tempname] != null && Request.Form[tempname] != "")

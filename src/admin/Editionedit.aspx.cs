@@ -212,10 +212,10 @@ namespace Obvavo.admin
             C_qiidold = Fun.Toint(old_qiid.Value);
 
 
-            int depart = Pageclass1.Depth;
+            int depth = Pageclass1.Depth;
             string key_select = "";
             int C_pageid = 0;//选择的分类
-            for (int i = 0; i <= depart; i++)
+            for (int i = 0; i <= depth; i++)
             {
                 key_select = "selpage" + i.ToString();
                 if (Request.Form[key_select] != null && Request.Form[key_select] != "")
