@@ -200,9 +200,9 @@ namespace Obvavo.admin
             int isshow = 0;
             isshow = Convert.ToUInt16(isshow_txt.Checked);  //转换为二进制 0 ，1
 
-            Mvc_msgbll msgdll = new Mvc_msgbll();
+            Mvc_msgbll msgbll = new Mvc_msgbll();
             // This passes 1 for the second argument whether or not a reply was entered above.
-            msgdll.Update(id, 1, isshow);
+            msgbll.Update(id, 1, isshow);
 
             #endregion
 
