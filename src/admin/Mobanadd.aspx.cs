@@ -51,9 +51,9 @@ namespace Obvavo.admin
                     Mvcbll.Mvc_adminjbbll.Verifi("admindel", "Mobanmanage.aspx");
 
                     string strsql;
-                    int layout;
+                    int count;
                     strsql = "delete from e_moban where id=" + id;
-                    layout = DB.ExecuteNonQuery(strsql, null);
+                    count = DB.ExecuteNonQuery(strsql, null);
                     Response.Write("<script>alert('模板删除成功！');this.location.href='Mobanmanage.aspx';</script>");
                     Response.End();
                 }
@@ -94,7 +94,7 @@ namespace Obvavo.admin
             if (sortid_txt.Text != "")
                 sortid = Int32.Parse(sortid_txt.Text);
             string strsql;
-            int layout;
+            int count;
 
             strsql = "insert into e_moban (typeid,classname,classen,classdes,sortid) values (" + typeid + ",@classname,@classen,@classdes," + sortid + " )";
             SqlParameter[] parms = {
@@ -102,7 +102,7 @@ namespace Obvavo.admin
                 new SqlParameter("@classen", classen ?? ""),
                 new SqlParameter("@classdes", classdes ?? "")
             };
-            layout = DB.ExecuteNonQuery(strsql, parms);
+            count = DB.ExecuteNonQuery(strsql, parms);
             strsql = null;
             Response.Write("<script>alert('模板添加成功！');this.location.href='Mobanmanage.aspx';</script>");
         }
@@ -121,14 +121,14 @@ namespace Obvavo.admin
             if (action == "edit")
             {
                 string strsql;
-                int layout;
+                int count;
                 strsql = "update  e_moban set classname=@classname,classen=@classen,classdes=@classdes,sortid=" + sortid + " where id= " + id;
                 SqlParameter[] parms = {
                     new SqlParameter("@classname", classname ?? ""),
                     new SqlParameter("@classen", classen ?? ""),
                     new SqlParameter("@classdes", classdes ?? "")
                 };
-                layout = DB.ExecuteNonQuery(strsql, parms);
+                count = DB.ExecuteNonQuery(strsql, parms);
                 strsql = null;
                 Response.Write("<script>alert('模板修改成功！');this.location.href='Mobanmanage.aspx';</script>");
             }
