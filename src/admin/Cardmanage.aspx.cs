@@ -112,12 +112,12 @@ namespace Obvavo.admin
 
         protected string CardState(object orderid)
         {
-            string test = "";
+            string state = "";
             if (Fun.Toint(orderid.ToString()) > 0)
-                test = "<span style=\"color:#7ABD54;\">已使用</span>";
+                state = "<span style=\"color:#7ABD54;\">已使用</span>";
             else
-                test = "<span  >未使用</span>";
-            return test;
+                state = "<span  >未使用</span>";
+            return state;
         }
 
         protected void Search1_Click(object sender, EventArgs e)

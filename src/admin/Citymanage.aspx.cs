@@ -170,13 +170,13 @@ namespace Obvavo.admin
         }
         protected bool ischild(int tempid)
         {
-            bool test = false;
+            bool haschild = false;
             using (DataTable dr = Mvc_area.Sel_areaid(tempid))
             {
                 if (dr != null && dr.Rows.Count > 0)
-                    test = true;
+                    haschild = true;
             }
-            return test;
+            return haschild;
         }
 
         protected void update_bu_Click(object sender, EventArgs e)
