@@ -162,7 +162,7 @@ namespace Obvavo.admin
                 count = DB.ExecuteScalar(strCommand);
 
             }
-            totalpages = (int)Math.Abs((count / tclpa) * -1) + (count % tclpa == 0 ? 0 : 1);
+            totalpages = Math.Abs((count / tclpa) * -1) + (count % tclpa == 0 ? 0 : 1);
 
 
             string showKey = "";
