@@ -100,7 +100,7 @@ namespace Obvavo.admin
                         string thesql3 = "select a.id,b.issuedate from e_eachedition as a left join  e_eachqi as  b on a.qiid=b.id where a.qiid=@qiid ";
                         System.Data.SqlClient.SqlParameter[] parameters3 ={
                              new SqlParameter("@qiid",SqlDbType.Int,0)
-                        }; parameters3[0].Value = (object)qiid;
+                        }; parameters3[0].Value = qiid;
                         SqlDataReader dr2 = DB.DataReader(thesql3, parameters3);
 
                         int tonowid = 0;
@@ -305,7 +305,7 @@ namespace Obvavo.admin
             string thesql3 = "select a.id,b.issuedate from e_eachedition as a left join  e_eachqi as  b on a.qiid=b.id where a.qiid=@qiid ";
             System.Data.SqlClient.SqlParameter[] parameters3 ={
                              new SqlParameter("@qiid",SqlDbType.Int,0)
-                        }; parameters3[0].Value = (object)C_qiid;
+                        }; parameters3[0].Value = C_qiid;
             SqlDataReader dr2 = DB.DataReader(thesql3, parameters3);
 
             int tonowid = 0;
