@@ -43,7 +43,6 @@ namespace Obvavo.admin
 
         protected void Showdata()
         {
-            string cmstype = "";
             string sqlall = " select cmstype,cataurl,cataurl2,posturl from e_cmsset ";
 
             SqlDataReader myDataReader = DB.DataReader(sqlall);
@@ -51,8 +50,7 @@ namespace Obvavo.admin
             {
                 cataurl_txt.Text = myDataReader["cataurl"].ToString();
                 cataurl2_txt.Text = myDataReader["cataurl2"].ToString();
-                cmstype = myDataReader["posturl"].ToString();
-                posturl_txt.Text = cmstype;
+                posturl_txt.Text = myDataReader["posturl"].ToString();
             }
             myDataReader.Close();
             myDataReader.Dispose();
