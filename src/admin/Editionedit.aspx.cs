@@ -100,7 +100,7 @@ namespace Obvavo.admin
                         string thesql3 = "select a.id,b.issuedate from e_eachedition as a left join  e_eachqi as  b on a.qiid=b.id where a.qiid=@qiid ";
                         System.Data.SqlClient.SqlParameter[] parameters3 ={
                              new SqlParameter("@qiid",SqlDbType.Int,0)
-                        }; parameters3[0].Value = (object)qiid;
+                        }; parameters3[0].Value = qiid;
                         SqlDataReader dr2 = DB.DataReader(thesql3, parameters3);
 
                         int tonowid = 0;
@@ -212,10 +212,10 @@ namespace Obvavo.admin
             C_qiidold = Fun.Toint(old_qiid.Value);
 
 
-            int depart = Pageclass1.Depth;
+            int depth = Pageclass1.Depth;
             string key_select = "";
             int C_pageid = 0;//选择的分类
-            for (int i = 0; i <= depart; i++)
+            for (int i = 0; i <= depth; i++)
             {
                 key_select = "selpage" + i.ToString();
                 if (Request.Form[key_select] != null && Request.Form[key_select] != "")
@@ -305,7 +305,7 @@ namespace Obvavo.admin
             string thesql3 = "select a.id,b.issuedate from e_eachedition as a left join  e_eachqi as  b on a.qiid=b.id where a.qiid=@qiid ";
             System.Data.SqlClient.SqlParameter[] parameters3 ={
                              new SqlParameter("@qiid",SqlDbType.Int,0)
-                        }; parameters3[0].Value = (object)C_qiid;
+                        }; parameters3[0].Value = C_qiid;
             SqlDataReader dr2 = DB.DataReader(thesql3, parameters3);
 
             int tonowid = 0;
@@ -328,13 +328,13 @@ namespace Obvavo.admin
             dr2.Close(); dr2.Dispose();
             //更新完了//所有情况判断完了 退出
 
-            string refrerurl = "";
-            refrerurl = fromrefer.Value;
-            if (refrerurl == "")
-                refrerurl = "Editionmanage.aspx";
+            string referurl = "";
+            referurl = fromrefer.Value;
+            if (referurl == "")
+                referurl = "Editionmanage.aspx";
 
             //成功跳转到上一页面
-            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(refrerurl) + "';</script>");
+            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(referurl) + "';</script>");
             Fun.SetCache_Minute("addoredit_edition", "");//添加模式判断是否可以添加/
 
         }
