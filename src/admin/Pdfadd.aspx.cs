@@ -18,7 +18,7 @@ namespace Obvavo.admin
         {
             // Keeps output caching from adding a "Vary: *" header to this page.
             Response.Cache.SetOmitVaryStar(true);
-            textpath = E_settingbll.Sitesetting.E_type;
+            typeid = E_settingbll.Sitesetting.E_type;
 
             // The upload control needs the site directory and the PDF flag on every request,
             // postbacks included, before it handles an upload.
@@ -36,7 +36,7 @@ namespace Obvavo.admin
             get { return (Admin)base.Master; }
         }
         
-        public int textpath = 0;
+        public int typeid = 0;
         protected void Add_Click(object sender, EventArgs e)
         {
             //需要验证

@@ -22,7 +22,7 @@ namespace Obvavo.admin
             pdfpath_txt.Webd = Webd;
             pdfpath_txt.Ispdf = "1";
 
-            textpath = E_settingbll.Sitesetting.E_type;
+            typeid = E_settingbll.Sitesetting.E_type;
 
            
             if (!(IsPostBack))
@@ -75,7 +75,7 @@ namespace Obvavo.admin
             get { return (Admin)base.Master; }
         }
         
-        public int textpath = 0;
+        public int typeid = 0;
         protected void Showdata(int id)
         {
             // An unknown id leaves the form empty and id_txt unset, so a later save updates id 0.

@@ -17,7 +17,7 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            textpath = E_settingbll.Sitesetting.E_type;
+            typeid = E_settingbll.Sitesetting.E_type;
 
             if (!(IsPostBack))
             {
@@ -31,7 +31,7 @@ namespace Obvavo.admin
             get { return (Admin)base.Master; }
         }
         
-        public int textpath = 0;
+        public int typeid = 0;
         public string keyword="";
         
         /// <summary>
