@@ -211,8 +211,8 @@ namespace Obvavo.admin
             string classname = Fun.userrep(classname_txt.Text);
             string classen = Fun.userrep(classen_txt.Text);
             string classdesc = "";
-            int depth = 0;
-            string parentpath = "";
+            int isrefer = 0;
+            string referurl = "";
             string action = action_txt.Value;
             int sortid = 0;
             // Uses Fun.Toint, unlike Add_Click, so the sort value follows that helper's
@@ -222,7 +222,7 @@ namespace Obvavo.admin
 
             if (action == "edit")
             {
-                string query5 = "update  e_qiclass set classname=@classname,classen=@classen,classdes=N'" + classdesc + "',sortid=" + sortid.ToString() + ",isrefer=" + depth.ToString() + ",referurl='" + parentpath + "' where id= " + id.ToString();
+                string query5 = "update  e_qiclass set classname=@classname,classen=@classen,classdes=N'" + classdesc + "',sortid=" + sortid.ToString() + ",isrefer=" + isrefer.ToString() + ",referurl='" + referurl + "' where id= " + id.ToString();
                 SqlParameter[] parms = new SqlParameter[] {
                     new SqlParameter("@classname", classname),
                     new SqlParameter("@classen", classen)
