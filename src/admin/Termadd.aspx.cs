@@ -102,7 +102,7 @@ namespace Obvavo.admin
 
             int yqi = 0;
             if (y_qi_txt.Text.Trim() != "") yqi = Fun.Toint(y_qi_txt.Text);
-            // A missing day or month becomes 1, so adddate is always a valid date, e.g. only year
+            // A missing day or month becomes 1, so issuedate is always a valid date, e.g. only year
             // 2020 gives 2020-1-1.
             if (day == 0) day = 1;
             if (month == 0) month = 1;
@@ -114,7 +114,7 @@ namespace Obvavo.admin
             }
             string qiname = qiname_txt.Text;
             // The date is parsed from "year-month-day" using the server culture.
-            DateTime adddate = Convert.ToDateTime(year.ToString() + "-" + month.ToString() + "-" + day.ToString());
+            DateTime issuedate = Convert.ToDateTime(year.ToString() + "-" + month.ToString() + "-" + day.ToString());
 
             int status = 0;
             if (isshow_txt.Checked) status = 1;
@@ -149,7 +149,7 @@ namespace Obvavo.admin
             }
 
             string downpdf = "";
-            string htmlurl = "";
+            string strdownpdf = "";
 
             int downpdftype = 0;
             string pdfurl = "";
@@ -159,12 +159,12 @@ namespace Obvavo.admin
             {
                 case 0:///目前2013-8月的默认方式                
                     downpdf = downpdf_txt.Map;
-                    // The uploaded PDF path is stored as htmlurl, which is what Insert receives;
+                    // The uploaded PDF path is stored as strdownpdf, which is what Insert receives;
                     // downpdf itself is not passed on.
-                    htmlurl = downpdf;
+                    strdownpdf = downpdf;
                     break;
                 case 1://从列表选择
-                    if (Request.Form["downpdf_txt2"].ToString() != "") htmlurl = Request.Form["downpdf_txt2"].ToString();
+                    if (Request.Form["downpdf_txt2"].ToString() != "") strdownpdf = Request.Form["downpdf_txt2"].ToString();
                     break;
                 case 2://从远程获取
                     downpdftype = 1;
@@ -172,13 +172,13 @@ namespace Obvavo.admin
                     break;
                 default:
                     downpdf = downpdf_txt.Map;
-                    htmlurl = downpdf;
+                    strdownpdf = downpdf;
                     break;
             }
 
-            string pic_src = qilink_txt.Text;
+            string qilink = qilink_txt.Text;
 
-            int qiid = E_eachqibll.Insert(start, finish, qi, year, month, day, yqi, adddate, status, qiname, picpath, strdownpic, downpictype, picurl, htmlurl, downpdftype, pdfurl, pic_src);
+            int qiid = E_eachqibll.Insert(start, finish, qi, year, month, day, yqi, issuedate, status, qiname, picpath, strdownpic, downpictype, picurl, strdownpdf, downpdftype, pdfurl, qilink);
 
             //插入E_allyear年份表
             E_allyearbll bll2 = new E_allyearbll();
