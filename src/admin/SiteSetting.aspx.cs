@@ -122,7 +122,7 @@ namespace Obvavo.admin
             string m_style = "";
             string logotype = "";
             string sort = "";
-            string sortSelct = "issort";
+            string sortSelect = "issort";
             string editor = "tinymce";
 
             if (dr.Read())
@@ -191,11 +191,11 @@ namespace Obvavo.admin
                 {
                     sort = "0";
                 }
-                sortSelct = sortSelct + sort;
+                sortSelect = sortSelect + sort;
                 // The radio is set from client script because it is a plain form input, not a
                 // server control; the script key includes the value so only one block is
                 // registered.
-                FeiShareLibrary.Fun.script("document.getElementById(\"" + sortSelct + "\").checked = true;", this.Page, "issort" + sort);
+                FeiShareLibrary.Fun.script("document.getElementById(\"" + sortSelect + "\").checked = true;", this.Page, "issort" + sort);
                 bool iscopy;
                 // This compares with null, but a database NULL comes back as DBNull.Value, which
                 // Convert.ToBoolean does not accept.
