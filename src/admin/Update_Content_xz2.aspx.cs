@@ -44,9 +44,9 @@ namespace Obvavo.admin
             dr.Close();
             dr.Dispose();
             kws = "";
-            foreach (Sheet sheettiem in shelist)
+            foreach (Sheet sheetitem in shelist)
             {
-                kws = sheettiem.Sheetname;
+                kws = sheetitem.Sheetname;
                 sql = "select " +
                     "maintitle,bak,bkfilename from   [" + kws.Replace("]", "]]") + "]";
                 dr = FeiShareLibrary.DB.DataReader(sql, null, outtime);
