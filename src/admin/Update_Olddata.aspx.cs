@@ -56,7 +56,7 @@ namespace Obvavo.admin
                     int qiid = Mvcbll.E_eachqibll.Topid;
 
                     int smallclassid = 0;
-                    string smalllclassname = "";
+                    string smallclassname = "";
                     int edorder = 1;
                     string pagename = "";
                     string Sql2 = "select SmallClassID,SmallClassName,PicFile,pdffile,banmian,rect from  FangBao_SmallClass where BigClassName=@BigClassName ";
@@ -69,12 +69,12 @@ namespace Obvavo.admin
                     while (dr2.Read())
                     {
                         smallclassid = Fun.Toint(dr2["SmallClassID"].ToString());
-                        smalllclassname = dr2["SmallClassName"].ToString().Trim();
+                        smallclassname = dr2["SmallClassName"].ToString().Trim();
                         pagename = dr2["banmian"].ToString().Trim();
 
                         int pic = 0;
                         edorder = 1;
-                        switch (smalllclassname)
+                        switch (smallclassname)
                         { 
                             case "第一版":
                                 edorder = 1;
