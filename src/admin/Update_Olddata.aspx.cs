@@ -241,9 +241,9 @@ namespace Obvavo.admin
 									    };
                             pids[0].Value = editionid;
                             SqlDataReader dr4 = FeiShareLibrary.DB.DataReader(Sql, pids);
-                            int orderid4 = 0;
+                            int newsid4 = 0;
                             int infoid4 = 0;
-                            int newsid4 = editionid;
+                            int editionid4 = editionid;
                             string issuedate41 = "";
                             string hr1 = "";
                             string hr2 = "";
@@ -255,8 +255,8 @@ namespace Obvavo.admin
                                 hr2 = "";
                                 issuedate41 =dr4[0].ToString();
                                 infoid4 = Fun.Toint(dr4[1].ToString());
-                                orderid4 = Fun.Toint(dr4[2].ToString());
-                                E_newsbll.EnewsNext(newsid4, orderid4, issuedate41, ref hr1, ref hr2, ref hr3, ref linktype);
+                                newsid4 = Fun.Toint(dr4[2].ToString());
+                                E_newsbll.EnewsNext(editionid4, newsid4, issuedate41, ref hr1, ref hr2, ref hr3, ref linktype);
                                 if (hr1 == "") hr1 = "no";
                                 if (hr2 == "") hr2 = "no";
                                 int newss2 = Mvcbll.Mvc_info.Update_News_Href(infoid4, hr1, hr2, hr3, linktype);
