@@ -121,7 +121,7 @@ namespace Obvavo.admin
             }
             finally
             {
-                if (dt != null) ((IDisposable)dt).Dispose();
+                if (dt != null) dt.Dispose();
 
             }
         }
