@@ -23,11 +23,11 @@ namespace Obvavo.admin
         }
         private void GridView1ToSource()
         {
-            string strition = "";//初始化搜索条件
+            string strwhere = "";//初始化搜索条件
             string orderby = " ";
             string Cmdstr = "select id,jbname,haoadd,haoedit,haodel,haomove,haofp,ismanage,delmanage from mvc_userjb where 1=1 order by id  ";
            
-            Cmdstr += strition + orderby;
+            Cmdstr += strwhere + orderby;
             DataSet ds = FeiShareLibrary.DB.ExecuteDataset(Cmdstr, null);
             this.GridView1.DataSource = ds;
             this.GridView1.DataBind();
