@@ -53,7 +53,7 @@ namespace Obvavo.admin
                 this.Literal1.Text = "用户修改";
                 sql = "select id,jbname from mvc_userjb  ";
 
-                SqlDataReader dr = DB.DataReader(sql, (System.Data.SqlClient.SqlParameter[])null);
+                SqlDataReader dr = DB.DataReader(sql, null);
                 try
                 {
                     jbid_txt.DataSource = dr;
