@@ -92,7 +92,7 @@ namespace Obvavo.admin
             Adminnewsdr.Close();
             Adminnewsdr.Dispose();
 
-            int a = 0;
+            int pagecount = 0;
             int countnum = 0;
 
             if (totalnumber != 0)
@@ -104,7 +104,7 @@ namespace Obvavo.admin
                 countnum = DB.ExecuteScalar(strll, null);
                 
             }
-            a = Math.Abs(countnum / pagesize * -1) + (((countnum % pagesize) == 0) ? 0 : 1);
+            pagecount = Math.Abs(countnum / pagesize * -1) + (((countnum % pagesize) == 0) ? 0 : 1);
 
             string isp = "";
             if (ur != "")
@@ -113,7 +113,7 @@ namespace Obvavo.admin
                 isp = isp + "&amp;q=" + HttpUtility.UrlEncode(ur, System.Text.Encoding.GetEncoding(webcode));
             }
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Usermanage.aspx", a, countnum, nowpage, pagesize, isp);
+            Message.Text = sp.morepages("Usermanage.aspx", pagecount, countnum, nowpage, pagesize, isp);
         }
         protected void Submithao_Click(object sender, EventArgs e)
         {
