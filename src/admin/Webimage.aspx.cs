@@ -52,7 +52,7 @@ namespace Obvavo.admin
 
             if (webdir.ToLower().Contains(".jpg"))
             {
-                PrecessJpgsingle(webdir, qualitynum, imgwidth);
+                ProcessJpgsingle(webdir, qualitynum, imgwidth);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace Obvavo.admin
                 string dirpath = Server.MapPath(webdir);
                 if (Directory.Exists(dirpath) && Inbase(dirpath))
                 {
-                    PrecessJpg(webdir, qualitynum, imgwidth);
+                    ProcessJpg(webdir, qualitynum, imgwidth);
                 }
             }
             Literal2.Text = webdir + "目录文件处理成功!";
@@ -86,7 +86,7 @@ namespace Obvavo.admin
         /// <param name="path">路径</param>
         /// <param name="qualitynum">压缩质量</param>
         /// <param name="imgwidth">宽度</param>
-        protected void PrecessJpgsingle(string path, int qualitynum, int imgwidth)
+        protected void ProcessJpgsingle(string path, int qualitynum, int imgwidth)
         {
             string webdir = (path + "\\").Replace("\\\\", "\\");
           
@@ -108,7 +108,7 @@ namespace Obvavo.admin
 
 
         }
-        protected void PrecessJpg(string path, int qualitynum, int imgwidth)
+        protected void ProcessJpg(string path, int qualitynum, int imgwidth)
         {
             
             string fileName, filetype;
@@ -165,7 +165,7 @@ namespace Obvavo.admin
                     fileName = CurFolder.Name;
                     filePath = (path + "/").Replace("//", "/");
                     filePath += fileName;
-                    PrecessJpg(filePath, qualitynum, imgwidth);
+                    ProcessJpg(filePath, qualitynum, imgwidth);
                 }
 
             }
