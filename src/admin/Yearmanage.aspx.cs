@@ -143,7 +143,7 @@ namespace Obvavo.admin
 
             int strTitle = Fun.Toint(this.years_txt.Text);
             E_yearbll mzhanbll = new E_yearbll();
-            int resutlstr = mzhanbll.Insert(strTitle);
+            int resultstr = mzhanbll.Insert(strTitle);
             Response.Write("<script>alert('年份添加成功！');this.location.href='Yearmanage.aspx';</script>");
         }
 
