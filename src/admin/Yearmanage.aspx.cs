@@ -141,9 +141,9 @@ namespace Obvavo.admin
             //验证权限，是否会员
             Mvc_adminjbbll.Verifi("adminadd");
 
-            int strTitle = Fun.Toint(this.years_txt.Text);
+            int years = Fun.Toint(this.years_txt.Text);
             E_yearbll mzhanbll = new E_yearbll();
-            int resultstr = mzhanbll.Insert(strTitle);
+            int resultstr = mzhanbll.Insert(years);
             Response.Write("<script>alert('年份添加成功！');this.location.href='Yearmanage.aspx';</script>");
         }
 
@@ -152,7 +152,7 @@ namespace Obvavo.admin
             //验证权限，是否会员
             Mvc_adminjbbll.Verifi("adminedit");
 
-            int strTitle = Fun.Toint(this.years_txt.Text);
+            int years = Fun.Toint(this.years_txt.Text);
             int edit = Fun.Toint(this.Edit.CommandArgument.ToString());
             // Rows are matched on the old year; if the new year equals another existing row, that
             // row is not touched and both values then coexist only if the table allows it.
@@ -162,7 +162,7 @@ namespace Obvavo.admin
 								   new SqlParameter("@years",SqlDbType.Int),
                                 new SqlParameter("@oldyears",SqlDbType.Int)
 							   };
-            parsupdate[0].Value = strTitle;
+            parsupdate[0].Value = years;
             parsupdate[1].Value = edit;
             int boolSqlupdate = DB.ExecuteNonQuery(strSqlupdate, parsupdate);
             strSqlupdate = null;
