@@ -175,14 +175,14 @@ namespace Obvavo.admin
             // The script attribute is added again here so the client-side page check stays on the
             // button after this postback.
             Submithao.Attributes.Add("onclick", "return val_num(" + this.gopage.ClientID.ToString() + ")");
-            String show = "";
-            show = gopage.Text.ToString();
-            if (show.Length > 0)
+            String Pagenum = "";
+            Pagenum = gopage.Text.ToString();
+            if (Pagenum.Length > 0)
             {
-                int dropdownview = Fun.Toint(show);
+                int num = Fun.Toint(Pagenum);
                 // A page number that converts to 0 or below keeps the current page index and just
                 // rebinds.
-                if (dropdownview <= 0)
+                if (num <= 0)
                 {
                     this.GridView1ToSource();
                 }
@@ -190,7 +190,7 @@ namespace Obvavo.admin
                 {
                     // The box holds a one-based page number while PageIndex is zero-based, so
                     // entering 3 selects index 2.
-                    this.GridView1.PageIndex = dropdownview - 1;
+                    this.GridView1.PageIndex = num - 1;
                     GridView1ToSource();
                 }
             }
