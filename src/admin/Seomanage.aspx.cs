@@ -204,12 +204,12 @@ namespace Obvavo.admin
         protected void Submithao_Click(object sender, EventArgs e)
         {
             Submithao.Attributes.Add("onclick", "return val_num(" + gopage.ClientID.ToString() + ")");
-            string id = "";
-            id = gopage.Text.ToString();
+            string Pagenum = "";
+            Pagenum = gopage.Text.ToString();
             // Empty input is rejected with a message and a history step back.
-            if (id.Length > 0)
+            if (Pagenum.Length > 0)
             {
-                int ys = Fun.Toint(id);
+                int ys = Fun.Toint(Pagenum);
                 // A result of 0 or below keeps the current page.
                 if (ys <= 0)
                 {
