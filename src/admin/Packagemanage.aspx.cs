@@ -139,7 +139,7 @@ namespace Obvavo.admin
           
 
             if (keyword != "")
-            { string weberncode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(weberncode)); }
+            { string webcode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode)); }
             if (njquery != "")
             {
                 // Drops the leading "&amp;" (5 characters) so the pager gets "q=..." without a

@@ -191,7 +191,7 @@ namespace Obvavo.admin
 
           
             if (keyword != "")
-            { string weberncode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(weberncode)); }
+            { string webcode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode)); }
             if (njquery != "")
             {
                 njquery = njquery.Substring(5, njquery.Length - 5);
