@@ -59,7 +59,7 @@ namespace Obvavo.admin
             {
                 if (dtable != null && dtable.Rows.Count > 0)
                 {
-                    int depth = level * 60;
+                    int ilevel = level * 60;
                     string classli = "";
                     int classid = 0;                   
                     foreach (DataRow drow in dtable.Rows)
@@ -73,7 +73,7 @@ namespace Obvavo.admin
                             classli = " class=\"menubg\" ";
 
                         htmlBuilder.Append("<li style=\"padding-left:");
-                        htmlBuilder.Append(depth);
+                        htmlBuilder.Append(ilevel);
                         htmlBuilder.Append("px\" ");
                         htmlBuilder.Append(classli);
                         htmlBuilder.Append(" > __|");
