@@ -47,9 +47,9 @@ using System.Drawing.Drawing2D;
                     // digit about half the time; since an even number is used for the digit, only
                     // even digits 0, 2, 4, 6, 8 can appear.
                     if (number % 2 == 0)
-                        code = (char)('0' + (char)(number % 10));
+                        code = (char)('0' + number % 10);
                     else
-                        code = (char)('A' + (char)(number % 26));
+                        code = (char)('A' + number % 26);
 
                     checkCode += code.ToString();
                 }
