@@ -29,8 +29,8 @@ namespace Obvavo.admin
             Mvcbll.Mvc_adminjbbll.Verifi("adminedit");
             Mvccom.ResetApp app = new Mvccom.ResetApp();
           // A failed restart is reported as failed.
-          bool aa=  app.ResetApplication();
-            Response.Write("<script>alert('" + (aa ? "重启成功！" : "重启失败！") + "');this.location.href='Default.aspx';</script>");
+          bool isreset=  app.ResetApplication();
+            Response.Write("<script>alert('" + (isreset ? "重启成功！" : "重启失败！") + "');this.location.href='Default.aspx';</script>");
              Response.End();  
         }
     }
