@@ -143,10 +143,10 @@ namespace Obvavo.admin
         }
         protected string Cnnames(int id, int userid)
         {
-            Mvc_userweixin useweixin = Mvc_userweixinbll.Getweixin(userid);
-            if (useweixin != null)
+            Mvc_userweixin userweixin = Mvc_userweixinbll.Getweixin(userid);
+            if (userweixin != null)
             {
-                string cnamet = useweixin.Country + useweixin.Province + useweixin.City;
+                string cnamet = userweixin.Country + userweixin.Province + userweixin.City;
                 return cnamet;
             }
             else
