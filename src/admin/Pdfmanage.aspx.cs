@@ -17,7 +17,7 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            textpath = E_settingbll.Sitesetting.E_type;
+            typeid = E_settingbll.Sitesetting.E_type;
 
             if (!(IsPostBack))
             {
@@ -31,7 +31,7 @@ namespace Obvavo.admin
             get { return (Admin)base.Master; }
         }
         
-        public int textpath = 0;
+        public int typeid = 0;
         public string keyword="";
         
         /// <summary>
@@ -191,7 +191,7 @@ namespace Obvavo.admin
 
           
             if (keyword != "")
-            { string weberncode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(weberncode)); }
+            { string webcode = Fun.Webcode; njquery = njquery + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode)); }
             if (njquery != "")
             {
                 njquery = njquery.Substring(5, njquery.Length - 5);

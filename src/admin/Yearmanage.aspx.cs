@@ -141,9 +141,9 @@ namespace Obvavo.admin
             //验证权限，是否会员
             Mvc_adminjbbll.Verifi("adminadd");
 
-            int strTitle = Fun.Toint(this.years_txt.Text);
+            int years = Fun.Toint(this.years_txt.Text);
             E_yearbll mzhanbll = new E_yearbll();
-            int resutlstr = mzhanbll.Insert(strTitle);
+            int resultstr = mzhanbll.Insert(years);
             Response.Write("<script>alert('年份添加成功！');this.location.href='Yearmanage.aspx';</script>");
         }
 
@@ -152,7 +152,7 @@ namespace Obvavo.admin
             //验证权限，是否会员
             Mvc_adminjbbll.Verifi("adminedit");
 
-            int strTitle = Fun.Toint(this.years_txt.Text);
+            int years = Fun.Toint(this.years_txt.Text);
             int edit = Fun.Toint(this.Edit.CommandArgument.ToString());
             // Rows are matched on the old year; if the new year equals another existing row, that
             // row is not touched and both values then coexist only if the table allows it.
@@ -162,7 +162,7 @@ namespace Obvavo.admin
 								   new SqlParameter("@years",SqlDbType.Int),
                                 new SqlParameter("@oldyears",SqlDbType.Int)
 							   };
-            parsupdate[0].Value = strTitle;
+            parsupdate[0].Value = years;
             parsupdate[1].Value = edit;
             int boolSqlupdate = DB.ExecuteNonQuery(strSqlupdate, parsupdate);
             strSqlupdate = null;
@@ -175,14 +175,14 @@ namespace Obvavo.admin
             // The script attribute is added again here so the client-side page check stays on the
             // button after this postback.
             Submithao.Attributes.Add("onclick", "return val_num(" + this.gopage.ClientID.ToString() + ")");
-            String show = "";
-            show = gopage.Text.ToString();
-            if (show.Length > 0)
+            String Pagenum = "";
+            Pagenum = gopage.Text.ToString();
+            if (Pagenum.Length > 0)
             {
-                int dropdownview = Fun.Toint(show);
+                int num = Fun.Toint(Pagenum);
                 // A page number that converts to 0 or below keeps the current page index and just
                 // rebinds.
-                if (dropdownview <= 0)
+                if (num <= 0)
                 {
                     this.GridView1ToSource();
                 }
@@ -190,7 +190,7 @@ namespace Obvavo.admin
                 {
                     // The box holds a one-based page number while PageIndex is zero-based, so
                     // entering 3 selects index 2.
-                    this.GridView1.PageIndex = dropdownview - 1;
+                    this.GridView1.PageIndex = num - 1;
                     GridView1ToSource();
                 }
             }
