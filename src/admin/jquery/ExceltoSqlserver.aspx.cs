@@ -28,12 +28,12 @@ namespace Obvavo.admin.jquery
             Mvcmode.Mvc_excel model = bll.Mvcexcel(newid2);
             if (model.Isdata == 1) issuccess = 0;
 
-            string ulrpath = model.Excelfile;
-            string path = ulrpath;
+            string urlpath = model.Excelfile;
+            string path = urlpath;
 
             if (!string.IsNullOrEmpty(Fun.Webdirectory))
             {
-                path = Fun.Webdirectory  + ulrpath;
+                path = Fun.Webdirectory  + urlpath;
             }
 
             string uploadFileExt = "";
@@ -79,7 +79,7 @@ namespace Obvavo.admin.jquery
 
                 jsonBuilder2.Append("{\"classtable\": [ ");
                 jsonBuilder2.Append("{ \"upfile\": \"");
-                jsonBuilder2.Append(ulrpath + " ext:" + uploadFileExt);
+                jsonBuilder2.Append(urlpath + " ext:" + uploadFileExt);
                 jsonBuilder2.Append("\" }");
                 jsonBuilder2.Append(" ],\"msg\":\"入库失败！原因：" + outmsg + "\" ,\"page\":0 ,\"success\":0 }");
 
@@ -93,7 +93,7 @@ namespace Obvavo.admin.jquery
 
             jsonBuilder.Append("{\"classtable\": [ ");
             jsonBuilder.Append("{ \"upfile\": \"");
-            jsonBuilder.Append(ulrpath );
+            jsonBuilder.Append(urlpath );
             jsonBuilder.Append("\" }");
             jsonBuilder.Append(" ] ,\"msg\":\"入库成功！\" ,\"page\":" + Rec.ToString() + " ,\"success\":1}");
 
