@@ -111,22 +111,22 @@ namespace Obvavo.admin.jquery
             Random ran1 = new Random();
             string refile = Fun.Savedata;
             string desttemp;
-            string ruturnpath = refile + "/";
-            desttemp = Server.MapPath(Fun.Webdirectory + ruturnpath);
+            string returnpath = refile + "/";
+            desttemp = Server.MapPath(Fun.Webdirectory + returnpath);
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
             string nextday = "";
             nextday = DateTime.Now.Year.ToString();
-            ruturnpath = ruturnpath + nextday + "/";
+            returnpath = returnpath + nextday + "/";
             desttemp = desttemp + nextday + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
             nextday = DateTime.Now.Month.ToString();
-            ruturnpath = ruturnpath + nextday + "/";
+            returnpath = returnpath + nextday + "/";
             desttemp = desttemp + nextday + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
@@ -151,7 +151,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "pc" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    pcdir = ruturnpath + restr + ".jpg";
+                    pcdir = returnpath + restr + ".jpg";
                     string desttempPC1 = desttemp + restr + ".jpg";
                     int anum = pwidth * 2;
                     if (wi > anum)
@@ -174,7 +174,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "pc" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    pcdir = ruturnpath + restr + ".jpg";
+                    pcdir = returnpath + restr + ".jpg";
                     string desttempPC1 = desttemp + restr + ".jpg";
                     mp.SmallPic2015(sourceimg, desttempPC1, pwidth, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
                     pcsuccess = 1;
@@ -195,7 +195,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "mobile" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    mobiledir = ruturnpath + restr + ".jpg";
+                    mobiledir = returnpath + restr + ".jpg";
 
                     string desttempMBA1 = desttemp + restr + ".jpg";
 
