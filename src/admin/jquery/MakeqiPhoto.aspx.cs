@@ -317,21 +317,21 @@ namespace Obvavo.admin.jquery
 
 
             //以下计算pfd大小 flag2!=0 pdfpic删除
-            int sizelimt = 0;
+            int sizelimit = 0;
             int flag2 = 1;
             if (isjpg == 1)
             {
                 // The download copy is capped at 1900 wide for a single page and 3200 for a
                 // spread. It is made only when the image is wider than the cap.
-                sizelimt = 1900;
+                sizelimit = 1900;
                 if (ismany == 1)
-                    sizelimt = 3200;
+                    sizelimit = 3200;
 
-                if (pdfpicwidth > sizelimt)
+                if (pdfpicwidth > sizelimit)
                 {
                     pdfdir = dir + pdfname + ".jpg";//XX/XXX_min.jpg;
                     string pdfhui = path2 + pdfname + ".jpg";//*/XX/XXX_min.jpg
-                    map1.SmallPic2015(pdfpic, pdfhui, sizelimt, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
+                    map1.SmallPic2015(pdfpic, pdfhui, sizelimit, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
                     flag2 = 1;
                 }
                 else
@@ -349,15 +349,15 @@ namespace Obvavo.admin.jquery
             {
                 // On a spread the mobile limit doubles, so each half keeps mwidth. For example,
                 // mwidth 480 gives 960.
-                int mobsizelimt = mwidth;//多彩为双倍和宽度比较
+                int mobsizelimit = mwidth;//多彩为双倍和宽度比较
                 if (ismany == 1)
-                    mobsizelimt = mwidth * 2;
+                    mobsizelimit = mwidth * 2;
 
-                if (pdfpicwidth > mobsizelimt)
+                if (pdfpicwidth > mobsizelimit)
                 {
                     mobiledir = dir + mobilefilename + ".jpg";//XX/XXX_min.jpg;
                     string mobhui = path2 + mobilefilename + ".jpg";//*/XX/XXX_min.jpg
-                    map1.SmallPic2015(pdfpic, mobhui, mobsizelimt, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
+                    map1.SmallPic2015(pdfpic, mobhui, mobsizelimit, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
                     flag3 = 1;
                 }
                 else
