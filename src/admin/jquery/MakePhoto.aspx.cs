@@ -58,15 +58,15 @@ namespace Obvavo.admin.jquery
                             {
                                 string PCname = "";
                                 string Mobilename = "";
-                                Pagename parriString = pages[i];
-                                if (parriString != null)
+                                Pagename page = pages[i];
+                                if (page != null)
                                 {
 
-                                    ismany = parriString.Ismany;
-                                    PCname = dir + parriString.Pcname;
-                                    Mobilename = parriString.Mobilename;
+                                    ismany = page.Ismany;
+                                    PCname = dir + page.Pcname;
+                                    Mobilename = page.Mobilename;
                                     if (Mobilename != "")
-                                        Mobilename = dir + parriString.Mobilename;
+                                        Mobilename = dir + page.Mobilename;
                                     pcpath = PCname;
                                     mobilepath = Mobilename;
                                 }
