@@ -39,8 +39,7 @@ namespace Obvavo.admin.jquery
                     if (fileExtension == ".jpg")
                     {
                         //直接处理图片
-                        string mapjpg = pagemap;
-                        ProcessSavejpg(mapjpg, out pcpath, out mobilepath, out ismany, fileExtension);
+                        ProcessSavejpg(pagemap, out pcpath, out mobilepath, out ismany, fileExtension);
 
                     }
                     else
