@@ -43,12 +43,12 @@ namespace Obvavo.admin.jquery
                 new SqlParameter("@qiid", SqlDbType.Int)
 ,                        };
             my[0].Value = qiid;
-            SqlParameter[] countprogramstree = {
+            SqlParameter[] myselect = {
                 new SqlParameter("@qiid", SqlDbType.Int)
 ,                        };
-            countprogramstree[0].Value = qiid;
+            myselect[0].Value = qiid;
             int count = DB.ExecuteScalar(countstrSql, my);
-            SqlDataReader dr = DB.DataReader(strSql, countprogramstree);
+            SqlDataReader dr = DB.DataReader(strSql, myselect);
             string id = "";
             string classname = "";
             int ismany = 0;
