@@ -44,19 +44,19 @@ namespace Obvavo.admin.jquery
             string pname = "", pdfpath = "";
             // Only rows with isextract=0 match, so a repeat call for an issue already processed
             // finds no row and pdfpath stays empty.
-            string i_ng = "select qiid,editionid,pname,pdfpath,addtime from e_pdf where isextract=0 and id= @id " ;
-            SqlParameter[] prm_i_ng = { new SqlParameter("@id", SqlDbType.Int, 0) };
-            prm_i_ng[0].Value = id;
-            SqlDataReader sdr_i_ng = DB.DataReader(i_ng, prm_i_ng);
-            if (sdr_i_ng.Read())
+            string sqlstr = "select qiid,editionid,pname,pdfpath,addtime from e_pdf where isextract=0 and id= @id " ;
+            SqlParameter[] prm = { new SqlParameter("@id", SqlDbType.Int, 0) };
+            prm[0].Value = id;
+            SqlDataReader sdr = DB.DataReader(sqlstr, prm);
+            if (sdr.Read())
             {
-                qiid = Fun.Toint(sdr_i_ng["qiid"].ToString());
-                editionid = Fun.Toint(sdr_i_ng["editionid"].ToString());
-                pname = sdr_i_ng["pname"].ToString();
-                pdfpath = sdr_i_ng["pdfpath"].ToString();
+                qiid = Fun.Toint(sdr["qiid"].ToString());
+                editionid = Fun.Toint(sdr["editionid"].ToString());
+                pname = sdr["pname"].ToString();
+                pdfpath = sdr["pdfpath"].ToString();
             }
-            sdr_i_ng.Close();
-            sdr_i_ng.Dispose();
+            sdr.Close();
+            sdr.Dispose();
             #endregion
 
             #region
