@@ -29,8 +29,8 @@ namespace Obvavo.admin.jquery
             ck.Admincheck();//用户权限检验  
 
             Response.Cache.SetOmitVaryStar(true);
-            StringBuilder gg = new StringBuilder();
-            gg.Append("{\"classtable\": [ ");
+            StringBuilder jsonBuilder = new StringBuilder();
+            jsonBuilder.Append("{\"classtable\": [ ");
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(Fun.Webcode);
             //条件
             int qiid = 0;
@@ -46,36 +46,36 @@ namespace Obvavo.admin.jquery
             prmcount[0].Value = qiid;
             SqlParameter[] prm = { new SqlParameter("@qiid", SqlDbType.Int, 0) };
             prm[0].Value = qiid;
-            int allso = DB.ExecuteScalar(countstr, prmcount);
+            int allcount = DB.ExecuteScalar(countstr, prmcount);
             SqlDataReader sdr = DB.DataReader(sqlstr, prm);
             while (sdr.Read())
             {
                 ccount++;
                 // The class name is escaped for the JSON string.
-                if (ccount == allso)
+                if (ccount == allcount)
                 {
-                    gg.Append("{ \"id\": \"");
-                    gg.Append(sdr[0].ToString());
-                    gg.Append("\", \"classname\": \"");
-                    gg.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
-                    gg.Append("\" }");
+                    jsonBuilder.Append("{ \"id\": \"");
+                    jsonBuilder.Append(sdr[0].ToString());
+                    jsonBuilder.Append("\", \"classname\": \"");
+                    jsonBuilder.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
+                    jsonBuilder.Append("\" }");
                 }
                 else
                 {
-                    gg.Append("{ \"id\": \"");
-                    gg.Append(sdr[0].ToString());
-                    gg.Append("\", \"classname\": \"");
-                    gg.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
-                    gg.Append("\" },");
+                    jsonBuilder.Append("{ \"id\": \"");
+                    jsonBuilder.Append(sdr[0].ToString());
+                    jsonBuilder.Append("\", \"classname\": \"");
+                    jsonBuilder.Append(HttpUtility.JavaScriptStringEncode(sdr[1].ToString()));
+                    jsonBuilder.Append("\" },");
                 }
 
             }
             sdr.Close();
             sdr.Dispose();
             // With no rows the result is {"classtable": [  ] }.
-            gg.Append(" ] }");
-            Response.Write(gg.ToString());
-            gg = null;
+            jsonBuilder.Append(" ] }");
+            Response.Write(jsonBuilder.ToString());
+            jsonBuilder = null;
             Response.End();
         }
 

@@ -28,8 +28,8 @@ namespace Obvavo.admin.jquery
             ck.Admincheck();//用户权限检验  
              
             Response.Cache.SetOmitVaryStar(true);
-            StringBuilder gg = new StringBuilder();
-            gg.Append("{\"classtable\": [ ");
+            StringBuilder jsonBuilder = new StringBuilder();
+            jsonBuilder.Append("{\"classtable\": [ ");
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(Fun.Webcode);
             
             //结果集
@@ -39,23 +39,23 @@ namespace Obvavo.admin.jquery
             int ccount = 0; 
             // The total count is used to spot the last row and leave off its trailing comma; the
             // list and the count come from separate queries.
-            int allso = DB.ExecuteScalar(countstr, null); 
+            int allcount = DB.ExecuteScalar(countstr, null); 
              
             SqlDataReader sdr = DB.DataReader(sqlstr, null);
             while (sdr.Read())
             {
                 ccount++;
-                if (ccount == allso)
+                if (ccount == allcount)
                 {
-                    gg.Append("{ \"year\": \"");
-                    gg.Append(sdr[0].ToString());
-                    gg.Append("\"}");
+                    jsonBuilder.Append("{ \"year\": \"");
+                    jsonBuilder.Append(sdr[0].ToString());
+                    jsonBuilder.Append("\"}");
                 }
                 else
                 {
-                    gg.Append("{ \"year\": \"");
-                    gg.Append(sdr[0].ToString());
-                    gg.Append("\" },");
+                    jsonBuilder.Append("{ \"year\": \"");
+                    jsonBuilder.Append(sdr[0].ToString());
+                    jsonBuilder.Append("\" },");
                 }
 
             }
@@ -63,9 +63,9 @@ namespace Obvavo.admin.jquery
             sdr.Dispose(); 
             // With an empty table the result is {"classtable": [  ] }, still under the key
             // classtable.
-            gg.Append(" ] }");
-            Response.Write(gg.ToString());
-            gg = null;
+            jsonBuilder.Append(" ] }");
+            Response.Write(jsonBuilder.ToString());
+            jsonBuilder = null;
             Response.End();
         }
     }
