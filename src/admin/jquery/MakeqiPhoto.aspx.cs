@@ -388,11 +388,6 @@ namespace Obvavo.admin.jquery
         public void PdftoJpg()
         {
 
-            string webpathpdf = Webpathpdf;
-            int ispdf = Ispdf;
-            int isjpg = Isjpg;
-            int qiid = Qiid;
-
             //以下生成原始文件名和文件文件夹内容：XXXXXXXXXXXXX(12位)
             System.Random rand = new System.Random();
             string saveDir = Fun.Savedata;
@@ -417,15 +412,14 @@ namespace Obvavo.admin.jquery
             {
                 Directory.CreateDirectory(pdfPath);
             }
-            string qiid2 = qiid.ToString();
 
             Map map1 = new Map();
             //获取PDF文档的路径,获取生成jpg的目录
-            string pdfFile = Server.MapPath(webpathpdf);
+            string pdfFile = Server.MapPath(Webpathpdf);
             string jpgPath = "";
             // The image base name is the date as yyyyMMdd followed by the issue id, so id 57 gives
             // eight digits followed by "57".
-            jpgPath = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + qiid2;
+            jpgPath = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + Qiid.ToString();
 
 
             PdfChange pdfc = new PdfChange();
@@ -435,7 +429,7 @@ namespace Obvavo.admin.jquery
             int ismobile = Mvcbll.E_settingbll.Sitesetting.Ismobile;
             int quality = Mvcbll.E_settingbll.Sitesetting.Qualitynum;
 
-            int qq = pdfc.ConvertPDF2Image(pdfFile, pdfPath, jpgPath, ispdf, isjpg, 0, 0, System.Drawing.Imaging.ImageFormat.Jpeg,
+            int qq = pdfc.ConvertPDF2Image(pdfFile, pdfPath, jpgPath, Ispdf, Isjpg, 0, 0, System.Drawing.Imaging.ImageFormat.Jpeg,
                 pwidth, pheight, mwidth, ismobile, quality, 3, 1, out pages);
 
             pdfc = null;
