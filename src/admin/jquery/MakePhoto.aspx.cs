@@ -39,8 +39,7 @@ namespace Obvavo.admin.jquery
                     if (fileExtension == ".jpg")
                     {
                         //直接处理图片
-                        string mapjpg = pagemap;
-                        ProcessSavejpg(mapjpg, out pcpath, out mobilepath, out ismany, fileExtension);
+                        ProcessSavejpg(pagemap, out pcpath, out mobilepath, out ismany, fileExtension);
 
                     }
                     else
@@ -58,15 +57,15 @@ namespace Obvavo.admin.jquery
                             {
                                 string PCname = "";
                                 string Mobilename = "";
-                                Pagename parriString = pages[i];
-                                if (parriString != null)
+                                Pagename page = pages[i];
+                                if (page != null)
                                 {
 
-                                    ismany = parriString.Ismany;
-                                    PCname = dir + parriString.Pcname;
-                                    Mobilename = parriString.Mobilename;
+                                    ismany = page.Ismany;
+                                    PCname = dir + page.Pcname;
+                                    Mobilename = page.Mobilename;
                                     if (Mobilename != "")
-                                        Mobilename = dir + parriString.Mobilename;
+                                        Mobilename = dir + page.Mobilename;
                                     pcpath = PCname;
                                     mobilepath = Mobilename;
                                 }
@@ -111,22 +110,22 @@ namespace Obvavo.admin.jquery
             Random ran1 = new Random();
             string refile = Fun.Savedata;
             string desttemp;
-            string ruturnpath = refile + "/";
-            desttemp = Server.MapPath(Fun.Webdirectory + ruturnpath);
+            string returnpath = refile + "/";
+            desttemp = Server.MapPath(Fun.Webdirectory + returnpath);
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
             string nextday = "";
             nextday = DateTime.Now.Year.ToString();
-            ruturnpath = ruturnpath + nextday + "/";
+            returnpath = returnpath + nextday + "/";
             desttemp = desttemp + nextday + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
             nextday = DateTime.Now.Month.ToString();
-            ruturnpath = ruturnpath + nextday + "/";
+            returnpath = returnpath + nextday + "/";
             desttemp = desttemp + nextday + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
@@ -151,7 +150,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "pc" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    pcdir = ruturnpath + restr + ".jpg";
+                    pcdir = returnpath + restr + ".jpg";
                     string desttempPC1 = desttemp + restr + ".jpg";
                     int anum = pwidth * 2;
                     if (wi > anum)
@@ -174,7 +173,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "pc" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    pcdir = ruturnpath + restr + ".jpg";
+                    pcdir = returnpath + restr + ".jpg";
                     string desttempPC1 = desttemp + restr + ".jpg";
                     mp.SmallPic2015(sourceimg, desttempPC1, pwidth, 0, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
                     pcsuccess = 1;
@@ -195,7 +194,7 @@ namespace Obvavo.admin.jquery
                     string restr = "";
                     restr = "mobile" + System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + strGuid;//根据日期与随机码组成来
 
-                    mobiledir = ruturnpath + restr + ".jpg";
+                    mobiledir = returnpath + restr + ".jpg";
 
                     string desttempMBA1 = desttemp + restr + ".jpg";
 
