@@ -1,7 +1,7 @@
 // SQL Server stand-in for this project (a real SQL Server cannot be had here): turns the T-SQL this
 // project sends into SQLite SQL. A small tokenizer, a batch splitter (';', GO lines and T-SQL's
-// statement keywords), token rewrites for the constructs listed in shared/gaps/sql-dialect.md, and
-// DDL handling (identity columns, ALTER TABLE, sp_rename, BACKUP) described by Stmt objects.
+// statement keywords), token rewrites of T-SQL's functions, TOP, @@variables, table hints and '+'
+// on strings, and DDL handling (identity columns, ALTER TABLE, sp_rename, BACKUP) described by Stmt objects.
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
