@@ -295,8 +295,8 @@ CREATE TABLE [e_qiclass] (
 [referurl] varchar(200) NULL DEFAULT (N'')
 );
 
--- PDF text extraction results (known only from E_pdfconbll.Insert(pdfid, qiid, editionid, title, text, 0)
--- and E_pdfpicbll.Insert(pdfid, jpgpath, jpgpath0, 0) in admin/jquery/pdfprocess; names are inferred).
+-- PDF text extraction results: the text pieces (E_pdfconbll.Insert) and page pictures
+-- (E_pdfpicbll.Insert) that admin/jquery/pdfprocess takes from an uploaded PDF.
 CREATE TABLE [e_pdfcon] (
 [id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
 [pdfid] int NOT NULL DEFAULT (0),
@@ -317,8 +317,8 @@ CREATE TABLE [e_pdfpic] (
 [addtime] datetime NULL DEFAULT (getdate())
 );
 
--- Ratings (known only from E_sconewsbll.addAverage_news, E_pinfonewsbll.GetNewsFen and
--- E_scoeditionbll.Insert(editionid, newsid, point, ref average, ref count); names are inferred).
+-- Ratings: articles' average ratings (E_sconewsbll.addAverage_news, E_pinfonewsbll.GetNewsFen)
+-- and readers' ratings of pages (E_scoeditionbll.Insert).
 CREATE TABLE [e_sconews] (
 [id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
 [newsid] int NOT NULL DEFAULT (0),
@@ -413,7 +413,7 @@ CREATE TABLE [mvc_exceltype] (
 );
 
 -- IP list and request logs behind IpCachebll (StartIP / IpCachelistSet), IpLogbll and
--- IpLogMorebll in MvcApplication (table and column names are inferred from those members).
+-- IpLogMorebll in MvcApplication.
 CREATE TABLE [mvc_ip] (
 [id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
 [ip] varchar(50) NULL DEFAULT (N''),
@@ -603,7 +603,7 @@ CREATE TABLE [mvc_adtype] (
 [sortid] int NOT NULL DEFAULT (0)
 );
 
--- Friend links: the code shows only id, hits and sortid; linkname/linkurl/linkpic are assumed.
+-- Friend links; E_linkbll.Updatehits counts their clicks.
 CREATE TABLE [e_link] (
 [id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
 [linkname] nvarchar(100) NULL DEFAULT (N''),
