@@ -19,7 +19,7 @@ namespace Mvcbll
         {
             StringBuilder s = new StringBuilder();
             s.Append("<li" + (ishome == "1" ? " class=\"current\"" : "") + "><a href=\"" + Fun.Webdirectory + "\">首页</a></li>");
-            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@pid", SqlDbType.Int) };
+            SqlParameter[] p = { new SqlParameter("@pid", SqlDbType.Int) };
             p[0].Value = parentid;
             using (DataTable tb = DB.ExecuteReader("select id,classname,classen,isrefer,referurl from e_class where parentid=@pid order by sortid,id", p))
             {
@@ -55,7 +55,7 @@ namespace Mvcbll
 
         static E_class Get(int id)
         {
-            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) };
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
             p[0].Value = id;
             using (DataTable tb = DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath from e_class where id=@id", p))
                 return tb.Rows.Count > 0 ? Read(tb.Rows[0]) : null;
@@ -84,7 +84,7 @@ namespace Mvcbll
         public string Classlist(int type, int parentid, int classid)
         {
             StringBuilder s = new StringBuilder();
-            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@pid", SqlDbType.Int) };
+            SqlParameter[] p = { new SqlParameter("@pid", SqlDbType.Int) };
             p[0].Value = parentid;
             using (DataTable tb = DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath from e_class where parentid=@pid order by sortid,id", p))
                 foreach (DataRow r in tb.Rows)

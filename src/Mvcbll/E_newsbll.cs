@@ -148,7 +148,7 @@ namespace Mvcbll
             p[1].Value = "%," + classid + ",%";
             total = DB.ExecuteScalar("select count(*) " + where, p);
             int pagecount = Math.Max(1, (total + pagesize - 1) / pagesize);
-            int page = Math.Min(Math.Max(1, Fun.Toint(System.Web.HttpContext.Current.Request.QueryString["pg"])), pagecount);
+            int page = Math.Min(Math.Max(1, Fun.Toint(HttpContext.Current.Request.QueryString["pg"])), pagecount);
             SqlParameter[] q = { new SqlParameter("@id", SqlDbType.Int), new SqlParameter("@path", SqlDbType.VarChar, 220),
                 new SqlParameter("@first", SqlDbType.Int), new SqlParameter("@last", SqlDbType.Int) };
             q[0].Value = classid;
@@ -158,7 +158,7 @@ namespace Mvcbll
             string fields = select.Substring(7, select.IndexOf(" from ") - 7);
             list = List("select * from (select " + fields + ",row_number() over (order by a.issuedate desc,a.id desc) as rownum " + where
                 + ") t where rownum between @first and @last order by rownum", q);
-            pagemsg = new Mvccom.Showpage().morepages(url, pagecount, total, page, pagesize, "");
+            pagemsg = new Showpage().morepages(url, pagecount, total, page, pagesize, "");
         }
 
         /// <summary>The shown articles of an issue, most read first, at most num of them.</summary>

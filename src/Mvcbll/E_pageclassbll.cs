@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using
-
-        System.Data.SqlClient;
+using System.Data.SqlClient;
 using FeiShareLibrary;
 using Mvcmode;
 
@@ -28,7 +26,7 @@ namespace Mvcbll
         /// <summary>The section name of a page (e_eachedition id), e.g. "A01"; "" when there is none.</summary>
         public static string Classn_edition(int editionid)
         {
-            System.Data.SqlClient.SqlParameter[] p = { new System.Data.SqlClient.SqlParameter("@id", SqlDbType.Int) };
+            SqlParameter[] p = { new SqlParameter("@id", SqlDbType.Int) };
             p[0].Value = editionid;
             using (DataTable tb = DB.ExecuteReader("select b.classname from e_eachedition a inner join e_pageclass b on a.pageid=b.id where a.id=@id", p))
                 return tb.Rows.Count > 0 ? tb.Rows[0][0].ToString() : "";
