@@ -8,11 +8,8 @@ namespace Mvcbll
     /// <summary>The e-mail subscribers (e_reader).</summary>
     public class E_readerbll
     {
-        /// <summary>
-        /// Signs an address up (chenname from token; isding, isvalid, isdui and issend from
-        /// is_display, is_valid, public and criminal); 1 when stored, 0 when it is already there.
-        /// </summary>
-        public int Insert(string token, string email, int @public, int is_display, int is_valid, int criminal)
+        /// <summary>Signs an address up; 1 when stored, 0 when it is already there.</summary>
+        public int Insert(string chenname, string email, int isdui, int isding, int isvalid, int issend)
         {
             SqlParameter[] p = { new SqlParameter("@email", SqlDbType.VarChar, 100) };
             p[0].Value = email;
@@ -23,12 +20,12 @@ namespace Mvcbll
                 new SqlParameter("@isding", SqlDbType.Bit), new SqlParameter("@isvalid", SqlDbType.Bit),
                 new SqlParameter("@isdui", SqlDbType.Bit), new SqlParameter("@issend", SqlDbType.Bit)
             };
-            p[0].Value = Fun.left(token, 50);
+            p[0].Value = Fun.left(chenname, 50);
             p[1].Value = email;
-            p[2].Value = is_display;
-            p[3].Value = is_valid;
-            p[4].Value = @public;
-            p[5].Value = criminal;
+            p[2].Value = isding;
+            p[3].Value = isvalid;
+            p[4].Value = isdui;
+            p[5].Value = issend;
             return DB.ExecuteNonQuery("insert into e_reader (chenname,email,isding,isvalid,isdui,issend,addtime) values (@chenname,@email,@isding,@isvalid,@isdui,@issend,getdate())", p);
         }
 
