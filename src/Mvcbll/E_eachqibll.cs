@@ -234,7 +234,7 @@ namespace Mvcbll
             return Newtonsoft.Json.JsonConvert.SerializeObject(all);
         }
 
-        /// <summary>The issue's number in its year, e.g. "2024年第12期"; date receives its date (yyyy-MM-dd), "" when there is no such issue.</summary>
+        /// <summary>The issue's number in its year, e.g. "2024年第12期"; issuedate receives its date (yyyy-MM-dd), "" when there is no such issue.</summary>
         public static string Eachqin_year(int qiid, out string issuedate)
         {
             E_eachqi q = eachqi(qiid);
