@@ -34,9 +34,9 @@ namespace Obvavo.editors.uploadinc
             string dir = Fun.Savedata + "/" + DateTime.Now.Year + "/" + DateTime.Now.Month + "/";
             Directory.CreateDirectory(Server.MapPath(Fun.Webdirectory + dir));
             string path = dir + DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + ext;
-            string file2 = Server.MapPath(Fun.Webdirectory + path);
-            file.SaveAs(file2);
-            Saved(path, file2);
+            string diskfile = Server.MapPath(Fun.Webdirectory + path);
+            file.SaveAs(diskfile);
+            Saved(path, diskfile);
             string size = (file.ContentLength / 1024.0).ToString("0.0") + "KB";
             HttpRuntime.Cache.Insert(Session.SessionID + "upinfo", new Upfileinfo { Filesize = size, Havesize = size, Percentwidth = "100", Perspeed = "", AllTime = "", Nowtimestr = "", Totals = "1" },
                 null, DateTime.Now.AddMinutes(10), Cache.NoSlidingExpiration);
