@@ -8,10 +8,7 @@ namespace Mvcbll
     /// <summary>The e-mail subscribers (e_reader).</summary>
     public class E_readerbll
     {
-        /// <summary>
-        /// Signs an address up, each value going to the e_reader column of its name; 1 when
-        /// stored, 0 when it is already there.
-        /// </summary>
+        /// <summary>Signs an address up; 1 when stored, 0 when it is already there.</summary>
         public int Insert(string chenname, string email, int isdui, int isding, int isvalid, int issend)
         {
             SqlParameter[] p = { new SqlParameter("@email", SqlDbType.VarChar, 100) };
