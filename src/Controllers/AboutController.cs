@@ -314,11 +314,11 @@ namespace Obvavo.Controllers
                 Response.Write("empty email");
                 Response.End();
             }
-            int intloaction = 0;
+            int recordcount = 0;
             int istop = 0;
             E_articlebll e_ArticleBll = new E_articlebll();
-            intloaction = e_ArticleBll.Insert(title, content, imgpath, contactman, tel, email, istop);
-            if (intloaction == 1) //保存成功
+            recordcount = e_ArticleBll.Insert(title, content, imgpath, contactman, tel, email, istop);
+            if (recordcount == 1) //保存成功
             {
                 Response.Write("success");
                 Response.End();
