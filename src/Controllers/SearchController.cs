@@ -79,11 +79,11 @@ namespace Obvavo.Controllers
                 if (Request.QueryString["m"] != null) ysm = Fun.Toint(Fun.rep(Request.QueryString["m"].Trim().ToString()));
             }
             if (Request.QueryString["qi"] != null) yqi = Fun.Toint(Fun.rep(Request.QueryString["qi"].Trim().ToString()));
-            string seq = "";
-            if (Request.QueryString["q"] != null) seq = Request.QueryString["q"].Trim().ToString();
-            if (seq != "")
+            string q = "";
+            if (Request.QueryString["q"] != null) q = Request.QueryString["q"].Trim().ToString();
+            if (q != "")
 
-                stitle = Fun.Urldecode(Fun.rep(seq));
+                stitle = Fun.Urldecode(Fun.rep(q));
 
             if (Request.QueryString["sort"] != null) sort = Fun.rep(Request.QueryString["sort"].ToString());
             if (Request.QueryString["order"] != null) order = Fun.rep(Request.QueryString["order"].ToString());
