@@ -340,7 +340,7 @@ namespace Obvavo.Controllers
             int infoid = 0;
             string newstitle = "";
             string keywords = "";
-            string pginfo = "";
+            string EachqiDate = "";
 
             // This is a left join, so an e_news row whose mvc_info record is missing or hidden
             // (isshow other than 1) still returns one row with null info columns. The article then
@@ -441,7 +441,7 @@ namespace Obvavo.Controllers
 
             totalq = qi.Totalqi;
 
-            pginfo = qi.Issuedate.ToString();
+            EachqiDate = qi.Issuedate.ToString();
 
 
             ViewData["eachqi"] = qi;
@@ -452,24 +452,24 @@ namespace Obvavo.Controllers
             if (E_settingbll.Sitesetting.E_type == 0) Title = "第" + banname + "版：" + ed.Pagetitle;
             else Title = "第" + banname + "面：" + ed.Pagetitle;
 
-            ViewData["issuedate"] = pginfo;
+            ViewData["issuedate"] = EachqiDate;
 
             string numberid = "00" + ed.Numberid.ToString();
             ViewData["numberid"] = Fun.right(numberid, 2);
              // Page link id in the same "<id>_<page name>" form that Edition splits.
              string banlinkid = ed.Id + "_" + banname;
 
-            string nowpagelink = Linkeachedition.eachedition_d(pginfo, banlinkid, 0);
+            string nowpagelink = Linkeachedition.eachedition_d(EachqiDate, banlinkid, 0);
             ViewData["nowpagelink"] = nowpagelink;
             StringBuilder path = new StringBuilder();
-            string eachqinm = E_eachqibll.eachqiname(pginfo, 0, 0);
+            string eachqinm = E_eachqibll.eachqiname(EachqiDate, 0, 0);
             path.Append("<a href=\"");
             path.Append(ViewData["webd"].ToString());
             path.Append("\" >");
             path.Append(ViewData["Sitename"].ToString());
             path.Append("</a>");
             path.Append("<span>&gt;</span><a href=\"");
-            path.Append(Linkeachqi.eachqi(pginfo, 0));
+            path.Append(Linkeachqi.eachqi(EachqiDate, 0));
             path.Append("\">");
             path.Append(eachqinm);
             path.Append("</a><span>&gt;</span>");
@@ -511,7 +511,7 @@ namespace Obvavo.Controllers
             // in this order.
             string prelink = ed.Prelink;
             string nextlink = ed.Nextlink;
-            if (prelink == "") E_eacheditionbll.EditionNext(qi.Id, banid, pginfo, ref prelink, ref nextlink);
+            if (prelink == "") E_eacheditionbll.EditionNext(qi.Id, banid, EachqiDate, ref prelink, ref nextlink);
 
             ed.Prelink = prelink;
             ed.Nextlink = nextlink;
@@ -524,7 +524,7 @@ namespace Obvavo.Controllers
            string nexttitle = "";
            // EnewsNext_Qi resolves the neighbours within the same issue and also returns their
            // titles, all four set afresh from the articles of the issue.
-           E_newsbll.EnewsNext_Qi(qi.Id, id, pginfo, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+           E_newsbll.EnewsNext_Qi(qi.Id, id, EachqiDate, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
 
            content.Prelink = prelink;
             content.Nextlink = nextlink;
@@ -549,7 +549,7 @@ namespace Obvavo.Controllers
 
             Datetimeshow Ds = new Datetimeshow();
             ViewData["today"] = Ds.nowstr(0);
-            ViewData["issuedate_cn"] = Data.Bkname + " &nbsp;" + Datetimeshow.Dateshow(Fun.Totime(pginfo), 2) + " " + Ds.weekday(Fun.Totime(pginfo));
+            ViewData["issuedate_cn"] = Data.Bkname + " &nbsp;" + Datetimeshow.Dateshow(Fun.Totime(EachqiDate), 2) + " " + Ds.weekday(Fun.Totime(EachqiDate));
 
 
             string footmenu = "";
@@ -563,16 +563,16 @@ namespace Obvavo.Controllers
             switch (skinitem)
             {
                 case "default":
-                    ViewData["issueday"] = nowstr(Fun.Totime(pginfo));
+                    ViewData["issueday"] = nowstr(Fun.Totime(EachqiDate));
                     break;
                 case "xyweek":
-                    ViewData["issueday"] = nowstr(Fun.Totime(pginfo));
+                    ViewData["issueday"] = nowstr(Fun.Totime(EachqiDate));
                     break;
                 case "blue":
-                    ViewData["issueday"] = "《" + Data.Bkname + "》（" + Datetimeshow.Dateshow(Fun.Totime(pginfo), 2) + "&nbsp; " + ViewData["numberid"].ToString() + " 面）";
+                    ViewData["issueday"] = "《" + Data.Bkname + "》（" + Datetimeshow.Dateshow(Fun.Totime(EachqiDate), 2) + "&nbsp; " + ViewData["numberid"].ToString() + " 面）";
                     break;
                 default:
-                    ViewData["issueday"] = nowstr(Fun.Totime(pginfo));
+                    ViewData["issueday"] = nowstr(Fun.Totime(EachqiDate));
                     break;
             }
 
