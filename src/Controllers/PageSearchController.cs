@@ -251,9 +251,9 @@ namespace Obvavo.Controllers
             }
 
             //检索时间 年月期
-            string nowdatestr, startm, starty, endy;
+            string nowdatestr, endm, starty, endy;
             nowdatestr = "";
-            startm = "";
+            endm = "";
             starty = "";
             endy = "";
             DateTime startmdate = System.DateTime.Now;
@@ -274,9 +274,9 @@ namespace Obvavo.Controllers
                     startmdate = Fun.Totime(nowdatestr);
                     DateTime date = Fun.Totime(nowdatestr);
                     date = date.AddMonths(1);
-                    startm = date.ToShortDateString().Replace("-", "/");
-                    Endmdate = Fun.Totime(startm);
-                    mywhere = mywhere + " and b.issuedate>='" + nowdatestr + "'  and b.issuedate<'" + startm + "'  ";
+                    endm = date.ToShortDateString().Replace("-", "/");
+                    Endmdate = Fun.Totime(endm);
+                    mywhere = mywhere + " and b.issuedate>='" + nowdatestr + "'  and b.issuedate<'" + endm + "'  ";
                     mywhere2 = mywhere2 + " and b.issuedate>=@startm  and b.issuedate<@endm ";
                     ViewData["nowmonth"] = nowmonth;
                 }
