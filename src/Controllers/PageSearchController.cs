@@ -47,7 +47,7 @@ namespace Obvavo.Controllers
             string Webd = ViewData["Webd"].ToString();
 
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
-            string vpath = "";
+            string title = "";
             string showurl = Fun.Webdirectory + "pagesearch";
             string sort = "date"; string keyword = "";
             int pagesize = 20;
@@ -314,8 +314,8 @@ namespace Obvavo.Controllers
             if (s_scope > 0) url = url + "&amp;type=" + s_scope.ToString();
             if (sort != "date") url = url + "&amp;sort=" + sort;
             if (url != "") url = url.Substring(5, url.Length - 5);//去掉第一个&
-            vpath = Data.Bkname + "检索结果 ";
-            if (keyword != null && keyword != "") vpath = Data.Bkname + "检索&quot;" + keyword + "&quot;结果 ";
+            title = Data.Bkname + "检索结果 ";
+            if (keyword != null && keyword != "") title = Data.Bkname + "检索&quot;" + keyword + "&quot;结果 ";
             //参数组
             SqlParameter[] parameters ={ 
                                            new SqlParameter("@keyword",SqlDbType.NVarChar,50),
@@ -374,9 +374,9 @@ namespace Obvavo.Controllers
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             footmenu = null;
             //五 标题等设置
-            ViewData["Title"] = vpath + "_" + ViewData["Title"]?.ToString();
-            ViewData["Keywords"] = vpath + "," + ViewData["Keywords"]?.ToString();
-            ViewData["Description"] = vpath + "," + ViewData["Description"]?.ToString();
+            ViewData["Title"] = title + "_" + ViewData["Title"]?.ToString();
+            ViewData["Keywords"] = title + "," + ViewData["Keywords"]?.ToString();
+            ViewData["Description"] = title + "," + ViewData["Description"]?.ToString();
             return View(modellist);
            
         }
