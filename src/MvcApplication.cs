@@ -1188,8 +1188,8 @@ new
             if (nowurl.Contains(".php") || nowurl.Contains(".jsp"))
             {
                 HttpContext.Current.Response.TrySkipIisCustomErrors = true;
-                string cacheok = "404 error";
-                Fun.To404(cacheok);
+                string msg = "404 error";
+                Fun.To404(msg);
                 HttpContext.Current.Response.End();
             }
 
@@ -1203,8 +1203,8 @@ new
             }
             catch
             {
-                string cacheok = "IP库读取错误：网站程序未安装或者数据库未连接！<a href=\"/Install/Default.aspx\">进入安装</a>";
-                Fun.To404(cacheok);
+                string msg = "IP库读取错误：网站程序未安装或者数据库未连接！<a href=\"/Install/Default.aspx\">进入安装</a>";
+                Fun.To404(msg);
                 HttpContext.Current.Response.End();
                 return;
             }
@@ -1222,8 +1222,8 @@ new
                     if (isallowip == 0)
                     {
                         HttpContext.Current.Response.TrySkipIisCustomErrors = true;
-                        string cacheok = "您没有权限访问！IP:" + myip + "被禁止！";
-                        Fun.To403(cacheok);//无权限访问
+                        string msg = "您没有权限访问！IP:" + myip + "被禁止！";
+                        Fun.To403(msg);//无权限访问
                         HttpContext.Current.Response.End();
                         return;
                     }
@@ -1251,8 +1251,8 @@ new
                         }
                         else
                         {
-                            string cacheok = "您没有权限访问，请检查你的IP是否在白名单内！";
-                            Fun.To403(cacheok);//无权限访问
+                            string msg = "您没有权限访问，请检查你的IP是否在白名单内！";
+                            Fun.To403(msg);//无权限访问
                         }
 
 
