@@ -71,10 +71,10 @@ namespace Obvavo.Controllers
             strReturnUrl = "javascript:history.go(-1);";
 
             Request.ContentEncoding = System.Text.Encoding.GetEncoding("utf-8");
-            bool errorpost = true;
+            bool trueimg = true;
             if (Request.Form["verifyCode"] == null)
             {
-                errorpost = false;
+                trueimg = false;
             }
             string checkcode = Session["CheckCode"] as string;
             Session.Remove("CheckCode");
@@ -82,14 +82,14 @@ namespace Obvavo.Controllers
             {
                 if (string.Compare(checkcode, Request.Form["verifyCode"].ToString(), true) != 0)
                 {
-                    errorpost = false;
+                    trueimg = false;
                 }
             }
             else
             {
-                errorpost = false;
+                trueimg = false;
             }
-            if (!errorpost)
+            if (!trueimg)
             {
                 Response.Write("请输入正确的验证码! <a href=\"" + strReturnUrl + "\">返回</a>");
                 return new EmptyResult();
