@@ -354,8 +354,8 @@ namespace Obvavo.Controllers
                     string url0 = "";
                     string class0 = "";
                     int i = 0;
-                    string isinside = "False";
-                    string referurl = "";
+                    string isrefer = "False";
+                    string classen = "";
                     string target = "";
                     string nofollow = "";
                     foreach (DataRow dr in dt.Rows)
@@ -363,14 +363,14 @@ namespace Obvavo.Controllers
                         classid = int.Parse(dr.ItemArray[0].ToString());
                         classname = dr.ItemArray[1].ToString();
                         url0 = dr.ItemArray[2].ToString();
-                        isinside = dr.ItemArray[3].ToString();
-                        referurl = dr.ItemArray[4].ToString();
+                        isrefer = dr.ItemArray[3].ToString();
+                        classen = dr.ItemArray[4].ToString();
                         p = 0;
                         class0 = "";
                         target = "";
                         if (url0.Length > 0 && !url0.Contains("http://")) url0 = (Fun.Webdirectory + url0).Replace("//", "/");
-                        if (isinside == "False")
-                            url0 = Linkurl.about_link(referurl);
+                        if (isrefer == "False")
+                            url0 = Linkurl.about_link(classen);
                         else
                         {
                             if (url0.Length > 0 && url0.Contains("http://"))
