@@ -82,18 +82,18 @@ namespace Obvavo.admin
                 ItemCount = DB.ExecuteScalar(mysqlC);
             }
             pagecount = Math.Abs(ItemCount / pagesize * -1) + (ItemCount % pagesize == 0 ? 0 : 1);
-            string friendlyCode;
-            friendlyCode = "";
+            string pgurl;
+            pgurl = "";
             if (keyword != "")
             {
                 string webcode = Fun.Webcode;
-                friendlyCode = friendlyCode + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode));
+                pgurl = pgurl + "&amp;q=" + HttpUtility.UrlEncode(keyword, System.Text.Encoding.GetEncoding(webcode));
             }
-            if (friendlyCode != "")
-                friendlyCode = friendlyCode.Substring(5, friendlyCode.Length - 5);
+            if (pgurl != "")
+                pgurl = pgurl.Substring(5, pgurl.Length - 5);
 
             Mvccom.Showpage sp = new Mvccom.Showpage();
-            Message.Text = sp.morepages("Cardmanage.aspx", pagecount, ItemCount, pg, pagesize, friendlyCode);
+            Message.Text = sp.morepages("Cardmanage.aspx", pagecount, ItemCount, pg, pagesize, pgurl);
         }
 
         protected void Submithao_Click(object sender, EventArgs e)
