@@ -52,18 +52,18 @@ namespace Obvavo.admin
             string pagefilter = " 1=1 ";
             if (newstitle != null && newstitle != "")
                 pagefilter = pagefilter + " and company like '%" + newstitle + "%' ";
-            SqlDataReader src_Information = DB.bigpagedr(tbname, tbfile, keyfield, pagesize, pa, 1, pagefilter);
+            SqlDataReader dr = DB.bigpagedr(tbname, tbfile, keyfield, pagesize, pa, 1, pagefilter);
             try
             {
-                Repeater1.DataSource = src_Information;
+                Repeater1.DataSource = dr;
                 Repeater1.DataBind();
             }
             catch
             {
                 noms.Text = "<tr><td colspan=\"5\" style=\"text-align:center;\">数据源没有记录!</td></tr>";
             }
-            src_Information.Close();
-            src_Information.Dispose();
+            dr.Close();
+            dr.Dispose();
 
             int page_size = 0;
             int datarow = 0;
