@@ -74,8 +74,8 @@ namespace Obvavo.admin
                 noms.Text = "<tr><td colspan=\"5\" style=\"text-align:center;\">数据源没有记录!</td></tr>";
             }
 
-            int page_size = 0;
-            page_size = System.Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
+            int pagecount = 0;
+            pagecount = System.Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
             Showpage sp = new Showpage();
 
             string pgurl = "";
@@ -90,7 +90,7 @@ namespace Obvavo.admin
             }
             if (pgurl != "")
                 pgurl = pgurl.Substring(5, pgurl.Length - 5);
-            this.Message.Text = sp.morepages(pagename, page_size, total, pa, pagesize, pgurl);
+            this.Message.Text = sp.morepages(pagename, pagecount, total, pa, pagesize, pgurl);
         }
 
         // 列表分页

@@ -65,21 +65,21 @@ namespace Obvavo.admin
             dr.Close();
             dr.Dispose();
 
-            int page_size = 0;
-            int datarow = 0;
+            int pagecount = 0;
+            int total = 0;
             if (tl != 0)
-                datarow = int.Parse(tl.ToString());
+                total = int.Parse(tl.ToString());
             else
             {
                 string sqltotal = "";
                 sqltotal = "select count(" + keyfield + ") from " + tbname + " where " + pagefilter;
-                datarow = DB.ExecuteScalar(sqltotal, null);
+                total = DB.ExecuteScalar(sqltotal, null);
             }
 
-            page_size = System.Math.Abs(datarow / pagesize * -1) + (datarow % pagesize == 0 ? 0 : 1);
+            pagecount = System.Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
             string pgurl = "";
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Msgmanage.aspx", page_size, datarow, pa, pagesize, pgurl);//多功能分页函数
+            Message.Text = sp.morepages("Msgmanage.aspx", pagecount, total, pa, pagesize, pgurl);//多功能分页函数
         }
 
         // 列表分页
