@@ -41,9 +41,9 @@ namespace Obvavo.admin
         protected void Menushow(int parent, int level)
         {
             string sqlstr = "select id,classname,classdes,parentid,depth,parentpath,sortid from mvc_corp where parentid= " + parent + "  order by sortid ";
-            using (System.Data.DataTable stady = DB.ExecuteReader(sqlstr))
+            using (System.Data.DataTable dt = DB.ExecuteReader(sqlstr))
             {
-                if (stady != null && stady.Rows.Count > 0)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     int pleft = level * 60;
                     string s1 = "";
@@ -70,7 +70,7 @@ namespace Obvavo.admin
                             break;
                     }
                     int classid = 0;
-                    foreach (System.Data.DataRow dr in stady.Rows)
+                    foreach (System.Data.DataRow dr in dt.Rows)
                     {
                         i++;
                         classid = int.Parse(dr.ItemArray[0].ToString());

@@ -62,11 +62,11 @@ namespace Obvavo.admin
                     string sqlstr = "select classname,depth,parentpath from mvc_corp  where id=@id ";
                     System.Data.SqlClient.SqlParameter[] sp = { new System.Data.SqlClient.SqlParameter("@id", System.Data.SqlDbType.Int), };
                     sp[0].Value = thisparentid;
-                    using (System.Data.DataTable stady = DB.ExecuteReader(sqlstr, sp))
+                    using (System.Data.DataTable dt = DB.ExecuteReader(sqlstr, sp))
                     {
-                        if (stady != null && stady.Rows.Count > 0)
+                        if (dt != null && dt.Rows.Count > 0)
                         {
-                            foreach (System.Data.DataRow dr in stady.Rows)
+                            foreach (System.Data.DataRow dr in dt.Rows)
                             {
                                 classname = dr.ItemArray[0].ToString();
                                 depth = int.Parse(dr.ItemArray[1].ToString());
@@ -94,11 +94,11 @@ namespace Obvavo.admin
                     string sqlstr = "select classname,classen,classkey,classdes,[content],sortid,isrefer,referurl,map1,map2 from mvc_corp  where id= @id ";
                     System.Data.SqlClient.SqlParameter[] sp = { new System.Data.SqlClient.SqlParameter("@id", System.Data.SqlDbType.Int), };
                     sp[0].Value = id;
-                    using (System.Data.DataTable stady = DB.ExecuteReader(sqlstr, sp))
+                    using (System.Data.DataTable dt = DB.ExecuteReader(sqlstr, sp))
                     {
-                        if (stady != null && stady.Rows.Count > 0)
+                        if (dt != null && dt.Rows.Count > 0)
                         {
-                            foreach (System.Data.DataRow dr in stady.Rows)
+                            foreach (System.Data.DataRow dr in dt.Rows)
                             {
                                 classname_txt.Text = dr.ItemArray[0].ToString();
                                 classen_txt.Text = dr.ItemArray[1].ToString();
