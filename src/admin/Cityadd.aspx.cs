@@ -37,7 +37,7 @@ namespace Obvavo.admin
                     Response.Write("<script>alert('地区删除成功！');this.location.href='Citymanage.aspx';</script>");
                     Response.End();
                 }
-                string father = "";
+                string pname = "";
                 if (Request.QueryString["parentid"] != null)
                 {
                     parentid = int.Parse(Request.QueryString["parentid"].ToString());
@@ -52,12 +52,12 @@ namespace Obvavo.admin
 
                             foreach (DataRow dr in dt.Rows)
                             {
-                                father = dr.ItemArray[0].ToString();
+                                pname = dr.ItemArray[0].ToString();
                                 if (dr.ItemArray[1] != null) depth = int.Parse(dr.ItemArray[1].ToString()); else depth = 0;
                                 depth++;
                                 show_txt.Text = "(" + depth + "级地区)";
                                 depth_txt.Value = depth.ToString();
-                                parentid_txt.Items.Insert(0, new ListItem(father, parentid.ToString()));
+                                parentid_txt.Items.Insert(0, new ListItem(pname, parentid.ToString()));
                             }
                         }
                         else
