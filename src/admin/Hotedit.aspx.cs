@@ -38,14 +38,14 @@ namespace Obvavo.admin
                 if (Request.QueryString["action"] != null)
                     showstring = Request.QueryString["action"].ToString();
                 #region 返回地址
-                string fromstar = "Hotmanage.aspx";
+                string fromurl = "Hotmanage.aspx";
                 // Return target priority: explicit fromurl, then the referrer, then
                 // Hotmanage.aspx.
                 if (Request.UrlReferrer != null)
-                    fromstar = Request.UrlReferrer.ToString();
+                    fromurl = Request.UrlReferrer.ToString();
                 if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "")
-                    fromstar = Request.QueryString["fromurl"].Trim();
-                fromrefer.Value = fromstar;
+                    fromurl = Request.QueryString["fromurl"].Trim();
+                fromrefer.Value = fromurl;
                 #endregion
                 int id = 0;
                 if (Request.QueryString["id"] != null)
