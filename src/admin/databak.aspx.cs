@@ -30,15 +30,15 @@ namespace Obvavo.admin
             //权限判断
             Mvc_adminjbbll.Verifi("haoedit");
             Server.ScriptTimeout = 999999;  //防止超时
-            int trimnumer = 1;
-            trimnumer = System.Convert.ToUInt16(isdate_txt.Checked);
+            int isdate = 1;
+            isdate = System.Convert.ToUInt16(isdate_txt.Checked);
             string dirtoabak = Server.MapPath(Fun.Webdirectory+Fun.Savedata + "/database/");
             string strFileName = "";
             System.Random rominA = new Random(); //初始化随机数对象
             string namedate = "";
             //从web.config中获得要备份的数据库
             string s = ConfigurationManager.AppSettings["ConnectionString"].Split(';')[1].Split('=')[1].Trim();
-            if (trimnumer == 1)
+            if (isdate == 1)
                 namedate = System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + rominA.Next(1000).ToString();
             else namedate = s;  //固定名称
             strFileName = dirtoabak + namedate + ".bak";
