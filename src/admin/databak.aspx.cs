@@ -34,12 +34,12 @@ namespace Obvavo.admin
             isdate = System.Convert.ToUInt16(isdate_txt.Checked);
             string dirtoabak = Server.MapPath(Fun.Webdirectory+Fun.Savedata + "/database/");
             string strFileName = "";
-            System.Random rominA = new Random(); //初始化随机数对象
+            System.Random rand = new Random(); //初始化随机数对象
             string namedate = "";
             //从web.config中获得要备份的数据库
             string s = ConfigurationManager.AppSettings["ConnectionString"].Split(';')[1].Split('=')[1].Trim();
             if (isdate == 1)
-                namedate = System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + rominA.Next(1000).ToString();
+                namedate = System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.DateTimeFormatInfo.InvariantInfo).Replace("-", "").Replace(":", "").Replace(" ", "") + rand.Next(1000).ToString();
             else namedate = s;  //固定名称
             strFileName = dirtoabak + namedate + ".bak";
             if (!Directory.Exists(dirtoabak))
