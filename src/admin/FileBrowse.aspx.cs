@@ -200,14 +200,14 @@ namespace Obvavo.admin
 
 
                 r = new TableRow();
-                String tecno = path;
-                tecno = (tecno + "/").Replace("//", "/");
+                String MyPath = path;
+                MyPath = (MyPath + "/").Replace("//", "/");
                 //文件夹
                 if (fi is System.IO.DirectoryInfo)
                 {
                     lnk1 = new HyperLink();
                     lnk1.Text = tLine1 + FileName;
-                    lnk1.NavigateUrl = "FileBrowse.aspx?fpath=" + tecno + FileName + "&n=" + inname;
+                    lnk1.NavigateUrl = "FileBrowse.aspx?fpath=" + MyPath + FileName + "&n=" + inname;
                     tb = new TableCell();
                     tb.Controls.Add(lnk1);
                 }
@@ -215,7 +215,7 @@ namespace Obvavo.admin
                 {//文件---能选中则直接返回本路径=目录+文件名
                     lnk1 = new HyperLink();
                     lnk1.Text = tLine1 + FileName;
-                    lnk1.NavigateUrl = "FileBrowse.aspx?fsel=" + tecno + FileName + "&n=" + inname;
+                    lnk1.NavigateUrl = "FileBrowse.aspx?fsel=" + MyPath + FileName + "&n=" + inname;
                     tb = new TableCell();
                     tb.Controls.Add(lnk1);
                 }
@@ -238,7 +238,7 @@ namespace Obvavo.admin
                     //文件夹
                     lnk1 = new HyperLink();
                     lnk1.Text = "打开";
-                    lnk1.NavigateUrl = "FileBrowse.aspx?fpath=" + tecno + FileName + "&n=" + inname;
+                    lnk1.NavigateUrl = "FileBrowse.aspx?fpath=" + MyPath + FileName + "&n=" + inname;
                     tb = new TableCell();
                     tb.Controls.Add(lnk1);
                     r.Cells.Add(tb);
@@ -248,7 +248,7 @@ namespace Obvavo.admin
                     //文件====改成选择----参数fsel
                     lnk1 = new HyperLink();
                     lnk1.Text = "选择";
-                    lnk1.NavigateUrl = "FileBrowse.aspx?fsel=" + tecno + FileName + "&n=" + inname;
+                    lnk1.NavigateUrl = "FileBrowse.aspx?fsel=" + MyPath + FileName + "&n=" + inname;
                     tb = new TableCell();
                     tb.Controls.Add(lnk1);
                     r.Cells.Add(tb);
