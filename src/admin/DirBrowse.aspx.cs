@@ -20,8 +20,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Checklogin session = new Checklogin();
-            session.Admincheck();
+            Checklogin checklogin = new Checklogin();
+            checklogin.Admincheck();
             
             Imgroot = Fun.Webdirectory + Fun.Savedata;
 
