@@ -37,8 +37,8 @@ namespace Obvavo.admin
                 {
                     Mvc_adminjbbll.Verifi("haodel", "Cardmanage.aspx");
                     E_cardbll card = new E_cardbll();
-                    int str = card.Del(id);
-                    if (str == 1)
+                    int deln = card.Del(id);
+                    if (deln == 1)
                     {
                         Response.Write("<script>alert('会员卡号删除成功！');this.location.href='Cardmanage.aspx';</script>");
                         Response.End();

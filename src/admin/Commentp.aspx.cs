@@ -43,8 +43,8 @@ namespace Obvavo.admin
                 {
                     Mvc_adminjbbll.Verifi("haodel", "Commentmanage.aspx");
                     E_pingbll mydelbll = new E_pingbll();
-                    int xffb = mydelbll.Delping(lid);
-                    if (xffb == 1)
+                    int deln = mydelbll.Delping(lid);
+                    if (deln == 1)
                     {
                         Response.Write("<script>alert('评论删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(aurl) + "';</script>");
                         Response.End();
