@@ -107,8 +107,8 @@ namespace Obvavo.admin
                 Response.End();
             }
             ////////// 加载数据
-            int areaid=0;
-            areaid=Fun.Toint(numberid_txt.Text);
+            int numberid=0;
+            numberid=Fun.Toint(numberid_txt.Text);
 
             string pagetitle="";
             pagetitle=pagetitle_txt.Text;
@@ -151,10 +151,10 @@ namespace Obvavo.admin
 
             string pagepath=E_pageclassbll.Pagepath(pageid);
 
-            if (pagepdfsmall.Length > 10 && areaid == 1)
+            if (pagepdfsmall.Length > 10 && numberid == 1)
                 E_eachqibll.UpdateDownpic(pagepdfsmall, qiid);//大版做为期的封面小图，这儿只有封面图有用
                                                               
-            int tempint = E_eacheditionbll.Insert(qiid, pageid, areaid, pagetitle, pagepic, pagepdf, pagehrefsmall, pagepdfsmall, ispdf, pdffile, pagepath, ismany);   
+            int tempint = E_eacheditionbll.Insert(qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pagehrefsmall, pagepdfsmall, ispdf, pdffile, pagepath, ismany);   
             if (tempint == 1)
             {
                 string nexteditionpdf = "";
