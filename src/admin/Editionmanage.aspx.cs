@@ -50,7 +50,7 @@ namespace Obvavo.admin
             //基础参数
             string tablename = " e_eachedition as a left join e_eachqi as b  on a.qiid=b.id ";
             string thecolumns = "a.id,a.qiid,a.pageid,a.numberid,a.pagetitle,a.ismany,a.addtime";
-            string emsg = "a.id";
+            string keyfield = "a.id";
             int Repagesize = 32; //返回条数，                     每页显示设置条数
 
 
@@ -137,7 +137,7 @@ namespace Obvavo.admin
 
             //获得绑定值
 
-            SqlDataReader dr = DB.mfpagedr(tablename, thecolumns, emsg, Repagesize, pagenow, 1, C_strwhere, "a.id");//返还SqlDataReader对象，数据显示到前台
+            SqlDataReader dr = DB.mfpagedr(tablename, thecolumns, keyfield, Repagesize, pagenow, 1, C_strwhere, "a.id");//返还SqlDataReader对象，数据显示到前台
 
             try
             {
@@ -159,7 +159,7 @@ namespace Obvavo.admin
             else
             {
                 string mysql = "";
-                mysql = "select count(" + emsg + ") from " + tablename + " where " + C_strwhere;
+                mysql = "select count(" + keyfield + ") from " + tablename + " where " + C_strwhere;
                 pg_total = DB.ExecuteScalar(mysql);
 
             }
