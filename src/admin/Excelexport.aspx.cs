@@ -95,17 +95,17 @@ namespace Obvavo.admin
             dr.Dispose();
 
             int pagecount = 0;
-            int pagetool = 0;
+            int ItemCount = 0;
             if (pagetotal != 0)
-                pagetool = int.Parse(pagetotal.ToString());
+                ItemCount = int.Parse(pagetotal.ToString());
             else
             {
                 //设置总记录数
                 string SqlT = "";
                 SqlT = "select count(" + ordername + ") from " + tbname + " where " + strtemp;
-                pagetool = DB.ExecuteScalar(SqlT);
+                ItemCount = DB.ExecuteScalar(SqlT);
             }
-            pagecount = Math.Abs(pagetool / pagesize * -1) + ((pagetool % pagesize) == 0 ? 0 : 1);
+            pagecount = Math.Abs(ItemCount / pagesize * -1) + ((ItemCount % pagesize) == 0 ? 0 : 1);
             string urlpa = "";
             if (order != "qi")
             {
@@ -116,7 +116,7 @@ namespace Obvavo.admin
                 urlpa = urlpa + "&amp;sort=" + HttpUtility.UrlEncode(sotype);
             }
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Excelexport.aspx", pagecount, pagetool, pagenow, pagesize, urlpa);
+            Message.Text = sp.morepages("Excelexport.aspx", pagecount, ItemCount, pagenow, pagesize, urlpa);
         }
 
         protected void Submithao_Click(object sender, EventArgs e)
