@@ -63,7 +63,7 @@ namespace Obvavo.admin
                     string insql = @"insert into e_qiclass
             (qiid,classname,classen,classdes,parentid,depth,sortid,isrefer,referurl) 
             select " + forqiid + " as hao,classname,classen,classdes,parentid,depth,sortid,isrefer,referurl from e_qiclass where qiid=" + qiid;
-                    int insqlstr = FeiShareLibrary.DB.ExecuteNonQuery(insql);
+                    int count = FeiShareLibrary.DB.ExecuteNonQuery(insql);
 
                     Mvcbll.E_qiclassbll classb = new Mvcbll.E_qiclassbll();
                     classb.Update_Parentpath(forqiid);
