@@ -165,31 +165,31 @@ namespace Obvavo.admin
             totalpages = Math.Abs((count / tclpa) * -1) + (count % tclpa == 0 ? 0 : 1);
 
 
-            string showKey = "";
+            string pgurl = "";
             if (tcly > 0)
             {
-                showKey += "&amp;y=" + tcly.ToString();
+                pgurl += "&amp;y=" + tcly.ToString();
                 if (tclm > 0)
                 {
-                    showKey += "&amp;m=" + tclm.ToString();
+                    pgurl += "&amp;m=" + tclm.ToString();
                 }
             }
             if (tclq > 0)
             {
-                showKey += "&amp;qi=" + tclq.ToString();
+                pgurl += "&amp;qi=" + tclq.ToString();
             }
             if (keyword != "")
             {
                 string web_code = Fun.Webcode;
-                showKey += "&amp;q=" + HttpUtility.UrlEncode(keyword, Encoding.GetEncoding(web_code));
+                pgurl += "&amp;q=" + HttpUtility.UrlEncode(keyword, Encoding.GetEncoding(web_code));
             }
-            if (showKey != "")
-                showKey = showKey.Substring(5, showKey.Length - 5);
+            if (pgurl != "")
+                pgurl = pgurl.Substring(5, pgurl.Length - 5);
 
 
             Mvccom.Showpage sp = new Mvccom.Showpage();
 
-            Message.Text = sp.morepages("Commentmanage.aspx", totalpages, count, tclpg, tclpa, showKey);
+            Message.Text = sp.morepages("Commentmanage.aspx", totalpages, count, tclpg, tclpa, pgurl);
         }
 
         protected void Submithao_Click(object sender, EventArgs e)
