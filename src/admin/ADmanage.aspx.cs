@@ -39,15 +39,15 @@ namespace Obvavo.admin
             string fields = "a.id,a.typeid,a.adtitle,a.adfile,a.adlink,a.adwidth,a.adheight,a.addtime,a.hits,b.classname,b.classen";
             string unkey = "a.id";
             int pagesize = 18;
-            string unName = " 1=1 ";
-            string sqlron = unName;
+            string strwherestring = " 1=1 ";
+            string strwhere = strwherestring;
             if (keyword != null && keyword != "")
             {
-                unName += " and a.adtitle like N'%" + keyword + "%' ";
-                sqlron += " and a.adtitle like '%' + @keyword + '%' ";
+                strwherestring += " and a.adtitle like N'%" + keyword + "%' ";
+                strwhere += " and a.adtitle like '%' + @keyword + '%' ";
             }
 
-            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 0, unName);
+            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 0, strwherestring);
             try
             {
                 Repeater1.DataSource = dr;
@@ -70,7 +70,7 @@ namespace Obvavo.admin
             else
             {
                 string sql = "";
-                sql = "select count(" + unkey + ") from " + table + " where " + sqlron;
+                sql = "select count(" + unkey + ") from " + table + " where " + strwhere;
 
                 SqlParameter[] parameters = {
 				new SqlParameter("@keyword", SqlDbType.VarChar,50)

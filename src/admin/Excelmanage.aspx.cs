@@ -39,15 +39,15 @@ namespace Obvavo.admin
             string fields = "a.id,a.excelname,a.excelfile,a.tablename,a.isdata,a.isimport,a.exceltype,a.addtime";
             string unkey = "a.id";
             int pagesize = 18;
-            string unName = " 1=1 ";
-            string sqlron = unName;
+            string strwherestring = " 1=1 ";
+            string strwhere = strwherestring;
             if (keyword != null && keyword != "")
             {
-                unName += " and a.excelname like N'%" + keyword + "%' ";
-                sqlron += " and a.excelname like '%' + @keyword + '%' ";
+                strwherestring += " and a.excelname like N'%" + keyword + "%' ";
+                strwhere += " and a.excelname like '%' + @keyword + '%' ";
             }
 
-            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 1, unName);
+            SqlDataReader dr = FeiShareLibrary.DB.bigpagedr(table, fields, unkey, pagesize, pg, 1, strwherestring);
             try
             {
                 Repeater1.DataSource = dr;
@@ -70,7 +70,7 @@ namespace Obvavo.admin
             else
             {
                 string sql = "";
-                sql = "select count(" + unkey + ") from " + table + " where " + sqlron;
+                sql = "select count(" + unkey + ") from " + table + " where " + strwhere;
 
                 SqlParameter[] parameters = {
 				new SqlParameter("@keyword", SqlDbType.VarChar,50)
