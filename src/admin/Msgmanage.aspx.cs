@@ -52,34 +52,34 @@ namespace Obvavo.admin
             string pagefilter = " 1=1 ";
             if (newstitle != null && newstitle != "")
                 pagefilter = pagefilter + " and company like '%" + newstitle + "%' ";
-            SqlDataReader src_Information = DB.bigpagedr(tbname, tbfile, keyfield, pagesize, pa, 1, pagefilter);
+            SqlDataReader dr = DB.bigpagedr(tbname, tbfile, keyfield, pagesize, pa, 1, pagefilter);
             try
             {
-                Repeater1.DataSource = src_Information;
+                Repeater1.DataSource = dr;
                 Repeater1.DataBind();
             }
             catch
             {
                 noms.Text = "<tr><td colspan=\"5\" style=\"text-align:center;\">数据源没有记录!</td></tr>";
             }
-            src_Information.Close();
-            src_Information.Dispose();
+            dr.Close();
+            dr.Dispose();
 
-            int page_size = 0;
-            int datarow = 0;
+            int pagecount = 0;
+            int total = 0;
             if (tl != 0)
-                datarow = int.Parse(tl.ToString());
+                total = int.Parse(tl.ToString());
             else
             {
                 string sqltotal = "";
                 sqltotal = "select count(" + keyfield + ") from " + tbname + " where " + pagefilter;
-                datarow = DB.ExecuteScalar(sqltotal, null);
+                total = DB.ExecuteScalar(sqltotal, null);
             }
 
-            page_size = System.Math.Abs(datarow / pagesize * -1) + (datarow % pagesize == 0 ? 0 : 1);
+            pagecount = System.Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
             string pgurl = "";
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Msgmanage.aspx", page_size, datarow, pa, pagesize, pgurl);//多功能分页函数
+            Message.Text = sp.morepages("Msgmanage.aspx", pagecount, total, pa, pagesize, pgurl);//多功能分页函数
         }
 
         // 列表分页
