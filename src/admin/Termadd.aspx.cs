@@ -81,10 +81,10 @@ namespace Obvavo.admin
                 Response.Write(allnum);
                 Response.End();
             }
-            string start = "";
-            if (startdate_txt.Text.Trim() != "") start = startdate_txt.Text;
-            string finish = "";
-            if (enddate_txt.Text.Trim() != "") finish = enddate_txt.Text;
+            string startdate = "";
+            if (startdate_txt.Text.Trim() != "") startdate = startdate_txt.Text;
+            string enddate = "";
+            if (enddate_txt.Text.Trim() != "") enddate = enddate_txt.Text;
             int qi = 0;
             if (totalqi_txt.Text.Trim() != "") qi = Fun.Toint(totalqi_txt.Text);
 
@@ -178,7 +178,7 @@ namespace Obvavo.admin
 
             string qilink = qilink_txt.Text;
 
-            int qiid = E_eachqibll.Insert(start, finish, qi, year, month, day, yqi, issuedate, status, qiname, picpath, strdownpic, downpictype, picurl, strdownpdf, downpdftype, pdfurl, qilink);
+            int qiid = E_eachqibll.Insert(startdate, enddate, qi, year, month, day, yqi, issuedate, status, qiname, picpath, strdownpic, downpictype, picurl, strdownpdf, downpdftype, pdfurl, qilink);
 
             //插入E_allyear年份表
             E_allyearbll bll2 = new E_allyearbll();
