@@ -107,11 +107,11 @@ namespace Obvavo.admin
         {
             Mvc_adminjbbll.Verifi("haoadd");
 
-            int deep = Areaclass1.Depth;
+            int depth = Areaclass1.Depth;
             string areaid = "";
             int area_id = 0;
 
-            for (int ji = 0; ji <= deep; ji++)
+            for (int ji = 0; ji <= depth; ji++)
             {
                 areaid = "sel" + ji;
                 if (Request.Form[areaid] != null && Request.Form[areaid] != "")
@@ -124,11 +124,11 @@ namespace Obvavo.admin
             string user_ans = user_ans_txt.Text;
             Mvc_userbll bll = new Mvc_userbll();
             int vip = 0;
-            int authority = 1;
+            int usertype = 1;
             int jbid = Fun.Toint(jbid_txt.SelectedValue);
             if (jbid==0) jbid = 2;
-            string coding = "";
-            int t = bll.Insert(user_en, user_pwd, user_que, user_ans, vip, authority, jbid, coding);
+            string loginip = "";
+            int t = bll.Insert(user_en, user_pwd, user_que, user_ans, vip, usertype, jbid, loginip);
             int userid = t;
             //用户注册表
             Mvc_userregbll reg = new Mvc_userregbll();
