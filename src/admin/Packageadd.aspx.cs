@@ -59,7 +59,7 @@ namespace Obvavo.admin
             int sortid = 0;
             if (sortid_txt.Text != "") sortid = int.Parse(sortid_txt.Text);
             E_packagebll package = new E_packagebll();
-            int intexpire = package.Insert(pname, pfee,pdes, daypre,daypredes,daynext,daynextdes,pfixed,sortid);
+            int ids = package.Insert(pname, pfee,pdes, daypre,daypredes,daynext,daynextdes,pfixed,sortid);
             Response.Write("<script>alert('数字报套餐添加成功！');this.location.href='Packageadd.aspx';</script>");
 
         }
