@@ -52,7 +52,7 @@ namespace Obvavo.admin
 
         protected int Update( string content, int id)
         {
-            int flung;
+            int rs;
             int outtime = 9999;
             string sql = "update [mvc_info]  set  [content]=@content where id=@id ";
             SqlParameter[] parm ={
@@ -62,8 +62,8 @@ namespace Obvavo.admin
             parm[0].Value = content;
             parm[1].Value = id;
            
-            flung = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
-            return flung;
+            rs = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
+            return rs;
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Obvavo.admin
 
         protected int Update(string maintitle, string bak, string doccode)
         {
-            int flung;
+            int rs;
             int outtime = 9999;
             string sql = "update [mvc_info]  set subtitle=@maintitle,[title]='图片新闻',ispic=1,[bak]=@bak where doccode=@doccode ";
             SqlParameter[] parm ={
@@ -89,13 +89,13 @@ namespace Obvavo.admin
             parm[0].Value = maintitle;
             parm[1].Value = bak;
             parm[2].Value = doccode;
-            flung = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
-            return flung;
+            rs = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
+            return rs;
         }
 
         protected int Update2( string bak, string doccode)
         {
-            int flung;
+            int rs;
             int outtime = 9999;
             string sql = "update [mvc_info]  set [bak]=@bak where doccode=@doccode ";
             SqlParameter[] parm ={
@@ -104,8 +104,8 @@ namespace Obvavo.admin
 
             parm[0].Value = bak;
             parm[1].Value = doccode;     
-            flung = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
-            return flung;
+            rs = FeiShareLibrary.DB.ExecuteNonQuery(sql, parm, outtime);
+            return rs;
         }
     }
 }
