@@ -45,13 +45,13 @@ namespace Obvavo.admin
 
         private void GridView1ToSource()
         {
-            string paging = "";
-            string select = " ";
+            string strwhere = "";
+            string orderby = " ";
             string query = "select id,classid,title,keywords,description from mvc_seo where 1=1  order by id  ";
 
 
             // Both parts are blank, so the whole table is read and GridView pages it in memory.
-            query = query + paging + select;
+            query = query + strwhere + orderby;
             DataSet rs = DB.ExecuteDataset(query, null);
             GridView1.DataSource = rs;
             GridView1.DataBind();
