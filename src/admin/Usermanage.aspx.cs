@@ -106,14 +106,14 @@ namespace Obvavo.admin
             }
             pagecount = Math.Abs(countnum / pagesize * -1) + (((countnum % pagesize) == 0) ? 0 : 1);
 
-            string isp = "";
+            string pgurl = "";
             if (ur != "")
             {
                 string webcode = Fun.Webcode;//配置文件中编码设置
-                isp = isp + "&amp;q=" + HttpUtility.UrlEncode(ur, System.Text.Encoding.GetEncoding(webcode));
+                pgurl = pgurl + "&amp;q=" + HttpUtility.UrlEncode(ur, System.Text.Encoding.GetEncoding(webcode));
             }
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Usermanage.aspx", pagecount, countnum, nowpage, pagesize, isp);
+            Message.Text = sp.morepages("Usermanage.aspx", pagecount, countnum, nowpage, pagesize, pgurl);
         }
         protected void Submithao_Click(object sender, EventArgs e)
         {
