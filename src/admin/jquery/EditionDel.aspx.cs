@@ -31,14 +31,14 @@ namespace Obvavo.admin.jquery
             if (ids != "")
             {
                 string[] classidarr = ids.Split(',');
-                int editopenid = 0;
+                int editionid = 0;
                 foreach (string id in classidarr)
                 {
-                    editopenid = 0;
-                    editopenid = Fun.Toint(id.ToString().Split(':')[0]);
+                    editionid = 0;
+                    editionid = Fun.Toint(id.ToString().Split(':')[0]);
                     qiid = 0;
                     qiid = Fun.Toint(id.ToString().Split(':')[1]);
-                    int editionsuccess = E_eacheditionbll.Deledition(editopenid);
+                    int editionsuccess = E_eacheditionbll.Deledition(editionid);
                     if (editionsuccess == 1)
                     {
                         string next = "";string pre = "";
@@ -48,13 +48,13 @@ namespace Obvavo.admin.jquery
 ,                        };
                         myselectqi[0].Value = qiid;
                         SqlDataReader dr = DB.DataReader(iqsql, myselectqi);
-                        int qie_id = 0; string qiissure = "";
+                        int qie_id = 0; string issuedate = "";
                         while (dr.Read())
                         {
                             next = ""; pre = "";
                             qie_id = Fun.Toint(dr[0].ToString());
-                            qiissure = dr[1].ToString();
-                            E_eacheditionbll.EditionNext(qiid, qie_id, qiissure, ref next, ref pre);
+                            issuedate = dr[1].ToString();
+                            E_eacheditionbll.EditionNext(qiid, qie_id, issuedate, ref next, ref pre);
                             if (next == "") next = "no";
                             if (pre == "") pre = "no";
                            int n= E_eacheditionbll.Update_Edition_Href(qie_id,next,pre);
