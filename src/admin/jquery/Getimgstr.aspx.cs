@@ -24,7 +24,7 @@ namespace Obvavo.admin.jquery
             if (Request.Form["p"] != null)
                 imgid = int.Parse(Request.Form["p"].ToString());
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(FeiShareLibrary.Fun.Webcode);
-            string webpathpdf = "";
+            string picurl = "";
             string sql = "select picurl from mvc_infopic where id= @id ";
             SqlParameter[] my = {
             new SqlParameter("@id", SqlDbType.Int)
@@ -34,12 +34,12 @@ namespace Obvavo.admin.jquery
             SqlDataReader dr = DB.DataReader(sql, my);
             if (dr.Read())
             {
-                webpathpdf = dr[0].ToString();
+                picurl = dr[0].ToString();
             }
             dr.Close();
             dr.Dispose();
-            webpathpdf = Fun.Webdirectory + webpathpdf;
-                webpath = webpathpdf;
+            picurl = Fun.Webdirectory + picurl;
+                webpath = picurl;
              
             Response.Write(webpath );
             webpath = null;
