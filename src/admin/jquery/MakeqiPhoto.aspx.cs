@@ -215,9 +215,9 @@ namespace Obvavo.admin.jquery
                 int cateid = Mvcbll.E_pageclassbll.PageidFromNum(i1, bigpageid, ref districtname);
                 int flag = 0;
 
-                string sql = Mvcbll.E_pageclassbll.Classn(cateid, ismany);
+                string cname = Mvcbll.E_pageclassbll.Classn(cateid, ismany);
 
-                string pagename = "Page " + sql;
+                string pagename = "Page " + cname;
 
                 // Only the first page's images become the issue cover. The length check skips
                 // empty paths.
