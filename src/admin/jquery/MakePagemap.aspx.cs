@@ -47,17 +47,17 @@ namespace Obvavo.admin.jquery
                                 System.IO.Directory.CreateDirectory(desttemp1);
                             }
                             string restr;
-                            string nextday = "";
-                            nextday = DateTime.Now.Year.ToString();
-                            dirmap = dirmap + nextday + "/";
-                            desttemp1 = desttemp1 + nextday + "/";
+                            string ym = "";
+                            ym = DateTime.Now.Year.ToString();
+                            dirmap = dirmap + ym + "/";
+                            desttemp1 = desttemp1 + ym + "/";
                             if (!System.IO.Directory.Exists(desttemp1))
                             {
                                 System.IO.Directory.CreateDirectory(desttemp1);
                             }
-                            nextday = DateTime.Now.Month.ToString();
-                            dirmap = dirmap + nextday + "/";
-                            desttemp1 = desttemp1 + nextday + "/";
+                            ym = DateTime.Now.Month.ToString();
+                            dirmap = dirmap + ym + "/";
+                            desttemp1 = desttemp1 + ym + "/";
                             if (!System.IO.Directory.Exists(desttemp1))
                             {
                                 System.IO.Directory.CreateDirectory(desttemp1);
@@ -86,17 +86,17 @@ namespace Obvavo.admin.jquery
                                 System.IO.Directory.CreateDirectory(desttemp1);
                             }
                             string restr;
-                            string nextday = "";
-                            nextday = DateTime.Now.Year.ToString();
-                            dirmap = dirmap + nextday + "/";
-                            desttemp1 = desttemp1 + nextday + "/";
+                            string ym = "";
+                            ym = DateTime.Now.Year.ToString();
+                            dirmap = dirmap + ym + "/";
+                            desttemp1 = desttemp1 + ym + "/";
                             if (!System.IO.Directory.Exists(desttemp1))
                             {
                                 System.IO.Directory.CreateDirectory(desttemp1);
                             }
-                            nextday = DateTime.Now.Month.ToString();
-                            dirmap = dirmap + nextday + "/";
-                            desttemp1 = desttemp1 + nextday + "/";
+                            ym = DateTime.Now.Month.ToString();
+                            dirmap = dirmap + ym + "/";
+                            desttemp1 = desttemp1 + ym + "/";
                             if (!System.IO.Directory.Exists(desttemp1))
                             {
                                 System.IO.Directory.CreateDirectory(desttemp1);

@@ -116,17 +116,17 @@ namespace Obvavo.admin.jquery
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
-            string nextday = "";
-            nextday = DateTime.Now.Year.ToString();
-            returnpath = returnpath + nextday + "/";
-            desttemp = desttemp + nextday + "/";
+            string ym = "";
+            ym = DateTime.Now.Year.ToString();
+            returnpath = returnpath + ym + "/";
+            desttemp = desttemp + ym + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
-            nextday = DateTime.Now.Month.ToString();
-            returnpath = returnpath + nextday + "/";
-            desttemp = desttemp + nextday + "/";
+            ym = DateTime.Now.Month.ToString();
+            returnpath = returnpath + ym + "/";
+            desttemp = desttemp + ym + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
@@ -229,17 +229,17 @@ namespace Obvavo.admin.jquery
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
-            string nextday = "";
-            nextday = DateTime.Now.Year.ToString();
-            dir = dir + nextday + "/";
-            desttemp = desttemp + nextday + "/";
+            string ym = "";
+            ym = DateTime.Now.Year.ToString();
+            dir = dir + ym + "/";
+            desttemp = desttemp + ym + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
             }
-            nextday = DateTime.Now.Month.ToString();
-            dir = dir + nextday + "/";
-            desttemp = desttemp + nextday + "/";
+            ym = DateTime.Now.Month.ToString();
+            dir = dir + ym + "/";
+            desttemp = desttemp + ym + "/";
             if (!System.IO.Directory.Exists(desttemp))
             {
                 System.IO.Directory.CreateDirectory(desttemp);
