@@ -67,7 +67,7 @@ namespace Obvavo.admin.jquery
                     int ie = 0;
 
                     string childimg = "";
-                    int lint = (level - 1) * 30;
+                    int pleft = (level - 1) * 30;
 
                     foreach (DataRow dr in dt.Rows)
                     {
@@ -120,7 +120,7 @@ namespace Obvavo.admin.jquery
 
 
                         htmlBuilder.Append("<p style=\"padding-left:");
-                        htmlBuilder.Append(lint);
+                        htmlBuilder.Append(pleft);
                         htmlBuilder.Append("px\" ");
 
                         htmlBuilder.Append(cs);
