@@ -29,8 +29,8 @@ namespace Obvavo.admin.jquery
                 id = int.Parse(Request.Form["id"].ToString());
             if (id > 0)
             {
-                Mvcbll.E_orderbll qibll = new Mvcbll.E_orderbll();
-                int flag = qibll.Delorder_admin(id);
+                Mvcbll.E_orderbll orderbll = new Mvcbll.E_orderbll();
+                int flag = orderbll.Delorder_admin(id);
                 if (flag == 1)
                     Response.Write("ok");
                 else
