@@ -406,12 +406,12 @@ namespace Obvavo.Controllers
             Datetimeshow dd0 = new Datetimeshow();
             ViewData["today"] = dd0.nowstr(0);
             ViewData["issuedate_cn"] = Datetimeshow.Dateshow(Fun.Totime(sstr0), 2);
-            string powerbystr0 = "";
-            powerbystr0 = Mvc_corp.Con_About(0);
-            ViewData["footmenu"] = powerbystr0;
+            string footmenu = "";
+            footmenu = Mvc_corp.Con_About(0);
+            ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
-            powerbystr0 = null;
+            footmenu = null;
             ViewData["Title"] = title + "_" + ViewData["Title"];
             ViewData["Keywords"] = title + "," + ViewData["Keywords"];
             ViewData["Description"] = title + "," + ViewData["Description"];
@@ -464,12 +464,12 @@ namespace Obvavo.Controllers
             ViewData["today"] = dd0.nowstr(0);
             ViewData["issuedate_cn"] = Data.Bkname + " &nbsp;" + Datetimeshow.Dateshow(Fun.Totime(sstr0), 2) + " " + dd0.weekday(Fun.Totime(sstr0));
 
-            string powerbystr0 = "";
-            powerbystr0 = Mvc_corp.Con_About(0);
-            ViewData["footmenu"] = powerbystr0;
+            string footmenu = "";
+            footmenu = Mvc_corp.Con_About(0);
+            ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
 
-            powerbystr0 = null;
+            footmenu = null;
             ViewData["Title"] = title + "_" + ViewData["Title"];
             ViewData["Keywords"] = title + "," + ViewData["Keywords"];
             ViewData["Description"] = title + "," + ViewData["Description"];
