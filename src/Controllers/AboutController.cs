@@ -95,18 +95,18 @@ namespace Obvavo.Controllers
                     ViewData["topmenu"] = topclass;
                     break;
             }
-            string newsleft = "";
+            string footmenu = "";
             ViewData["mvc_companyinfo"] = Mvc_companyinfobll.Mvc_companyinfo;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             switch (skinname)
             {
                 case "blue":
-                    newsleft = Mvc_corp.Con_About(0);
-                    ViewData["footmenu"] = newsleft;
+                    footmenu = Mvc_corp.Con_About(0);
+                    ViewData["footmenu"] = footmenu;
                     break;
                 case "hniu":
-                    newsleft = Mvc_corp.Con_About(0);
-                    ViewData["footmenu"] = newsleft;
+                    footmenu = Mvc_corp.Con_About(0);
+                    ViewData["footmenu"] = footmenu;
                     break;
             }
             string webtitle = classname;
@@ -209,18 +209,18 @@ namespace Obvavo.Controllers
                     ViewData["topmenu"] = topclass;
                     break;
             }
-            string newsleft = "";
+            string footmenu = "";
             ViewData["mvc_companyinfo"] = Mvc_companyinfobll.Mvc_companyinfo;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
             switch (skinname)
             {
                 case "blue":
-                    newsleft = Mvc_corp.Con_About(0);
-                    ViewData["footmenu"] = newsleft;
+                    footmenu = Mvc_corp.Con_About(0);
+                    ViewData["footmenu"] = footmenu;
                     break;
                 case "hniu":
-                    newsleft = Mvc_corp.Con_About(0);
-                    ViewData["footmenu"] = newsleft;
+                    footmenu = Mvc_corp.Con_About(0);
+                    ViewData["footmenu"] = footmenu;
                     break;
             }
             string webtitle = classname;
