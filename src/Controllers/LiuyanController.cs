@@ -139,10 +139,10 @@ namespace Obvavo.Controllers
             string sessionid = Session.SessionID;
             int backid = msgobj.Insert(plsign, plemail, uip2, plcompany, plcompanyurl, plfrom, pltel, plcon, uip, sessionid, classid);
 
-            string rdirectory3 = "";
-            if (Fun.Domain != "") rdirectory3 = "." + Fun.Domain;
-            FeiShareLibrary.Liuyancookie.Savecookie("plsign", plsign, rdirectory3,360);
-            FeiShareLibrary.Liuyancookie.Savecookie("plemail", plemail, rdirectory3,360);
+            string Domain = "";
+            if (Fun.Domain != "") Domain = "." + Fun.Domain;
+            FeiShareLibrary.Liuyancookie.Savecookie("plsign", plsign, Domain,360);
+            FeiShareLibrary.Liuyancookie.Savecookie("plemail", plemail, Domain,360);
 
             string emailfrom = FeiShareLibrary.Data.Bkname + "网站在线留言";
             string emailbody = "";
