@@ -38,9 +38,11 @@ namespace Tests
             Browser b = new Browser(site);
             b.GetBytes("/jquery/checkcode");
             Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", Form("checkcode", "ZZZZZ", "username", "reader_a1", "password", "pw123456", "email", "a1@example.com")));
-            // A captcha once used is not taken again.
-            Dictionary<string, string> reg = Form("username", "reader_a0", "password", "pw123456", "email", "a0@example.com");
-            Assert.Contains("注册成功", Captcha.Post(b, "/account/regsave", reg, "checkcode"));
+            // The corrected post takes the same code; a code that made an account is not taken again.
+            Dictionary<string, string> reg = Form("username", "ab", "password", "pw123456", "email", "a0@example.com");
+            Assert.Contains("用户名格式不对", Captcha.Post(b, "/account/regsave", reg, "checkcode"));
+            reg["username"] = "reader_a0";
+            Assert.Contains("注册成功", b.Post("/account/regsave", reg));
             reg["username"] = "reader_a00";
             reg["email"] = "a00@example.com";
             Assert.Contains("请输入正确的验证码", b.Post("/account/regsave", reg));

@@ -48,7 +48,10 @@ namespace Tests
             b.GetBytes("/jquery/checkcode");
             Dictionary<string, string> form = Form("checkcode", "XXXX", "title", "一篇来稿", "detail", "来稿正文", "doc", url, "contactman", "李四", "tel", "123", "email", "lisi@example.com");
             Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
-            Assert.Equal("success", Captcha.Post(b, "/about/tougaosave", form, "checkcode"));
+            form["title"] = "";
+            Assert.Equal("empty title", Captcha.Post(b, "/about/tougaosave", form, "checkcode"));
+            form["title"] = "一篇来稿";
+            Assert.Equal("success", b.Post("/about/tougaosave", form));
             Assert.Equal(1, Site.Scalar("select count(*) from e_article where title='一篇来稿' and fordoc='" + url + "' and contact='李四'"));
             Assert.Contains("请输入正确的验证码", b.Post("/about/tougaosave", form));
             Assert.Equal("have save", Captcha.Post(b, "/about/tougaosave", form, "checkcode"));
@@ -77,9 +80,9 @@ namespace Tests
             form["des"] = "太短";
             Assert.Contains("留言内容太少", Captcha.Post(b, "/liuyan/addsave", form, "verifyCode"));
             form["des"] = "请问何时出版下一期？";
-            // The code of a captcha once checked is not taken again.
+            // The corrected post takes the same code; a code that stored a message is not taken again.
+            Assert.Contains("留言成功", b.Post("/liuyan/addsave", form));
             Assert.Contains("请输入正确的验证码", b.Post("/liuyan/addsave", form));
-            Assert.Contains("留言成功", Captcha.Post(b, "/liuyan/addsave", form, "verifyCode"));
             Assert.Equal(1, Site.Scalar("select count(*) from mvc_msg where contact='王留言'"));
 
             string box = Path.Combine(Site.Root, "run-test", "site", "mail", "new");

@@ -252,7 +252,6 @@ namespace Obvavo.Controllers
                 trueimg = false;
             }
             string checkcode = Session["CheckCode"] as string;
-            Session.Remove("CheckCode");
             if (checkcode != null && Request.Form["checkcode"] != null)
             {
                 if (string.Compare(checkcode, Request.Form["checkcode"].ToString(), true) != 0)
@@ -317,6 +316,7 @@ namespace Obvavo.Controllers
             int recordcount = 0;
             int istop = 0;
             E_articlebll e_ArticleBll = new E_articlebll();
+            Session.Remove("CheckCode");
             recordcount = e_ArticleBll.Insert(title, content, imgpath, contactman, tel, email, istop);
             if (recordcount == 1) //保存成功
             {

@@ -221,7 +221,6 @@ namespace Obvavo.Controllers
                 CheckCode = false;
             }
             string checkcode = Session["CheckCode"] as string;
-            Session.Remove("CheckCode");
             if (checkcode != null && Request.Form["checkcode"] != null)
             {
                 if (String.Compare(checkcode, Request.Form["checkcode"].ToString(), true) != 0)
@@ -322,6 +321,7 @@ namespace Obvavo.Controllers
             string post = Fun.rep(form["post"]);
             string degreeid = Fun.rep(form["degree"]);
 
+            Session.Remove("CheckCode");
             Mvc_userbll userbll = new Mvc_userbll();
             int userid = userbll.Insert(user_en, pass, r_question, r_answer, isuserclass, usertype, isjbid, loginip);
 

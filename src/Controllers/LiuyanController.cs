@@ -77,7 +77,6 @@ namespace Obvavo.Controllers
                 trueimg = false;
             }
             string checkcode = Session["CheckCode"] as string;
-            Session.Remove("CheckCode");
             if ((checkcode != null) && (Request.Form["verifyCode"] != null))
             {
                 if (string.Compare(checkcode, Request.Form["verifyCode"].ToString(), true) != 0)
@@ -132,6 +131,7 @@ namespace Obvavo.Controllers
             }
 
             //写入数据
+            Session.Remove("CheckCode");
             Mvcbll.Mvc_msgbll msgobj = new Mvcbll.Mvc_msgbll();
             string uip = Fun.GetRealIP();
             string uip2 = "";
